@@ -18,11 +18,15 @@ namespace PelteTra
         {
             OK = 0,
 
+            NO_ERROR = 0,
+
             INTERNAL = -1,
 
             WIN32ERR = -2,
 
             WINSOCKERR = -3,
+
+            NETWORK_ERROR = -3,
 
             NORESOURCES = -4,
 
@@ -55,7 +59,11 @@ namespace PelteTra
         {
             SINGLE_TRY,
 
+            NOT_UNDERSTAND = SINGLE_TRY,
+
             SEVERAL_TRY,
+
+            CAN_CONNECT = SEVERAL_TRY,
 
             CONNECT_OR_DIE
         }

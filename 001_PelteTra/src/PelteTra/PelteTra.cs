@@ -45,6 +45,24 @@ namespace PelteTra
 			ST_ORDER_ACTION_SELL_SHORT = 3,
 			ST_ORDER_ACTION_CLOSE_SHORT = 4,
 			ST_ORDER_ACTION_CLOSE_ALL = 5,
+			Unknown = 0,
+			Buy = 1,
+			Sell = 2,
+			SellShort = 3,
+			BuyClose = 4,
+			BuyCover = 4,
+			All = 5,
+			UserRequest = -1,
+			LimitBuy = 1,
+			buy = 1,
+			sell = 2,
+			OA_Buy = 1,
+			OA_Sell = 2,
+			OA_Short = 3,
+			OA_Cover = 4,
+			OA_BUY = 1,
+			OA_SELL = 2,
+			OA_SELLSHORT = 3,
 		}
 		public enum OrderType : int
 		{
@@ -59,6 +77,45 @@ namespace PelteTra
 			ST_ORDER_TYPE_REPO_CC = 9,
 			ST_ORDER_TYPE_SPOTLOSS_TAKEPROFIT = 10,
 			ST_ORDER_TYPE_TRAILLING_STOP = 11,
+			Market = 1,
+			MARKET = 1,
+			OT_Market = 1,
+			otMarket = 1,
+			Limit = 2,
+			LIMIT = 2,
+			OT_Limit = 2,
+			otLimit = 2,
+			limit = 2,
+			Stop = 3,
+			STOP = 3,
+			StopMarket = 3,
+			OT_Stop = 3,
+			otStop = 3,
+			stop = 3,
+			StopLimit = 4,
+			STOPLIMIT = 4,
+			OT_StopLimit = 4,
+			otStopLimit = 4,
+			IQLIMIT = 5,
+			IqLimit = 5,
+			OT_StopIQ = 5,
+			IQMARKET = 6,
+			IqMarket = 6,
+			OT_MarketIQ = 6,
+			ICEBERG = 7,
+			Iceberg = 7,
+			OT_Iceberg = 7,
+			otIceberg = 7,
+			limiticeberg = 7,
+			EXPIRY = 8,
+			REPO_REQUEST = 9,
+			OT_RepoCC = 9,
+			STOP_TAKE_PROFIT = 10,
+			LinkedLimit = 12,
+			LinkedMarket = 13,
+			BestOffer = 14,
+			otAON = 15,
+			mitlosslimit = 16,
 		}
 		public enum OrderState : int
 		{
@@ -71,17 +128,45 @@ namespace PelteTra
 			ST_ORDER_STATE_CONTRAGENT_CANCEL = 7,
 			ST_ORDER_STATE_SYSTEM_REJECT = 8,
 			ST_ORDER_STATE_SYSTEM_CANCEL = 9,
+			Pending = 1,
+			Open = 2,
+			Active = 2,
+			Expired = 3,
+			Cancel = 4,
+			Canceled = 4,
+			Cancelled = 4,
+			DELETED = 4,
+			Filled = 5,
+			Partial = 6,
+			Rejected = 8,
+			SystemReject = 8,
+			SystemCancel = 9,
+			InProcessing = 10,
+			Session_suspended = 11,
+			Filled_Active = 12,
+			NewWaitCancelled = 13,
 		}
 		public enum OrderCond : int
 		{
 			ST_ORDER_COND_NONE = 0,
 			ST_ORDER_COND_FALL = 1,
 			ST_ORDER_COND_RAISE = 2,
+			OC_None = 0,
+			MC_IMMEDIATE = 0,
+			PRICE_FALL = 1,
+			PRICE_RAISE = 2,
+			GreaterEqual = 2,
 		}
 		public enum OrderValidity : int
 		{
 			ST_ORDER_VALIDITY_DAY = 1,
 			ST_ORDER_VALIDITY_GTC = 2,
+			Day = 1,
+			ovDay = 1,
+			GTC = 2,
+			GoodTillCancel = 2,
+			GoodTillCancelled = 2,
+			ovCancelled = 2,
 		}
 		public enum OrderCondMetric : int
 		{
@@ -92,6 +177,10 @@ namespace PelteTra
 		{
 			OEB_NORMAL = 1,
 			OEB_FILL_OR_KILL = 2,
+			OEB_Partitionally = 1,
+			oebPutInQueue = 1,
+			FOK = 2,
+			oebFillOrKill = 2,
 		}
 		/// <summary>
 		/// An order counts as active only in the PENDING, OPEN or PARTIAL state. Every terminal
@@ -540,6 +629,8 @@ namespace PelteTra
 			ST_TRADE_ACTION_SELL = 2,
 			ST_TRADE_ACTION_SELL_SHORT = 3,
 			ST_TRADE_ACTION_CLOSE_SHORT = 4,
+			Buy = 1,
+			Sell = 2,
 		}
 		/// <summary>
 		/// Sorts ascending by trade time, oldest first. This is the opposite of MyTrade.CompareTo.
@@ -842,6 +933,11 @@ namespace PelteTra
 		{
 			ST_OPEN_TYPE_LONG = 1,
 			ST_OPEN_TYPE_SHORT = 2,
+			Long = 1,
+			OpenTypeLong = 1,
+			buy = 1,
+			Short = 2,
+			OpenTypeShort = 2,
 		}
 		public string portfolio
 		{
@@ -1408,6 +1504,8 @@ namespace PelteTra
 		{
 			ST_ALERT_COND_FALL = 1,
 			ST_ALERT_COND_RAISE = 2,
+			CONDITION_LT = 1,
+			CONDITION_GT = 2,
 		}
 		public enum AlertStatus : int
 		{
@@ -1418,6 +1516,14 @@ namespace PelteTra
 			ST_ALERT_ERROR_STATUS = 70,
 			ST_ALERT_OLD_STATUS = 100,
 			ST_ALERT_CANCEL_STATUS = 110,
+			STATUS_NOT_FOUND = 0,
+			STATUS_PENDING = 10,
+			STATUS_EXECUTED = 20,
+			AS_FIRED = 20,
+			STATUS_ERROR = 70,
+			STATUS_DONE = 60,
+			STATUS_EXPIRED = 100,
+			STATUS_CANCELLED = 110,
 		}
 		public enum AlertField : int
 		{
@@ -1425,6 +1531,10 @@ namespace PelteTra
 			ST_ALERT_FIELD_BID = 2,
 			ST_ALERT_FIELD_ASK = 3,
 			ST_ALERT_FIELD_VOLUME = 4,
+			FIELD_LAST = 1,
+			FIELD_BID = 2,
+			FIELD_ASK = 3,
+			FIELD_VOLTODAY = 4,
 		}
 		/// <summary>
 		/// These are bit flags and can be combined, for example EMAIL | SOUND is 18.
@@ -1437,6 +1547,8 @@ namespace PelteTra
 			ST_ALERT_SMART = 4,
 			ST_ALERT_SMS = 8,
 			ST_ALERT_SOUND = 16,
+			ALERT_FLAG_MBOX = 4,
+			ALERT_FLAG_SDIALOG = 16,
 		}
 		public string exchange
 		{

@@ -1,4 +1,4 @@
-using PelteTra.Bar;
+using static PelteTra.Bar;
 
 namespace PelraTro.Model
 {
@@ -104,6 +104,70 @@ namespace PelraTro.Model
                     break;
             }
             return "";
+        }
+
+        /// <summary>
+        /// The time frame of a chart interval. Positive values past the standard intervals are
+        /// range bars (price range * 100000) and negative values volume bars (-volume).
+        /// </summary>
+        public static TimeFrame CreateTimeFrame(BarsInterval interval)
+        {
+            switch (interval)
+            {
+                case BarsInterval.Tick:
+                case BarsInterval.TouchOther:
+                    return TimeFrameTick;
+                case BarsInterval.Minute1:
+                    return TimeFrame1Min;
+                case BarsInterval.Minute5:
+                    return TimeFrame5Min;
+                case BarsInterval.Minute10:
+                    return TimeFrame10Min;
+                case BarsInterval.Minute30:
+                    return TimeFrame30Min;
+                case BarsInterval.Minute2:
+                    return Minutes(interval, 2);
+                case BarsInterval.Minute3:
+                    return Minutes(interval, 3);
+                case BarsInterval.Minute4:
+                    return Minutes(interval, 4);
+                case BarsInterval.Minute6:
+                    return Minutes(interval, 6);
+                case BarsInterval.Minute15:
+                    return Minutes(interval, 15);
+                case BarsInterval.Hour1:
+                    return Hours(interval, 1);
+                case BarsInterval.Hour2:
+                    return Hours(interval, 2);
+                case BarsInterval.Hour4:
+                    return Hours(interval, 4);
+                case BarsInterval.Full:
+                case BarsInterval.Day:
+                    return new TimeFrame(GetTimeFrameName(BarsInterval.Day), "1D", 86400) { Calculator = new TimeFrameDay() };
+                case BarsInterval.Week:
+                    return new TimeFrame(GetTimeFrameName(interval), "1W", 604800) { Calculator = new TimeFrameWeek() };
+                case BarsInterval.Month:
+                    return new TimeFrame(GetTimeFrameName(interval), "1M", 2592000) { Calculator = new TimeFrameMonth() };
+                case BarsInterval.Quarter:
+                    return new TimeFrame(GetTimeFrameName(interval), "1Q", 7776000) { Calculator = new TimeFrameQuater() };
+                case BarsInterval.Year:
+                    return new TimeFrame(GetTimeFrameName(interval), "1Y", 31536000) { Calculator = new TimeFrameYear() };
+            }
+            long value = (long)interval;
+            if (value < 0)
+                return new TimeFrame("Volume " + -value, "V" + -value, 0) { Calculator = new TimeFrameVolume(-value) };
+            float range = value / 100000f;
+            return new TimeFrame("Range " + range, "R" + range, 0) { Calculator = new TimeFrameRange(range) };
+        }
+
+        private static TimeFrame Minutes(BarsInterval interval, int minutes)
+        {
+            return new TimeFrame(GetTimeFrameName(interval), minutes + "Min", minutes * 60) { Calculator = new TimeFrameMinute(minutes) };
+        }
+
+        private static TimeFrame Hours(BarsInterval interval, int hours)
+        {
+            return new TimeFrame(GetTimeFrameName(interval), hours + "H", hours * 3600) { Calculator = new TimeFrameHour(hours) };
         }
 
         public TimeFrame(string name, string shortName, int second)

@@ -29,9 +29,9 @@ namespace PelraTro.ObjectPool
         /// Each call makes a new instance and registers it again, replacing the earlier
         /// registration for this type.
         /// </summary>
-        public static void Initialize(int defaultPoolCapacity, int maxPoolCapacity)
+        public static void Initialize(int capacity, int chunk)
         {
-            Instance = new ConcurrentExpandableDirtyObjectPool<TPoolObject>(defaultPoolCapacity, maxPoolCapacity);
+            Instance = new ConcurrentExpandableDirtyObjectPool<TPoolObject>(capacity, chunk);
         }
 
         private ConcurrentExpandableDirtyObjectPool(int defaultPoolCapacity, int maxPoolCapacity)

@@ -136,8 +136,7 @@ namespace PelraTro.Collections
             {
                 // First bar.
                 var result = calculator.GetRoundTime(bar.TimeClose);
-                bar.TicksClose = result.Ticks;
-                var newInitBar = new Bar(bar.Open, bar.Open, bar.Open, bar.Open, 0, bar.TicksClose, 0);
+                var newInitBar = new Bar(bar.Open, bar.Open, bar.Open, bar.Open, 0, result.Ticks, 0);
                 barChunk[++lastIndex] = newInitBar;
             }
 

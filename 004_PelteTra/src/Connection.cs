@@ -20,7 +20,13 @@ namespace PelteTra
         {
             CONNECTED = 0,
             DISCONNECTED,
-            CONNECTION_INITIATED
+            CONNECTION_INITIATED,
+            Connected = CONNECTED,
+            Disconnected = DISCONNECTED,
+            Connecting = CONNECTION_INITIATED,
+            CONNECTION_STATE_CONNECTED = CONNECTED,
+            CONNECTION_STATE_DISCONNECTED = DISCONNECTED,
+            CONNECTION_STATE_CONNECTING = CONNECTION_INITIATED
         }
 
         public enum eAlertField
@@ -48,7 +54,8 @@ namespace PelteTra
             LOG_INFO = 4,
             LOG_TRACE = 5,
             LOG_DEBUG = 6,
-            LOG_BINARY_TRACE = 7
+            LOG_BINARY_TRACE = 7,
+            LOGTRADES = LOG_TRACE
         }
 
         [Flags]
@@ -59,7 +66,15 @@ namespace PelteTra
             DISABLE_CANCEL_ORDER_CACHING = (1 << 1),
             DISABLE_MO_ORDER_REQUEST = (1 << 2),
             DISABLE_UPDATE_TIMER = (1 << 3),
-            USE_LOCAL_SYMBOL_CACHE = (1 << 4)
+            USE_LOCAL_SYMBOL_CACHE = (1 << 4),
+            AUTOLOGIN = (1 << 5),
+            IQUOTES = (1 << 6),
+            RECONNECT = (1 << 7),
+            CONNECTION_FL_DO_NOT_MERGE_ORDERS_WITH_QUOTES = DISABLE_MERGE_ORDERS_WITH_PRICES,
+            CONNECTION_FL_DO_NOT_CACHE_CANCELED_ORDERS = DISABLE_CANCEL_ORDER_CACHING,
+            CONNECTION_FL_DO_NOT_REQUEST_ORDERS_HISTORY = DISABLE_MO_ORDER_REQUEST,
+            CONNECTION_FL_USE_LOCAL_SYMBOLS_CACHE = USE_LOCAL_SYMBOL_CACHE,
+            CONNECTION_FL_AUTOLOGIN = AUTOLOGIN
         }
 
         public enum eFeedType

@@ -185,6 +185,79 @@ namespace PelteTra
             return null;
         }
 
+        /// <summary>
+        /// Adds the listener and replays what the cache holds for the portfolio; the first listener
+        /// of a portfolio asks the server for it.
+        /// </summary>
+        public unsafe void subscribePortfolio(string portfolioName, IPortfolioListener listener)
+        {
+            bool first;
+            try
+            {
+                this.mPortfolioMonitor.AcquireWriterLock(-1);
+                if (!this.mPortfolioSubscribers.TryGetValue(portfolioName, out var listeners))
+                    this.mPortfolioSubscribers.Add(portfolioName, listeners = new List<IPortfolioListener>());
+                if (listeners.Contains(listener))
+                    return;
+                first = listeners.Count == 0;
+                listeners.Add(listener);
+            }
+            finally
+            {
+                this.mPortfolioMonitor.ReleaseWriterLock();
+            }
+            List<MyOrder> orders = this.mPortfolioCache.GetMyOrders(portfolioName);
+            if (orders.Count > 0)
+                listener.SetMyOrders(orders);
+            List<OpenPos> positions = this.mPortfolioCache.GetMyOpenPos(portfolioName);
+            if (positions.Count > 0)
+                listener.SetOpenPos(positions);
+            List<MyTrade> trades = this.mPortfolioCache.GetMyTrades(portfolioName);
+            if (trades.Count > 0)
+                listener.SetMyTrades(trades);
+            List<ClosePos> closed = this.mPortfolioCache.GetMyClosePos(portfolioName);
+            if (closed.Count > 0)
+                listener.SetClosePos(closed);
+            if (this.mPortfolioCache.GetMyPortfolio(portfolioName, out Portfolio portfolio))
+                listener.SetMyPortfolio(portfolio);
+            if (first)
+                JellyQueuedInstance.Get(this.mJellyInstance)?.Send("SUB", "P", portfolioName,
+                    (this.mConnection.Flags & Connection.eFlags.DISABLE_MO_ORDER_REQUEST) != 0);
+        }
+
+        /// <summary>
+        /// Removes the listener; when the portfolio has none left the server stops sending it.
+        /// </summary>
+        public unsafe void unsubscribePortfolio(string portfolioName, IPortfolioListener listener)
+        {
+            try
+            {
+                this.mPortfolioMonitor.AcquireWriterLock(-1);
+                if (!this.mPortfolioSubscribers.TryGetValue(portfolioName, out var listeners) || !listeners.Remove(listener) || listeners.Count > 0)
+                    return;
+            }
+            finally
+            {
+                this.mPortfolioMonitor.ReleaseWriterLock();
+            }
+            JellyQueuedInstance.Get(this.mJellyInstance)?.Send("UNSUB", "P", portfolioName);
+        }
+
+        /// <summary>
+        /// Merges a quote into the cached orders (last price, which trailing stops follow) and open
+        /// positions (bid, ask, price), and passes on those that changed.
+        /// </summary>
+        public void MergePricesCb(Quote quote, Connection.eFlags flags)
+        {
+            if ((flags & Connection.eFlags.DISABLE_MERGE_ORDERS_WITH_PRICES) != 0)
+                return;
+            this.mPortfolioCache.MergeQuote(quote, out var orders, out var positions);
+            foreach (KeyValuePair<string, List<MyOrder>> item in orders)
+                this.fireOrdersDelegate(item.Key, item.Value);
+            foreach (KeyValuePair<string, List<OpenPos>> item in positions)
+                this.fireOpenPosDelegate(item.Key, item.Value);
+        }
+
         public void CleanPortfolioSubscribers()
         {
             try

@@ -119,7 +119,7 @@ namespace TradeServer
         public Server(string dataFile, int tickMs)
         {
             this.tickMs = tickMs;
-            dataFile = !string.IsNullOrEmpty(dataFile) ? dataFile : Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "TradeServer.txt");
+            dataFile = !string.IsNullOrEmpty(dataFile) ? dataFile : Path.Combine(Path.GetDirectoryName(new Uri(typeof(Server).Assembly.CodeBase).LocalPath), "TradeServer.txt");
             foreach (var line in File.ReadAllLines(dataFile, Encoding.UTF8))
             {
                 if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
@@ -272,7 +272,7 @@ namespace TradeServer
                     s.Subs.Remove(f[1] + "|" + Uri.UnescapeDataString(f[2]) + "|" + Uri.UnescapeDataString(f.Length > 3 && f[1] != "P" ? f[3] : ""));
                     break;
                 case "PFREQ":
-                    foreach (var pf in f[1].Split('|').Select(Uri.UnescapeDataString).Where(s.User.Portfolios.Contains))
+                    foreach (var pf in Uri.UnescapeDataString(f[1]).Split('|').Where(s.User.Portfolios.Contains))
                         SendPortfolio(s, pf);
                     break;
                 case "HIST":
@@ -408,7 +408,7 @@ namespace TradeServer
             if (!s.User.Portfolios.Contains(o.Pf)) error = "Нет доступа к счету " + o.Pf;
             else if (!secs.TryGetValue(o.Sec, out var sec) || sec.Exchange != o.Exch) error = "Неизвестный инструмент " + o.Sec;
             else if (o.Amount <= 0) error = "Неверное количество";
-            else if (o.Type == 8 && !positions.TryGetValue(o.Pf + "|" + o.Sec, out _)) error = "Нет позиции для исполнения";
+            else if (o.Type == 8 && (!positions.TryGetValue(o.Pf + "|" + o.Sec, out var held) || held.Qty == 0)) error = "Нет позиции для исполнения";
             else if ((o.Type == 2 || o.Type == 4 || o.Type == 7) && Math.Abs(o.Price / sec.Step - Math.Round(o.Price / sec.Step)) > 1e-6)
                 error = "Цена не кратна шагу " + sec.Step.ToString(CultureInfo.InvariantCulture);
             if (error != null)
@@ -416,6 +416,7 @@ namespace TradeServer
                 Send(s, "RES", f[1], 0, o.Mark, false, error);
                 return;
             }
+            if (o.Type == 8) o.Action = positions[o.Pf + "|" + o.Sec].Qty > 0 ? 2 : 1;
             o.Id = nextOrder++;
             orders.Add(o);
             Send(s, "RES", f[1], o.Id, o.Mark, true, "Заявка " + o.Id + " принята");
@@ -730,8 +731,9 @@ namespace TradeServer
         }
 
         /// <summary>
-        /// Bars ending at the given time, newest first. Before the server started they come from the
-        /// reference curve; after it, from the minute bars of the prices it has made.
+        /// Bars up to the given time, newest first, each stamped with the end of its period. Before the
+        /// server started they come from the reference curve; after it, from the minute bars of the
+        /// prices it has made.
         /// </summary>
         void History(Session session, string ctx, string code, long interval, DateTime to, int count)
         {
@@ -772,7 +774,7 @@ namespace TradeServer
                     volume += m[4];
                 }
                 if (prices.Count == 0) continue;
-                bars.Add(Rec(start, prices[0], prices.Max(), prices.Min(), prices[prices.Count - 1], volume));
+                bars.Add(Rec(end, prices[0], prices.Max(), prices.Min(), prices[prices.Count - 1], volume));
             }
             Send(session, "HIST", ctx, 0, "", List(bars));
         }

@@ -127,7 +127,7 @@ namespace PelviZa
                 {
                     price = curLevel.Price,
                     volume = curLevel.Volume,
-                    type = OrderType.sellOrder
+                    type = BidAsk.OrderType.sellOrder
                 });
             }
 
@@ -139,7 +139,7 @@ namespace PelviZa
                 {
                     price = curLevel.Price,
                     volume = curLevel.Volume,
-                    type = OrderType.buyOrder
+                    type = BidAsk.OrderType.buyOrder
                 });
             }
 

@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 using PelteTra;
-using EVNORIADataModel;
+using Bar = PelteTra.Bar;
 using PelraTro.Collections;
 using PelraTro.Model;
 using PelraTro.ObjectPool;

@@ -10,7 +10,6 @@ using Bar = PelteTra.Bar;
 using System.Linq;
 using static PelteTra.Connection;
 using static PelteTra.ConnectionStatus;
-using static PelteTra.DataStruct;
 using static PelteTra.Security;
 using static PelteTra.Alert;
 using static PelteTra.MyOrder;
@@ -21,8 +20,6 @@ using System.Text;
 
 namespace PelviZa
 {
-    public delegate void ConnectionCallbackDelegate(bool isConnected);
-
     public class MatrixConnector : IMatrixConnector, IDisposable
     {
         private ConnectionInfo connectionInfo;
@@ -587,16 +584,13 @@ namespace PelviZa
 
         /// <summary>
         /// Re-encodes server error text for display. When the process default code page is already
-        /// koi8 or windows-1251, the text is returned unchanged.
+        /// koi8, windows-1251 or UTF-8 (Mono), the text is returned unchanged.
         /// </summary>
         private static string GetDecodingString(string message)
         {
-            // Encoding.GetEncoding(0) and windows-1251 need the code-pages provider on .NET 6.
-            // Registering it again on later calls is harmless.
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             var encoding = Encoding.GetEncoding(0);
             var codename = encoding.BodyName;
-            if (codename == "koi8-r" || codename == "koi8" || codename == "windows-1251")
+            if (codename == "koi8-r" || codename == "koi8" || codename == "windows-1251" || codename == "utf-8")
             {
                 return message;
             }
@@ -1780,7 +1774,7 @@ namespace PelviZa
         {
             if (!CheckOrder(ref portfolioName, exchangeName, symbol, orderAction, quantity, out var slippage, out var message))
             {
-                message = GetErrorOrderMessage(message, symbol, portfolioName, quantity, orderAction, OrderType.OT_Iceberg,
+                message = GetErrorOrderMessage(message, symbol, portfolioName, quantity, orderAction, OrderType.OT_RepoCC,
                        entryPrice, 0);
 
                 report(0, mark_id, false, message);

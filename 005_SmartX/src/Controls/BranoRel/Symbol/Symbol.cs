@@ -4,6 +4,7 @@ namespace SmartX.Controls.BranoRel.Symbol
     using PelteTra;
     using PelraTro.Collections;
     using PelraTro.Model;
+    using Bar = PelraTro.Model.Bar;
 
     /// <summary>
     /// The instrument.

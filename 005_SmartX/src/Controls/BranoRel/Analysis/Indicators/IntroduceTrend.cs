@@ -4,7 +4,6 @@ using System.Linq;
 
 using SmartX.Common;
 using PelraTro.ObjectPool;
-using SmartX.Data;
 
 #region Indicator code
 

@@ -1,5 +1,3 @@
-using EVNORIADataModel;
-using SmartX.Controls.BranoRel.Analysis.Settings;
 
 namespace SmartX.Controls.BranoRel.Analysis.Indicators.CustomIndicators
 {

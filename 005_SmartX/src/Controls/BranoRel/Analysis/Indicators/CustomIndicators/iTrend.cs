@@ -1,7 +1,5 @@
 using System.Drawing;
-using SmartX.Controls.BranoRel.Analysis.Settings;
 using System.Windows.Forms;
-using EVNORIADataModel.Model;
 
 namespace SmartX.Controls.BranoRel.Analysis.Indicators.CustomIndicators
 {

@@ -1,6 +1,4 @@
 using System.Drawing;
-using SmartX.Controls.BranoRel.Analysis.Settings;
-using EVNORIADataModel.Model;
 using System.Drawing.Design;
 using SmartX.Common;
 using System.Windows.Forms;

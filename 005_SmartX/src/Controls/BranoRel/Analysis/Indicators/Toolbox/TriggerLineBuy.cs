@@ -1,6 +1,4 @@
 using System;
-using SmartX.Controls.BranoRel.Analysis.Settings;
-using PelraTro.Utility;
 using SmartX.Common;
 using System.Windows.Forms;
 using PelraTro.ObjectPool;

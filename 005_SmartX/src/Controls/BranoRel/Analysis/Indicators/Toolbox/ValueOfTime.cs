@@ -1,5 +1,4 @@
 using System;
-using SmartX.Controls.BranoRel.Analysis.Settings;
 using PelraTro.ObjectPool;
 
 namespace SmartX.Controls.BranoRel.Analysis.Indicators.Toolbox

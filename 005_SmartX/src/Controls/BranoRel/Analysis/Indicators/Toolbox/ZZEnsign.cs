@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using SmartX.Controls.BranoRel.Analysis.Settings;
 using SmartX.Common;
 using PelraTro.ObjectPool;
 

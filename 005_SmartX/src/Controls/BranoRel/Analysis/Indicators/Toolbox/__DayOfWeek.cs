@@ -1,5 +1,4 @@
 using System;
-using SmartX.Controls.BranoRel.Analysis.Settings;
 using System.Linq;
 using SmartX.Common;
 using PelraTro.ObjectPool;

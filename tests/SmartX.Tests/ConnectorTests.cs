@@ -182,6 +182,19 @@ namespace SmartX.Tests
         }
 
         [Fact]
+        public void LostServer_IsReportedAndMayBeRetried()
+        {
+            using (var s = new Session("demo", "demo"))
+            {
+                s.Server.Stop();
+                s.Until(() => !s.Connector.Connected, "the loss");
+                Assert.Equal(ConnectionStatus.ErrorCode.NETWORK_ERROR, s.Connector.Connection.Status.errorCode);
+                Assert.Contains(s.Connector.Errors, e => e.StartsWith("Ошибка соединения: -3"));
+                Assert.True(s.Connector.CanConnect());
+            }
+        }
+
+        [Fact]
         public void Subscriptions_DeliverQuotesTicksAndDom()
         {
             using (var s = new Session("demo", "demo"))

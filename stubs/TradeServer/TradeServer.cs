@@ -251,7 +251,7 @@ namespace TradeServer
         {
             if (f[0] == "LOGIN")
             {
-                Login(s, Uri.UnescapeDataString(f[1]), Uri.UnescapeDataString(f[2]));
+                Login(s, Uri.UnescapeDataString(f[1]), Uri.UnescapeDataString(f[2]), f.Length > 4 && (L(f[4]) & 16) != 0);
                 return;
             }
             if (s.User == null) return;
@@ -352,7 +352,8 @@ namespace TradeServer
             }
         }
 
-        void Login(Session s, string login, string password)
+        /// <summary>A client that keeps the exchanges and securities in a local cache is not sent them.</summary>
+        void Login(Session s, string login, string password, bool cachedSymbols)
         {
             if (!users.TryGetValue(login, out var user) || user.Password != password)
             {
@@ -361,8 +362,8 @@ namespace TradeServer
                 return;
             }
             s.User = user;
-            foreach (var e in exchanges) Send(s, "EXCH", e[0], e[1], e[2]);
-            foreach (var c in secs.Values)
+            foreach (var e in exchanges.Where(e => !cachedSymbols)) Send(s, "EXCH", e[0], e[1], e[2]);
+            foreach (var c in secs.Values.Where(c => !cachedSymbols))
             {
                 // EQ price steps go out as a count of decimal places, as the exchange publishes them.
                 var step = c.Exchange == "EQ" ? Math.Round(-Math.Log10(c.Step)) : c.Step;

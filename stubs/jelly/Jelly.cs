@@ -170,6 +170,14 @@ namespace jelly
                     throw new SocketException((int)SocketError.TimedOut);
                 client.EndConnect(connect);
                 client.NoDelay = true;
+                // With USE_LOCAL_SYMBOL_CACHE the exchanges and securities of the last login to this
+                // server are read from the cache, and the server is asked not to send them.
+                var cache = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SmartX",
+                    "symbols-" + host + "-" + port + ".txt");
+                var useCache = (flags & UseLocalSymbolCache) != 0;
+                var fromCache = useCache && File.Exists(cache);
+                if (!fromCache) flags &= ~UseLocalSymbolCache;
+                var symbols = new List<string>();
                 lock (sync)
                 {
                     if (tcp != client) return;
@@ -190,9 +198,17 @@ namespace jelly
                         case "PONG":
                             Interlocked.Exchange(ref pingTicks, DateTime.Now.Ticks - long.Parse(record[1], CultureInfo.InvariantCulture));
                             continue;
+                        case "EXCH":
+                        case "SEC":
+                            symbols.Add(line);
+                            break;
                         case "LOGON":
                             Interlocked.Exchange(ref serverOffset, long.Parse(record[2], CultureInfo.InvariantCulture) - DateTime.Now.Ticks);
                             Log(client, 4, "Logged on as " + login);
+                            if (fromCache)
+                                foreach (var cached in File.ReadAllLines(cache, Encoding.UTF8)) Queue(client, cached.Split('\t'));
+                            else if (useCache)
+                                SaveCache(cache, symbols);
                             Queue(client, record);
                             lock (sync)
                             {
@@ -218,6 +234,21 @@ namespace jelly
             catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException || ex is InvalidOperationException)
             {
                 Queue(client, "NETERR", ((int)SocketError.ConnectionAborted).ToString(CultureInfo.InvariantCulture), Uri.EscapeDataString(ex.Message));
+            }
+        }
+
+        private const int UseLocalSymbolCache = 1 << 4;
+
+        private void SaveCache(string path, List<string> lines)
+        {
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllLines(path, lines, Encoding.UTF8);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                inbox.Enqueue(new[] { "LOG", Uri.EscapeDataString("Symbol cache not saved: " + ex.Message) });
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using PelraTro.Collections;
@@ -25,7 +26,11 @@ namespace SmartX.Tests
             public readonly List<string> Errors = new List<string>();
             public readonly List<(long id, bool ok, string text)> Results = new List<(long, bool, string)>();
 
-            public Connector() : base(1000, 1000) { }
+            public Connector(Connection.eFlags flags) : base(1000, 1000)
+            {
+                // As the terminal's connector starts it.
+                InitializeConnectionInner("SMARTX/TEST", Connection.eLogLevel.LOG_INFO, Connection.eFlags.CONNECTION_FL_AUTOLOGIN | flags);
+            }
 
             protected override void OnConnectionError(string errorMessage) => Errors.Add(errorMessage);
 
@@ -59,18 +64,23 @@ namespace SmartX.Tests
         private sealed class Session : IDisposable
         {
             public readonly TradeServer.Server Server = new TradeServer.Server(null, 20);
-            public readonly Connector Connector = new Connector();
+            public readonly Connector Connector;
             public readonly Recorder Recorder = new Recorder();
             public readonly int Port;
 
-            public Session()
+            public Session(Connection.eFlags flags = Connection.eFlags.FLAGS_CLEAR)
             {
                 InitPools();
                 Port = Server.Start(0);
-                Connector.InitializeConnection("SMARTX/TEST");
+                Connector = new Connector(flags);
             }
 
             public Session(string login, string password) : this()
+            {
+                Login(login, password);
+            }
+
+            public void Login(string login, string password)
             {
                 Connector.Connect(new ConnectionData("127.0.0.1", Port, login, password));
                 Until(() => Connector.Connected, "connected");
@@ -178,6 +188,30 @@ namespace SmartX.Tests
                 s.Until(() => !s.Connector.Connected, "the disconnect");
                 Assert.Empty(s.Connector.Errors);
                 Assert.False(s.Connector.CanConnect());
+            }
+        }
+
+        [Fact]
+        public void LocalSymbolCache_GivesTheSecuritiesOfTheNextLogin()
+        {
+            using (var s = new Session(Connection.eFlags.CONNECTION_FL_USE_LOCAL_SYMBOLS_CACHE))
+            {
+                var cache = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SmartX", "symbols-127.0.0.1-" + s.Port + ".txt");
+                try
+                {
+                    s.Login("demo", "demo");
+                    Assert.Equal(7, s.Connector.GetSymbolsCount());
+                    // The next login reads the cache, so a security left out of it is not known.
+                    File.WriteAllLines(cache, File.ReadAllLines(cache).Where(line => !line.Contains("\tLKOH\t")));
+                    s.Connector.Disconnect();
+                    s.Login("demo", "demo");
+                    Assert.Equal(6, s.Connector.GetSymbolsCount());
+                    Assert.Null(s.Connector.GetSymbol("LKOH"));
+                }
+                finally
+                {
+                    File.Delete(cache);
+                }
             }
         }
 

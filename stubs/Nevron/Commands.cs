@@ -249,7 +249,10 @@ namespace Nevron.UI.WinForm.Controls
         {
             PaletteHelper.Apply(this, palette, p, false);
             if (strip != null)
+            {
                 strip.BackColor = BackColor;
+                strip.ForeColor = ForeColor;
+            }
         }
 
         private void Rebuild()
@@ -262,7 +265,9 @@ namespace Nevron.UI.WinForm.Controls
                 {
                     Dock = DockStyle.Fill,
                     GripStyle = hasGripper ? ToolStripGripStyle.Visible : ToolStripGripStyle.Hidden,
+                    RenderMode = ToolStripRenderMode.System,
                     BackColor = BackColor,
+                    ForeColor = ForeColor,
                     CanOverflow = true
                 };
                 Controls.Add(strip);

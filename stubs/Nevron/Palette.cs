@@ -276,7 +276,12 @@ namespace Nevron.UI.WinForm.Controls
         internal static void Register(NControlBase control)
         {
             lock (Controls)
+            {
+                // Controls that are gone are dropped now and then, so the list stays as long as the live ones.
+                if (Controls.Count > 0 && Controls.Count % 512 == 0)
+                    Controls.RemoveAll(r => !r.TryGetTarget(out var c) || ((Control)c).IsDisposed);
                 Controls.Add(new WeakReference<NControlBase>(control));
+            }
         }
     }
 

@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Windows.Forms;
 using JetBrains.Annotations;
+using ICultureListener = SmartX.Common.ICultureListener;
 
 namespace SmartX
 {
@@ -24,7 +25,7 @@ namespace SmartX
 		[NotNull]
 		private static string VocPath
 		{
-			get { return Application.StartupPath + "\\"; }
+			get { return Application.StartupPath + System.IO.Path.DirectorySeparatorChar; }
 		}
 
 		public static event EventHandler CultureChanged;

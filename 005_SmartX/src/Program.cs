@@ -470,7 +470,7 @@ namespace SmartX
         /// </summary>
         /// <param name="text"></param>
         /// <param name="outputIcon"></param>
-        public static void ShowAlertMessage(string text, OutputIcon outputIcon, string timeStr)
+        public static void ShowAlertMessage(string text, OutputIcon outputIcon, string timeStr = "")
         {
             // Messages sent before MainForm exists, or after it has been cleared, are dropped.
             if (MainForm == null)
@@ -1116,6 +1116,10 @@ namespace SmartX
         /// <param name="e"></param>
         public static void NTextBox_carret(NTextBox sender, EventArgs e)
         {
+            // The caret calls are user32; elsewhere the toolkit draws the text box caret itself.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return;
+
             //лучше делать в событии GotFocus, тогда будет показываться каретка только когда есть фокус
             //в противном случае не уверен, что не появится каретка, например, при перетаскивании окна в другое место...
             
@@ -1144,6 +1148,10 @@ namespace SmartX
 
         public static void TextBox_carret(TextBox sender, EventArgs e)
         {
+            // The caret calls are user32; elsewhere the toolkit draws the text box caret itself.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return;
+
             //лучше делать в событии GotFocus, тогда будет показываться каретка только когда есть фокус
             //в противном случае не уверен, что не появится каретка, например, при перетаскивании окна в другое место...
 

@@ -131,6 +131,41 @@ namespace SmartX.Forms
 
 		#endregion
 
+		#region Вызов в потоке окна
+
+		/// <summary>
+		/// Runs the action on this window's thread: at once when called there, otherwise queued
+		/// without waiting. A window that is closed or has no handle yet drops a queued call.
+		/// </summary>
+		public void TryInvoke(Action action)
+		{
+			TryInvoke((Delegate)action);
+		}
+
+		public void TryInvoke(Delegate method, params object[] args)
+		{
+			if (IsDisposed)
+				return;
+			if (!InvokeRequired)
+			{
+				if (method is Action action)
+					action();
+				else
+					method.DynamicInvoke(args);
+				return;
+			}
+			try
+			{
+				BeginInvoke(method, args);
+			}
+			catch (InvalidOperationException)
+			{
+				// The handle was destroyed between the check and the call.
+			}
+		}
+
+		#endregion
+
 		#region Private Static Methods
 
 		internal static Rectangle GetMaxScreenBounds()

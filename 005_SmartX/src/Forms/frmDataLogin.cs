@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
 using SmartX;
 using SmartX.Common;
-using SmartX.ITINDataModel;
 
 namespace SmartX.Forms
 {
@@ -37,8 +36,11 @@ namespace SmartX.Forms
 		}
 		#region Код формы
 
-		[DllImport("kernel32")]
-		public static extern int GetTickCount();
+		// Milliseconds since start, from the managed clock rather than kernel32.
+		public static int GetTickCount()
+		{
+			return Environment.TickCount;
+		}
 
 		private frmDataLogin(bool wait = false)
 		{
@@ -145,6 +147,18 @@ namespace SmartX.Forms
 		private static bool IsJellyBadUnauthorizedMessage(string errorMessage)
 		{
 			return errorMessage.StartsWith("Not autorized") || errorMessage.StartsWith("Not authorized");
+		}
+
+		/// <summary>
+		/// Auto-reconnect: presses OK in the open login dialog, or, with no dialog open, connects
+		/// again with the server and credentials accepted last time.
+		/// </summary>
+		internal static void ClickOk()
+		{
+			if (form != null && !form.IsDisposed && form.Visible && !form.onlyWait)
+				form.cmdOK_Click(form, EventArgs.Empty);
+			else if (connectDelegate != null)
+				connectDelegate.Invoke();
 		}
 
 		internal static void CloseDlg()
@@ -419,9 +433,11 @@ namespace SmartX.Forms
 			//List of tasks
 			List<Task> tasks = new List<Task>();
 
+			// The proxies are timed only when the fastest of them is to be picked; a chosen custom
+			// server needs no timing.
 			foreach (var conn in Program.ConnectionInfos)
 			{
-				if (conn.Server == proxyAddr1 || conn.Server == proxyAddr2)
+				if (fastServerName == "" && (conn.Server == proxyAddr1 || conn.Server == proxyAddr2))
 				{
 					// Each task is a Task<resTask>, which is why the loop below casts it to read
 					// the time and server name.
@@ -442,8 +458,8 @@ namespace SmartX.Forms
 				foreach (Task task in tasks)
 				{
 					var t = (task as Task<resTask>)?.Result.timeTask;
-					// -1 marks a timeout, so that proxy is never picked and its time is not
-					// reported.
+					// -1 marks a timeout or a failed connect, so that proxy is never picked and its
+					// time is not reported.
 					if (t != -1)
 					{
 						if (t < minTime)
@@ -485,9 +501,11 @@ namespace SmartX.Forms
 
 				// The timeout completes a separate task, and WhenAny picks whichever finishes
 				// first, so the connect is never waited on for longer than 5 seconds.
-				await using (timeoutCancellation.Token.Register(() => source.TrySetResult(true)))
+				using (timeoutCancellation.Token.Register(() => source.TrySetResult(true)))
 				{
-					if (await Task.WhenAny(connectTask, source.Task) != connectTask)
+					// A connect that failed (refused, unknown host) counts like a timeout, however
+					// fast it failed.
+					if (await Task.WhenAny(connectTask, source.Task) != connectTask || connectTask.IsFaulted)
 					{
 						resT.timeTask = -1;
 						return resT;
@@ -503,6 +521,10 @@ namespace SmartX.Forms
 			{
 				Console.WriteLine(e.Message);
 				resT.timeTask = 100000;
+			}
+			catch (SocketException)
+			{
+				resT.timeTask = -1;
 			}
 
 			return resT;

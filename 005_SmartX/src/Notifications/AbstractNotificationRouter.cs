@@ -22,22 +22,16 @@ namespace SmartX.Notifications
             [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
             public static extern IntPtr SetThreadAffinityMask(IntPtr handle, IntPtr mask);
 
+            // The managed Stopwatch counter reads the same high-resolution clock on every
+            // platform.
             public static long GetFrequency()
             {
-                long frequency;
-                if (QueryPerformanceFrequency(out frequency) == false)
-                {
-                    throw new Exception("QueryPerformanceFrequency() failed");
-                }
-                return frequency;
+                return Stopwatch.Frequency;
             }
 
             public static long GetHiResCounter()
             {
-                long counter = 0;
-                // The return value is ignored. On failure the counter stays 0.
-                QueryPerformanceCounter(out counter);
-                return counter;
+                return Stopwatch.GetTimestamp();
             }
         }
         #endregion
@@ -80,14 +74,13 @@ namespace SmartX.Notifications
                     }
                     catch (Exception e)
                     {
-                        // Only the message is logged, and the first argument is the router type
-                        // rather than the notification type.
-                        Trace.TraceError("Event with name {0} raized exception = {1}.", this.GetType().Name, e.Message);
+                        // Only the message is logged.
+                        Trace.TraceError("Event with name {0} raized exception = {1}.", notification.NotificationType, e.Message);
                     }
                 }
                 else
                 {
-                    Trace.TraceError("Event with name {0} not found in Type = {1}.", this.GetType().Name, notification.NotificationType);
+                    Trace.TraceError("Event with name {0} not found in Type = {1}.", notification.NotificationType, this.GetType().Name);
                 }
             }
         }

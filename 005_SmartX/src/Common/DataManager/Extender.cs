@@ -2,7 +2,6 @@ using PelteTra;
 using SmartX.Common.Helpers;
 using SmartX.Common.PortfolioCalculator;
 using SmartX.Controls.TableControl.TableControl;
-using SmartX.Controls.TableControl.TableQuotesControl;
 
 namespace SmartX.Common.DataManager
 {

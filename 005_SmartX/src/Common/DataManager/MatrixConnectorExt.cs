@@ -503,7 +503,7 @@ namespace SmartX.Common.DataManager
       // risk-management preamble; otherwise it gets a short one-line order description.
       if (!Settings.Default.MessagesToLog)
         return L.T("Данный приказ не может быть передан на сервер брокера, поскольку противоречит Вашим настройкам риск-менеджмента!\r\n") + prevMessage;
-      return MStringBuilder.GetShortOrderDescr(symbol, portfolio, amount, orderAction, type, limitPrice) + " " + prevMessage;
+      return MStringBuilder.GetShortOrderDescr(symbol, portfolio, amount, orderAction, type, limitPrice, stopPrice) + " " + prevMessage;
     }
 
     protected override string GetErrorTakeStopOrderMessage(string prevMessage, string symbol, string portfolio, int amount, MyOrder.OrderAction orderAction, double priceTake, double priceStop)
@@ -726,7 +726,7 @@ namespace SmartX.Common.DataManager
       {
         if (Settings.Default.MessagesToLog)
         {
-          var shortOrderDescr = MStringBuilder.GetShortOrderDescr(symbol, portfolioName, quantity, orderAction, MyOrder.OrderType.STOP, stopPrice);
+          var shortOrderDescr = MStringBuilder.GetShortOrderDescr(symbol, portfolioName, quantity, orderAction, MyOrder.OrderType.STOP, 0.0, stopPrice);
           var str = shortOrderDescr + " " + message;
           Program.ShowAlertMessage(str, OutputIcon.Warning, "");
         }
@@ -744,7 +744,7 @@ namespace SmartX.Common.DataManager
         {
           if (Settings.Default.MessagesToLog)
           {
-            var shortOrderDescr = MStringBuilder.GetShortOrderDescr(symbol, portfolioName, quantity, orderAction, MyOrder.OrderType.STOP, stopPrice);
+            var shortOrderDescr = MStringBuilder.GetShortOrderDescr(symbol, portfolioName, quantity, orderAction, MyOrder.OrderType.STOP, 0.0, stopPrice);
             var str = shortOrderDescr + " " + message;
             Program.ShowAlertMessage(str, OutputIcon.Warning, "");
           }

@@ -7,6 +7,7 @@ using static SmartX.Tests.Indicators.IndicatorBench;
 namespace SmartX.Tests.Indicators
 {
     /// <summary>Moving averages, MACD, Bollinger bands and the digital filters, on Close 10 11 12 11 10 11 13 12.</summary>
+    [Collection(IndicatorCollection.Name)]
     public class AverageTests
     {
         private const double N = double.NaN;

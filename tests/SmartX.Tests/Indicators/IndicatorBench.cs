@@ -12,6 +12,16 @@ using Symbol = SmartX.Controls.BranoRel.Symbol.Symbol;
 namespace SmartX.Tests.Indicators
 {
     /// <summary>
+    /// The indicator tests run one at a time, apart from the others: the vectors and bars rent
+    /// from shared pools.
+    /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public class IndicatorCollection
+    {
+        public const string Name = "Indicators";
+    }
+
+    /// <summary>
     /// One symbol's minute bars and its analyzer, as a chart sets them up; computes the named
     /// functions through IndicatorManager with some parameters changed.
     /// </summary>

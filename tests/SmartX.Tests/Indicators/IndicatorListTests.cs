@@ -8,6 +8,7 @@ using static SmartX.Tests.Indicators.IndicatorBench;
 namespace SmartX.Tests.Indicators
 {
     /// <summary>The chart's indicator list, each indicator computed as a chart figure computes it.</summary>
+    [Collection(IndicatorCollection.Name)]
     public class IndicatorListTests
     {
         private const int BarCount = 120;

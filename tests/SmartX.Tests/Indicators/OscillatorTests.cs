@@ -8,6 +8,7 @@ namespace SmartX.Tests.Indicators
     /// Oscillators on Close 10 11 12 11 10 11 13 12, High = Close + 1, Low = Close - 1, volumes
     /// 100 200 150 300 250 100 400 200.
     /// </summary>
+    [Collection(IndicatorCollection.Name)]
     public class OscillatorTests
     {
         private const double N = double.NaN;

@@ -9,6 +9,7 @@ namespace SmartX.Tests.Indicators
     /// Trend indicators and signals on Close 10 11 12 11 10 11 13 12, High = Close + 1,
     /// Low = Close - 1 (true range 2, 3 on the jump to 13).
     /// </summary>
+    [Collection(IndicatorCollection.Name)]
     public class TrendTests
     {
         private const double N = double.NaN;

@@ -4,6 +4,7 @@ using static SmartX.Tests.Indicators.IndicatorBench;
 namespace SmartX.Tests.Indicators
 {
     /// <summary>Volume indicators.</summary>
+    [Collection(IndicatorCollection.Name)]
     public class VolumeTests
     {
         private const double N = double.NaN;

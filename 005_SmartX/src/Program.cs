@@ -492,8 +492,9 @@ namespace SmartX
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             // GetEncoding(0) returns the system default encoding.
             var encode = Encoding.GetEncoding(0).BodyName;
-            // Under these encodings the message is returned unchanged.
-            if (encode == "koi8-r" || encode == "koi8" || encode == "windows-1251")
+            // Under these encodings the message is returned unchanged; a UTF-8 system (Linux)
+            // holds Cyrillic as it is too.
+            if (encode == "koi8-r" || encode == "koi8" || encode == "windows-1251" || encode == "utf-8")
             {
                 return message;
             }

@@ -19,6 +19,12 @@ namespace Nevron.UI.WinForm.Controls
     /// <summary>A page of a tab control; its caption is its <see cref="Control.Text"/>.</summary>
     public class NTabPage : Panel
     {
+        /// <summary>Inside a tab control a page shows exactly when it is the selected one.</summary>
+        protected override void SetVisibleCore(bool value)
+        {
+            base.SetVisibleCore(Parent is NTabControl owner ? owner.SelectedTab == this : value);
+        }
+
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);

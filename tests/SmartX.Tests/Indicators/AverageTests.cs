@@ -28,6 +28,19 @@ namespace SmartX.Tests.Indicators
         }
 
         [Fact]
+        public void AnEditedParameterRecomputesTheWholeSeries()
+        {
+            var bench = Standard();
+            var ma = IndicatorManager.CreateFunction("MA");
+            var figure = ma.Parameters.Select(p => p.Clone()).ToArray();
+            var period = (IParameterValueBase)figure.Single(p => p.Name == "Period");
+            period.ValueObject = 3;
+            ma.Compute(bench.Analyzer, figure, figure);
+            period.ValueObject = 2;
+            AssertValues(new[] { N, 10.5, 11.5, 11.5, 10.5, 10.5, 12, 12.5 }, Values(ma.Compute(bench.Analyzer, figure, figure)));
+        }
+
+        [Fact]
         public void MacdSignalAndOscillatorFollowTheAverages()
         {
             var bench = Standard();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
 
 using SmartX.Common;
 
@@ -107,12 +108,37 @@ namespace SmartX.Controls.BranoRel.Analysis
         }
 
         /// <summary>
+        /// The parameter values each caller last computed with.
+        /// </summary>
+        private static readonly ConditionalWeakTable<object, string> CallerSettings = new ConditionalWeakTable<object, string>();
+
+        /// <summary>
         /// Computes this function with the given parameters, each of its own parameters being
         /// replaced by the given one of the same name: the source function of each vector
         /// parameter is computed first (with that parameter's nested parameters), then this
-        /// function. Results are cached in the analyzer per caller.
+        /// function. Results are cached in the analyzer per caller and extended bar by bar, so
+        /// when the caller's values have changed since its last call the cache starts over.
         /// </summary>
         internal IVector Compute(Analyzer analyzer, object caller, IList<Parameter> values)
+        {
+            var settings = new StringBuilder();
+            foreach (var parameter in values)
+                settings.Append(parameter.Name).Append('=').Append(parameter.ValueString).Append(';');
+            lock (CallerSettings)
+            {
+                string last;
+                if (CallerSettings.TryGetValue(caller, out last))
+                {
+                    if (last != settings.ToString())
+                        analyzer.ClearCache();
+                    CallerSettings.Remove(caller);
+                }
+                CallerSettings.Add(caller, settings.ToString());
+            }
+            return ComputeWith(analyzer, caller, values);
+        }
+
+        private IVector ComputeWith(Analyzer analyzer, object caller, IList<Parameter> values)
         {
             int vectorCount = 0, valueCount = 0;
             foreach (var parameter in parameters)
@@ -131,7 +157,7 @@ namespace SmartX.Controls.BranoRel.Analysis
                 {
                     var vector = (ParameterVector)actual;
                     var source = IndicatorManager.GetFunction(vector.FunctionName);
-                    vectors[v++] = source.Compute(analyzer, caller, vector.Parameters ?? new Parameter[0]);
+                    vectors[v++] = source.ComputeWith(analyzer, caller, vector.Parameters ?? new Parameter[0]);
                 }
                 else if (parameter.IsValueParameter)
                 {

@@ -185,7 +185,8 @@ namespace PelteTra
                     FirePricesCb(new Quote
                     {
                         exchange_name = Text(r[1]), security_name = Text(r[2]), bid = Number(r[3]), ask = Number(r[4]), last = Number(r[5]),
-                        open = Number(r[6]), high = Number(r[7]), low = Number(r[8]), close = Number(r[9]), volume = Number(r[10])
+                        open = Number(r[6]), high = Number(r[7]), low = Number(r[8]), close = Number(r[9]), volume = Number(r[10]),
+                        status = (PelviZa.SecurityProperty.ExchangeStatus)Long(r[11])
                     });
                     break;
                 case "T":

@@ -632,8 +632,9 @@ namespace TradeServer
                 var tradeNo = nextTrade++;
                 foreach (var x in Subscribed("T|" + s.Exchange + "|" + s.Code))
                     Send(x, "T", s.Exchange, s.Code, now, s.Last, (double)volume, tradeNo, random.Next(2) + 1);
+                // The last field is the trading status: this market never closes, so it is always open (1).
                 foreach (var x in Subscribed("Q|" + s.Exchange + "|" + s.Code))
-                    Send(x, "Q", s.Exchange, s.Code, s.Bid, s.Ask, s.Last, s.Open, s.High, s.Low, s.Close, s.Volume);
+                    Send(x, "Q", s.Exchange, s.Code, s.Bid, s.Ask, s.Last, s.Open, s.High, s.Low, s.Close, s.Volume, 1);
                 var dom = Subscribed("D|" + s.Exchange + "|" + s.Code).ToList();
                 if (dom.Count > 0)
                 {

@@ -238,6 +238,7 @@ namespace SmartX.Tests
                 s.Connector.SubscribeSnapshots("EQ", "GAZP", r);
                 var quote = s.Quote("GAZP");
                 Assert.True(quote.bid > 0 && quote.bid < quote.ask && quote.bid <= quote.last);
+                Assert.Equal(SecurityProperty.ExchangeStatus.Opened, quote.status);
                 s.Until(() => r.Ticks.Count >= 3 && r.Snapshot != null, "ticks and a DOM");
                 Assert.All(r.Ticks, t => Assert.Equal("GAZP", t.security_name));
                 Assert.Equal("GAZP", r.Snapshot.Security);

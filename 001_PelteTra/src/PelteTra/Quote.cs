@@ -27,5 +27,6 @@ namespace PelteTra
 		public double offer_price { get; set; }
 		public DateTime offer_date { get; set; }
 		public double yield { get; set; }
+		public PelviZa.SecurityProperty.ExchangeStatus status { get; set; }
 	}
 }

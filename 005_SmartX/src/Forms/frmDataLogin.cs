@@ -151,12 +151,16 @@ namespace SmartX.Forms
 
 		/// <summary>
 		/// Auto-reconnect: presses OK in the open login dialog, or, with no dialog open, connects
-		/// again with the server and credentials accepted last time.
+		/// again with the server and credentials accepted last time. While the dialog waits for a
+		/// connection its OK button is hidden, and nothing is done.
 		/// </summary>
 		internal static void ClickOk()
 		{
-			if (form != null && !form.IsDisposed && form.Visible && !form.onlyWait)
-				form.cmdOK_Click(form, EventArgs.Empty);
+			if (form != null && !form.IsDisposed && form.Visible)
+			{
+				if (form.cmdOK.Visible)
+					form.cmdOK_Click(form, EventArgs.Empty);
+			}
 			else if (connectDelegate != null)
 				connectDelegate.Invoke();
 		}

@@ -291,8 +291,8 @@ namespace Nevron.UI.WinForm.Controls
         public NLineControl()
         {
             palette = PaletteHelper.Init(this, false);
-            BackColor = Color.Transparent;
             SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.ResizeRedraw, true);
+            BackColor = Color.Transparent;
         }
 
         public Orientation Orientation

@@ -57,6 +57,10 @@ namespace SmartX.Tests.Indicators
                 {
                     AddBar(whole, i, completing);
                     AddBar(stepwise, i, completing);
+                    // Every other bar is computed only while it is forming, so the tick that
+                    // completes it arrives together with the next bar.
+                    if (completing && i % 2 == 0)
+                        continue;
                     for (int k = 0; k < figures.Count; k++)
                         last[k] = ComputeAll(stepwise, figures[k].indicator, figures[k].stepwise);
                 }

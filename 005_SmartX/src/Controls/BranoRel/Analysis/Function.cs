@@ -5,6 +5,7 @@ using System.Text;
 
 using SmartX.Common;
 
+using PelraTro.Model;
 using PelraTro.ObjectPool;
 
 namespace SmartX.Controls.BranoRel.Analysis
@@ -108,34 +109,51 @@ namespace SmartX.Controls.BranoRel.Analysis
         }
 
         /// <summary>
-        /// The parameter values each caller last computed with.
+        /// What each caller last computed with: its parameter values, the number of bars and the
+        /// last bar.
         /// </summary>
-        private static readonly ConditionalWeakTable<object, string> CallerSettings = new ConditionalWeakTable<object, string>();
+        private sealed class CallerState
+        {
+            internal string Settings;
+            internal int Count;
+            internal Bar Last;
+        }
+
+        private static readonly ConditionalWeakTable<object, CallerState> Callers = new ConditionalWeakTable<object, CallerState>();
 
         /// <summary>
         /// Computes this function with the given parameters, each of its own parameters being
         /// replaced by the given one of the same name: the source function of each vector
         /// parameter is computed first (with that parameter's nested parameters), then this
-        /// function. Results are cached in the analyzer per caller and extended bar by bar, so
-        /// when the caller's values have changed since its last call the cache starts over.
+        /// function. Results are cached in the analyzer per caller and extended from the last bar
+        /// computed, so the cache starts over when the caller's values have changed since its
+        /// last call, or when the bar that was last then changed before new bars came.
         /// </summary>
         internal IVector Compute(Analyzer analyzer, object caller, IList<Parameter> values)
         {
-            var settings = new StringBuilder();
+            var text = new StringBuilder();
             foreach (var parameter in values)
-                settings.Append(parameter.Name).Append('=').Append(parameter.ValueString).Append(';');
-            lock (CallerSettings)
+                text.Append(parameter.Name).Append('=').Append(parameter.ValueString).Append(';');
+            var settings = text.ToString();
+            var bars = analyzer.GetBars();
+            int count = bars != null ? bars.Count : 0;
+            lock (Callers)
             {
-                string last;
-                if (CallerSettings.TryGetValue(caller, out last))
-                {
-                    if (last != settings.ToString())
-                        analyzer.ClearCache();
-                    CallerSettings.Remove(caller);
-                }
-                CallerSettings.Add(caller, settings.ToString());
+                var state = Callers.GetOrCreateValue(caller);
+                if (state.Settings != null && (state.Settings != settings ||
+                    state.Count > 0 && state.Count < count && !SameBar(bars[state.Count - 1], state.Last)))
+                    analyzer.ClearCache();
+                state.Settings = settings;
+                state.Count = count;
+                state.Last = count > 0 ? bars.Last : default(Bar);
             }
             return ComputeWith(analyzer, caller, values);
+        }
+
+        private static bool SameBar(Bar a, Bar b)
+        {
+            return a.TicksClose == b.TicksClose && a.Open == b.Open && a.High == b.High && a.Low == b.Low &&
+                   a.Close == b.Close && a.Volume == b.Volume && a.OpenInt == b.OpenInt;
         }
 
         private IVector ComputeWith(Analyzer analyzer, object caller, IList<Parameter> values)

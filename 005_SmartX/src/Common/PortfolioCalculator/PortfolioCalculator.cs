@@ -291,9 +291,10 @@ namespace SmartX.Common.PortfolioCalculator
 
 		internal static DateTime GetMskTime()
 		{
-			// Converts local time to Moscow time by time zone id; this throws if that id is not
-			// installed on the machine.
-			return TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.Now, TimeZoneInfo.Local.Id, "Russian Standard Time");
+			// Converts local time to Moscow time by time zone id: the Windows id on Windows, the
+			// IANA id where the system names its zones that way.
+			var moscow = Environment.OSVersion.Platform == PlatformID.Win32NT ? "Russian Standard Time" : "Europe/Moscow";
+			return TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.Now, TimeZoneInfo.Local.Id, moscow);
 		}
 
 		protected static bool IsOrderNewer(MyOrder candidate, MyOrder comparand)

@@ -186,7 +186,7 @@ namespace PelteTra
                     {
                         exchange_name = Text(r[1]), security_name = Text(r[2]), bid = Number(r[3]), ask = Number(r[4]), last = Number(r[5]),
                         open = Number(r[6]), high = Number(r[7]), low = Number(r[8]), close = Number(r[9]), volume = Number(r[10]),
-                        status = (PelviZa.SecurityProperty.ExchangeStatus)Long(r[11])
+                        status = (PelviZa.SecurityProperty.ExchangeStatus)Long(r[11]), go_buy = Number(r[12]), go_sell = Number(r[13])
                     });
                     break;
                 case "T":

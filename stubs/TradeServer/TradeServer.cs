@@ -98,6 +98,7 @@ namespace TradeServer
 
         struct Raw { public string Text; public Raw(string t) { Text = t; } }
 
+        const double MarginRate = 0.15;
         readonly object sync = new object();
         readonly Dictionary<string, User> users = new Dictionary<string, User>();
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
@@ -558,7 +559,7 @@ namespace TradeServer
                 var s = secs[p.Sec];
                 value += p.Qty * s.Last * s.Mult;
                 profit += (s.Last - p.Avg) * p.Qty * s.Mult;
-                margin += Math.Abs(p.Qty * s.Last * s.Mult) * 0.15;
+                margin += Math.Abs(p.Qty * s.Last * s.Mult) * MarginRate;
             }
             var total = a.Cash + value;
             return Rec(a.Portfolio, a.Cash, value, profit, total, margin, total - margin, total > 0 ? Math.Abs(value) / total : 0,
@@ -632,9 +633,11 @@ namespace TradeServer
                 var tradeNo = nextTrade++;
                 foreach (var x in Subscribed("T|" + s.Exchange + "|" + s.Code))
                     Send(x, "T", s.Exchange, s.Code, now, s.Last, (double)volume, tradeNo, random.Next(2) + 1);
-                // The last field is the trading status: this market never closes, so it is always open (1).
+                // Then the trading status (this market never closes, so it is always open: 1) and, for
+                // futures, the deposit per contract to buy and to sell.
+                var deposit = s.IsForward ? Math.Round(s.Last * s.Mult * MarginRate, 2) : 0;
                 foreach (var x in Subscribed("Q|" + s.Exchange + "|" + s.Code))
-                    Send(x, "Q", s.Exchange, s.Code, s.Bid, s.Ask, s.Last, s.Open, s.High, s.Low, s.Close, s.Volume, 1);
+                    Send(x, "Q", s.Exchange, s.Code, s.Bid, s.Ask, s.Last, s.Open, s.High, s.Low, s.Close, s.Volume, 1, deposit, deposit);
                 var dom = Subscribed("D|" + s.Exchange + "|" + s.Code).ToList();
                 if (dom.Count > 0)
                 {

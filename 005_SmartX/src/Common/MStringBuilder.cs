@@ -282,9 +282,9 @@ namespace SmartX.Common
             if (GlobalReadonlyProperties.VolumeInLots && !inPcs)
             {
                 // The ending follows the last digit of the integer lot count. For example, 1 and
-                // 21 give "лот", 3 gives "лота", and 5 and 0 give "лотов". 11 through 14 also take
-                // the 1 and 2–4 endings.
-                switch ((int)lot % 10)
+                // 21 give "лот", 3 gives "лота", and 5 and 0 give "лотов"; 11 through 14 give
+                // "лотов" as well.
+                switch ((int)lot % 100 / 10 == 1 ? 0 : (int)lot % 10)
                 {
                     case 1:
                         return lotstr + L.T(" лот");
@@ -297,8 +297,8 @@ namespace SmartX.Common
                 }
             }
             // The piece ending is still chosen from the lot count, not from the value multiplied
-            // by lot size.
-            switch ((int)lot % 10)
+            // by lot size; 11 through 14 take the "штук" ending.
+            switch ((int)lot % 100 / 10 == 1 ? 0 : (int)lot % 10)
             {
                 case 1:
                     return lotstr + (sec.IsTMS()? " " + tmsTypeStr : L.T(" штука"));
@@ -716,10 +716,10 @@ namespace SmartX.Common
         /// <param name="more">Слово с окончанием для остальных чисел.</param>
         public static string GetCountString(int cnt, string one, string twoFour, string more)
         {
-            // The ending is chosen from the last digit only. For example, 21 gives one, 22 gives
-            // twoFour, and 25 gives more. 11 gives one. A negative count gives a negative
-            // remainder and falls to more.
-            switch (cnt % 10)
+            // The ending is chosen from the last digit. For example, 21 gives one, 22 gives
+            // twoFour, and 25 gives more; 11 through 14 give more. A negative count gives a
+            // negative remainder and falls to more.
+            switch (cnt % 100 / 10 == 1 ? 0 : cnt % 10)
             {
                 case 1:
                     return one;

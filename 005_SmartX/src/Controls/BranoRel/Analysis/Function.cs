@@ -109,25 +109,34 @@ namespace SmartX.Controls.BranoRel.Analysis
         }
 
         /// <summary>
-        /// What each caller last computed with: its parameter values, the number of bars and the
-        /// last bar.
+        /// What each caller last computed with: the analyzer and how many times this engine had
+        /// emptied its cache, the parameter values, the number of bars and the last bar.
         /// </summary>
         private sealed class CallerState
         {
+            internal Analyzer Analyzer;
+            internal int Clears;
             internal string Settings;
             internal int Count;
             internal Bar Last;
         }
 
+        private sealed class ClearCount
+        {
+            internal int Value;
+        }
+
         private static readonly ConditionalWeakTable<object, CallerState> Callers = new ConditionalWeakTable<object, CallerState>();
+        private static readonly ConditionalWeakTable<Analyzer, ClearCount> Clears = new ConditionalWeakTable<Analyzer, ClearCount>();
 
         /// <summary>
         /// Computes this function with the given parameters, each of its own parameters being
         /// replaced by the given one of the same name: the source function of each vector
         /// parameter is computed first (with that parameter's nested parameters), then this
         /// function. Results are cached in the analyzer per caller and extended from the last bar
-        /// computed, so the cache starts over when the caller's values have changed since its
-        /// last call, or when the bar that was last then changed before new bars came.
+        /// computed, so the cache starts over (unless it has since) when the caller's values have
+        /// changed since its last call, or when the bar that was last then changed before new
+        /// bars came.
         /// </summary>
         internal IVector Compute(Analyzer analyzer, object caller, IList<Parameter> values)
         {
@@ -140,9 +149,15 @@ namespace SmartX.Controls.BranoRel.Analysis
             lock (Callers)
             {
                 var state = Callers.GetOrCreateValue(caller);
-                if (state.Settings != null && (state.Settings != settings ||
+                var clears = Clears.GetOrCreateValue(analyzer);
+                if (state.Analyzer == analyzer && state.Clears == clears.Value && (state.Settings != settings ||
                     state.Count > 0 && state.Count < count && !SameBar(bars[state.Count - 1], state.Last)))
+                {
                     analyzer.ClearCache();
+                    clears.Value++;
+                }
+                state.Analyzer = analyzer;
+                state.Clears = clears.Value;
                 state.Settings = settings;
                 state.Count = count;
                 state.Last = count > 0 ? bars.Last : default(Bar);

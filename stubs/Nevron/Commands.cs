@@ -1,7 +1,6 @@
 // Stand-in for the Nevron UI control library (not served by any registry), written from the calls in
 // this project: commands shown as menu items and tool bar buttons, context menus and tool bars.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -56,13 +55,13 @@ namespace Nevron.UI.WinForm.Controls
     }
 
     /// <summary>The commands of a menu, a command's submenu or a tool bar.</summary>
-    public class NCommandCollection : IEnumerable<NCommand>
+    public class NCommandCollection
     {
         private readonly List<NCommand> items = new List<NCommand>();
         internal event EventHandler Changed;
 
-        public int Count => items.Count;
-        public NCommand this[int index] => items[index];
+        internal int Count => items.Count;
+        internal IEnumerable<NCommand> Items => items;
 
         public void Add(NCommand command)
         {
@@ -76,17 +75,12 @@ namespace Nevron.UI.WinForm.Controls
             Changed?.Invoke(this, EventArgs.Empty);
         }
 
-        public IEnumerator<NCommand> GetEnumerator() => items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
         /// <summary>Menu items of the visible commands, with a separator before each group.</summary>
         internal ToolStripItem[] CreateMenuItems()
         {
             var list = new List<ToolStripItem>();
             foreach (var c in items)
             {
-                if (!c.Visible)
-                    continue;
                 if (c.Properties.BeginGroup && list.Count > 0)
                     list.Add(new ToolStripSeparator());
                 list.Add(c.CreateMenuItem());
@@ -101,7 +95,7 @@ namespace Nevron.UI.WinForm.Controls
     /// </summary>
     public class NCommand
     {
-        private bool isChecked, enabled = true, visible = true;
+        private bool isChecked, enabled = true;
         internal event EventHandler Changed;
 
         public NCommand()
@@ -114,7 +108,6 @@ namespace Nevron.UI.WinForm.Controls
 
         public bool Checked { get => isChecked; set { isChecked = value; OnChanged(); } }
         public bool Enabled { get => enabled; set { enabled = value; OnChanged(); } }
-        public bool Visible { get => visible; set { visible = value; OnChanged(); } }
 
         public event CommandEventHandler Click;
 
@@ -173,7 +166,6 @@ namespace Nevron.UI.WinForm.Controls
             }
             item.DisplayStyle = image != null ? ToolStripItemDisplayStyle.ImageAndText : ToolStripItemDisplayStyle.Text;
             item.Enabled = enabled;
-            item.Visible = visible;
             item.ToolTipText = Properties.TooltipText;
             item.Tag = this;
             return item;
@@ -277,7 +269,7 @@ namespace Nevron.UI.WinForm.Controls
                 if (old.Tag is NCommand c)
                     c.Changed -= OnCommandChanged;
             strip.Items.Clear();
-            foreach (var c in Commands)
+            foreach (var c in Commands.Items)
             {
                 if (c.Properties.BeginGroup && strip.Items.Count > 0)
                     strip.Items.Add(new ToolStripSeparator());
@@ -294,7 +286,6 @@ namespace Nevron.UI.WinForm.Controls
                     continue;
                 var c = (NCommand)sender;
                 item.Enabled = c.Enabled;
-                item.Visible = c.Visible;
                 if (item is ToolStripButton b)
                 {
                     b.Checked = c.Checked;

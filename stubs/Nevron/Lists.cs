@@ -2,7 +2,6 @@
 // this project: the list box and combo box whose items carry a text, a tag and a check mark.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -48,7 +47,7 @@ namespace Nevron.UI.WinForm.Controls
     }
 
     /// <summary>The items of a list box or combo box, kept in the control's own item list.</summary>
-    public class NListBoxItemCollection : IEnumerable<NListBoxItem>
+    public class NListBoxItemCollection
     {
         private readonly Control owner;
         private readonly IList items;
@@ -87,22 +86,12 @@ namespace Nevron.UI.WinForm.Controls
             items.Clear();
         }
 
-        internal int IndexOf(NListBoxItem item) => items.IndexOf(item);
-
         private NListBoxItem Wrap(object value)
         {
             var item = value as NListBoxItem ?? new NListBoxItem(value?.ToString());
             item.Owner = owner;
             return item;
         }
-
-        public IEnumerator<NListBoxItem> GetEnumerator()
-        {
-            foreach (NListBoxItem item in items)
-                yield return item;
-        }
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class NListBoxItemCheckEventArgs : EventArgs

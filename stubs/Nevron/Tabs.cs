@@ -1,7 +1,6 @@
 // Stand-in for the Nevron UI control library (not served by any registry), written from the calls in
 // this project: a tab control whose first child is the tab strip and whose pages follow it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -33,7 +32,7 @@ namespace Nevron.UI.WinForm.Controls
     }
 
     /// <summary>The pages of a tab control, in their order.</summary>
-    public class NTabPageCollection : IEnumerable<NTabPage>
+    public class NTabPageCollection
     {
         private readonly NTabControl owner;
 
@@ -44,9 +43,6 @@ namespace Nevron.UI.WinForm.Controls
         public int IndexOf(NTabPage page) => page == null ? -1 : owner.Pages.IndexOf(page);
         public void Insert(int index, NTabPage page) => owner.InsertPage(index, page);
         public void RemoveAt(int index) => owner.Controls.Remove(owner.Pages[index]);
-
-        public IEnumerator<NTabPage> GetEnumerator() => owner.Pages.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     /// <summary>

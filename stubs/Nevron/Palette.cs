@@ -18,7 +18,7 @@ namespace Nevron.UI
         }
 
         public string Name { get; }
-        public float Size { get; }
+        internal float Size { get; }
         public FontStyle Style { get; }
 
         internal Font CreateFont()
@@ -289,7 +289,7 @@ namespace Nevron.UI.WinForm.Controls
     public sealed class NLicense
     {
         public NLicense(string key) { Key = key; }
-        public string Key { get; }
+        internal string Key { get; }
     }
 
     /// <summary>Holds the program's licence; once locked it keeps that licence. Nothing is checked.</summary>

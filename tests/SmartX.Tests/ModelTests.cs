@@ -155,6 +155,15 @@ namespace SmartX.Tests
         }
 
         [Fact]
+        public void BcdTimeConvertsBothWays()
+        {
+            Assert.Equal(new DateTime(2024, 3, 15, 14, 30, 25), Connection.BCDTimeToDateTime(0x2024031514302500UL));
+            Assert.Equal(0x2026121409050700UL, Connection.DateTimeToBCDTime(new DateTime(2026, 12, 14, 9, 5, 7, 300)));
+            Assert.Equal(default(DateTime), Connection.BCDTimeToDateTime(0));
+            Assert.Equal(DateTime.MinValue, Connection.BCDTimeToDateTime(0x2024131514302500UL));
+        }
+
+        [Fact]
         public void ConnectionErrorCodesGiveTextAndRetryPolicy()
         {
             Assert.Equal("Неверное имя пользователя или пароль", ConnectionStatus.getErrorText(ConnectionStatus.ErrorCode.UNAUTHORIZED));

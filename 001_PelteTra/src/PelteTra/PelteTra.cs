@@ -134,7 +134,7 @@ namespace PelteTra
 			Expired = 3,
 			Cancel = 4,
 			Canceled = 4,
-			Cancelled = 4,
+			Cancelled = 7,
 			DELETED = 4,
 			Filled = 5,
 			Partial = 6,

@@ -17,7 +17,6 @@ using SmartX.Properties;
 using SourceGrid.Cells.Controllers;
 using PelteTra;
 using System.Collections;
-using Nevron.Gfx;
 using Nevron.UI;
 
 namespace SmartX.Forms

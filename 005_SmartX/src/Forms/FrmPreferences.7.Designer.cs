@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
-using Nevron.UI.WinForm.Docking;
-using Nevron.UI.WinForm.Layout;
 
 namespace SmartX.Forms
 {

@@ -2,7 +2,6 @@ using EvnoriaDataModel;
 using PelviZa;
 using PelraTro;
 using Microsoft.Win32;
-using Nevron.Presentation.Controls;
 using Nevron.UI.WinForm.Controls;
 using SmartX.Assist;
 using SmartX.Controls;

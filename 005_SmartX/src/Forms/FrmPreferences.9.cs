@@ -8,7 +8,6 @@ using SmartX;
 using SmartX.Managers;
 
 using Nevron.UI.WinForm.Controls;
-using Nevron.UI.WinForm.Docking;
 
 namespace SmartX.Forms
 {

@@ -24,7 +24,6 @@ using SmartX.Themes;
 using SmartX.Common.Api;
 using SmartX.Controls.Charting.MultiChart;
 using PelraTro.Logs;
-using Nevron.Presentation.Themes;
 using SmartAssembly.Attributes;
 using PelraTro.FinObjects.Connection;
 using SmartX.Properties;

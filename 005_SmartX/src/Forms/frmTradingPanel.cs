@@ -120,9 +120,9 @@ namespace SmartX.Forms
         (object) new NListBoxItem(L.T("Упадет"), -1, false, 0, new Size(0, 0)),
         (object) new NListBoxItem(L.T("Вырастет"), -1, false, 0, new Size(0, 0))
       });
-      TerminalForm.SetFontSize((Control) this.nGrouper1);
-      TerminalForm.SetFontSize((Control) this.nGrouper2);
-      TerminalForm.SetFontSize((Control) this.nGrouper3);
+      TerminalForm.SetFontSize(this.nGrouper1);
+      TerminalForm.SetFontSize(this.nGrouper2);
+      TerminalForm.SetFontSize(this.nGrouper3);
       // The slippage spinner takes any decimal so that values set from code are never clamped by
       // the designer limits.
       this.nSlideNum.Maximum = Decimal.MaxValue;

@@ -6,15 +6,8 @@ namespace SmartX.Forms
     using System.Xml.Serialization;
 
     using Nevron.UI.WinForm.Controls;
-    using SmartX.ControlBar;
-    using SmartX.DataForm;
     using SmartX.Forms;
-    using SmartX.Grid;
-    using SmartX.Import;
-    using SmartX.Import.Dialogs;
     using SmartX.Properties;
-    using SmartX.Utility;
-    using TWSStructs;
     
     public partial class FrmPreferences : frmDialog
     {

@@ -193,6 +193,8 @@ namespace SmartX.Forms
 			ColorThemeManager.RejectedOrderColor = this.clrRejected.Color;
 			ColorThemeManager.BuyTradeColor = this.clrBuyTrade.Color;
 			ColorThemeManager.SellTradeColor = this.clrSellTrade.Color;
+			ColorThemeManager.CnlTradeColor = this.clrCnlTrade.Color;
+			ColorThemeManager.CorrTradeColor = this.clrCorrTrade.Color;
 			ColorThemeManager.PositiveValueColor = this.clrPositive.Color;
 			ColorThemeManager.NegativeValueColor = this.clrNegative.Color;
 
@@ -283,6 +285,7 @@ namespace SmartX.Forms
 			List<string> portfiles = new List<string>();
 			List<string> portfiles2 = new List<string>();
 			List<string> portfiles3 = new List<string>();
+			int checkedOrders = 0, checkedTrades = 0, checkedPositions = 0;
 
 			// Builds the list of accounts whose orders are drawn on charts. Checking an EDP master
 			// also adds its slave accounts.
@@ -292,6 +295,7 @@ namespace SmartX.Forms
 
 				if (item.Checked)
 				{
+					checkedOrders++;
 					var tag = (PelteTra.UserAccount) item.Tag;
 					portfiles.Add(tag.key);
 
@@ -306,10 +310,9 @@ namespace SmartX.Forms
 				}
 			}
 
-			// "*" means every account. Because slaves are added on top of checked masters, the
-			// count can reach the item count even when some items are unchecked. Checking nothing
-			// gives an empty string.
-			if (portfiles.Count == lbxChartOrders.Items.Count)
+			// "*" means every account and is written only when every item is checked. Checking
+			// nothing gives an empty string.
+			if (checkedOrders == lbxChartOrders.Items.Count)
 				Properties.Settings.Default.ChartOrderPortfolios = "*";
 			else
 				Properties.Settings.Default.ChartOrderPortfolios = String.Join("|", portfiles.ToArray());
@@ -320,6 +323,7 @@ namespace SmartX.Forms
 				var item = lbxChartTrades.Items[i];
 				if (item.Checked)
 				{
+					checkedTrades++;
 					var tag = (PelteTra.UserAccount) item.Tag;
 					portfiles2.Add(tag.key);
 					if (SmartX.Common.DataManager.Extender.IsEdpMaster(tag))
@@ -333,7 +337,7 @@ namespace SmartX.Forms
 				}
 			}
 
-			if (portfiles2.Count == lbxChartTrades.Items.Count)
+			if (checkedTrades == lbxChartTrades.Items.Count)
 				Properties.Settings.Default.ChartTradesPortfolios = "*";
 			else
 				Properties.Settings.Default.ChartTradesPortfolios = String.Join("|", portfiles2.ToArray());
@@ -344,6 +348,7 @@ namespace SmartX.Forms
 				var item = lbxChartPositions.Items[i];
 				if (item.Checked)
 				{
+					checkedPositions++;
 					var tag = (PelteTra.UserAccount) item.Tag;
 					portfiles3.Add(tag.key);
 					if (SmartX.Common.DataManager.Extender.IsEdpMaster(tag))
@@ -357,7 +362,7 @@ namespace SmartX.Forms
 				}
 			}
 
-			if (portfiles3.Count == lbxChartPositions.Items.Count)
+			if (checkedPositions == lbxChartPositions.Items.Count)
 				Properties.Settings.Default.ChartPosPortfolios = "*";
 			else
 				Properties.Settings.Default.ChartPosPortfolios = String.Join("|", portfiles3.ToArray());

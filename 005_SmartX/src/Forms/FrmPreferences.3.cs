@@ -10,22 +10,15 @@ using Nevron.UI.WinForm.Controls;
 using Nevron.UI.WinForm;
 using PelteTra;
 using SmartX.Controls;
-using EVNORIADataModel;
 using System.ComponentModel;
 using System.Globalization;
 using System.Security.Cryptography;
-using SmartX.Helpers;
 using SmartX.Forms.Helpers;
 using System.Net.Sockets;
 using PelraTro;
 using SmartX.Common;
 using SmartX.Common.DataManager;
-using SmartX.Common.OptionCalculator;
-using SmartX.Common.ExpressionCalculator;
-using SmartX.Common.FormulaCalculator;
-using SmartX.Common.OptionFormulaCalculator;
 using SmartX.Common.Helpers;
-using SmartX.Common.ExpressionEditor;
 using SmartX.Common.PortfolioCalculator;
 using SmartX.Common.RiskManager;
 using System.Net.Http;
@@ -78,9 +71,6 @@ namespace SmartX.Forms
 			cbShowConnectionWindow.Checked = Properties.Settings.Default.ShowLogConsole;
 
 			clrLow.Color = ColorThemeManager.LowColor;
-			// Matching a saved value against the portfolio list uses a substring test, not an
-			// exact match. So an account whose key is contained in another selected key is also
-			// checked. A value of exactly "*" checks every listed portfolio.
 			clrHigh.Color = ColorThemeManager.HighColor;
 			clrUp.Color = ColorThemeManager.UpPriceColor;
 			clrDown.Color = ColorThemeManager.DownPriceColor;
@@ -141,19 +131,21 @@ namespace SmartX.Forms
 					continue;
 				string port = account.portfolio;
 				string acc = account.key;
+				// A saved value is "*" (every account) or the account keys joined with "|"; an
+				// account is checked when its key is one of them.
 				// Items are added to the three lists in the same order, one per visible account.
 				// Each item carries its account in Tag, so the checked accounts can be read back
 				// without parsing the text.
 				int num = lbxChartOrders.Items.Add(port);
-				lbxChartOrders.Items[num].Checked = (chartOrderPortfolio == "*" || chartOrderPortfolio.Contains(acc));
+				lbxChartOrders.Items[num].Checked = (chartOrderPortfolio == "*" || chartOrderPortfolio.Split('|').Contains(acc));
 				lbxChartOrders.Items[num].Tag = account;
 
 				num = lbxChartTrades.Items.Add(port);
-				lbxChartTrades.Items[num].Checked = (chartTradePortfolio == "*" || chartTradePortfolio.Contains(acc));
+				lbxChartTrades.Items[num].Checked = (chartTradePortfolio == "*" || chartTradePortfolio.Split('|').Contains(acc));
 				lbxChartTrades.Items[num].Tag = account;
 
 				num = lbxChartPositions.Items.Add(port);
-				lbxChartPositions.Items[num].Checked = (chartPositionPortfolio == "*" || chartPositionPortfolio.Contains(acc));
+				lbxChartPositions.Items[num].Checked = (chartPositionPortfolio == "*" || chartPositionPortfolio.Split('|').Contains(acc));
 				lbxChartPositions.Items[num].Tag = account;
 			}
 

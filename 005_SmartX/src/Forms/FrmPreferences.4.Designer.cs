@@ -1,6 +1,5 @@
 using Nevron.UI;
 using Nevron.UI.WinForm.Controls;
-using SmartQuik.Controls;
 using System.Drawing;
 using System.Windows.Forms;
 

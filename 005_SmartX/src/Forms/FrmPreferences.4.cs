@@ -8,16 +8,12 @@ using System.Linq;
 using System.Windows.Forms;
 using SmartX.Common;
 using Nevron.UI.WinForm.Controls;
-using SmartX.Common.Enums;
 using SmartX.Common.RiskManager;
 using SmartX.Controls;
 using SmartX.Properties;
-using TaskDialog = Nevron.UI.WinForm.Controls.TaskDialog;
-using SmartX.Common.Layouts;
 using PelteTra;
 using System.Media;
 
-using SmartX.Common.Interfaces.Data;
 
 namespace SmartX.Forms
 {

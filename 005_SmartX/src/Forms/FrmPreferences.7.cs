@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
-using Grid = SourceGrid.Grid;
 
 namespace SmartX.Forms
 {

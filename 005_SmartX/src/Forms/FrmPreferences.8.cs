@@ -1,9 +1,7 @@
-using EvnoriaDataModel;
 using PelviZa;
 using PelraTro;
 using Microsoft.Win32;
 using Nevron.UI.WinForm.Controls;
-using SmartX.Assist;
 using SmartX.Controls;
 using System;
 using System.Drawing;
@@ -11,11 +9,7 @@ using System.Drawing.Drawing2D;
 using System.Net.Mail;
 using System.Runtime.Serialization.Json;
 using System.Windows.Forms;
-using SettingsProvider;
 using Nevron.UI;
-using SmartX.Settings;
-using SmartX.Communition.Interchange;
-using SmartX.Messenger;using Appearance = SmartX.Assist.Appearance;
 
 namespace SmartX.Forms
 {
@@ -534,7 +528,7 @@ namespace SmartX.Forms
 			MoveOrder.HotKey = null;
 			MoveOrder.Key = Keys.None;
 			((Control)MoveOrder).Location = new Point(551, 228);
-			((Control)MoveOrder).Name = "MoveOrder";
+			((Control)MoveOrder).Name = "Move";
 			MoveOrder.Palette.Border = Color.FromArgb(150, 150, 150);
 			MoveOrder.Palette.Caption = Color.FromArgb(86, 86, 86);
 			MoveOrder.Palette.CaptionText = Color.FromArgb(255, 255, 255);

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Text;
 using SmartX;
-using SmartX.Managers;
 
 using Nevron.UI.WinForm.Controls;
 

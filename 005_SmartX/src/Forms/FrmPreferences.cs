@@ -1,14 +1,11 @@
+using Nevron.UI.WinForm.Controls;
 using SmartX.Common;
+using SmartX.Common.RiskManager;
 using SmartX.Controls;
-using SmartX.ITINDataModel;
-using SmartX.NTable;
-using SmartX.Orderbook;
-using SmartX.ProgressNotifier;
 using SmartX.Properties;
-using SmartX.SXNetwork;
-using SmartX.Utility;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -16,6 +13,34 @@ namespace SmartX.Forms
 {
     public partial class FrmPreferences : frmDialog
     {
+        // Rows of the risk, portfolio-loss and custom-connection grids, refilled on every OnLoad.
+        private BindingList<RiskSettings> settingsRisk;
+        private BindingList<PortfolioLoss> portfLoss;
+        private BindingList<SmartXConnectionInfo> ConnectionItems;
+
+        // Risk row the dragged row would land on (-1: none); a risk grid cell is being edited.
+        private int currentDragRow = -1;
+        private bool tableOnedit;
+
+        // Tooltips of the three order-form pictures.
+        private ToolTip ttpLooser;
+        private ToolTip ttpPro;
+        private ToolTip ttpLite;
+
+        public FrmPreferences()
+        {
+            InitializeComponent();
+            // Runs before the grids are bound in OnLoad, so the position-based risk headers are
+            // left to the columns' own names.
+            InitializeComponent2();
+
+            ttpLooser = new ToolTip(components);
+            ttpPro = new ToolTip(components);
+            ttpLite = new ToolTip(components);
+
+            this.Palette = NUIManager.Palette;
+        }
+
         /// <summary>
         /// Assigns localized text to every tab, group, label, check box and grid header, and
         /// refills the option lists. Call it only after the designer-created controls exist, since

@@ -1,15 +1,8 @@
 using System.Drawing;
-using SmartCOM4Lib;
 using System.Windows.Forms;
-using GlobalObjects;
 using log4net;
 using Nevron.UI.WinForm.Controls;
-using Smart_x64.Forms;
-using SmartCOMLib;
 using Color = System.Drawing.Color;
-using Intel.ITiger;
-using ITINDataModel;
-using ITINConnectorInterfaces;
 
 using PelraTro;
 using Application = System.Windows.Forms.Application;

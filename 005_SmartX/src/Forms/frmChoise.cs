@@ -108,9 +108,9 @@ namespace SmartX.Forms
             // 
             this.btnOK.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.btnOK.DialogResult = DialogResult.OK;
-            this.btnOK.Location = new Point(72, 6);
+            this.btnOK.Location = new Point(72, 5);
             this.btnOK.Name = "btnOK";
-            this.btnOK.Size = new Size(75, 20);
+            this.btnOK.Size = new Size(75, 23);
             this.btnOK.TabIndex = 0;
             this.btnOK.Text = "OK";
             // 
@@ -118,9 +118,9 @@ namespace SmartX.Forms
             // 
             this.btnCancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.btnCancel.DialogResult = DialogResult.Cancel;
-            this.btnCancel.Location = new Point(153, 6);
+            this.btnCancel.Location = new Point(153, 5);
             this.btnCancel.Name = "btnCancel";
-            this.btnCancel.Size = new Size(75, 20);
+            this.btnCancel.Size = new Size(75, 23);
             this.btnCancel.TabIndex = 1;
             this.btnCancel.Text = "Отмена";
             // 

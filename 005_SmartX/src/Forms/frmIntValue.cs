@@ -70,6 +70,10 @@ namespace SmartX.Forms
 
         private void npd_value_Validating(object sender, CancelEventArgs e)
         {
+            // Close() validates the focused box again under Mono; that second pass finds the
+            // dialog already cancelled and lets it close instead of closing it again.
+            if (this.DialogResult == System.Windows.Forms.DialogResult.Cancel)
+                return;
             if (!checkValue())
             {
                 // Any failed check, whether unchanged or out of range, closes the dialog as

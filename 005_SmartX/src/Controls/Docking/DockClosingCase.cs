@@ -8,6 +8,7 @@ namespace SmartX.Controls.Docking
         Unknown = 0, //!< Unknown
         CloseWindow = 1, //!< CloseWindow
         Workspace = 16, //!< Workspace
+        User = 256, //!< User: one window closed by the user
         Exit = 1024 //!< Exit
     }
 }

@@ -12,6 +12,7 @@ namespace SmartX.Common.RiskManager
     {
         private string portfolio = "";
         [ReadOnly(true)]
+        [RiskSettings.DisplayName("Портфель")]
         [RiskSettings.Description("Портфель, к которому применяется ограничение")]
         public string Portfolio
         {
@@ -20,6 +21,7 @@ namespace SmartX.Common.RiskManager
         }
 
         private double maxLoss;
+        [RiskSettings.DisplayName("Макс. убыток")]
         [RiskSettings.Description("Максимальный убыток по портфелю, при достижении которого открытие новых позиций запрещается. Не используется, если введенное значение равно 0")]
         public double MaxLoss
         {
@@ -29,6 +31,7 @@ namespace SmartX.Common.RiskManager
         }
 
         private int lifeTime;
+        [RiskSettings.DisplayName("Время жизни приказов")]
         [RiskSettings.Description("Время в секундах, через которое активная заявка по портфелю подлежит снятию. Параметр не используется, если его значение равно 0")]
         public int LifeTime
         {

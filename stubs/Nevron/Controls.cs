@@ -121,6 +121,18 @@ namespace Nevron.UI.WinForm.Controls
         public PaletteInheritance PaletteInheritance { get; set; }
         public NPalette Palette { get => palette; set => ApplyPalette(value); }
         public void ApplyPalette(NPalette p) => PaletteHelper.Apply(this, palette, p, false);
+
+        /// <summary>
+        /// Mono's button leaves the text out when the height is under the font height plus its
+        /// borders; the low buttons of the dialogs (20 px) draw it themselves.
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (Height < Font.Height + 9)
+                TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText,
+                    TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
+        }
     }
 
     public class NCheckBox : CheckBox, NControlBase

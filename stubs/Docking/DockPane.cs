@@ -18,6 +18,7 @@ namespace SmartX.Controls.Docking
         private readonly Panel m_contentArea;
         private IDockContent m_activeContent;
         private bool m_closing;
+        private bool m_constructing;
 
         protected internal DockPane(IDockContent content, DockState dockState, bool show)
         {
@@ -35,8 +36,11 @@ namespace SmartX.Controls.Docking
             Controls.Add(m_strip);
 
             DockPanel.AddPane(this);
+            // Until its first content is in, the pane is not taken for an empty one.
+            m_constructing = true;
             if (DockState != DockState.Float)
                 DockTo(DockPanel.DockWindows[DockState]);
+            m_constructing = false;
 
             if (show)
                 content.DockHandler.Pane = this;
@@ -181,7 +185,7 @@ namespace SmartX.Controls.Docking
         /// </summary>
         internal void RefreshChanges()
         {
-            if (m_closing || IsDisposed)
+            if (m_closing || m_constructing || IsDisposed)
                 return;
             if (m_contents.Count == 0)
             {

@@ -1,5 +1,3 @@
-using ITINDataModel;
-using PelraTro.Extensions;
 using SmartX.Common;
 using System;
 using System.Diagnostics;

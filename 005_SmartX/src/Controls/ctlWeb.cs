@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using PelraTro.Extensions;
 using SmartX.Common;
 using SmartX.Controls;
 using SmartX.Controls.Parents;

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using Application = Microsoft.Office.Interop.Excel.Application;
 
 namespace SmartX.Common
 {
@@ -154,6 +155,18 @@ namespace SmartX.Common
 			var result = (Worksheet) book.Worksheets.Add(Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 			result.Name = sheetname;
 			return result;
+		}
+	}
+
+	/// <summary>
+	/// The running instance of a program by its ProgID, from the system's table of running
+	/// objects (COM); throws where there is none.
+	/// </summary>
+	internal static class Marshal2
+	{
+		internal static object GetActiveObject(string progId)
+		{
+			return System.Runtime.InteropServices.Marshal.GetActiveObject(progId);
 		}
 	}
 }

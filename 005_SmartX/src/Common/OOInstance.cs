@@ -106,6 +106,11 @@ namespace SmartX.Common
         private XSpreadsheetDocument SpreadSheetDoc;
 
         /// <summary>
+        /// The document opened or created by the constructor.
+        /// </summary>
+        public XSpreadsheetDocument Document => SpreadSheetDoc;
+
+        /// <summary>
         /// The base constructor runs first, so ComponentLoader is ready before
         /// GetSpreadSheetDocument uses it.
         /// </summary>

@@ -968,6 +968,94 @@ namespace SmartX.Controls.BranoRel
             }
         }
 
+        /// <summary>
+        /// Writes count bars up to the bar at indexFrom (oldest first) into the sheet of the book
+        /// the form names, from its first cell: date, time, open, high, low, close, volume and the
+        /// value of each indicator function on the chart, under a header row if asked; zero
+        /// values stay empty if asked. The book goes to Excel or OpenOffice Calc as set in the
+        /// preferences and is saved to its file.
+        /// </summary>
+        private void ExportToExelInner(frmExportExcelChart form, int indexFrom, int count)
+        {
+            IBarList bars = chartManager.Bars;
+            if (bars == null || bars.Count == 0) return;
+            indexFrom = Math.Min(indexFrom, bars.Count - 1);
+            int first = Math.Max(0, indexFrom - count + 1);
+            var indicators = new List<ChartFigureIndicator>();
+            foreach (ChartBox box in chartManager.ChartBoxes)
+                foreach (ChartFigure figure in box.Figures.Figures)
+                    if (figure is ChartFigureIndicator indicator && indicator.Indicator != null)
+                        indicators.Add(indicator);
+
+            var header = new List<string> { "Date", "Time", "Open", "High", "Low", "Close", "Volume" };
+            foreach (var indicator in indicators)
+                foreach (var function in indicator.Indicator.Functions)
+                    header.Add(indicator.Indicator.ShortName + " " + function.ShortName);
+            var rows = new List<object[]>();
+            for (int i = first; i <= indexFrom; i++)
+            {
+                Model.Bar bar = bars[i];
+                DateTime time = chartManager.GetBarDisplayTime(bar.TimeClose);
+                var row = new List<object> { time.ToShortDateString(), time.ToLongTimeString(), (double) bar.Open, (double) bar.High, (double) bar.Low, (double) bar.Close, (double) bar.Volume };
+                foreach (var indicator in indicators)
+                    for (int f = 0; f < indicator.Indicator.Functions.Count; f++)
+                    {
+                        float value = indicator.GetVisibleValue(f, i - chartManager.Position);
+                        row.Add(float.IsNaN(value) ? null : (object) (double) value);
+                    }
+                if (form.ClearZeroValues)
+                    for (int c = 2; c < row.Count; c++)
+                        if (row[c] is double d && d == 0)
+                            row[c] = null;
+                rows.Add(row.ToArray());
+            }
+            if (form.Header)
+                rows.Insert(0, header.ToArray());
+
+            try
+            {
+                if (SmartX.Properties.Settings.Default.ExportApplication == ExportArg.Excel)
+                {
+                    var book = ExcelInstance.GetOrCreateWorkbook(form.FilePath);
+                    if (book == null)
+                    {
+                        UnmanagedMethods.ShowMessage(L.T("Не удалось открыть книгу ") + form.FilePath, L.T("Ошибка экспорта"),
+                                                     MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
+                    var sheet = ExcelInstance.GetOrCreateWorksheet(form.SheetName, book);
+                    for (int r = 0; r < rows.Count; r++)
+                        for (int c = 0; c < rows[r].Length; c++)
+                            sheet.Cells[form.StartRow + r, form.StartColumn + c] = rows[r][c];
+                    book.Save();
+                    ExcelInstance.SetVisible();
+                }
+                else
+                {
+                    OObook = new SmartX.Common.OOSheetHelperClass(File.Exists(form.FilePath) ? FileNameToURL(form.FilePath) : null, true, true);
+                    var sheets = OObook.Document.getSheets();
+                    if (!sheets.hasByName(form.SheetName))
+                        sheets.insertNewByName(form.SheetName, 0);
+                    OOsheet = (unoidl.com.sun.star.sheet.XSpreadsheet) sheets.getByName(form.SheetName).Value;
+                    for (int r = 0; r < rows.Count; r++)
+                        for (int c = 0; c < rows[r].Length; c++)
+                        {
+                            var cell = OOsheet.getCellByPosition(form.StartColumn - 1 + c, form.StartRow - 1 + r);
+                            if (rows[r][c] is double d)
+                                cell.setValue(d);
+                            else if (rows[r][c] != null)
+                                cell.setFormula(rows[r][c].ToString());
+                        }
+                    ((unoidl.com.sun.star.frame.XStorable) OObook.Document).storeToURL(FileNameToURL(form.FilePath),
+                        new[] { new unoidl.com.sun.star.beans.PropertyValue { Name = "FilterName", Value = new uno.Any("Calc MS Excel 2007 XML") } });
+                }
+            }
+            catch (Exception ex)
+            {
+                UnmanagedMethods.ShowMessage(ex.Message, L.T("Ошибка экспорта"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
         public string OpenDialog()
         {
             return OpenDialog("");
@@ -1084,7 +1172,7 @@ namespace SmartX.Controls.BranoRel
             }
             if (killPortfolios)
             {
-                UserAccount[] accs = SmartX.Program.DataManager.GetAccounts();
+                UserAccount[] accs = SmartX.Program.DataManager.GetAccounts().ToArray();
                 foreach (UserAccount a in accs)
                 {
                     SmartX.Program.DataManager.UnsubscribePortfoio(a.portfolio, this);
@@ -1243,7 +1331,7 @@ namespace SmartX.Controls.BranoRel
 
             if (SmartX.Program.DataManager.GetPortfolios().Count < SmartX.Properties.Settings.Default.MaxLoadPortfolios)
             {
-                UserAccount[] accs = SmartX.Program.DataManager.GetAccounts();
+                UserAccount[] accs = SmartX.Program.DataManager.GetAccounts().ToArray();
                 foreach (UserAccount a in accs)
                 {
                     if (a.exchange == security.exchange_name)
@@ -1313,7 +1401,7 @@ namespace SmartX.Controls.BranoRel
             // only for accounts on this security's exchange.
             if (SmartX.Program.DataManager.GetPortfolios().Count < SmartX.Properties.Settings.Default.MaxLoadPortfolios && request.StartPortfolios)
             {
-                UserAccount[] accs = SmartX.Program.DataManager.GetAccounts();
+                UserAccount[] accs = SmartX.Program.DataManager.GetAccounts().ToArray();
                 foreach (UserAccount a in accs)
                 {
                     if (a.exchange == security.exchange_name)

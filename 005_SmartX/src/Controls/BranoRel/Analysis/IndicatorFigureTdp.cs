@@ -174,7 +174,7 @@ namespace SmartX.Controls.BranoRel.Analysis
 				#endregion Поля
 
 				#region Конструктор
-				public IndicatorStylePd(ChartFigureIndicator idctr) : base("LineWidth", new Attribute[0])
+				public IndicatorStylePd(ChartFigureIndicator idctr) : base("LineStyle", new Attribute[0])
 				{
 					indicator = idctr;
 				}

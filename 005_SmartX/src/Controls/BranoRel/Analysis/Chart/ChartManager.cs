@@ -10,7 +10,6 @@ using System.Xml;
 using System.Text;
 using System.Windows.Forms;
 using SmartX.Controls.BranoRel.Analysis.Chart.Figures;
-using SmartX.Controls.BranoRel.Analysis.Chart.Figures.Indicators;
 using SmartX.Controls.BranoRel.Analysis.Chart.Objects;
 using SmartX.Controls.BranoRel.Symbol;
 using SmartX.Common;
@@ -19,7 +18,7 @@ using PelteTra;
 using PelraTro.Collections;
 using PelraTro.Model;
 using PelraTro.ObjectPool;
-using SmartX.Common.Wrappers;
+using Bar = PelraTro.Model.Bar;
 
 namespace SmartX.Controls.BranoRel.Analysis.Chart
 {
@@ -259,7 +258,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
             {
                 // A time at exactly midnight is shown as the previous day; the catch keeps the
                 // earliest DateTime from throwing.
-                if (time.Hour == 0)
+                if (time.TimeOfDay == TimeSpan.Zero)
                     time = time.AddDays(-1);
             }
             catch { }
@@ -604,10 +603,13 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
             RefreshLazy();
         }
 
-        internal void SetPosition(int position, bool refresh)
+        /// <summary>
+        /// Moves the view; with smoothScroll the chart is repainted through the render queue.
+        /// </summary>
+        internal void SetPosition(int position, bool smoothScroll)
         {
             this.SetPositionNotRefresh(position);
-            if (refresh)
+            if (smoothScroll)
                 this.RefreshLazy();
         }
         private void SetPositionNotRefresh(int position)
@@ -1166,7 +1168,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
                 mouseType.Name = symbol.Name;
             }
 
-            this.status = ChartManagerStatus.AddObjectFromMouse;
+            this.status = chartObject != null ? ChartManagerStatus.AddObjectFromMouse : ChartManagerStatus.None;
 
             if (different)
                 OnMouseTypeChanged(EventArgs.Empty);
@@ -1225,7 +1227,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
                             case "COHorLine":
                                 this.Cursor = Program.COHorLine_cursor;
                                 break;
-                            case "TrendLine":
+                            case "COTrendLine":
                                 this.Cursor = Program.COTrendLine_cursor;
                                 break;
                             case "COCycleLines":

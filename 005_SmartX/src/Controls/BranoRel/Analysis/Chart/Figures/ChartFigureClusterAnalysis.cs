@@ -10,6 +10,7 @@ using SmartAssembly.Attributes;
 using SmartX.Common;
 using SmartX.Common.Helpers;
 using SmartX.Controls.Helpers;
+using Bar = PelraTro.Model.Bar;
 
 
 namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
@@ -492,7 +493,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
                 return;
 
             var volume = (long)level.Volume;
-            var volumeText = FormatHelper.ToVolumeString((long)SecurityHelper.GetVolumeFromQuantity(security, volume));
+            var volumeText = FormatHelper.ToVolumeString((double)(long)SecurityHelper.GetVolumeFromQuantity(security, volume));
             // volume is a long, so volume / maxVolumeLevel.Volume takes the division type of
             // Volume; the text is placed just past the end of the bar.
             float boxlen = (float)boxWidthPixels * (volume / maxVolumeLevel.Volume);
@@ -571,7 +572,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             // otherwise only the lower price is shown.
             string priceText = minPrice - maxPrice > ChartBox.ChartManager.Symbol.MinStep ? $"{FormatHelper.ToPriceString(maxPrice, security)} - {FormatHelper.ToPriceString(minPrice, security)}" : FormatHelper.ToPriceString(maxPrice, security);
 
-            var volumeText = FormatHelper.ToVolumeString((long)SecurityHelper.GetVolumeFromQuantity(security, volume));
+            var volumeText = FormatHelper.ToVolumeString((double)(long)SecurityHelper.GetVolumeFromQuantity(security, volume));
             comment.Text = $"Price: {priceText}\r\nVolume: {volumeText}";
             DrawComment(graphics, comment, mousePosition.X, mousePosition.Y, ContentAlignment.MiddleCenter);
         }
@@ -691,7 +692,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             barsCount = nodeManager.GetAttributeInt32("BarsCount", DefaultBarsCount);
             barsDate = nodeManager.GetAttributeDateTime("BarsDate", DefaultDate);
             step = nodeManager.GetAttributeInt32("Step", DefaultStep);
-            widthPercent = nodeManager.GetAttributeInt32("WidthPercent", DefaultWidthPercent);
+            widthPercent = nodeManager.GetAttributeFloat("WidthPercent", DefaultWidthPercent);
             AxisPosition = (FigureAxisPosition)Enum.Parse(typeof(FigureAxisPosition), nodeManager.GetAttributeString("AxisPosition", "Left"));
             ShowText = nodeManager.GetAttributeBoolean("ShowText", true);
             transparencyPercent = nodeManager.GetAttributeInt32("TransparencyPercent", DefaultTransparencyPercent);

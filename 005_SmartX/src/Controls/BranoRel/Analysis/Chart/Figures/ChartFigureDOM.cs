@@ -3,10 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using SmartX.Common;
 using SmartX.Common.Helpers;
-using SmartX.Controls.BranoRel.Analysis.Controls.Public;
 using SmartX.Controls.Helpers;
-using SmartX.Common.Const;
-using SmartX.Common.Enums;
 using PelteTra;
 using PelraTro.Model;
 using PelraTro.ObjectPool;
@@ -422,7 +419,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             // only once after all values are read.
             bidColor = nodeManager.GetAttributeColor("BidColor", ColorThemeManager.BidColor);
             askColor = nodeManager.GetAttributeColor("AskColor", ColorThemeManager.AskColor);
-            widthPercent = nodeManager.GetAttributeInt32("WidthPercent", DefaultWidthPercent);
+            widthPercent = nodeManager.GetAttributeFloat("WidthPercent", DefaultWidthPercent);
             // Enum.Parse throws if the stored name is not a member of the enum.
             AxisPosition = (FigureAxisPosition)Enum.Parse(typeof(FigureAxisPosition), nodeManager.GetAttributeString("AxisPosition", "Right"));
             DomDisplayType = (DomDisplayType)Enum.Parse(typeof(DomDisplayType), nodeManager.GetAttributeString("DomDisplayType", "LevelVolume"));

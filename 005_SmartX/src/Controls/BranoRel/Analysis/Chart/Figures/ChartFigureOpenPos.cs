@@ -6,8 +6,6 @@ using PelteTra;
 using SmartAssembly.Attributes;
 using SmartX.Common;
 using SmartX.Common.Helpers;
-using SmartX.Controls.BranoRel.Analysis.Chart.Panels;
-using SmartX.DataManager;
 
 namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
 {

@@ -9,7 +9,6 @@ using SmartX.Common;
 using SmartX.Common.Helpers;
 using SmartX.Common.PortfolioCalculator;
 using SmartX.Controls.BranoRel.Analysis.Chart.Objects;
-using SmartX.DataManager;
 using SmartX.Properties;
 
 namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures

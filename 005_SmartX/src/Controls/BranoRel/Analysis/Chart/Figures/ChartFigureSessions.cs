@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using SmartAssembly.Attributes;
 using SmartX.Common;
-using SmartX.Controls.BranoRel.Analysis.Chart.Common;
-using SmartX.Controls.BranoRel.Analysis.Chart.Panels;
 
 namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
 {

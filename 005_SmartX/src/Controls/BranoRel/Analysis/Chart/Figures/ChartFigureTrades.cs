@@ -8,7 +8,6 @@ using PelraTro.Collections;
 using PelraTro.Model;
 using SmartAssembly.Attributes;
 using SmartX.Common.Helpers;
-using SmartX.DataManager;
 
 namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
 {
@@ -31,7 +30,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
         private readonly Pen sellPen;
         private readonly Pen sellPenSel;
         /// <summary>
-        /// Keyed by trade time ticks. Two trades with the same timestamp make Add throw.
+        /// Keyed by trade time ticks, one tick apart for trades with the same timestamp.
         /// </summary>
         private readonly SortedList<long, MyTrade> trades;
         private int barIndexSel;
@@ -97,8 +96,12 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
 
         internal void AddTrade(MyTrade trade)
         {
-            // Trades must have distinct timestamps; see the note on the trade list.
-            trades.Add(trade.datetime.Ticks, trade);
+            // Another trade at the same time (a partial fill) goes one tick later; the same trade
+            // delivered again replaces itself.
+            long key = trade.datetime.Ticks;
+            while (trades.TryGetValue(key, out var known) && known.tradeno != trade.tradeno)
+                key++;
+            trades[key] = trade;
         }
 
         internal void Clear()

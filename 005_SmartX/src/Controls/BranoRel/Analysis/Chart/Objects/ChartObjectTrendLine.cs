@@ -69,7 +69,10 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects
 
 
             SetColorLine();
-            // A width 2 pen while this figure is the one under the mouse, width 1 otherwise.
+            linePen.Width = LineWidth;
+            linePenSel.Width = LineWidth + 1;
+            linePen.DashStyle = linePenSel.DashStyle = LineDashStyle;
+            // A wider pen while this figure is the one under the mouse.
             var l = ChartBox.ChartManager.SelectedFigureMouse == this ? linePenSel : linePen;
             g.DrawLine(l, point1X, point1Y, vectorX, vectorY);
 
@@ -205,8 +208,8 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects
         {
             base.OnSaveTemplate(nodeManager);
             nodeManager.SetAttribute("LineColor", LineColor);
-            nodeManager.SetAttribute("LineWidth", linePen.Width);
-            nodeManager.SetAttribute("LineStyle", (int)linePen.DashStyle);
+            nodeManager.SetAttribute("LineWidth", Width);
+            nodeManager.SetAttribute("LineStyle", (int)DashStyle);
             nodeManager.SetAttribute("IsVector", IsVector);
         }
         protected override void OnLoadTemplate(XmlNodeManager nodeManager)

@@ -146,7 +146,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects.Fibonacci
                 }
 
                 fiboPen = new Pen(ChartBox.ChartManager.Style.FiboFanColor, 1.0F); //обновление цветов за счёт храниния стиля
-                fiboPenSel = new Pen(ChartBox.ChartManager.Style.VertLineColor, 2.0F); //обновление цветов за счёт храниния стиля
+                fiboPenSel = new Pen(ChartBox.ChartManager.Style.FiboFanColor, 2.0F); //обновление цветов за счёт храниния стиля
             }
         }
 

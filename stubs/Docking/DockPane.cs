@@ -260,7 +260,7 @@ namespace SmartX.Controls.Docking
         protected override void OnEnter(EventArgs e)
         {
             base.OnEnter(e);
-            if (m_activeContent != null)
+            if (m_activeContent != null && (FloatWindow == null || !FloatWindow.IsAppearing))
                 DockPanel.SetActiveContent(m_activeContent);
         }
 

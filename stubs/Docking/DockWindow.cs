@@ -181,6 +181,17 @@ namespace SmartX.Controls.Docking
         public Rectangle DisplayingRectangle { get { return ClientRectangle; } }
 
         /// <summary>
+        /// Appearing (a layout being restored) does not take the activation; activating a content
+        /// activates its window.
+        /// </summary>
+        protected override bool ShowWithoutActivation { get { return true; } }
+
+        /// <summary>
+        /// Set while the window is being shown: the focus it gets then activates no content.
+        /// </summary>
+        internal bool IsAppearing { get; private set; }
+
+        /// <summary>
         /// Shown while one of its panes shows something, titled by that pane's active content;
         /// gone once it has no pane left.
         /// </summary>
@@ -206,10 +217,18 @@ namespace SmartX.Controls.Docking
             if (visible.Count > 0 && !Visible && !DockPanel.IsLayoutSuspended)
             {
                 Form owner = DockPanel.FindForm();
-                if (owner != null && owner != this)
-                    Show(owner);
-                else
-                    Show();
+                IsAppearing = true;
+                try
+                {
+                    if (owner != null && owner != this)
+                        Show(owner);
+                    else
+                        Show();
+                }
+                finally
+                {
+                    IsAppearing = false;
+                }
             }
             else if (visible.Count == 0 && Visible)
                 Hide();

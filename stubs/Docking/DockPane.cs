@@ -98,7 +98,11 @@ namespace SmartX.Controls.Docking
                 if (m_activeContent == value)
                     return;
                 m_activeContent = value;
-                ShowActive();
+                // None active: the first content shown takes its place, if any.
+                if (value == null)
+                    RefreshChanges();
+                else
+                    ShowActive();
             }
         }
 

@@ -204,6 +204,11 @@ public static class ColorThemeManager
         SetWarnColor(colorScheme);
         SetCandleUpColor(colorScheme);
         SetCandleDownColor(colorScheme);
+        // Bar outlines and the chart grid: light on the black scheme, green/red and light grey
+        // otherwise.
+        BarBorderUpColor = colorScheme == ColorScheme.Black ? ForeColor : Color.Green;
+        BarBorderDownColor = colorScheme == ColorScheme.Black ? ForeColor : Color.Red;
+        GridColor = colorScheme == ColorScheme.Black ? Color.FromArgb(64, 64, 64) : Color.LightGray;
         SetChartBackColor(colorScheme);
         SetLightBorderColor(colorScheme);
         SetMarketProfileValueAreaColor(colorScheme);

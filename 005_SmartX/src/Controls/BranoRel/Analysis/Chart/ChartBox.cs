@@ -40,6 +40,8 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
             figures = new ChartFigureList(this);
             AutoScaleY = true;
             PfScaleChanged = true;
+            // A new box asks for the whole height; the chart then shares the height out again.
+            PercentHeight = 100;
         }
 
         internal event Action<Rectangle> BoxSizeChanged;

@@ -858,7 +858,7 @@ namespace SmartX.Controls.BranoRel
 
             // The file name is built from the security, the timeframe and today's date, and a
             // counter suffix _1, _2 and so on is added until the name is free.
-            string file_path = Application.UserAppDataPath + @"\Exported\";
+            string file_path = Path.Combine(Application.UserAppDataPath, "Exported") + Path.DirectorySeparatorChar;
             string sheetName = string.Format("{0}_{1}", security.short_name, chartManager.Bars.TimeFrame.ShortName);
             string filename = string.Format("{0}{1}_{2}.xlsx", file_path, sheetName, DateTime.Today.ToString("ddMMyyyy"));
             int fileCounter = 0;
@@ -1014,6 +1014,10 @@ namespace SmartX.Controls.BranoRel
 
             try
             {
+                // The default folder (Exported) is made on first use.
+                string folder = Path.GetDirectoryName(Path.GetFullPath(form.FilePath));
+                if (!string.IsNullOrEmpty(folder))
+                    Directory.CreateDirectory(folder);
                 if (SmartX.Properties.Settings.Default.ExportApplication == ExportArg.Excel)
                 {
                     var book = ExcelInstance.GetOrCreateWorkbook(form.FilePath);

@@ -381,12 +381,26 @@ namespace SmartX.Controls.BranoRel
             SuspendLayout();
             m_ToolsChart.Visible = nodemanager.GetAttributeBoolean("ShowToolbar", true);
             chartManager.LoadTemplate(nodemanager);
+            RestoreClientFigures();
             ResumeLayout(true);
         }
 
         public void LoadTemplate(string filaname)
         {
             chartManager.LoadTemplate(filaname);
+            RestoreClientFigures();
+        }
+
+        /// <summary>
+        /// A template replaces the panes: the client's order and position lines go back into the
+        /// new main pane.
+        /// </summary>
+        private void RestoreClientFigures()
+        {
+            foreach (var order in orders.Values)
+                chartManager.ChartBoxes[0].Figures.Add(order);
+            foreach (var position in openPositions.Values)
+                chartManager.ChartBoxes[0].Figures.Add(position);
         }
 
         public string GetChartFileName()
@@ -654,6 +668,7 @@ namespace SmartX.Controls.BranoRel
             if (string.IsNullOrEmpty(file))
                 return;
             chartManager.LoadTemplate(file);
+            RestoreClientFigures();
         }
 
         private void mnuSaveTemplate_Click(object sender, CommandEventArgs e)

@@ -2177,6 +2177,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
                     {
                         this.barFigure = f as ChartFigureBar;
                         this.barFigure.Unique = true;
+                        this.bartype = this.barFigure.BarType;
                     }
                     else if (f is ChartFigureBidAsk)
                     {

@@ -55,7 +55,7 @@ namespace Nevron.UI.WinForm.Controls
     }
 
     /// <summary>The commands of a menu, a command's submenu or a tool bar.</summary>
-    public class NCommandCollection
+    public class NCommandCollection : IEnumerable<NCommand>
     {
         private readonly List<NCommand> items = new List<NCommand>();
         internal event EventHandler Changed;
@@ -74,6 +74,15 @@ namespace Nevron.UI.WinForm.Controls
             items.AddRange(commands);
             Changed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Clear()
+        {
+            items.Clear();
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public IEnumerator<NCommand> GetEnumerator() => items.GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => items.GetEnumerator();
 
         /// <summary>Menu items of the visible commands, with a separator before each group.</summary>
         internal ToolStripItem[] CreateMenuItems()

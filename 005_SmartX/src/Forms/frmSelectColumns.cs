@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
 using SmartX.Common;
 using SmartX.Controls.TableControl.TableControl.Common;
-using TreeViewEx;
 
 namespace SmartX.Forms
 {

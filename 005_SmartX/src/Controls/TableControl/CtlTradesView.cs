@@ -82,8 +82,8 @@ namespace SmartX.Controls.TableControl
 			mMin = double.MinValue;
 			CreateUserCommands();
 			CreateSysCommands();
-			filteredTradesBuffer = new CircularBuffer<TickCell>(GlobalReadonlyProperties.TradeCircularBufferCapacity, new PoolBufferMemoryManager<TickCell>(), BufferDirection.Reverse);
-			tradesBuffer = new CircularBuffer<TickCell>(GlobalReadonlyProperties.TradeCircularBufferCapacity, new PoolBufferMemoryManager<TickCell>(), BufferDirection.Reverse);
+			filteredTradesBuffer = new CircularBuffer<TickCell>(GlobalReadonlyProperties.TradeCircularBufferCapacity, new PoolBufferMemoryManager<TickCell>(), BufferDirection.Reversed);
+			tradesBuffer = new CircularBuffer<TickCell>(GlobalReadonlyProperties.TradeCircularBufferCapacity, new PoolBufferMemoryManager<TickCell>(), BufferDirection.Reversed);
 			isUpdated = true;
 			State = 0;
 			var source = new HashSet
@@ -118,6 +118,8 @@ namespace SmartX.Controls.TableControl
 		protected override bool GrowOnly => true;
 
 		public string trvSymbol { get; private set; }
+
+		public string Symbol => trvSymbol;
 
 		public int SwitchState()
 		{
@@ -180,7 +182,7 @@ namespace SmartX.Controls.TableControl
 				}
 				var tickCell1 = tickCell;
 				CalculatePriceMode(ref tickCell1);
-				filteredTradesBuffer.Add(tickCell1);
+				filteredTradesBuffer.Add(tickCell1, out _);
 			}
 			
 			isUpdated = true;
@@ -681,14 +683,14 @@ namespace SmartX.Controls.TableControl
 			};
 			// Every tick goes into the unfiltered buffer first, so that ReApplyFilters can rebuild
 			// the filtered view when the filters change.
-			tradesBuffer.Add(tickCell);
+			tradesBuffer.Add(tickCell, out _);
 			if (!MyApplyFilters((MyOrder.OrderAction)tickCell.Buysell, tickCell.Amount))
 			{
 				return;
 			}
 
 			CalculatePriceMode(ref tickCell);
-			filteredTradesBuffer.Add(tickCell);
+			filteredTradesBuffer.Add(tickCell, out _);
 			
 			// History replay leaves the flag untouched so that only live ticks force a redraw. The
 			// flag is set to true at construction and on Clear, so the first timer pass after a

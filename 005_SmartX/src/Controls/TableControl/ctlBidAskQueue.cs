@@ -12,7 +12,6 @@ using SmartX.Common.Helpers;
 using SmartX.Common.PortfolioCalculator;
 using SmartX.Common.RiskManager;
 using SmartX.Controls.Parents;
-using SmartX.Controls.Trading;
 using SmartX.Forms;
 using SmartX.Forms.Helpers;
 using SmartX.Notifications;
@@ -419,6 +418,8 @@ namespace SmartX.Controls.TableControl
 		protected override string TableType => "Stakan";
 
 		public string trvSymbol { get; private set; }
+
+		public string Symbol => trvSymbol;
 
 		private void bidAskQueue1_BidaskDoubleClick(object sender, BidaskClickEventArgs e)
 		{
@@ -1614,7 +1615,7 @@ namespace SmartX.Controls.TableControl
 			}
 		}
 
-		public void SetMyPortfolio(Portfolio portf)
+		public void SetMyPortfolio(PelteTra.Portfolio portf)
 		{
 		}
 

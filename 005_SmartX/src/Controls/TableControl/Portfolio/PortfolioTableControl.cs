@@ -10,11 +10,8 @@ using System.Windows.Forms;
 using SmartX.Common;
 using SmartX.Controls.Parents;
 using SmartX.Controls.TableControl.TableControl.Common;
-using SmartX.Controls.TableControl.TableControl.Common.Menu;
-using SmartX.Data;
 using SmartX.Notifications;
 using PelteTra;
-using PelteTra.Enums;
 using Nevron.UI;
 using Nevron.UI.WinForm.Controls;
 
@@ -109,9 +106,14 @@ namespace SmartX.Controls.TableControl.Portfolio
 
         protected abstract void ClearData();
 
-        protected PortfolioTableControl(ColumnInfo columns, List<string> allPortfolios, PortfolioTableType portfolioTableType, bool onDeserialize)
+        /// <summary>
+        /// interactionAllowed false: the table only shows its rows; the row menu and the
+        /// double-click actions (cancel, change, prepare or close) are off.
+        /// </summary>
+        protected PortfolioTableControl(ColumnInfo columns, List<string> allPortfolios, PortfolioTableType portfolioTableType, bool onDeserialize, bool interactionAllowed = true)
             : base(columns)
         {
+            InteractionAllowed = interactionAllowed;
             this.allPortfolios = allPortfolios;
             PortfolioTableType = portfolioTableType;
 
@@ -159,6 +161,13 @@ namespace SmartX.Controls.TableControl.Portfolio
         }
 
         public PortfolioTableType PortfolioTableType { get; private set; }
+
+        /// <summary>
+        /// Whether the user may act on the rows (orders, positions) from this table.
+        /// </summary>
+        protected bool InteractionAllowed { get; }
+
+        protected override bool EnableUserMenu => InteractionAllowed;
 
         protected override bool Selectable
         {

@@ -21,12 +21,12 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 
         #region Initialization
 
-        public ctlClosePosTable(ColumnInfo columns, List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize) : base(columns, portfolios, portfolioTableType, onDeserialize)
+        public ctlClosePosTable(ColumnInfo columns, List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize, bool interactionAllowed = true) : base(columns, portfolios, portfolioTableType, onDeserialize, interactionAllowed)
         {
             Icon = Resources.close_position_my;
         }
 
-        public ctlClosePosTable(List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize) : this(GetDefaultColumns(), portfolios, portfolioTableType, onDeserialize)
+        public ctlClosePosTable(List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize = false, bool interactionAllowed = true) : this(GetDefaultColumns(), portfolios, portfolioTableType, onDeserialize, interactionAllowed)
         {
         }
 
@@ -429,6 +429,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 
         protected override void OnItemDoubleClick(object sender, TableClickEventArgs e)
         {
+            if (!InteractionAllowed) return;
             PrepareOrder(e.Value);
         }
 

@@ -23,8 +23,8 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         /// </summary>
         private static readonly Func<TradedSymbolWrapper<OpenPos>, TradedSymbolWrapper<OpenPos>, bool> EqualierBySecurityAndPortfolio = (first, second) => first.Item.security == second.Item.security && first.Item.portfolio == second.Item.portfolio;
         private static readonly Func<OpenPos, OpenPos, bool> EqualierByValues = (first, second) => first.Ask == second.Ask && first.Bid == second.Bid && first.amount == second.amount && first.amount_beg == second.amount_beg && first.amountPlanned == second.amountPlanned && first.averagePrice == second.averagePrice && first.price == second.price && first.security == second.security && first.portfolio == second.portfolio;
-        public ctlOpenPosTable(List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize)
-            : this(GetDefaultColumns(), portfolios, portfolioTableType, onDeserialize)
+        public ctlOpenPosTable(List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize = false, bool interactionAllowed = true)
+            : this(GetDefaultColumns(), portfolios, portfolioTableType, onDeserialize, interactionAllowed)
         {
         }
 
@@ -50,8 +50,8 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         private DateTime lastUpdateTime = DateTime.MinValue;
 
 
-        public ctlOpenPosTable(ColumnInfo columns, List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize)
-            : base(columns, portfolios, portfolioTableType, onDeserialize)
+        public ctlOpenPosTable(ColumnInfo columns, List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize, bool interactionAllowed = true)
+            : base(columns, portfolios, portfolioTableType, onDeserialize, interactionAllowed)
         {
             Icon = Properties.Resources.open_position_my;
             NCommand comStopOrder = new NCommand { Properties = { ID = commandStopOrder_ID, Text = Common.L.T("Защитить позицию...") } };
@@ -301,6 +301,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 
         protected override void OnItemDoubleClick(object sender, TableClickEventArgs e)
         {
+            if (!InteractionAllowed) return;
             PrepareClosePos(e.Value);
         }
 

@@ -47,12 +47,12 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 	        first.Item.id == second.Item.id;
 
 	    #endregion
-		public ctlOrdersTable(List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize)
-            : this(GetDefaultColumns(), portfolios, portfolioTableType, onDeserialize)
+		public ctlOrdersTable(List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize = false, bool interactionAllowed = true)
+            : this(GetDefaultColumns(), portfolios, portfolioTableType, onDeserialize, interactionAllowed)
         {}
 
-        public ctlOrdersTable(ColumnInfo columns, List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize)
-            : base(columns, portfolios, portfolioTableType, onDeserialize)
+        public ctlOrdersTable(ColumnInfo columns, List<string> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize, bool interactionAllowed = true)
+            : base(columns, portfolios, portfolioTableType, onDeserialize, interactionAllowed)
         {
 			Icon = Properties.Resources.zayvki;
 
@@ -149,6 +149,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         /// </summary>
         protected override void OnItemDoubleClick(object sender, TableClickEventArgs e)
 		{
+            if (!InteractionAllowed) return;
             var order = e.Value.Item;
 
             var sec = GetSecurity(order.security);
@@ -748,7 +749,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 				Amount = GetAmountForPrepareOrder(item),
 				Price = (decimal)order.price,
                 Direction = order.action == MyOrder.OrderAction.Buy ? PrepareOrderDirection.Buy : PrepareOrderDirection.Sell,
-                Condition = order.cond,
+                Condition = (PrepareOrderEventArgs.PrepareOrderCondition)order.cond,
 				CondSymbol = order.condSecurity,
 				CondValue = (decimal)order.condVal,
 				Focus = PrepareOrderEventArgs.PrepareOrderFocus.Default,
@@ -770,7 +771,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 				Amount = GetAmountForPrepareOrder(item),
 				Price = 0,
                 Direction = order.action == MyOrder.OrderAction.Buy ? PrepareOrderDirection.Buy : PrepareOrderDirection.Sell,
-                Condition = order.cond,
+                Condition = (PrepareOrderEventArgs.PrepareOrderCondition)order.cond,
 				CondSymbol = order.condSecurity,
 				CondValue = (decimal)order.condVal,
 				Focus = PrepareOrderEventArgs.PrepareOrderFocus.Default,
@@ -1007,7 +1008,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 						Width = 60,
 						Visible = true,
 						Alignment = ColumnInfo.Alignment.Center,
-						SortMode = SourceGrid.ColumnInfo.SortModeEnum.DoubleClick,
+						SortMode = 0,
 					},
 					new ColumnInfo.ColumnInfoItem
 					{

@@ -27,7 +27,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         private readonly List<TradedSymbolWrapper<MyTrade>> allTrades = new List<TradedSymbolWrapper<MyTrade>>(100);
         private readonly List<MyTrade> tradesQueue = new List<MyTrade>(100);
 
-        public ctlTradesTable(ColumnInfo columns, List<String> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize) : base(columns, portfolios, portfolioTableType, onDeserialize)
+        public ctlTradesTable(ColumnInfo columns, List<String> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize, bool interactionAllowed = true) : base(columns, portfolios, portfolioTableType, onDeserialize, interactionAllowed)
         {
             Icon = Resources.sdelki_clienta;
             
@@ -38,8 +38,8 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             AddMenuFilterCommand(CreateMenuItemCommand("Направление", "Фильтр по направлению сделки", null, tradeDirectionFilter_ID), filter);
         }
 
-        public ctlTradesTable(List<String> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize)
-            : this(GetDefaultColumns(), portfolios, portfolioTableType, onDeserialize)
+        public ctlTradesTable(List<String> portfolios, PortfolioTableType portfolioTableType, bool onDeserialize = false, bool interactionAllowed = true)
+            : this(GetDefaultColumns(), portfolios, portfolioTableType, onDeserialize, interactionAllowed)
         {
             
         }
@@ -396,6 +396,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 
         protected override void OnItemDoubleClick(object sender, TableClickEventArgs e)
         {
+            if (!InteractionAllowed) return;
             PrepareOrder(e.Value);
         }
 
@@ -410,8 +411,8 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
                 Account = Program.DataManager.GetPortfolio(wrp.Item.portfolio),
                 Focus = PrepareOrderEventArgs.PrepareOrderFocus.Price,
                 DoOnEnter = wrp.Item.action == SellAction
-                ? PrepareOrderEventArgs.PrepareOrderAction.DoSell
-                : PrepareOrderEventArgs.PrepareOrderAction.DoBuy,
+                ? PrepareOrderEventArgs.PrepareOrderAction.Sell
+                : PrepareOrderEventArgs.PrepareOrderAction.Buy,
                 DoOnCtrlEnter = PrepareOrderEventArgs.PrepareOrderAction.Nothing
 
             };
@@ -511,7 +512,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
                         Width = 60,
                         Visible = true,
                         Alignment = ColumnInfo.Alignment.Center,
-                        SortMode = DevAge.Windows.Forms.GridSortMode.Ascending
+                        SortMode = 1
                     },
                     new ColumnInfo.ColumnInfoItem
                     {

@@ -92,8 +92,8 @@ namespace SmartX.Controls.TableControl.TableControl.Common {
 		private void _Cell_Drag(object sender, PositionMouseEventArgs e) {
 			Position pos = e.Position;
 			Control c = e.MouseEventArgs.Control;
-			// pos.Row is passed as is, without the header offset used in GetCell.
-			T item = this.owner.GetItem(pos.Row);
+			// Grid row 0 is the header, as in GetCell.
+			T item = this.owner.GetItem(pos.Row - 1);
 			c.DoDragDrop(item, DragDropEffects.Copy);
 		}
 

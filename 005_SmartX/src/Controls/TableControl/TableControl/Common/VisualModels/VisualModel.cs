@@ -41,6 +41,21 @@ namespace SmartX.Controls.TableControl.TableControl.Common.VisualModels
             this.fullRowSelect = fullRowSelect;
             this.editable = editable;
         }
+        Pen borderPen = new Pen(SystemColors.Highlight, 1);
+
+        /// <summary>
+        /// The pen that outlines the selected row or cell.
+        /// </summary>
+        protected Pen BorderPen
+        {
+            get { return borderPen; }
+        }
+
+        public void SetBorderColor(Color color)
+        {
+            borderPen = new Pen(color, 1);
+        }
+
         protected bool selectionVisible = true;
         protected bool focusSelectionVisible = true;
 

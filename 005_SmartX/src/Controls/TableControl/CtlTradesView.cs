@@ -145,10 +145,9 @@ namespace SmartX.Controls.TableControl
 
 		protected override IEnumerable<int> GetAllItems()
 		{
-			// This enumerates indexes into the filtered buffer. Range(0, Count - 1) yields Count -
-			// 1 indexes, so with 3 trades it gives 0 and 1. When the buffer is empty it yields
-			// nothing.
-			return (filteredTradesBuffer.Count > 0) ? Enumerable.Range(0, filteredTradesBuffer.Count - 1) : Enumerable.Empty<int>();
+			// This enumerates the indexes into the filtered buffer, 0 to Count - 1. When the buffer
+			// is empty it yields nothing.
+			return (filteredTradesBuffer.Count > 0) ? Enumerable.Range(0, filteredTradesBuffer.Count) : Enumerable.Empty<int>();
 		}
 
 		protected override bool ApplyFilters(int item)
@@ -858,8 +857,8 @@ namespace SmartX.Controls.TableControl
 
 			public Color GetDynamicBackColor()
 			{
-				// The bright scheme colors the text. Other schemes color the background instead.
-				if (ColorThemeManager.CurrentColorScheme == ColorScheme.Bright)
+				// The dark (Black) scheme colors the text. Other schemes color the background instead.
+				if (ColorThemeManager.CurrentColorScheme == ColorScheme.Black)
 				{
 					return ColorThemeManager.BackColor;
 				}
@@ -873,7 +872,7 @@ namespace SmartX.Controls.TableControl
 
 			public Color GetDynamicForeColor()
 			{
-				if (ColorThemeManager.CurrentColorScheme != ColorScheme.Bright)
+				if (ColorThemeManager.CurrentColorScheme != ColorScheme.Black)
 				{
 					return ColorThemeManager.ForeColor;
 				}

@@ -234,7 +234,8 @@ namespace SmartX.Controls.TableControl.Portfolio
         /// </summary>
         public void ForceNotification(string newPortfolio)
         {
-            if (this.PortfolioTableType != PortfolioTableType.AllPortfolios)
+            // A table of all accounts keeps them all; only a one-account table switches.
+            if (this.PortfolioTableType == PortfolioTableType.AllPortfolios)
             {
                 return;
             }
@@ -334,7 +335,7 @@ namespace SmartX.Controls.TableControl.Portfolio
         {
             get
             {
-                if (this.PortfolioTableType != PortfolioTableType.AllPortfolios)
+                if (this.PortfolioTableType == PortfolioTableType.AllPortfolios)
                 {
                     return "";
                 }
@@ -539,7 +540,7 @@ namespace SmartX.Controls.TableControl.Portfolio
                     portf_selected = newportf.PfName;
                 }
             }
-            // ForceNotification returns at once unless the table shows all accounts, and also when
+            // ForceNotification returns at once for a table of all accounts, and also when
             // the name equals allPortfolios[0], which the loop above may already have set; in that
             // case the old listeners stay and no rows are reloaded.
             ForceNotification(portf_selected);

@@ -131,9 +131,9 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 
         protected override void UpdateCellValue(TradedSymbolWrapper<ClosePos> closepos, string column, ref CellItem value)
         {
-            // In the Metro scheme the P/L colour goes on the text over the theme background.
+            // In the dark (Black) scheme the P/L colour goes on the text over the theme background.
             // Otherwise it fills the cell behind the theme text colour.
-            if (ColorThemeManager.CurrentColorScheme == ColorScheme.Metro)
+            if (ColorThemeManager.CurrentColorScheme == ColorScheme.Black)
             {
                 value.BackColor = ColorThemeManager.BackColor;
                 value.ForeColor = GetCellColor(closepos.Item);
@@ -340,7 +340,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         /// </summary>
         public override void SetClosePos(IEnumerable<ClosePos> closepos)
         {
-            foreach (var cp in closepos.Where(cp => Portfolio == "" || PortfoliosToListen[cp.portfolio] == Portfolio))
+            foreach (var cp in closepos.Where(cp => PortfoliosToListen.TryGetValue(cp.portfolio, out var listened) && (Portfolio == "" || listened == Portfolio)))
             {
                 closePosQueue.Add(cp);
             }

@@ -825,10 +825,8 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 		{
 			foreach (var order in myorders)
 			{
-				// This check indexes PortfoliosToListen before the ContainsKey check on the next
-				// line. With a non-empty Portfolio, an order for an unlisted portfolio reaches the
-				// indexer first.
-				if (Portfolio != "" && PortfoliosToListen[order.portfolio] != Portfolio) { continue; }
+				// An order of an unlisted portfolio is left to the ContainsKey check below.
+				if (Portfolio != "" && PortfoliosToListen.TryGetValue(order.portfolio, out var listened) && listened != Portfolio) { continue; }
 				if (PortfoliosToListen.ContainsKey(order.portfolio))
 				{
 					TradedSymbolWrapper<MyOrder> item;

@@ -183,7 +183,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         protected override void UpdateCellValue(TradedSymbolWrapper<MyTrade> trade, string column, ref CellItem value)
         {
             // в темной теме красим строку цветом фона
-            if (ColorThemeManager.CurrentColorScheme == ColorScheme.DarkBlue2010)
+            if (ColorThemeManager.CurrentColorScheme == ColorScheme.Black)
             {
                 value.BackColor = ColorThemeManager.BackColor;
                 value.ForeColor = GetCellColor(trade.Item);
@@ -386,7 +386,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         {
             foreach (MyTrade trade in mytrade)
             {
-                if (Portfolio != "" && PortfoliosToListen[trade.portfolio] != Portfolio)
+                if (Portfolio != "" && PortfoliosToListen.TryGetValue(trade.portfolio, out var listened) && listened != Portfolio)
                     continue;
                 if (PortfoliosToListen.ContainsKey(trade.portfolio))
                     tradesQueue.Add(trade);

@@ -3,11 +3,7 @@ using Nevron.UI.WinForm.Controls;
 using SmartX.Common;
 using SmartX.Common.DataManager;
 using SmartX.Common.Helpers;
-using SmartX.Common.LoadManager;
 using SmartX.Common.PortfolioCalculator;
-using SmartX.Common.TPLManager;
-using SmartX.Common.UsersProfileManager.UPSynchAlgorithms;
-using SmartX.Common.Validation;
 using SmartX.Controls;
 using SmartX.Controls.Helpers;
 using SmartX.Controls.Parents;
@@ -59,7 +55,7 @@ namespace SmartX.Forms
 				{
 					// For TMS an amount given in lots is multiplied by lot_size; otherwise it is
 					// forced to at least 1.
-					SetValue(nVolumeNum, e.Amount * symbol.lot_size);
+					SetValue(nVolumeNum, (decimal)(e.Amount * symbol.lot_size));
 				}
 				else
 				{
@@ -697,7 +693,7 @@ namespace SmartX.Forms
 					Program.DataManager.CancelOrder(lastOrder.portfolio, lastOrder.id, lastOrder.exchange, lastOrder.security, lastOrder.type);
 					return true;
 				}
-				UnmanagedMethods.ShowMessage(L.T("В портфеле ") + lastOrder.portfolio + L.T(" нет активных заявок!"), "Cancel last order", MessageBoxButtons.OK, MessageBoxIcon.Information);
+				UnmanagedMethods.ShowMessage(L.T("В портфеле ") + ActiveAccount.PfName + L.T(" нет активных заявок!"), "Cancel last order", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				return false;
 			}
 			UnmanagedMethods.ShowMessage(L.T("Сначала выберите субсчет!"), "Cancel last order", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -1,12 +1,8 @@
-using LocalizableControl.EventArguments;
 using SmartX.Common;
 using SmartX.Common.DataManager;
 using SmartX.Common.PortfolioCalculator;
 using SmartX.Common.RiskManager;
-using SmartX.Controls.Charts;
 using SmartX.Controls.Parents;
-using SmartX.Controls.PropertyGrid;
-using SmartX.Controls.PropertyGrid.Editors;
 using SmartX.Controls.Trading;
 using System;
 using System.Collections.Generic;
@@ -18,8 +14,6 @@ namespace SmartX.Forms
 {
     partial class CtlTradingPanel : TerminalForm, ITradingPanel, ISymbolNotifyableControl, INotifyableControl, IPortfolioNotifyableControl
     {
-        private static readonly Dictionary<string, PelteTra.Security> symbols = new();
-
         /// <summary>
         /// Cancels every sell order, and the result tells the caller whether the cancels were sent:
         /// true means they were sent or there was nothing to cancel, false means the user declined

@@ -37,5 +37,25 @@ namespace SmartX.Forms
 
         #endregion
 
+        /// <summary>
+        /// Takes the colours of the current Nevron palette: the two value boxes are filled with the
+        /// window colour and the labels and values are drawn in the control text colour.
+        /// </summary>
+        private void OnPaletteChange()
+        {
+            try
+            {
+                this.nDecorator1.FillInfo.Color = Nevron.UI.WinForm.Controls.NUIManager.Palette.Window;
+                this.nDecorator2.FillInfo.Color = Nevron.UI.WinForm.Controls.NUIManager.Palette.Window;
+                this.label3.ForeColor = Nevron.UI.WinForm.Controls.NUIManager.Palette.ControlText;
+                this.label5.ForeColor = Nevron.UI.WinForm.Controls.NUIManager.Palette.ControlText;
+                this.label9.ForeColor = Nevron.UI.WinForm.Controls.NUIManager.Palette.ControlText;
+                this.nAmountTextBox.ForeColor = Nevron.UI.WinForm.Controls.NUIManager.Palette.ControlText;
+                this.TrBox.ForeColor = Nevron.UI.WinForm.Controls.NUIManager.Palette.ControlText;
+            }
+            catch
+            {
+            }
+        }
     }
 }

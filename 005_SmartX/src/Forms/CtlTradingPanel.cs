@@ -11,7 +11,6 @@ using SmartX.Common.PortfolioCalculator;
 using SmartX.Controls;
 using SmartX.Controls.Helpers;
 using SmartX.Controls.Parents;
-using SmartX.Controls.Picker;
 using SmartX.Controls.Trading;
 using SmartX.Forms.Helpers;
 
@@ -236,7 +235,7 @@ namespace SmartX.Forms
             }
             set
             {
-                this.SetValue(nVolumeNum, (decimal)value);
+                SetValue(nVolumeNum, (decimal)value);
             }
         }
 
@@ -248,7 +247,7 @@ namespace SmartX.Forms
             }
             set
             {
-                this.SetValue(nLimitPrice, (decimal)value);
+                SetValue(nLimitPrice, (decimal)value);
             }
         }
 
@@ -260,7 +259,7 @@ namespace SmartX.Forms
             }
             set
             {
-                this.SetValue(nSlideNum, (decimal)value);
+                SetValue(nSlideNum, (decimal)value);
             }
         }
 
@@ -309,7 +308,7 @@ namespace SmartX.Forms
             }
         }
 
-        public bool ExecuteOrder(TINConnection.OrderAction side, TINConnection.OrderType orderType, double limit, double stopPrice, int amount, bool mmOrder = false,
+        public bool ExecuteOrder(TINConnection.OrderAction side, TINConnection.OrderType orderType, double limit, double stopPrice, int amount, bool autoclose = false,
             int markId = 0, TINConnection.OrderValidity valid = TINConnection.OrderValidity.ovDay)
         {
             if (this.PortfolioComboBox.SelectedIndex < 0)
@@ -390,7 +389,7 @@ namespace SmartX.Forms
 
                 // The order is sent only after the exchange, volume, price and confirmation gates
                 // have all passed. Any earlier return means nothing was sent.
-                Program.DataManager.ExecuteOrder(trustInfo, classCode, ticker, side, volume, limit, orderType, valid, mmOrder, markId);
+                Program.DataManager.ExecuteOrder(trustInfo, classCode, ticker, side, volume, limit, orderType, valid, autoclose, markId);
             }
             else
             {

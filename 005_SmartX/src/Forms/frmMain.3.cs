@@ -9,30 +9,12 @@ using SmartAssembly.Attributes;
 using SmartX.Common;
 using SmartX.Common.Helpers;
 using SmartX.Controls;
-using SmartX.Controls.ChartManager;
 using SmartX.Controls.Docking;
 using SmartX.Controls.BranoRel.Analysis.Chart.Objects;
 using SmartX.Controls.BranoRel.Analysis.Chart.Objects.Fibonacci;
-using SmartX.Controls.BranoRel.Analysis.Studies;
-using SmartX.Controls.BranoRel.Construction;
-using SmartX.Controls.BranoRel.Panels;
-using SmartX.Controls.EVNORIAQuotes._Abstraction;
 using SmartX.Controls.TableControl;
-using SmartX.Controls.TableControl.ColorSettings;
-using SmartX.Controls.TableControl.TableViewer.TSViewers;
-using SmartX.Controls.TerminalControls;
-using SmartX.Controls.Utils;
-using SmartX.Data;
-using SmartX.Forms.Options;
-using SmartX.Forms.Options.Window;
-using SmartX.Net;
 using SmartX.Notifications;
-using SmartX.Notifications.Events;
-using SmartX.Plugins.Extensions;
-using SmartX.Plugins.Extensions.DataVizard;
-using SmartX.Plugins.Extensions.Message;
 using SmartX.Properties;
-using SmartX.Utility;
 
 namespace SmartX.Forms;
 
@@ -48,7 +30,7 @@ internal partial class frmMain : TerminalForm
 
 	public ColorScheme CurrentColorScheme = (ColorScheme)4;
 
-	private nint handle = nint.Zero;
+	private IntPtr handle = IntPtr.Zero;
 
 	private ContextMenuStrip contextMenuTabs = new ContextMenuStrip();
 

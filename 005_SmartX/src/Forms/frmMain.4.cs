@@ -28,9 +28,6 @@ using SmartX.Notifications;
 using SmartX.Controls.BranoRel;
 using SmartX.Controls.Parents;
 using Nevron.UI.WinForm.Controls;
-using SmartX.Controls.BranoRel.IndicatorPanel;
-using SmartX.Controls.BranoRel.ChartObject;
-using SmartX.Controls.BranoRel.IndicatorPanel.Indicators;
 
 namespace SmartX.Forms
 {
@@ -267,7 +264,7 @@ namespace SmartX.Forms
         {
             cmdTimeFrame.DropDownItems.Clear();
 
-            foreach (Bar.BarsInterval interval in Enum.GetValues(typeof(Bar.BarsInterval)))
+            foreach (PelteTra.Bar.BarsInterval interval in Enum.GetValues(typeof(PelteTra.Bar.BarsInterval)))
             {
                 var item = new ToolStripMenuItem
                 {
@@ -279,7 +276,7 @@ namespace SmartX.Forms
                 item.Click += OnCmdTimeFrameClick;
                 cmdTimeFrame.DropDownItems.Add(item);
 
-                if (interval == Bar.BarsInterval.TouchOther)
+                if (interval == PelteTra.Bar.BarsInterval.TouchOther)
                     cmdTimeFrame.DropDownItems.Add(new ToolStripSeparator());
 
             }
@@ -327,7 +324,7 @@ namespace SmartX.Forms
             if (sndr == null) return;
             // The Tag is the BarsInterval set in LoadTimeFrames. Only items built there are wired
             // to this handler.
-            var interval = ((Bar.BarsInterval)(sndr).Tag);
+            var interval = ((PelteTra.Bar.BarsInterval)(sndr).Tag);
             cmdTimeFrame.Text = activeChart.SetTimeFrameStandart(interval);
         }
 

@@ -4,28 +4,16 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using SmartX.Controls;
-using SmartX.Controls.ChartObjects;
 using SmartX.Controls.BranoRel;
 using SmartX.Forms.Helpers;
 using PelraTro;
 using PelraTro.Lang;
 using Nevron.UI.WinForm.Controls;
-using PelraTro.Worker;
 using PelviZa;
 using SmartX.Controls.TableControl;
-using SmartX.Controls.TableControl.Columns;
 using SmartX.Common;
 using SmartX.Controls.Docking;
-using SmartX.Controls.WorkSpace;
-using SmartX.Controls.WorkSpaceManager;
-using SmartX.Controls.Charting;
-using SmartX.Comp;
-using SmartX.Themes;
-using SmartX.Common.Api;
-using SmartX.Controls.Charting.MultiChart;
-using PelraTro.Logs;
 using SmartAssembly.Attributes;
-using PelraTro.FinObjects.Connection;
 using SmartX.Properties;
 
 namespace SmartX.Forms
@@ -556,7 +544,7 @@ namespace SmartX.Forms
                     break;
 
                 case "Pro":
-                    if (TradingPanel is CtlTradingPanel)
+                    if (TradingPanel is CtlTradingPanel && !(TradingPanel is CtlTradingPanelLite))
                     {
                         return;
                     }

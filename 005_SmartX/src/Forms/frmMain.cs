@@ -12,25 +12,15 @@ namespace SmartX.Forms
     using System.Windows.Forms;
     using System.Xml;
     using log4net;
-    using EVNORIADataModel;
-    using PelraTro.ExceptionHandling;
     using PelraTro.Lang;
     using SmartX.Controls;
     using SmartX.Controls.Docking;
     using SmartX.Controls.BranoRel;
     using SmartX.Controls.TableControl;
     using SmartX.Controls.Trading;
-    using SmartX.Forms.Controllers;
-    using SmartX.DataManager;
-    using SmartX.Forms.Forms;
-    using SmartX.Forms.Gui;
-    using SmartX.Forms.Serialization;
     using SmartX.Notifications;
     using SmartX.PlugIns;
     using SmartX.Properties;
-    using SmartX.Rendering.Queue;
-    using SmartX.Serialization;
-    using SmartX.UI;
 
     /// <summary>Главное окно прилоежния</summary>
     [SmartAssembly.Attributes.DoNotObfuscate]
@@ -471,7 +461,7 @@ namespace SmartX.Forms
             for (int i = 0; i < DockTabControl.TabPages.Count; i++)
                 foreach (IDockContent content in ((DockPanel)DockTabControl.TabPages[i].Controls[0]).Contents)
                 {
-                    var ctl = content as Controls.TableControl.TableControl.Common.ITableControl;
+                    var ctl = content as SmartX.Controls.TableControl.TableControl.Common.ITableControl;
                     if (ctl != null) ctl.RefreshItems(true);
                 }
 
@@ -512,6 +502,16 @@ namespace SmartX.Forms
         public void ShowAlertMessage(string message)
         {
             ShowAlertMessage(message, OutputIcon.Report, "");
+        }
+
+        /// <summary>Добавляет сообщение в окно логов</summary>
+        /// <param name="message">Текст сообщения</param>
+        /// <param name="icon">Вид сообщения</param>
+        /// <param name="timeStr">Время для показа; пустое - текущее</param>
+        public void ShowAlertMessage(string message, OutputIcon icon, string timeStr = "")
+        {
+            // Messages that come while the constructor has not yet made the log window are dropped.
+            logView?.OutputWindow1.AddMessage(message, icon, timeStr);
         }
 
         internal void ShowConnectionLogMessage(string message)
@@ -773,19 +773,19 @@ namespace SmartX.Forms
         {
             if (activeChart == null)
                 return;
-            activeChart.chartManager.SetBarType(Controls.BranoRel.Analysis.Chart.Figures.ChartFigureBarType.CandleStick);
+            activeChart.chartManager.SetBarType(SmartX.Controls.BranoRel.Analysis.Chart.Figures.ChartFigureBarType.CandleStick);
         }
         private void cmdChartStyleBars_Click(object sender, EventArgs e)
         {
             if (activeChart == null)
                 return;
-            activeChart.chartManager.SetBarType(Controls.BranoRel.Analysis.Chart.Figures.ChartFigureBarType.Bar);
+            activeChart.chartManager.SetBarType(SmartX.Controls.BranoRel.Analysis.Chart.Figures.ChartFigureBarType.Bar);
         }
         private void cmdChartStyleLine_Click(object sender, EventArgs e)
         {
             if (activeChart == null)
                 return;
-            activeChart.chartManager.SetBarType(Controls.BranoRel.Analysis.Chart.Figures.ChartFigureBarType.Line);
+            activeChart.chartManager.SetBarType(SmartX.Controls.BranoRel.Analysis.Chart.Figures.ChartFigureBarType.Line);
         }
         #endregion
 

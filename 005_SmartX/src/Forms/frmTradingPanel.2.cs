@@ -7,9 +7,8 @@ using PelteTra;
 using Nevron.UI.WinForm.Controls;
 using SmartX.Common;
 using SmartX.Common.DataManager;
-using SmartX.Common.MessageContainer;
 using SmartX.Common.PortfolioCalculator;
-using SmartX.Common.PrepareOrderEventArgs;
+using static SmartX.Common.PrepareOrderEventArgs;
 using SmartX.Common.RiskManager;
 using SmartX.Controls;
 using SmartX.Controls.Trading;
@@ -273,7 +272,7 @@ namespace SmartX.Forms
                 //Если передаётся в контрактах
                 if (sec.IsTMS())
                     //то умножить на множитель
-                    SetValueToNumericUpDown(nVolumeNum, e.Amount * sec.lot_size);
+                    SetValueToNumericUpDown(nVolumeNum, (decimal)(e.Amount * sec.lot_size));
                 else
                     //Округление до положительного целого
                     SetValueToNumericUpDown(nVolumeNum, RoundAmount(e.Amount, 1));
@@ -737,7 +736,7 @@ namespace SmartX.Forms
 
         private void nButtonLast_Click(object sender, EventArgs e)
         {
-            CancelLast();
+            CancelLast(false);
         }
 
         private void nButtonBuys_Click(object sender, EventArgs e)

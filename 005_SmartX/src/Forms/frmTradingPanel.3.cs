@@ -113,6 +113,8 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 
 				// Abs keeps a negative product out of the up-down control.
 				volumeNumericUpDown.Value = Math.Abs(decimalVal);
+				// The accepted lot text is what an over-maximum entry is put back to.
+				lastQtyValue = nVolumeNum.Text;
 			}
 			else
 			{
@@ -167,6 +169,9 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 			UnmanagedMethods.ShowMessage(L.T("Превышено максимальное значение Объема заявки"), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			return;
 		}
+
+		// The accepted money text is what an over-maximum entry is put back to.
+		lastVolValue = volumeNumericUpDown.Text;
 
 		// Zero or negative volume is ignored except for TMS.
 		if (result <= 0.0 && !security.IsTMS())
@@ -704,9 +709,8 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		}
 
 		var riskSettings = Program.DataManager.GetRiskSettings(security.code);
-		// The default indent is already multiplied by step and is multiplied by step again below,
-		// while the risk setting is multiplied once.
-		var num = Settings.Default.DefaultBestIndent * security.step;
+		// The indent, from the risk settings or the default, is a count of price steps.
+		var num = (double)Settings.Default.DefaultBestIndent;
 		// Example: ask 100.50, indent 2, step 0.01 gives a limit of 100.48, inside the spread.
 		var price = lastQuote.ask - ((riskSettings == null ? num : riskSettings.BestIndent) * security.step);
 		return ExecuteOrder(action, PelteTra.MyOrder.OrderType.Limit, price, 0.0, amount, false, 0, PelteTra.MyOrder.OrderValidity.Day);
@@ -727,7 +731,7 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		}
 
 		var riskSettings = Program.DataManager.GetRiskSettings(security.code);
-		var num = Settings.Default.DefaultBestIndent * security.step;
+		var num = (double)Settings.Default.DefaultBestIndent;
 		var price = lastQuote.bid + ((riskSettings == null ? num : riskSettings.BestIndent) * security.step);
 		return ExecuteOrder(action, PelteTra.MyOrder.OrderType.Limit, price, 0.0, amount, false, 0, PelteTra.MyOrder.OrderValidity.Day);
 	}
@@ -757,7 +761,7 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 				return false;
 			}
 
-			UnmanagedMethods.ShowMessage(L.T("В портфеле ") + lastOrder.portfolio + L.T(" нет активных заявок!"), "Cancel last order", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+			UnmanagedMethods.ShowMessage(L.T("В портфеле ") + ActiveAccount.PfName + L.T(" нет активных заявок!"), "Cancel last order", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			if (isHotKey)
 			{
 				return true;

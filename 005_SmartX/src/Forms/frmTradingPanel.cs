@@ -232,7 +232,7 @@ namespace SmartX.Forms
       }
       set
       {
-        this.SetValueToNumericUpDown(this.nVolumeNum, (Decimal) value);
+        SetValueToNumericUpDown(this.nVolumeNum, (Decimal) value);
       }
     }
 
@@ -244,7 +244,7 @@ namespace SmartX.Forms
       }
       set
       {
-        this.SetValueToNumericUpDown(this.nLimitPrice, (Decimal) value);
+        SetValueToNumericUpDown(this.nLimitPrice, (Decimal) value);
       }
     }
 
@@ -258,7 +258,7 @@ namespace SmartX.Forms
       }
       set
       {
-        this.SetValueToNumericUpDown(this.nSlideNum, (Decimal) value);
+        SetValueToNumericUpDown(this.nSlideNum, (Decimal) value);
       }
     }
 

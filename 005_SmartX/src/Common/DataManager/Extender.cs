@@ -32,5 +32,14 @@ namespace SmartX.Common.DataManager
         {
             return calc.IsEdpSlave;
         }
+
+        /// <summary>
+        /// A quote-table entry that names one of the user's portfolios rather than an instrument; the
+        /// trading panels leave such entries out of their instrument lists.
+        /// </summary>
+        public static bool IsPfSymbol(this string symbol)
+        {
+            return Program.DataManager != null && Program.DataManager.GetPortfolio(symbol) != null;
+        }
     }
 }

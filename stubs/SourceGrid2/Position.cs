@@ -94,16 +94,16 @@ namespace SourceGrid2
         public int Width { get; set; }
     }
 
-    /// <summary>The four sides of a cell border. Cells draw only their bottom and right sides by default, so
-    /// neighbours share one line.</summary>
+    /// <summary>The four sides of a cell border.</summary>
     public struct RectangleBorder
     {
-        public RectangleBorder(Border bottom, Border right)
+        /// <summary>The top and bottom sides take the horizontal border, the left and right ones the vertical.</summary>
+        public RectangleBorder(Border horizontal, Border vertical)
         {
-            Left = Border.None;
-            Top = Border.None;
-            Bottom = bottom;
-            Right = right;
+            Top = horizontal;
+            Bottom = horizontal;
+            Left = vertical;
+            Right = vertical;
         }
 
         public Border Left { get; set; }

@@ -33,7 +33,7 @@ namespace SourceGrid2.VisualModels
             IsReadOnly = readOnly;
             BackColor = SystemColors.Window;
             ForeColor = SystemColors.WindowText;
-            Border = new RectangleBorder(new Border(SystemColors.ControlDark, 1), new Border(SystemColors.ControlDark, 1));
+            Border = new RectangleBorder { Bottom = new Border(SystemColors.ControlDark, 1), Right = new Border(SystemColors.ControlDark, 1) };
             TextAlignment = ContentAlignment.MiddleLeft;
         }
 

@@ -84,7 +84,10 @@ namespace SmartX.Controls.TableControl {
 		readonly List<NCommand> userCommands = new List<NCommand>();
 		readonly List<NCommand> sysCommands = new List<NCommand>();
 		readonly List<NCommand> filterCommands = new List<NCommand>();
-		readonly Dictionary<NCommand, string> commandTexts = new Dictionary<NCommand, string>();
+		/// <summary>
+		/// Per command: the text it was given and the text last shown for it.
+		/// </summary>
+		readonly Dictionary<NCommand, KeyValuePair<string, string>> commandTexts = new Dictionary<NCommand, KeyValuePair<string, string>>();
 		readonly NCommand columnsCommand;
 		readonly NCommand exportCommand;
 		ColumnInfo columns;
@@ -673,7 +676,6 @@ namespace SmartX.Controls.TableControl {
 				menu.Commands.AddRange(GetSysMenuCommands());
 			else
 				return;
-			menu_localize();
 			menu.Show(grid, grid.PointToScreen(e.Location));
 		}
 
@@ -792,7 +794,7 @@ namespace SmartX.Controls.TableControl {
 				command.Properties.ImageList = images;
 				command.Properties.ImageIndex = 0;
 			}
-			commandTexts[command] = text;
+			commandTexts[command] = new KeyValuePair<string, string>(text, command.Properties.Text);
 			return command;
 		}
 
@@ -808,14 +810,18 @@ namespace SmartX.Controls.TableControl {
 			exportCommand.Properties.Text = FormatHelper.ExportNameApp();
 		}
 
+		/// <summary>
+		/// A command's text is translated from the text it was given; a text the table has set
+		/// since the last translation is taken as the new original.
+		/// </summary>
 		void Localize(NCommand command) {
-			if(!commandTexts.TryGetValue(command, out string text)) {
-				text = command.Properties.Text;
-				if(string.IsNullOrEmpty(text))
-					return;
-				commandTexts[command] = text;
-			}
-			command.Properties.Text = L.T(text);
+			string current = command.Properties.Text;
+			string text = current;
+			if(commandTexts.TryGetValue(command, out KeyValuePair<string, string> texts) && current == texts.Value)
+				text = texts.Key;
+			if(!string.IsNullOrEmpty(text))
+				command.Properties.Text = L.T(text);
+			commandTexts[command] = new KeyValuePair<string, string>(text, command.Properties.Text);
 			foreach(NCommand sub in command.Commands.ToArray())
 				Localize(sub);
 		}

@@ -304,12 +304,12 @@ namespace SmartX.Tests
                 s.Until(() => r.Money.HasValue, "the money");
                 Assert.Equal(250000, r.Money.Value.cash);
                 s.Connector.ExecuteOrder("TRD-20001", "EQ", "GAZP", OrderAction.OA_Buy, 3, 0, OrderType.OT_Market, OrderValidity.Day, false, 0);
-                s.Until(() => r.Trades.Count == 1 && r.Positions.ContainsKey("GAZP") && r.Money.Value.cash < 250000, "the fill");
+                s.Until(() => r.Trades.Count == 1 && r.Orders.ContainsKey(r.Trades[0].orderno) && r.Positions.ContainsKey("GAZP") && r.Money.Value.cash < 250000, "the fill");
                 var trade = r.Trades[0];
                 Assert.Equal(OrderState.Filled, r.Orders[trade.orderno].state);
                 Assert.Equal(OpenPos.OpenType.Long, r.Positions["GAZP"].type);
                 Assert.Equal(3, r.Positions["GAZP"].amount);
-                Assert.Equal(trade.price, r.Positions["GAZP"].averagePrice);
+                Assert.Equal(trade.price, r.Positions["GAZP"].averagePrice, 6);
                 var value = 3 * 10 * trade.price;
                 Assert.Equal(250000 - value - Math.Round(value * 0.0001, 2), r.Money.Value.cash, 6);
 

@@ -490,8 +490,9 @@ namespace SmartX
             // windows-1251, available on .NET 6. Registering again on every call has no further
             // effect.
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-            // GetEncoding(0) returns the system default encoding.
-            var encode = Encoding.GetEncoding(0).BodyName;
+            // The system default encoding; Encoding.Default rather than GetEncoding(0), which the
+            // code-pages provider answers through a Windows API that Mono lacks.
+            var encode = Encoding.Default.BodyName;
             // Under these encodings the message is returned unchanged; a UTF-8 system (Linux)
             // holds Cyrillic as it is too.
             if (encode == "koi8-r" || encode == "koi8" || encode == "windows-1251" || encode == "utf-8")

@@ -66,6 +66,10 @@ internal partial class frmMain : TerminalForm
 		// InitializeComponent, which the designer code would otherwise overwrite.
 		DockTabControl.Dock = DockStyle.Fill;
 		IsMdiContainer = true;
+		// The desktops show their documents in their own dock panels (DockingWindow style), so the
+		// MDI client area stays hidden; under Mono it would be drawn over the desktop tabs.
+		foreach (MdiClient mdiClient in Controls.OfType<MdiClient>())
+			mdiClient.Visible = false;
 		DockPanel val = new DockPanel();
 		// The dock panel lives in the first tab page, so the designer must have created at least
 		// one page or this indexing throws.

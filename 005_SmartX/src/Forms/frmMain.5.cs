@@ -891,12 +891,14 @@ namespace SmartX.Forms
             var tab_page_ctl = new NTabPage();
             tab_page_ctl.Text = name;
             tab_page_ctl.MouseClick += DockTabControl_MouseClick;
-            DockTabControl.TabPages.Insert(index, tab_page_ctl);
             // Each new tab gets its own DockPanel, named by its insertion index, with the same
-            // content-change handler as the others.
+            // content-change handler as the others. The panel is in the page before the page joins
+            // the tab control, because selecting the new page (the index set above) runs the
+            // tab-change handler, which reads every page's panel.
             var m_DockManager = new DockPanel { ActiveAutoHideContent = null, DocumentStyle = DocumentStyle.DockingWindow, Dock = DockStyle.Fill, Location = new Point(4, 2), Margin = new Padding(0), Name = "m_DockManager" + index.ToString(), TabIndex = index };
             m_DockManager.ActiveContentChanged += m_DockManager_ActiveContentChanged;
-            DockTabControl.TabPages[index].Controls.Add(m_DockManager);
+            tab_page_ctl.Controls.Add(m_DockManager);
+            DockTabControl.TabPages.Insert(index, tab_page_ctl);
 
 
         }

@@ -154,8 +154,8 @@ namespace SmartX.Forms
             // 
             this.label12.AutoSize = false;
             this.label12.BackColor = System.Drawing.Color.Transparent;
-            this.label12.Location = new System.Drawing.Point(6, 27);
-            this.label12.Size = new System.Drawing.Size(62, 13);
+            this.label12.Location = new System.Drawing.Point(6, 25);
+            this.label12.Size = new System.Drawing.Size(62, 16);
             this.label12.Name = "label12";
             this.label12.TabIndex = 2;
             this.label12.Text = "Портфель";
@@ -172,16 +172,16 @@ namespace SmartX.Forms
             // 
             this.label9.AutoSize = false;
             this.label9.BackColor = System.Drawing.Color.Transparent;
-            this.label9.Location = new System.Drawing.Point(186, 27);
-            this.label9.Size = new System.Drawing.Size(62, 13);
+            this.label9.Location = new System.Drawing.Point(184, 25);
+            this.label9.Size = new System.Drawing.Size(72, 16);
             this.label9.Name = "label9";
             this.label9.TabIndex = 4;
             this.label9.Text = "Инструмент";
             // 
             // nInstrumentBox
             // 
-            this.nInstrumentBox.Location = new System.Drawing.Point(250, 24);
-            this.nInstrumentBox.Size = new System.Drawing.Size(110, 20);
+            this.nInstrumentBox.Location = new System.Drawing.Point(258, 24);
+            this.nInstrumentBox.Size = new System.Drawing.Size(102, 20);
             this.nInstrumentBox.Name = "nInstrumentBox";
             this.nInstrumentBox.TabIndex = 5;
             this.nInstrumentBox.SelectedIndexChanged += new System.EventHandler(this.nInstrumentBox_SelectedIndexChanged);
@@ -190,8 +190,8 @@ namespace SmartX.Forms
             // 
             this.label2.AutoSize = false;
             this.label2.BackColor = System.Drawing.Color.Transparent;
-            this.label2.Location = new System.Drawing.Point(6, 53);
-            this.label2.Size = new System.Drawing.Size(62, 13);
+            this.label2.Location = new System.Drawing.Point(6, 51);
+            this.label2.Size = new System.Drawing.Size(62, 16);
             this.label2.Name = "label2";
             this.label2.TabIndex = 6;
             this.label2.Text = "Цена";
@@ -210,16 +210,16 @@ namespace SmartX.Forms
             // 
             this.label6.AutoSize = false;
             this.label6.BackColor = System.Drawing.Color.Transparent;
-            this.label6.Location = new System.Drawing.Point(186, 53);
-            this.label6.Size = new System.Drawing.Size(62, 13);
+            this.label6.Location = new System.Drawing.Point(184, 51);
+            this.label6.Size = new System.Drawing.Size(72, 16);
             this.label6.Name = "label6";
             this.label6.TabIndex = 8;
             this.label6.Text = "Проск.";
             // 
             // nSlideNum
             // 
-            this.nSlideNum.Location = new System.Drawing.Point(250, 50);
-            this.nSlideNum.Size = new System.Drawing.Size(110, 22);
+            this.nSlideNum.Location = new System.Drawing.Point(258, 50);
+            this.nSlideNum.Size = new System.Drawing.Size(102, 22);
             this.nSlideNum.Maximum = new decimal(100000000);
             this.nSlideNum.Name = "nSlideNum";
             this.nSlideNum.TabIndex = 9;
@@ -229,8 +229,8 @@ namespace SmartX.Forms
             // 
             this.label3.AutoSize = false;
             this.label3.BackColor = System.Drawing.Color.Transparent;
-            this.label3.Location = new System.Drawing.Point(6, 79);
-            this.label3.Size = new System.Drawing.Size(62, 13);
+            this.label3.Location = new System.Drawing.Point(6, 77);
+            this.label3.Size = new System.Drawing.Size(62, 16);
             this.label3.Name = "label3";
             this.label3.TabIndex = 10;
             this.label3.Text = "Кол-во";
@@ -358,7 +358,7 @@ namespace SmartX.Forms
             // cbxGTC
             // 
             this.cbxGTC.Location = new System.Drawing.Point(68, 128);
-            this.cbxGTC.Size = new System.Drawing.Size(80, 20);
+            this.cbxGTC.Size = new System.Drawing.Size(96, 20);
             this.cbxGTC.Name = "cbxGTC";
             this.cbxGTC.TabIndex = 22;
             this.cbxGTC.Text = "До отмены";
@@ -366,8 +366,8 @@ namespace SmartX.Forms
             // 
             // cbxFoK
             // 
-            this.cbxFoK.Location = new System.Drawing.Point(150, 128);
-            this.cbxFoK.Size = new System.Drawing.Size(46, 20);
+            this.cbxFoK.Location = new System.Drawing.Point(166, 128);
+            this.cbxFoK.Size = new System.Drawing.Size(42, 20);
             this.cbxFoK.Name = "cbxFoK";
             this.cbxFoK.TabIndex = 23;
             this.cbxFoK.Text = "FoK";
@@ -375,8 +375,8 @@ namespace SmartX.Forms
             // 
             // cbxMM
             // 
-            this.cbxMM.Location = new System.Drawing.Point(198, 128);
-            this.cbxMM.Size = new System.Drawing.Size(46, 20);
+            this.cbxMM.Location = new System.Drawing.Point(210, 128);
+            this.cbxMM.Size = new System.Drawing.Size(40, 20);
             this.cbxMM.Name = "cbxMM";
             this.cbxMM.TabIndex = 24;
             this.cbxMM.Text = "MM";
@@ -384,8 +384,8 @@ namespace SmartX.Forms
             // 
             // nMarketStop
             // 
-            this.nMarketStop.Location = new System.Drawing.Point(250, 128);
-            this.nMarketStop.Size = new System.Drawing.Size(110, 20);
+            this.nMarketStop.Location = new System.Drawing.Point(252, 128);
+            this.nMarketStop.Size = new System.Drawing.Size(112, 20);
             this.nMarketStop.Name = "nMarketStop";
             this.nMarketStop.TabIndex = 25;
             this.nMarketStop.Text = "Стоп по рынку";
@@ -657,8 +657,8 @@ namespace SmartX.Forms
             // 
             this.label4.AutoSize = false;
             this.label4.BackColor = System.Drawing.Color.Transparent;
-            this.label4.Location = new System.Drawing.Point(6, 9);
-            this.label4.Size = new System.Drawing.Size(150, 13);
+            this.label4.Location = new System.Drawing.Point(6, 7);
+            this.label4.Size = new System.Drawing.Size(150, 16);
             this.label4.Name = "label4";
             this.label4.TabIndex = 50;
             this.label4.Text = "Инструмент сравнения";
@@ -675,8 +675,8 @@ namespace SmartX.Forms
             // 
             this.label10.AutoSize = false;
             this.label10.BackColor = System.Drawing.Color.Transparent;
-            this.label10.Location = new System.Drawing.Point(6, 35);
-            this.label10.Size = new System.Drawing.Size(150, 13);
+            this.label10.Location = new System.Drawing.Point(6, 33);
+            this.label10.Size = new System.Drawing.Size(150, 16);
             this.label10.Name = "label10";
             this.label10.TabIndex = 52;
             this.label10.Text = "Условие";
@@ -692,8 +692,8 @@ namespace SmartX.Forms
             // 
             this.label11.AutoSize = false;
             this.label11.BackColor = System.Drawing.Color.Transparent;
-            this.label11.Location = new System.Drawing.Point(6, 58);
-            this.label11.Size = new System.Drawing.Size(150, 26);
+            this.label11.Location = new System.Drawing.Point(6, 55);
+            this.label11.Size = new System.Drawing.Size(150, 30);
             this.label11.Name = "label11";
             this.label11.TabIndex = 54;
             this.label11.Text = "Цена срабатывания IQ-приказа";
@@ -763,8 +763,8 @@ namespace SmartX.Forms
             // 
             this.label5.AutoSize = false;
             this.label5.BackColor = System.Drawing.Color.Transparent;
-            this.label5.Location = new System.Drawing.Point(6, 6);
-            this.label5.Size = new System.Drawing.Size(150, 28);
+            this.label5.Location = new System.Drawing.Point(6, 4);
+            this.label5.Size = new System.Drawing.Size(150, 30);
             this.label5.Name = "label5";
             this.label5.TabIndex = 61;
             this.label5.Text = "Цена ЛИМИТ в связке\r\n(Take Profit)";
@@ -834,8 +834,8 @@ namespace SmartX.Forms
             // 
             this.label8.AutoSize = false;
             this.label8.BackColor = System.Drawing.Color.Transparent;
-            this.label8.Location = new System.Drawing.Point(6, 46);
-            this.label8.Size = new System.Drawing.Size(200, 13);
+            this.label8.Location = new System.Drawing.Point(6, 44);
+            this.label8.Size = new System.Drawing.Size(200, 16);
             this.label8.Name = "label8";
             this.label8.TabIndex = 68;
             this.label8.Text = "Квант объема в заявке АЙСБЕРГ";
@@ -897,7 +897,7 @@ namespace SmartX.Forms
             this.riskLinkLabel.Name = "riskLinkLabel";
             this.riskLinkLabel.TabIndex = 74;
             this.riskLinkLabel.TabStop = true;
-            this.riskLinkLabel.Text = "Информационные документы о финансовых инструментах и рисках";
+            this.riskLinkLabel.Text = "Информация о финансовых инструментах и рисках";
             this.riskLinkLabel.VisitedLinkColor = System.Drawing.Color.Blue;
             this.riskLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.riskLinkLabel_LinkClicked);
             // 

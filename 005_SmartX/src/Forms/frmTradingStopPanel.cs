@@ -489,40 +489,40 @@ namespace SmartX.Forms
             SuspendLayout();
 
             Label[] labels = { lblPortfolio, lblInstrument, lblVolume, lblTakePrice, lblStopPrice, lblSlippage, lblTrail };
-            Point[] labelAt = { new Point(6, 9), new Point(178, 9), new Point(6, 61), new Point(6, 87), new Point(6, 113), new Point(178, 113), new Point(178, 87) };
+            Point[] labelAt = { new Point(6, 8), new Point(184, 8), new Point(6, 60), new Point(6, 86), new Point(6, 112), new Point(184, 112), new Point(184, 86) };
             for (int i = 0; i < labels.Length; i++)
             {
                 labels[i].AutoSize = false;
                 labels[i].BackColor = Color.Transparent;
                 labels[i].Location = labelAt[i];
-                labels[i].Size = new Size(70, 13);
+                labels[i].Size = new Size(labelAt[i].X < 184 ? 80 : 74, 16);
             }
             lblPosition.AutoSize = false;
             lblPosition.BackColor = Color.Transparent;
             lblPosition.Location = new Point(6, 35);
             lblPosition.Size = new Size(336, 16);
 
-            PortfolioComboBox.Location = new Point(70, 6);
-            PortfolioComboBox.Size = new Size(100, 20);
+            PortfolioComboBox.Location = new Point(88, 6);
+            PortfolioComboBox.Size = new Size(90, 20);
             PortfolioComboBox.SelectedIndexChanged += PortfolioComboBox_SelectedIndexChanged;
-            nInstrumentBox.Location = new Point(246, 6);
-            nInstrumentBox.Size = new Size(100, 20);
+            nInstrumentBox.Location = new Point(258, 6);
+            nInstrumentBox.Size = new Size(88, 20);
             nInstrumentBox.SelectedIndexChanged += nInstrumentBox_SelectedIndexChanged;
 
             NCustomNumericUpDown[] numbers = { nVolumeNum, nTakePrice, nStopPrice, nTrailNum, nSlideNum };
-            Point[] numberAt = { new Point(70, 58), new Point(70, 84), new Point(70, 110), new Point(246, 84), new Point(246, 110) };
+            Point[] numberAt = { new Point(88, 58), new Point(88, 84), new Point(88, 110), new Point(258, 84), new Point(258, 110) };
             for (int i = 0; i < numbers.Length; i++)
             {
                 ((ISupportInitialize)numbers[i]).BeginInit();
                 numbers[i].Location = numberAt[i];
-                numbers[i].Size = new Size(100, 22);
+                numbers[i].Size = new Size(numberAt[i].X < 258 ? 90 : 88, 22);
                 numbers[i].Maximum = 100000000;
                 numbers[i].ThousandsSeparator = true;
                 ((ISupportInitialize)numbers[i]).EndInit();
             }
 
-            nMarketStop.Location = new Point(246, 58);
-            nMarketStop.Size = new Size(100, 20);
+            nMarketStop.Location = new Point(184, 58);
+            nMarketStop.Size = new Size(162, 20);
             nMarketStop.TransparentBackground = true;
             nMarketStop.CheckedChanged += nMarketStop_CheckedChanged;
             rbDay.Location = new Point(6, 138);

@@ -299,7 +299,7 @@ namespace SmartX.Forms
                 if (Environment.Is64BitProcess) UpdInfo.ProductName = "SmartX_x64";
                 
                 UpdUrlDir = GetUpdateUrl();
-                TempDir = Application.UserAppDataPath + "\\Temp";
+                TempDir = Path.Combine(Application.UserAppDataPath, "Temp");
 
                 if (UpdInfo.ProductName != "SmartX" && !NeedUpdate()) return;
 
@@ -315,7 +315,7 @@ namespace SmartX.Forms
                     return;
                 }
 
-                string updateExe = TempDir + "\\" + UpdInfo.UpdaterName + ".exe";
+                string updateExe = Path.Combine(TempDir, UpdInfo.UpdaterName + ".exe");
 
                 bool downloadUpdate = true;
 
@@ -329,7 +329,7 @@ namespace SmartX.Forms
                 {
                     try
                     {
-                        var zip = TempDir + "\\" + UpdInfo.UpdaterPackage;
+                        var zip = Path.Combine(TempDir, UpdInfo.UpdaterPackage);
                         using (var wc = new System.Net.WebClient()) 
                             wc.DownloadFile(UpdUrlDir + UpdInfo.UpdaterPackage, zip);
 
@@ -379,7 +379,7 @@ namespace SmartX.Forms
             {
                 try
                 {
-                    string updateExe = TempDir + "\\" + UpdInfo.UpdaterName + ".exe";
+                    string updateExe = Path.Combine(TempDir, UpdInfo.UpdaterName + ".exe");
 
                     if (File.Exists(updateExe))
                     {

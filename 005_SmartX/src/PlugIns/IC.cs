@@ -203,11 +203,11 @@ namespace SmartX.PlugIns
 
     static PlugInManager()
     {
-      String userDir = System.Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\" + Properties.WhiteLabel.ProductName;
-      m_UsrPath = userDir + "\\plugins"+ bit_str +"\\";
-      m_RplPath = userDir + "\\toreplace\\";
-      m_TmpPath = userDir + "\\temp\\";
-      m_AppPath = Application.StartupPath + "\\plugins" + bit_str + "\\";
+      String userDir = Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), Properties.WhiteLabel.ProductName);
+      m_UsrPath = Path.Combine(userDir, "plugins" + bit_str) + Path.DirectorySeparatorChar;
+      m_RplPath = Path.Combine(userDir, "toreplace") + Path.DirectorySeparatorChar;
+      m_TmpPath = Path.Combine(userDir, "temp") + Path.DirectorySeparatorChar;
+      m_AppPath = Path.Combine(Application.StartupPath, "plugins" + bit_str) + Path.DirectorySeparatorChar;
       AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 
       m_WebUrl = Properties.Settings.Default.UseDebugPluginPath ? Properties.WhiteLabel.DebugUpdate_Plugin_URL : Properties.WhiteLabel.Update_Plugin_URL;

@@ -3,8 +3,9 @@
 // beside it, logins, accounts, exchanges and securities. It computes a moving price per security
 // (a slow reference curve plus a mean-reverting walk) with trades and a DOM, history bars for any
 // interval, order handling (limit, market, stop, stop-limit, take-stop, iceberg, expiry, IQ; cancel
-// and move), positions, own trades, closed positions and money per account, alerts and a message
-// channel.
+// and move), positions, own trades, closed positions and money per account, alerts, a personal
+// message channel and a news channel "*NEWS" that reports each whole percent a price crosses
+// away from or back towards its session open.
 //
 // Protocol: UTF-8 lines, fields separated by TAB. Text fields are percent-encoded, numbers use the
 // invariant culture, times are DateTime ticks. A list is one field: records separated by '|',
@@ -44,7 +45,7 @@ namespace TradeServer
         {
             public string Exchange, Code, ShortName, LatinName, Type, TypeId, Maturity;
             public double Step, Lot, Punkt, Face, Start, Last, Bid, Ask, Open, High, Low, Close, Volume, Dev;
-            public int Id;
+            public int Id, NewsLevel;
             public long Seed;
             public readonly SortedDictionary<long, double[]> Minutes = new SortedDictionary<long, double[]>();
             public readonly List<double[]> Ticks = new List<double[]>();
@@ -109,6 +110,7 @@ namespace TradeServer
         readonly List<string[]> trades = new List<string[]>();
         readonly List<string[]> closed = new List<string[]>();
         readonly List<Session> sessions = new List<Session>();
+        readonly List<Msg> news = new List<Msg>();
         readonly Random random = new Random();
         readonly int tickMs;
         readonly DateTime startTime = DateTime.Now;
@@ -341,7 +343,7 @@ namespace TradeServer
                     break;
                 case "MSGS":
                     var channel = Uri.UnescapeDataString(f[2]);
-                    IEnumerable<Msg> list = channel == "*PERSONAL" ? s.User.Messages : Enumerable.Empty<Msg>();
+                    IEnumerable<Msg> list = channel == "*PERSONAL" ? s.User.Messages : channel == "*NEWS" ? news : Enumerable.Empty<Msg>();
                     list = f[3] == "I"
                         ? list.Where(m => m.Id >= L(f[4]) && m.Id < L(f[5]))
                         : list.Where(m => m.Time >= new DateTime(L(f[4])) && m.Time <= new DateTime(L(f[5])));
@@ -394,6 +396,39 @@ namespace TradeServer
             user.Messages.Add(m);
             foreach (var s in Subscribed("C|*PERSONAL|").Where(x => x.User == user))
                 Send(s, "NEWMSG", "*PERSONAL", 1, m.Id);
+        }
+
+        /// <summary>
+        /// The whole percent levels (towards zero) of the price against the session open; a change of
+        /// level is a news item naming the level crossed, e.g. up from +0.8% to +1.3% crosses +1%.
+        /// </summary>
+        void PriceNews(Sec s, DateTime now)
+        {
+            var percent = (s.Last / s.Open - 1) * 100;
+            var level = (int)Math.Truncate(percent);
+            if (level == s.NewsLevel) return;
+            var up = level > s.NewsLevel;
+            var crossed = up ? (level > 0 ? level : s.NewsLevel) : (level < 0 ? level : s.NewsLevel);
+            s.NewsLevel = level;
+            var m = new Msg
+            {
+                Id = nextMessage++, Time = now, Sender = "Сервер",
+                Title = string.Format(CultureInfo.InvariantCulture, "{0}: {1} {2:+0;-0}% от открытия", s.ShortName, up ? "выше" : "ниже", crossed),
+                Body = string.Format(CultureInfo.InvariantCulture, "{0} ({1}): цена {2} {3} уровня {4:+0;-0}% от цены открытия {5} (изменение {6:+0.00;-0.00}%).",
+                    s.ShortName, s.Code, s.Last, up ? "поднялась выше" : "опустилась ниже", crossed, s.Open, percent)
+            };
+            news.Add(m);
+            foreach (var x in Subscribed("C|*NEWS|")) Send(x, "NEWMSG", "*NEWS", 3, m.Id);
+        }
+
+        /// <summary>Moves a security's price: the next ticks start from it and revert to the reference curve.</summary>
+        public void SetPrice(string code, double price)
+        {
+            lock (sync)
+            {
+                var s = secs[code];
+                s.Dev = price - Reference(s, DateTime.Now);
+            }
         }
 
         // ---- orders ----
@@ -496,7 +531,7 @@ namespace TradeServer
             var tradeNo = nextTrade++;
             var now = DateTime.Now;
             var signed = o.Buy ? qty : -qty;
-            trades.Add(new[] { o.Pf, Rec(tradeNo, o.Id, o.Exch, o.Sec, o.Buy ? 1 : 2, price, qty, now) });
+            trades.Add(new[] { o.Pf, Rec(tradeNo, o.Id, o.Exch, o.Sec, o.Buy ? 1 : 2, price, qty * s.Lot, now) });
             a.Cash -= signed * price * s.Mult;
             var commission = Math.Round(qty * price * s.Mult * 0.0001, 2);
             a.Cash -= commission;
@@ -514,7 +549,7 @@ namespace TradeServer
             {
                 var closedQty = Math.Min(Math.Abs(p.Qty), qty);
                 var wasLong = p.Qty > 0;
-                closedRec = Rec(o.Exch, o.Sec, closedQty, wasLong ? p.Avg : price, wasLong ? price : p.Avg, now,
+                closedRec = Rec(o.Exch, o.Sec, closedQty * s.Lot, wasLong ? p.Avg : price, wasLong ? price : p.Avg, now,
                     wasLong ? p.OpenOrder : o.Id, wasLong ? o.Id : p.OpenOrder);
                 closed.Add(new[] { o.Pf, closedRec });
                 if (qty > Math.Abs(p.Qty))
@@ -545,10 +580,11 @@ namespace TradeServer
             foreach (var s in Subscribed("P|" + o.Pf + "|")) Send(s, "O", o.Pf, new Raw(OrderRec(o)));
         }
 
-        static string OrderRec(Order o) => Rec(o.Id, o.Exch, o.Sec, o.Action, o.Type, o.State, o.Price, o.Stop, o.Amount, o.Executed,
+        // Orders are placed in lots; orders, own trades and positions are reported in papers (lots times the lot size).
+        string OrderRec(Order o) => Rec(o.Id, o.Exch, o.Sec, o.Action, o.Type, o.State, o.Price, o.Stop, o.Amount * secs[o.Sec].Lot, o.Executed * secs[o.Sec].Lot,
             o.Validity, o.Cond, o.CondSec, o.CondVal, o.Time, o.Mark, o.Behavior, o.Version, o.CancelDescr);
 
-        static string PosRec(Pos p, Sec s) => Rec(p.Exch, p.Sec, p.Qty >= 0 ? 1 : 2, Math.Abs(p.Qty), p.Avg, s.Last,
+        static string PosRec(Pos p, Sec s) => Rec(p.Exch, p.Sec, p.Qty >= 0 ? 1 : 2, Math.Abs(p.Qty) * s.Lot, p.Avg, s.Last,
             (s.Last - p.Avg) * p.Qty * s.Mult, s.Bid, s.Ask, p.Time);
 
         string MoneyRec(Account a)
@@ -606,6 +642,7 @@ namespace TradeServer
                 {
                     s.Close = s.Open = s.High = s.Low = s.Last;
                     s.Volume = 0;
+                    s.NewsLevel = 0;
                 }
             }
             foreach (var s in secs.Values)
@@ -619,6 +656,7 @@ namespace TradeServer
                 s.Volume += volume;
                 s.High = Math.Max(s.High, s.Last);
                 s.Low = Math.Min(s.Low, s.Last);
+                PriceNews(s, now);
                 s.Ticks.Add(new[] { now.Ticks, s.Last, volume });
                 if (s.Ticks.Count > 20000) s.Ticks.RemoveRange(0, 10000);
                 var minute = now.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute;

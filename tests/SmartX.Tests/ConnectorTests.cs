@@ -290,7 +290,7 @@ namespace SmartX.Tests
                 // Quotes are merged into the resting order (the price trailing stops follow).
                 s.Until(() => r.Orders[id].lastPrice > 0, "the merged last price");
                 s.Until(() => r.Orders[id].state == OrderState.Filled, "the fill", 60);
-                Assert.Contains(r.Trades, t => t.orderno == id && t.price <= price && t.amount == 2);
+                Assert.Contains(r.Trades, t => t.orderno == id && t.price <= price && t.amount == 20);
             }
         }
 
@@ -308,7 +308,7 @@ namespace SmartX.Tests
                 var trade = r.Trades[0];
                 Assert.Equal(OrderState.Filled, r.Orders[trade.orderno].state);
                 Assert.Equal(OpenPos.OpenType.Long, r.Positions["GAZP"].type);
-                Assert.Equal(3, r.Positions["GAZP"].amount);
+                Assert.Equal(30, r.Positions["GAZP"].amount);
                 Assert.Equal(trade.price, r.Positions["GAZP"].averagePrice, 6);
                 var value = 3 * 10 * trade.price;
                 Assert.Equal(250000 - value - Math.Round(value * 0.0001, 2), r.Money.Value.cash, 6);
@@ -316,7 +316,7 @@ namespace SmartX.Tests
                 // Selling more than held turns the position short and records the closed part.
                 s.Connector.ExecuteOrder("TRD-20001", "EQ", "GAZP", OrderAction.OA_Sell, 5, 0, OrderType.OT_Market, OrderValidity.Day, false, 0);
                 s.Until(() => r.Trades.Count == 2 && r.Positions["GAZP"].type == OpenPos.OpenType.Short, "the reversal");
-                Assert.Equal(2, r.Positions["GAZP"].amount);
+                Assert.Equal(20, r.Positions["GAZP"].amount);
             }
         }
 

@@ -376,9 +376,8 @@ namespace SmartX.Forms
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
             if (pos.amount != 0)
             {
-                // The position is converted with GetAmountFromPapers before it is doubled. The
-                // close methods pass pos.amount without this conversion.
-                int amount = (int)sec.GetAmountFromPapers(pos.amount);
+                // GetOpenPos already gives the position in lots, as the close methods use it.
+                int amount = (int)pos.amount;
                 if (pos.type == PelteTra.OpenPos.OpenType.Long)
                 {
                     // The exit id is 0 here, so this order carries no ExitId tag and later close
@@ -435,7 +434,7 @@ namespace SmartX.Forms
             // short.
             double limitPrice = PortfolioCalculator.RoundPrice(pos.averagePrice +
                 (longPosition ? risks.TakeProfit : -risks.TakeProfit), sec.step);
-            int amount = (int)sec.GetAmountFromPapers(pos.amount);
+            int amount = (int)pos.amount;
             ExecuteOrder(longPosition ? PelteTra.MyOrder.OrderAction.Sell : PelteTra.MyOrder.OrderAction.Buy,
                 PelteTra.MyOrder.OrderType.Limit, limitPrice, 0, amount, false, 0, PelteTra.MyOrder.OrderValidity.GoodTillCancel);
 
@@ -473,7 +472,7 @@ namespace SmartX.Forms
             // 98.5 for a long and 101.5 for a short, rounded to the step.
             double stopPrice = PortfolioCalculator.RoundPrice(pos.averagePrice -
                 (longPosition ? risks.StopLoss : -risks.StopLoss), sec.step);
-            int amount = (int)sec.GetAmountFromPapers(pos.amount);
+            int amount = (int)pos.amount;
             // The stop level goes in the stop-price argument and the limit price is 0.
             ExecuteOrder(longPosition ? PelteTra.MyOrder.OrderAction.Sell : PelteTra.MyOrder.OrderAction.Buy,
                 PelteTra.MyOrder.OrderType.Stop, 0, stopPrice, amount, false, 0, PelteTra.MyOrder.OrderValidity.GoodTillCancel);
@@ -515,7 +514,7 @@ namespace SmartX.Forms
                 (longPosition ? risks.TakeProfit : -risks.TakeProfit), sec.step);
             double stopPrice = PortfolioCalculator.RoundPrice(pos.averagePrice -
                 (longPosition ? risks.StopLoss : -risks.StopLoss), sec.step);
-            int amount = (int)sec.GetAmountFromPapers(pos.amount);
+            int amount = (int)pos.amount;
             ExecuteOrderTakeStop(longPosition ? PelteTra.MyOrder.OrderAction.Sell : PelteTra.MyOrder.OrderAction.Buy,
                 limitPrice, stopPrice, 0, amount, 0, PelteTra.MyOrder.OrderValidity.GoodTillCancel);
 
@@ -555,7 +554,7 @@ namespace SmartX.Forms
             double trailPrice = PortfolioCalculator.RoundPrice(risks.TrailLoss, sec.step);
             double stopPrice = PortfolioCalculator.RoundPrice(pos.averagePrice -
                 (longPosition ? risks.StopLoss : -risks.StopLoss), sec.step);
-            int amount = (int)sec.GetAmountFromPapers(pos.amount);
+            int amount = (int)pos.amount;
             ExecuteOrderTrailStop(longPosition ? PelteTra.MyOrder.OrderAction.Sell : PelteTra.MyOrder.OrderAction.Buy,
                 stopPrice, trailPrice, amount, 0, PelteTra.MyOrder.OrderValidity.GoodTillCancel);
 

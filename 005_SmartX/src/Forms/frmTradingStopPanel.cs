@@ -231,7 +231,7 @@ namespace SmartX.Forms
             {
                 isLong = pos.type == OpenPos.OpenType.Long;
                 averagePrice = pos.averagePrice;
-                SetValue(nVolumeNum, (decimal)sec.GetAmountFromPapers(Math.Abs(pos.amount)));
+                SetValue(nVolumeNum, (decimal)Math.Abs(pos.amount));
             }
             else
             {

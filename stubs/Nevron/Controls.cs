@@ -292,6 +292,17 @@ namespace Nevron.UI.WinForm.Controls
             base.OnTextBoxTextChanged(source, e);
             EditTextChanged?.Invoke(this, e);
         }
+
+        /// <summary>
+        /// Mono leaves the box marked as changing its own text when the number it writes is the text
+        /// already there (.NET clears the mark after every write), so the user's next edit was not
+        /// taken as an edit and the value kept the old number.
+        /// </summary>
+        protected override void UpdateEditText()
+        {
+            base.UpdateEditText();
+            ChangingText = false;
+        }
     }
 
     /// <summary>A separator line across the control, horizontal or vertical.</summary>

@@ -69,7 +69,7 @@ namespace SmartX.Forms
             // 32-bit count of seconds since 1970 stored 8 bytes past it.
             var dt = RetrieveLinkerTimestamp (System.Windows.Forms.Application.ExecutablePath);
 
-            var file = new System.IO.FileInfo (Assembly.GetEntryAssembly ().Location);
+            var file = new System.IO.FileInfo (typeof (frmMain).Assembly.Location);
             dt = file.LastWriteTime;
 
             // This replaces the placeholder version text set in InitializeComponent2. For example,

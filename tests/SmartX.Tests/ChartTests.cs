@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Nevron.UI.WinForm.Controls;
+using SmartX.Controls;
+using SmartX.Controls.BranoRel;
+using SmartX.Controls.BranoRel.Analysis.Chart;
+using SmartX.Controls.BranoRel.Analysis.Chart.Figures;
+using SmartX.Controls.BranoRel.Analysis.Chart.Objects;
+using SmartX.Controls.BranoRel.Analysis.Chart.Objects.Fibonacci;
+using SmartX.Forms;
+using Xunit;
+
+namespace SmartX.Tests
+{
+    /// <summary>J8-J13: the chart window, its drawing tools, indicators, overlays, trading and files.</summary>
+    [Collection(TerminalCollection.Name)]
+    public class ChartTests : IDisposable
+    {
+        private readonly Terminal t;
+        private ctlChart chart;
+
+        public ChartTests(Terminal terminal) { t = terminal; }
+
+        public void Dispose()
+        {
+            if (chart != null) t.Ui(() => chart.Close());
+        }
+
+        private ChartManager Manager => chart.chartManager;
+
+        /// <summary>Chart > New chart, as a user picks the symbol and the time frame in frmSelectChart and presses OK.</summary>
+        private ctlChart OpenChart(string symbol = "SBER", string interval = "1 Min")
+        {
+            t.Connect();
+            t.Click("mnuChartCreate");
+            t.Until(() => Application.OpenForms.OfType<frmSelectChart>().Any(f => f.Visible), "the new chart dialog");
+            var before = t.Ui(() => Charts().ToList());
+            t.Ui(() =>
+            {
+                var dialog = Application.OpenForms.OfType<frmSelectChart>().Single();
+                dialog.cboSymbol.Text = symbol;
+                var names = Enumerable.Range(0, dialog.cboPeriodicity.Items.Count).Select(i => dialog.cboPeriodicity.Items[i].Text).ToList();
+                Assert.Contains(interval, names);
+                dialog.cboPeriodicity.SelectedIndex = names.IndexOf(interval);
+            });
+            t.Post(() => Application.OpenForms.OfType<frmSelectChart>().Single().cmdOK.PerformClick());
+            t.Until(() => Charts().Except(before).Any(), "the chart window");
+            chart = t.Ui(() => Charts().Except(before).Single());
+            t.Until(() => Manager.Bars != null && Manager.Bars.Count > 0 && Terminal.Get<int>(chart, "requestState") == 0, "the history bars");
+            return chart;
+        }
+
+        private static IEnumerable<ctlChart> Charts() => Application.OpenForms.Cast<Form>().SelectMany(AllControls).OfType<ctlChart>();
+
+        private static IEnumerable<Control> AllControls(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(AllControls(x)));
+
+        private IEnumerable<ToolStripItem> AllTools()
+        {
+            IEnumerable<ToolStripItem> All(ToolStripItemCollection items) => items.Cast<ToolStripItem>()
+                .SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem d ? All(d.DropDownItems) : Enumerable.Empty<ToolStripItem>()));
+            return All(Terminal.Get<ToolStrip>(chart, "m_ToolsChart").Items);
+        }
+
+        private static IEnumerable<ChartFigure> Figures(ChartBox box) => Enumerable.Range(0, box.Figures.Count).Select(i => box.Figures[i]).ToList();
+
+        private ToolStripItem Tool(string name) => AllTools().First(i => i.Name == name);
+
+        private void Mouse(string what, MouseButtons button, Point p, int clicks = 1) =>
+            typeof(Control).GetMethod("OnMouse" + what, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(Manager, new object[] { new MouseEventArgs(button, clicks, p.X, p.Y, 0) });
+
+        /// <summary>A left click at a point of the price pane given in fractions of its width and height.</summary>
+        private Point At(float x, float y)
+        {
+            var box = Manager.ChartBoxes[0];
+            return new Point(box.Left + (int)(box.Width * x), box.Top + (int)(box.Height * y));
+        }
+
+        /// <summary>Paints the chart now, as its render queue would, so figures know where they are drawn.</summary>
+        private void Paint()
+        {
+            using (var bitmap = new Bitmap(Manager.Width, Manager.Height))
+            using (var g = Graphics.FromImage(bitmap))
+                typeof(Control).GetMethod("OnPaint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(Manager, new object[] { new PaintEventArgs(g, Manager.ClientRectangle) });
+        }
+
+        private void ClickAt(Point p)
+        {
+            Mouse("Move", MouseButtons.None, p);
+            Mouse("Down", MouseButtons.Left, p);
+            Mouse("Up", MouseButtons.Left, p);
+        }
+
+        /// <summary>Picks a drawing tool from the chart's toolbar (or, when the toolbar is too narrow for it, as its menu does) and clicks its points.</summary>
+        private ChartObject Draw(Type tool, params Point[] points)
+        {
+            var item = AllTools().FirstOrDefault(i => i.Tag as Type == tool);
+            if (item != null) item.PerformClick(); else chart.AddObject(tool);
+            Assert.Equal(ChartManagerStatus.AddObjectFromMouse, Manager.Status);
+            var figure = Manager.MouseType;
+            foreach (var p in points) ClickAt(p);
+            return figure;
+        }
+
+        private void Key(Keys key)
+        {
+            var msg = Message.Create(Manager.Handle, 0x0100, (IntPtr)key, IntPtr.Zero);
+            Manager.PreProcessMessage(ref msg);
+        }
+
+        [Fact]
+        public void NewChart_ShowsHistoryToTheRightEdge_ZoomScrollEndAndBarType()
+        {
+            OpenChart();
+            t.Ui(() =>
+            {
+                var bars = Manager.Bars.Count;
+                Assert.True(bars >= 100, "bars " + bars);
+                Assert.Equal("Сбербанк 1 Min", chart.Text);
+                var box = Manager.ChartBoxes[0];
+                Assert.Equal(bars, Manager.Position + box.Map.Length);
+                var shown = box.Map.Length;
+                Tool("cmdZoomOut").PerformClick();
+                Assert.True(box.Map.Length > shown, "zoom out shows more bars");
+                Tool("cmdZoomIn").PerformClick();
+                Tool("cmdZoomIn").PerformClick();
+                Assert.True(box.Map.Length < shown, "zoom in shows fewer bars");
+                var end = Manager.Position;
+                Tool("cmdGoLeft").PerformClick();
+                Assert.Equal(end - Properties.Settings.Default.ScrollStep, Manager.Position);
+                Key(Keys.End);
+                Assert.Equal(end, Manager.Position);
+                Key(Keys.L);
+                Assert.Equal(ChartFigureBarType.Line, Manager.BarType);
+                Key(Keys.B);
+                Assert.Equal(ChartFigureBarType.Bar, Manager.BarType);
+                Key(Keys.C);
+                Assert.Equal(ChartFigureBarType.CandleStick, Manager.BarType);
+            });
+        }
+
+        [Fact]
+        public void DrawingTools_EachIsPlacedByItsClicks_ThenSelectedMovedClonedAndDeleted()
+        {
+            OpenChart();
+            t.Ui(() =>
+            {
+                var box = Manager.ChartBoxes[0];
+                var tools = new[] { typeof(ChartObjectTrendLine), typeof(ChartObjectPriceChannel), typeof(ChartObjectHorizontalLine), typeof(ChartObjectVerticalLine),
+                    typeof(ChartObjectRectagle), typeof(ChartObjectLabel), typeof(ChartObjectCycleLines), typeof(ChartObjectFiboRetracement), typeof(ChartObjectFiboFan),
+                    typeof(ChartObjectFiboArcs), typeof(ChartObjectFiboExpansion), typeof(ChartObjectFiboTimeZones) };
+                var points = new[] { At(0.3f, 0.3f), At(0.6f, 0.6f), At(0.7f, 0.4f) };
+                foreach (var tool in tools)
+                {
+                    var figure = Draw(tool, points.Take(ChartObjectManager.Create(tool, "x").CoPoints.Count).ToArray());
+                    Assert.True(figure.CoPoints.IsCreate, tool.Name);
+                    Assert.Equal(ChartManagerStatus.None, Manager.Status);
+                    Assert.Contains(figure, Figures(box).Cast<ChartFigure>());
+                }
+
+                // The trend line: its body dragged moves both points by the same bars and price.
+                var line = Figures(box).OfType<ChartObjectTrendLine>().Single();
+                Manager.SelectedFigure = line;
+                Paint();
+                var before = Enumerable.Range(0, 2).Select(i => (line.CoPoints[i].BarIndex, line.CoPoints[i].Price)).ToList();
+                var middle = new Point((points[0].X + points[1].X) / 2 + 6, (points[0].Y + points[1].Y) / 2 + 6);
+                Mouse("Down", MouseButtons.Left, middle);
+                Mouse("Move", MouseButtons.Left, new Point(middle.X + 40, middle.Y + 20));
+                Mouse("Up", MouseButtons.Left, new Point(middle.X + 40, middle.Y + 20));
+                var bars = line.CoPoints[0].BarIndex - before[0].BarIndex;
+                var price = line.CoPoints[0].Price - before[0].Price;
+                Assert.True(bars > 0 && price < 0, $"moved by {bars} bars, {price}");
+                Assert.Equal(before[1].BarIndex + bars, line.CoPoints[1].BarIndex);
+                Assert.Equal(before[1].Price + price, line.CoPoints[1].Price, 3);
+
+                // The toolbar's clone: a copy of the selected line a few pixels off, then Delete removes the selected one.
+                Manager.SelectedFigure = line;
+                Tool("cmdObjectClone").PerformClick();
+                var copy = Figures(box).OfType<ChartObjectTrendLine>().Single(l => l != line);
+                Assert.Equal(line.CoPoints[1].BarIndex, copy.CoPoints[1].BarIndex);
+                Assert.NotEqual(line.CoPoints[0].Price, copy.CoPoints[0].Price);
+                Manager.SelectedFigure = copy;
+                Key(Keys.Delete);
+                Assert.Equal(new[] { line }, Figures(box).OfType<ChartObjectTrendLine>());
+            });
+        }
+
+        [Fact]
+        public void DrawingTool_RightClickCancelsItBeforeItIsPlaced()
+        {
+            OpenChart();
+            t.Ui(() =>
+            {
+                var figure = Draw(typeof(ChartObjectTrendLine), At(0.3f, 0.3f));
+                Assert.Equal(1, figure.CoPoints.CountCoPointCreated);
+                Mouse("Down", MouseButtons.Right, At(0.5f, 0.5f));
+                Assert.Equal(ChartManagerStatus.None, Manager.Status);
+                Assert.Null(Manager.MouseType);
+                Assert.Empty(Figures(Manager.ChartBoxes[0]).OfType<ChartObject>());
+            });
+        }
+    }
+}

@@ -899,7 +899,8 @@ namespace SmartX.Forms
             m_DockManager.ActiveContentChanged += m_DockManager_ActiveContentChanged;
             tab_page_ctl.Controls.Add(m_DockManager);
             DockTabControl.TabPages.Insert(index, tab_page_ctl);
-
+            // With a second desktop there is one to delete again (new and loaded workspaces turn it off).
+            mnuToolBarsTabDel.Enabled = DockTabControl.TabPages.Count > 1;
 
         }
         #endregion

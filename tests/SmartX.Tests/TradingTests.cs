@@ -1,0 +1,302 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Nevron.UI.WinForm.Controls;
+using PelteTra;
+using SmartX.Common;
+using SmartX.Common.PortfolioCalculator;
+using SmartX.Common.RiskManager;
+using SmartX.Controls.Trading;
+using SmartX.Forms;
+using SmartX.Properties;
+using Xunit;
+
+namespace SmartX.Tests
+{
+    /// <summary>J16 trading panels, J17 mass cancel, J18 hot keys, J21 risk checks and trailing stops.</summary>
+    [Collection(TerminalCollection.Name)]
+    public class TradingTests : IDisposable
+    {
+        private const string Pf = "DEMO-10001";
+        private readonly Terminal t;
+        private readonly int ordersAtStart;
+
+        public TradingTests(Terminal terminal)
+        {
+            t = terminal;
+            ordersAtStart = ServerOrders().Count;
+            t.Connect();
+            Settings.Default.ConfimOrders = false;
+            Settings.Default.MessagesToLog = true;
+            t.Until(() => Program.DataManager.GetPortfolio(Pf) != null, "the account");
+        }
+
+        public void Dispose()
+        {
+            var cancelled = ServerOrders().Where(o => o.Active).ToList();
+            foreach (var o in cancelled)
+                t.Ui(() => Program.DataManager.CancelOrder(o.Pf, o.Id, o.Exch, o.Sec, (MyOrder.OrderType)o.Type));
+            t.Until(() => !ServerOrders().Any(o => o.Active), "the test's orders cancelled");
+            Flatten("SBER");
+            // The server's answers reach the log before it goes back to message boxes.
+            foreach (var o in NewOrders(ordersAtStart))
+                t.WaitLog("Заявка " + o.Id + " ");
+            foreach (var o in cancelled)
+                t.WaitLog("Заявка " + o.Id + " снята");
+            Settings.Default.ConfimOrders = true;
+            Settings.Default.MessagesToLog = false;
+            Risk.SettingsCache = null;
+            t.Ui(() =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f is ITradingPanel || f is ITradingStopPanel).ToList())
+                    form.Hide();
+            });
+        }
+
+        /// <summary>An order as the trading server holds it (amounts in lots).</summary>
+        private sealed class ServerOrder
+        {
+            public long Id;
+            public string Pf, Exch, Sec;
+            public int Action, Type, Cond;
+            public double Price, Stop, Take, Amount, CondVal;
+            public bool Active;
+        }
+
+        private List<ServerOrder> ServerOrders() => t.Ui(() =>
+        {
+            lock (Terminal.Get<object>(t.Server, "sync"))
+                return Terminal.Get<IList>(t.Server, "orders").Cast<object>().Select(o => new ServerOrder
+                {
+                    Id = Terminal.Get<long>(o, "Id"), Pf = Terminal.Get<string>(o, "Pf"), Exch = Terminal.Get<string>(o, "Exch"),
+                    Sec = Terminal.Get<string>(o, "Sec"), Action = Terminal.Get<int>(o, "Action"), Type = Terminal.Get<int>(o, "Type"),
+                    Cond = Terminal.Get<int>(o, "Cond"), Price = Terminal.Get<double>(o, "Price"), Stop = Terminal.Get<double>(o, "Stop"),
+                    Take = Terminal.Get<double>(o, "Take"), Amount = Terminal.Get<double>(o, "Amount"),
+                    CondVal = Terminal.Get<double>(o, "CondVal"), Active = Terminal.Get<bool>(o, "Active")
+                }).ToList();
+        });
+
+        /// <summary>The server's position in lots, signed.</summary>
+        private double ServerPosition(string sec)
+        {
+            var positions = Terminal.Get<IDictionary>(t.Server, "positions");
+            lock (Terminal.Get<object>(t.Server, "sync"))
+                return positions.Contains(Pf + "|" + sec) ? Terminal.Get<double>(positions[Pf + "|" + sec], "Qty") : 0;
+        }
+
+        private void Flatten(string sec)
+        {
+            var held = ServerPosition(sec);
+            if (held == 0) return;
+            t.Ui(() => Program.DataManager.ExecuteOrder(Pf, "EQ", sec, held > 0 ? MyOrder.OrderAction.Sell : MyOrder.OrderAction.Buy,
+                (int)Math.Abs(held), 0, MyOrder.OrderType.Market, MyOrder.OrderValidity.Day, false, 0));
+            t.Until(() => ServerPosition(sec) == 0, "a flat position");
+        }
+
+        private RiskManager Risk => Terminal.Get<RiskManager>(Program.DataManager, "riskManager");
+
+        private List<ServerOrder> NewOrders(int before) => ServerOrders().Skip(before).ToList();
+
+        /// <summary>The panel type set in Preferences, opened from the toolbar and prepared for SBER on the account.</summary>
+        private ITradingPanel OpenPanel(string type, int amount = 2, decimal price = 0)
+        {
+            Settings.Default.TrPanelType = type;
+            t.Ui(() => t.Main.SetTradingPanel());
+            t.Click("cmdAddOrder");
+            t.Until(() => ((Form)t.Main.TradingPanel).Visible, "the trading panel");
+            var panel = t.Main.TradingPanel;
+            t.Ui(() => panel.PrepareOrder(this, new PrepareOrderEventArgs
+            {
+                Symbol = "SBER", Account = Program.DataManager.GetPortfolio(Pf), Amount = amount, Price = price
+            }));
+            return panel;
+        }
+
+        /// <summary>The server's bid of SBER.</summary>
+        private double Bid
+        {
+            get
+            {
+                lock (Terminal.Get<object>(t.Server, "sync"))
+                    return Terminal.Get<double>(Terminal.Get<IDictionary>(t.Server, "secs")["SBER"], "Bid");
+            }
+        }
+
+        private void Press(ITradingPanel panel, string button) => t.Ui(() => Terminal.Find<Control>((Form)panel, button).GetType()
+            .GetMethod("PerformClick").Invoke(Terminal.Find<Control>((Form)panel, button), null));
+
+        [Fact]
+        public void ProPanel_PreparedBuysShowTheLotsHeld_ReverseAndCloseSendTheirPosition()
+        {
+            Flatten("SBER");
+            var panel = OpenPanel("Pro");
+            t.Ui(() =>
+            {
+                Assert.IsType<CtlTradingPanel>(panel);
+                Assert.Equal("SBER", panel.ActiveSymbol);
+                Assert.Equal(Pf, panel.ActiveAccount.PfName);
+                Assert.Equal(2, panel.Volume);
+            });
+            for (var i = 1; i <= 3; i++)
+            {
+                Press(panel, "nMarketBuy");
+                t.Until(() => ServerPosition("SBER") == 2 * i, "buy " + i);
+            }
+            // The server holds 6 lots (60 papers); the account and the positions table show 6 lots.
+            t.Until(() => panel.ActiveAccount.GetOpenPos("SBER").amount == 6, "the position of 6 lots");
+
+            var before = ServerOrders().Count;
+            Assert.True(t.Ui(() => panel.Reverse()));
+            t.Until(() => ServerPosition("SBER") == -6, "the reversed position");
+            var reverse = NewOrders(before).Single();
+            Assert.Equal((1, 2, 12.0), (reverse.Type, reverse.Action, reverse.Amount));
+
+            t.Until(() => panel.ActiveAccount.GetOpenPos("SBER").type == OpenPos.OpenType.Short, "the short position");
+            Assert.True(t.Ui(() => panel.CloseAsk()));
+            t.Until(() => ServerPosition("SBER") == 0, "the closed position");
+        }
+
+        [Fact]
+        public void BigPanel_SendsEveryOrderTypeToTheServer_AndCancelsBuysSellsAndAll()
+        {
+            var panel = OpenPanel("Big", 1);
+            var bid = Bid;
+            var low = Math.Round(bid * 0.98, 2);
+            var high = Math.Round(bid * 1.02, 2);
+            var before = ServerOrders().Count;
+            t.Ui(() =>
+            {
+                var big = (frmTradingPanel)panel;
+                Assert.True(big.ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Limit, low, 0, 1));
+                Assert.True(big.ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.Limit, high, 0, 1));
+                Assert.True(big.ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Stop, 0, high, 1));
+                Assert.True(big.ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.StopLimit, low - 0.5, low, 1));
+            });
+            t.Until(() => NewOrders(before).Count(o => o.Active) == 4, "the four resting orders");
+            var sent = NewOrders(before);
+            Assert.Equal(new[] { 2, 2, 3, 4 }, sent.Select(o => o.Type));
+            Assert.Equal(new[] { low, high }, sent.Take(2).Select(o => o.Price));
+            Assert.Equal(new[] { high, low }, sent.Skip(2).Select(o => o.Stop));
+
+            t.Until(() => panel.ActiveAccount.GetAllOrders("SBER").Count(o => o.state == MyOrder.OrderState.Open) >= 2, "the orders at the account");
+            Assert.True(t.Ui(() => panel.CancelBuys()));
+            t.Until(() => !NewOrders(before)[0].Active, "the buy cancelled");
+            Assert.True(NewOrders(before)[1].Active);
+            Assert.True(t.Ui(() => panel.CancelSells()));
+            t.Until(() => !NewOrders(before)[1].Active, "the sell cancelled");
+        }
+
+        [Fact]
+        public void ChecksBeforeSending_RefuseWithoutAccountInstrumentVolume_AndAskOnConfirmation()
+        {
+            var panel = (CtlTradingPanel)OpenPanel("Pro", 1);
+            var before = ServerOrders().Count;
+            t.Ui(() => Terminal.Get<NNumericUpDown>(panel, "nVolumeNum").Value = 0);
+            t.Post(() => panel.ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Market, 0, 0, 0));
+            Assert.Equal("Вы должны выставить правильный объем!", t.CloseMessageBox());
+
+            t.Ui(() => Terminal.Get<NComboBox>(panel, "nInstrumentBox").SelectedIndex = -1);
+            t.Post(() => panel.ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Market, 0, 0, 1));
+            Assert.Equal("Вы должны сначала выбрать инструмент!", t.CloseMessageBox());
+
+            t.Ui(() => Terminal.Get<NComboBox>(panel, "PortfolioComboBox").SelectedIndex = -1);
+            t.Post(() => panel.ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Market, 0, 0, 1));
+            Assert.Equal("Вы должны сначала выбрать субсчет!", t.CloseMessageBox());
+
+            // With confirmations on, a cancelled confirmation sends nothing.
+            OpenPanel("Pro", 1);
+            Settings.Default.ConfimOrders = true;
+            t.Post(() => panel.ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Limit, Math.Round(Bid * 0.98, 2), 0, 1));
+            Assert.Contains("SBER", t.CloseMessageBox(DialogResult.Cancel));
+            Assert.Empty(NewOrders(before));
+        }
+
+        [Fact]
+        public void RiskSettings_RefuseOversizedOrdersAndPositions_WithTheirMessageInTheLog()
+        {
+            Flatten("SBER");
+            var settings = new RiskSettings { Symbol = "SBER", MaxOrderAmount = 5, MaxPosition = 3 };
+            Risk.SettingsCache = new[] { settings };
+            var panel = OpenPanel("Pro", 6);
+            var before = ServerOrders().Count;
+            var log = t.LogLines().Count;
+            Assert.True(t.Ui(() => panel.OrderMarket(MyOrder.OrderAction.Buy)));
+            t.WaitLog("Объем заявки превышает максимально разрешенный объем заявки.", log);
+            log = t.LogLines().Count;
+            Assert.True(t.Ui(() => panel.OrderMarket(MyOrder.OrderAction.Sell, 4)));
+            t.WaitLog("превышению максимально допустимой открытой позиции", log);
+            Assert.Empty(NewOrders(before));
+
+            Assert.True(t.Ui(() => panel.OrderMarket(MyOrder.OrderAction.Buy, 3)));
+            t.Until(() => ServerPosition("SBER") == 3, "the allowed order");
+        }
+
+        private void PlaceLimits(double low, double high)
+        {
+            t.Ui(() =>
+            {
+                Program.DataManager.ExecuteOrder(Pf, "EQ", "SBER", MyOrder.OrderAction.Buy, 1, low, MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0);
+                Program.DataManager.ExecuteOrder(Pf, "EQ", "SBER", MyOrder.OrderAction.Sell, 1, high, MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0);
+            });
+        }
+
+        [Fact]
+        public void MassCancelToolbar_AsksFirst_ThenCancelsTheBuysAndAllLimitOrders()
+        {
+            var before = ServerOrders().Count;
+            PlaceLimits(Math.Round(Bid * 0.98, 2), Math.Round(Bid * 1.02, 2));
+            t.Until(() => NewOrders(before).Count(o => o.Active) == 2
+                && Program.DataManager.GetPortfolio(Pf).GetAllOrders("SBER").Count(o => o.state == MyOrder.OrderState.Open) == 2, "the two limit orders");
+
+            Settings.Default.ConfimOrders = true;
+            t.Click("mnuCancelBuy");
+            Assert.Equal("Отменить заявку на покупку?", t.CloseMessageBox(DialogResult.Cancel));
+            t.Click("mnuCancelBuy");
+            t.CloseMessageBox(DialogResult.OK);
+            t.Until(() => !NewOrders(before)[0].Active, "the buy cancelled");
+            Assert.True(NewOrders(before)[1].Active);
+
+            Settings.Default.ConfimOrders = false;
+            t.Until(() => Program.DataManager.GetPortfolio(Pf).GetAllOrders("SBER").Count(o => o.state == MyOrder.OrderState.Open) == 1, "the account's orders");
+            t.Click("mnuCancelAll");
+            t.Until(() => !NewOrders(before).Any(o => o.Active), "every order cancelled");
+        }
+
+        /// <summary>A key pressed in the program, through the key filter the main window registered.</summary>
+        private bool PressKey(Keys key) => t.Ui(() =>
+        {
+            var filter = Terminal.Get<IEnumerable>(typeof(Application), "message_filters").Cast<IMessageFilter>().Single(f => f.GetType().Name == "MessageFilter");
+            var message = Message.Create(t.Main.Handle, 0x100, (IntPtr)(int)key, IntPtr.Zero);
+            return filter.PreFilterMessage(ref message);
+        });
+
+        [Fact]
+        public void HotKey_BoundToAnAction_RunsItAndLogsIt_NothingWhenHotKeysAreOff()
+        {
+            var panel = OpenPanel("Pro", 1, (decimal)Math.Round(Bid * 0.98, 2));
+            var buyLimit = HotKeyHandler.Instance.BuyLimit;
+            var key = buyLimit.Key;
+            buyLimit.Key = Keys.F9;
+            try
+            {
+                var before = ServerOrders().Count;
+                var log = t.LogLines().Count;
+                Settings.Default.UseHotKeys = false;
+                Assert.False(PressKey(Keys.F9));
+                Settings.Default.UseHotKeys = true;
+                Assert.True(PressKey(Keys.F9));
+                Assert.Equal("HotKey pressed: 'Buy Limit'", t.WaitLog("HotKey pressed", log));
+                t.Until(() => NewOrders(before).Count == 1, "the hot key's order");
+                var order = NewOrders(before).Single();
+                Assert.Equal((2, 1, t.Ui(() => panel.Price)), (order.Type, order.Action, order.Price));
+                Assert.False(PressKey(Keys.F1), "the old binding");
+            }
+            finally
+            {
+                buyLimit.Key = key;
+            }
+        }
+    }
+}

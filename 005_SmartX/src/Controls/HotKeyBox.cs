@@ -28,7 +28,9 @@ namespace SmartX.Controls
                 if (value == null)
                     return;
                 m_HotKey = value;
-                SetKey(m_HotKey.Key);
+                // A hot key without a key clears the box (as Back does), so a key typed and then
+                // cancelled does not stay in it when the window loads the hot keys again.
+                SetKey(m_HotKey.Key == Keys.None ? Keys.Back : m_HotKey.Key);
             }
         }
 

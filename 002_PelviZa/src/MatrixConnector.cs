@@ -584,11 +584,13 @@ namespace PelviZa
 
         /// <summary>
         /// Re-encodes server error text for display. When the process default code page is already
-        /// koi8, windows-1251 or UTF-8 (Mono), the text is returned unchanged.
+        /// koi8, windows-1251 or UTF-8 (Mono), the text is returned unchanged. The default is read as
+        /// Encoding.Default: once the code-pages provider is registered, GetEncoding(0) asks a
+        /// Windows API that Mono lacks.
         /// </summary>
         private static string GetDecodingString(string message)
         {
-            var encoding = Encoding.GetEncoding(0);
+            var encoding = Encoding.Default;
             var codename = encoding.BodyName;
             if (codename == "koi8-r" || codename == "koi8" || codename == "windows-1251" || codename == "utf-8")
             {

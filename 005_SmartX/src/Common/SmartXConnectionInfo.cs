@@ -99,8 +99,8 @@ namespace SmartX.Common
 
         /// <summary>
         /// Возвращает или задает значение, указывающее, является ли данное подключение видимым среди подключений по-умолчанию.
+        /// Saved with the list, so a server added in Preferences is still listed after a restart.
         /// </summary>
-        [XmlIgnore]
         public bool IsCustom { get; set; }
     }
 }

@@ -304,7 +304,6 @@ namespace TradeServer
                         if (order.Type == 3 || order.Type == 10 || order.Type == 11) order.Stop = price;
                         else if (order.Type == 4) { order.Stop += price - order.Price; order.Price = price; }
                         else order.Price = price;
-                        order.Version++;
                         Send(s, "RES", f[1], order.Id, order.Mark, true, "Заявка " + order.Id + " перемещена");
                         Match(order, false);
                     }
@@ -577,11 +576,13 @@ namespace TradeServer
 
         void Publish(Order o)
         {
+            // Every change is a new version of the order: the terminal drops versions it has seen.
+            o.Version++;
             foreach (var s in Subscribed("P|" + o.Pf + "|")) Send(s, "O", o.Pf, new Raw(OrderRec(o)));
         }
 
-        // Orders are placed in lots; orders, own trades and positions are reported in papers (lots times the lot size).
-        string OrderRec(Order o) => Rec(o.Id, o.Exch, o.Sec, o.Action, o.Type, o.State, o.Price, o.Stop, o.Amount * secs[o.Sec].Lot, o.Executed * secs[o.Sec].Lot,
+        // Orders are placed in lots; orders (amount and unfilled rest), own trades and positions are reported in papers (lots times the lot size).
+        string OrderRec(Order o) => Rec(o.Id, o.Exch, o.Sec, o.Action, o.Type, o.State, o.Price, o.Stop, o.Amount * secs[o.Sec].Lot, (o.Amount - o.Executed) * secs[o.Sec].Lot,
             o.Validity, o.Cond, o.CondSec, o.CondVal, o.Time, o.Mark, o.Behavior, o.Version, o.CancelDescr);
 
         static string PosRec(Pos p, Sec s) => Rec(p.Exch, p.Sec, p.Qty >= 0 ? 1 : 2, Math.Abs(p.Qty) * s.Lot, p.Avg, s.Last,

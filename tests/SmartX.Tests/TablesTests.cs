@@ -1,0 +1,318 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Nevron.UI.WinForm.Controls;
+using PelteTra;
+using SmartX.Common;
+using SmartX.Common.Helpers;
+using SmartX.Controls.Docking;
+using SmartX.Controls.TableControl;
+using SmartX.Controls.TableControl.Portfolio;
+using SmartX.Controls.TableControl.TableControl.Common;
+using SmartX.Forms;
+using SmartX.Properties;
+using SmartX.Controls.TableControl.Portfolio.Children;
+using Xunit;
+
+namespace SmartX.Tests
+{
+    /// <summary>J3: the quotes table, its symbol chooser and the instrument tool bar.</summary>
+    [Collection(TerminalCollection.Name)]
+    public class QuotesTableTests
+    {
+        private readonly Terminal t;
+
+        public QuotesTableTests(Terminal terminal) { t = terminal; }
+
+        private ctlData Quotes => t.Ui(() => Terminal.Get<ctlData>(t.Main, "ctlData"));
+
+        [Fact]
+        public void AddSymbolThroughTheChooser_ShowsItsLiveQuote_AndTheToolbarAppliesItToTheActiveWindow()
+        {
+            t.Connect();
+            var table = Quotes;
+            var start = t.Ui(() => table.GetWatchedSymbols().ToList());
+            t.Ui(() => { table.RemoveL1Watch("LKOH"); table.AddL1Watch("SBER"); });
+            var watched = t.Ui(() => table.GetWatchedSymbols().ToList());
+
+            t.Post(() => Tables.Command(Terminal.Get<NCommand>(table, "addCommand")));
+            var chooser = Tables.WaitForm<frmSymbol>(t);
+            t.Ui(() =>
+            {
+                var list = Terminal.Get<ListView>(chooser, "lvSymbols");
+                var offered = list.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToList();
+                Assert.Contains("LKOH", offered);
+                Assert.Empty(offered.Intersect(watched));
+                Terminal.Get<TextBox>(chooser, "txtSearch").Text = "лук";
+                Assert.Equal(new[] { "LKOH" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text));
+                Assert.True(list.Items[0].Selected);
+                Terminal.Get<Button>(chooser, "btnOk").PerformClick();
+            });
+            t.Until(() => table.GetWatchedSymbols().Last() == "LKOH", "LKOH in the quotes table");
+
+            // The row shows the quote the table holds, and the quote moves on.
+            var first = t.Ui(() => Tables.Item(table, "LKOH").Item);
+            t.Until(() => { var q = Tables.Item(table, "LKOH").Item; return q.last != first.last || q.bid != first.bid; }, "a new LKOH quote");
+            t.Ui(() =>
+            {
+                var item = Tables.Item(table, "LKOH");
+                var row = Tables.Shown(table).Single(r => r["Symbol"] == "LKOH");
+                Assert.True(item.Item.bid > 0 && item.Item.bid <= item.Item.ask);
+                Assert.Equal(FormatHelper.ToPriceString(item.Item.bid, item.Security), row["Bid"]);
+                Assert.Equal(FormatHelper.ToPriceString(item.Item.ask, item.Security), row["Ask"]);
+                Assert.Equal(FormatHelper.ToPriceString(item.Item.last, item.Security), row["Last"]);
+            });
+
+            // The instrument tool bar lists the watched symbols and switches the active order book.
+            t.Ui(() => Program.MainForm.AddBidaskPanel("SBER"));
+            var book = t.Ui(() => Tables.Window<ctlBidAskQueue>(t).Single(b => b.trvSymbol == "SBER"));
+            try
+            {
+                t.Ui(() => book.Activate());
+                t.Click("cmdInstrumentChange");
+                var button = t.Ui(() => Terminal.Get<ToolStripSplitButton>(t.Main, "cmdInstrumentChange"));
+                t.Until(() => button.DropDownItems.Count > 0, "the instrument list");
+                t.Ui(() =>
+                {
+                    Assert.Equal(table.GetWatchedSymbols(), button.DropDownItems.Cast<ToolStripItem>().Select(i => (string)i.Tag));
+                    button.DropDownItems.Cast<ToolStripItem>().Single(i => (string)i.Tag == "LKOH").PerformClick();
+                    button.HideDropDown();
+                });
+                t.Until(() => book.trvSymbol == "LKOH", "the order book on LKOH");
+                Assert.Equal("LKOH", t.Ui(() => button.Text));
+            }
+            finally
+            {
+                t.Ui(() => book.DockHandler.Close());
+                t.Ui(() => { foreach (var s in table.GetWatchedSymbols().Except(start).ToList()) table.RemoveL1Watch(s); });
+            }
+        }
+    }
+
+    /// <summary>J14, J15: the order book and the time and sales tape.</summary>
+    [Collection(TerminalCollection.Name)]
+    public class MarketWindowTests
+    {
+        private readonly Terminal t;
+
+        public MarketWindowTests(Terminal terminal) { t = terminal; t.Connect(); Settings.Default.MessagesToLog = true; }
+
+        [Fact]
+        public void OrderBook_ShowsLiveLevelsAndTheOwnOrder_DraggingItMovesTheOrderOnTheServer()
+        {
+            var book = t.Ui(() => t.Main.AddBidaskPanel("GAZP"));
+            Settings.Default.ConfimOrders = false;
+            long id = 0;
+            try
+            {
+                t.Until(() => Tables.Items(book).Count(l => l.Volume > 0) >= 20, "the GAZP levels");
+                t.Ui(() =>
+                {
+                    var levels = Tables.Items(book);
+                    Assert.Contains(levels, l => l.Type == eBidAsk.Bid && l.Volume > 0);
+                    Assert.Contains(levels, l => l.Type == eBidAsk.Ask && l.Volume > 0);
+                    Assert.True(levels.Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) < levels.Where(l => l.Type == eBidAsk.Ask).Min(l => l.Value));
+                });
+                var price = t.Ui(() => Math.Round(Tables.Items(book).Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) - 0.03, 2));
+                t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "GAZP", MyOrder.OrderAction.Buy, 2, price,
+                    MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0));
+                t.Until(() => (id = Tables.ServerOrders(t).FirstOrDefault(o => o.Sec == "GAZP" && o.Price == price && o.Active)?.Id ?? 0) != 0, "the order on the server");
+                // The own order is drawn at its price; dropped on the row two steps lower it moves there.
+                double target = 0;
+                t.Until(() =>
+                {
+                    var own = Tables.Items(book).Where(l => l.OwnVolume > 0).ToList();
+                    var to = Tables.Items(book).FindIndex(l => Math.Abs(l.Value - (price - 0.02)) < 1e-6);
+                    if (own.Count == 0 || to < 0) return false;
+                    Assert.Equal(price, own.Single().Value, 6);
+                    target = Tables.Items(book)[to].Value;
+                    Tables.Drop(book, own.Single(), to);
+                    return true;
+                }, "the own order and a row below it");
+                t.Until(() => Tables.ServerOrders(t).Single(o => o.Id == id).Price == Math.Round(target, 2), "the order moved");
+            }
+            finally
+            {
+                Settings.Default.ConfimOrders = true;
+                if (id != 0)
+                    t.Ui(() => Program.DataManager.CancelOrder("DEMO-10001", id, "EQ", "GAZP", MyOrder.OrderType.Limit));
+                t.Until(() => !Tables.ServerOrders(t).Any(o => o.Active), "the order cancelled");
+                t.Ui(() => book.DockHandler.Close());
+            }
+        }
+
+        [Fact]
+        public void Tape_FillsWithTrades_TheDirectionFilterKeepsOnlyBuys()
+        {
+            var tape = t.Ui(() => t.Main.AddTradesPanel("SBER"));
+            try
+            {
+                t.Until(() => tape.RowCount > 20, "trades in the tape");
+                var directions = t.Ui(() => Tables.Shown(tape).Select(r => r["Dir"]).Distinct().OrderBy(d => d).ToList());
+                Assert.Equal(2, directions.Count);
+                var rows = t.Ui(() => tape.RowCount);
+                t.Until(() => tape.RowCount > rows, "a live trade");
+
+                t.Ui(() => Tables.Command(Terminal.Get<NCommand>(tape, "nCommandDrSBuy")));
+                t.Ui(() =>
+                {
+                    var shown = Tables.Shown(tape);
+                    Assert.NotEmpty(shown);
+                    Assert.Single(shown.Select(r => r["Dir"]).Distinct());
+                    Assert.Equal(directions.Single(d => shown[0]["Dir"] == d), shown[0]["Dir"]);
+                    Assert.Contains("(", tape.GetTitle());
+                });
+                t.Ui(() => Tables.Command(Terminal.Get<NCommand>(tape, "nCommandDrSAll")));
+                Assert.Equal(2, t.Ui(() => Tables.Shown(tape).Select(r => r["Dir"]).Distinct().Count()));
+            }
+            finally
+            {
+                t.Ui(() => tape.DockHandler.Close());
+            }
+        }
+    }
+
+    /// <summary>J19, J20: the account state and the portfolio tables.</summary>
+    [Collection(TerminalCollection.Name)]
+    public class PortfolioTableTests
+    {
+        private readonly Terminal t;
+
+        public PortfolioTableTests(Terminal terminal) { t = terminal; t.Connect(); Settings.Default.MessagesToLog = true; }
+
+        [Fact]
+        public void AccountState_ShowsARowPerAccount_ItsMenuOpensTheOrdersOfTheChosenAccount()
+        {
+            t.Click("cmdPortfInfo");
+            t.Until(() => Tables.Window<ctlPortfolioInfo>(t).Any(), "the account state");
+            var info = t.Ui(() => Tables.Window<ctlPortfolioInfo>(t).Single());
+            try
+            {
+                t.Until(() => info.RowCount == 3, "two accounts");
+                t.Ui(() =>
+                {
+                    var rows = Tables.Shown(info);
+                    Assert.Equal(new[] { "DEMO-10001", "DEMO-10002" }, rows.Select(r => r["Portfolio"]).OrderBy(p => p));
+                    Tables.MouseDown(info, rows.FindIndex(r => r["Portfolio"] == "DEMO-10002"), MouseButtons.Right);
+                    var orders = Terminal.Get<NCommand>(info, "ordersCmd");
+                    Assert.Equal("Заявки DEMO-10002", orders.Properties.Text);
+                    Tables.Command(orders);
+                });
+                var table = t.Ui(() => Tables.Window<ctlOrdersTable>(t).Single());
+                Assert.Equal("DEMO-10002", t.Ui(() => table.Portfolio));
+                t.Ui(() => table.DockHandler.Close());
+            }
+            finally
+            {
+                t.Ui(() => info.DockHandler.Close());
+            }
+        }
+
+        [Fact]
+        public void OrdersTable_ShowsTheNewOrder_ItsMenuCancelsItOnTheServer()
+        {
+            Settings.Default.ConfimOrders = false;
+            t.Ui(() => ((ToolStripMenuItem)Terminal.Get<ToolStripMenuItem>(t.Main, "mnuAccount").DropDownItems.Cast<ToolStripItem>()
+                .Single(i => i.Text == "DEMO-10001")).DropDownItems[0].PerformClick());
+            var table = t.Ui(() => Tables.Window<ctlOrdersTable>(t).Single(o => o.Portfolio == "DEMO-10001"));
+            long id = 0;
+            try
+            {
+                var price = t.Ui(() => Math.Round(Program.DataManager.GetLastQuote("SBER").bid * 0.9, 2));
+                t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "SBER", MyOrder.OrderAction.Buy, 3, price,
+                    MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0));
+                t.Until(() => (id = Tables.ServerOrders(t).FirstOrDefault(o => o.Sec == "SBER" && o.Price == price && o.Active)?.Id ?? 0) != 0, "the order on the server");
+                t.Until(() => Tables.Items(table).Any(o => o.Item.id == id), "the order in the table");
+                t.Ui(() =>
+                {
+                    Tables.MouseDown(table, Tables.Items(table).FindIndex(o => o.Item.id == id), MouseButtons.Right);
+                    Tables.Command(Terminal.Get<NCommand>(table, "delCommand"));
+                });
+                t.Until(() => !Tables.ServerOrders(t).Single(o => o.Id == id).Active, "the order cancelled on the server");
+                t.Until(() => Tables.Items(table).Where(o => o.Item.id == id).All(o => o.Item.state == MyOrder.OrderState.Canceled), "the cancel in the table");
+            }
+            finally
+            {
+                Settings.Default.ConfimOrders = true;
+                t.Ui(() => table.DockHandler.Close());
+            }
+        }
+    }
+
+    /// <summary>Helpers of the table tests.</summary>
+    internal static class Tables
+    {
+        /// <summary>Chooses a table command as a menu click does.</summary>
+        public static void Command(NCommand command) =>
+            typeof(NCommand).GetMethod("PerformClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, null);
+
+        /// <summary>Waits for an open form of the type and returns it.</summary>
+        public static T WaitForm<T>(Terminal t) where T : Form
+        {
+            t.Until(() => Application.OpenForms.OfType<T>().Any(f => f.Visible), typeof(T).Name);
+            return t.Ui(() => Application.OpenForms.OfType<T>().First(f => f.Visible));
+        }
+
+        /// <summary>The open dock windows of the type, on every desktop.</summary>
+        public static List<T> Window<T>(Terminal t) where T : class =>
+            Enumerable.Range(0, t.Main.DockTabControl.TabPages.Count).SelectMany(i => ((DockPanel)((Control)t.Main.DockTabControl.TabPages[i]).Controls[0]).Contents).OfType<T>().ToList();
+
+        /// <summary>The texts of the shown rows, by column name.</summary>
+        public static List<Dictionary<string, string>> Shown<T>(TableControl<T> table)
+        {
+            var cells = (ICellcontainer<T>)table;
+            var columns = table.GetColumnInfo().Items.Where(c => c.Visible).ToList();
+            return Enumerable.Range(0, table.RowCount - 1)
+                .Select(r => Enumerable.Range(0, columns.Count).ToDictionary(c => columns[c].Name, c => cells.GetItem(r, c).GetCellValueAsString()))
+                .ToList();
+        }
+
+        public static List<T> Items<T>(TableControl<T> table) =>
+            Enumerable.Range(1, table.RowCount - 1).Select(table.GetRowItem).ToList();
+
+        /// <summary>A mouse press on the shown row (0 is the first below the header).</summary>
+        public static void MouseDown<T>(TableControl<T> table, int index, MouseButtons button) =>
+            typeof(TableControl<T>).GetMethod("Grid_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(table, new object[] { null, new MouseEventArgs(button, 1, 5, RowY(table, index), 0) });
+
+        /// <summary>Drops a row item on the shown row, as a drag from the table ends.</summary>
+        public static void Drop<T>(TableControl<T> table, T dragged, int index)
+        {
+            var grid = Terminal.Get<Control>(table, "grid");
+            var point = grid.PointToScreen(new System.Drawing.Point(5, RowY(table, index)));
+            typeof(TableControl<T>).GetMethod("Grid_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(table, new object[] { null, new DragEventArgs(new DataObject(dragged), 0, point.X, point.Y, DragDropEffects.All, DragDropEffects.Copy) });
+        }
+
+        /// <summary>The grid's y of the shown row, scrolling it into view.</summary>
+        private static int RowY<T>(TableControl<T> table, int index)
+        {
+            var grid = Terminal.Get<SourceGrid2.GridVirtual>(table, "grid");
+            for (int pass = 0; pass < 2; pass++)
+            {
+                for (int y = grid.RowHeight / 2; y < grid.DisplayRectangleNoScroll.Height; y += grid.RowHeight)
+                    if (grid.PositionAtPoint(new System.Drawing.Point(5, y)).Row == index + 1)
+                        return y;
+                grid.VScrollValue = Math.Max(0, index - 1);
+            }
+            throw new InvalidOperationException("row " + index + " not shown");
+        }
+
+        public sealed class ServerOrder { public long Id; public string Sec; public double Price; public bool Active; }
+
+        public static List<ServerOrder> ServerOrders(Terminal t)
+        {
+            lock (Terminal.Get<object>(t.Server, "sync"))
+                return Terminal.Get<System.Collections.IList>(t.Server, "orders").Cast<object>().Select(o => new ServerOrder
+                {
+                    Id = Terminal.Get<long>(o, "Id"), Sec = Terminal.Get<string>(o, "Sec"),
+                    Price = Terminal.Get<double>(o, "Price"), Active = Terminal.Get<bool>(o, "Active")
+                }).ToList();
+        }
+
+        public static SymbolWrapper<Quote> Item(ctlData table, string code) =>
+            table.GetItems().Single(i => i.Security.code == code);
+    }
+}

@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
 using SmartX.Controls;
 using SmartX.Controls.Docking;
+using SmartX.Controls.TableControl;
+using SmartX.Controls.TableControl.TableControl.Common;
 using SmartX.Forms;
 using Xunit;
 
@@ -204,6 +206,131 @@ namespace SmartX.Tests
                         list.Groups.Cast<ListViewGroup>().Select(g => g.Items.Cast<ListViewItem>().Single().Text));
                 }
             });
+        }
+    }
+
+    /// <summary>J25: the column chooser and the symbol sort of the quotes table, the futures changer and the property grid.</summary>
+    [Collection(TerminalCollection.Name)]
+    public class TableDialogTests
+    {
+        private readonly Terminal t;
+
+        public TableDialogTests(Terminal terminal) { t = terminal; }
+
+        private static void Choose(NCommand command) =>
+            typeof(NCommand).GetMethod("PerformClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, null);
+
+        private T OpenDialog<T>() where T : Form
+        {
+            t.Until(() => Application.OpenForms.OfType<T>().Any(f => f.Visible), typeof(T).Name);
+            return t.Ui(() => Application.OpenForms.OfType<T>().First(f => f.Visible));
+        }
+
+        /// <summary>The user selects an item and presses Space on it, as on a checked list.</summary>
+        private static void Toggle(NListBox list, int index)
+        {
+            list.SelectedIndex = index;
+            typeof(NListBox).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { new KeyEventArgs(Keys.Space) });
+        }
+
+        private ctlData Quotes => t.Ui(() => Terminal.Get<ctlData>(t.Main, "ctlData"));
+
+        [Fact]
+        public void ColumnChooser_HidesAndShowsAColumnOfTheTableAtOnce()
+        {
+            var table = Quotes;
+            List<string> Visible() => t.Ui(() => table.GetColumnInfo().Items.Where(c => c.Visible).Select(c => c.Name).ToList());
+            var before = Visible();
+            t.Post(() => Choose(Terminal.Get<NCommand>(table, "columnsCommand")));
+            var dialog = OpenDialog<frmSelectColumns>();
+            var list = t.Ui(() => Terminal.Get<NListBox>(dialog, "nListBox1"));
+            var index = t.Ui(() => Enumerable.Range(0, list.Items.Count).First(i => list.Items[i].Checked));
+            var name = t.Ui(() => ((ColumnInfo.ColumnInfoItem)list.Items[index].Tag).Name);
+            t.Ui(() => Toggle(list, index));
+            Assert.Equal(before.Where(c => c != name), Visible());
+            t.Ui(() => Toggle(list, index));
+            Assert.Equal(before, Visible());
+            t.Ui(() => dialog.Close());
+        }
+
+        [Fact]
+        public void SortSymbols_MovesASymbolUp_TheTableTakesTheOrderOnClose()
+        {
+            t.Connect();
+            var table = Quotes;
+            var original = t.Ui(() => table.GetItems().ToArray());
+            var added = new[] { "SBER", "GAZP" }.Where(c => !original.Any(i => i.Security.code == c)).ToList();
+            t.Ui(() => added.ForEach(table.AddL1Watch));
+            var items = t.Ui(() => table.GetItems().ToArray());
+            try
+            {
+                t.Post(() => Choose(Terminal.Get<NCommand>(table, "sortCommand")));
+                var dialog = OpenDialog<frmSortSymbols<PelteTra.Quote>>();
+                t.Ui(() =>
+                {
+                    var list = Terminal.Get<NListBox>(dialog, "nListBox1");
+                    Assert.Equal(items.Select(i => i.Security.tiker), Enumerable.Range(0, list.Items.Count).Select(i => list.Items[i].Text));
+                    list.SelectedIndex = 1;
+                    Terminal.Get<ToolStripMenuItem>(dialog, "mnuUp").PerformClick();
+                    Assert.Equal(items.Select(i => i.Security.code), table.GetWatchedSymbols());
+                    dialog.Close();
+                });
+                t.Until(() => !dialog.Visible, "the sort dialog to close");
+                var moved = new[] { items[1], items[0] }.Concat(items.Skip(2)).Select(i => i.Security.code);
+                Assert.Equal(moved, t.Ui(() => table.GetWatchedSymbols()));
+            }
+            finally
+            {
+                t.Ui(() =>
+                {
+                    added.ForEach(table.RemoveL1Watch);
+                    table.SetItems(original);
+                });
+            }
+        }
+
+        [Fact]
+        public void FuturesChangerReturnsTheChoice_PropertyGridShowsItsObject()
+        {
+            frmFutChanger changer = null;
+            t.Ui(() => changer = new frmFutChanger());
+            t.Post(() => changer.ShowDialog(t.Main));
+            t.Until(() => changer.Visible, "the futures changer");
+            t.Ui(() =>
+            {
+                // By default: add the new one and delete the old, for expired futures only.
+                Assert.False(changer.rbxOnlyAdd.Checked);
+                Assert.False(changer.rbxAllFutures.Checked);
+                changer.rbxOnlyAdd.PerformClick();
+                changer.rbxAllFutures.PerformClick();
+                Terminal.Get<NButton>(changer, "btnOk").PerformClick();
+            });
+            t.Until(() => !changer.Visible, "the futures changer to close");
+            Assert.Equal(DialogResult.OK, changer.DialogResult);
+            Assert.True(changer.rbxOnlyAdd.Checked && changer.rbxAllFutures.Checked);
+
+            var risk = new SmartX.Common.RiskManager.RiskSettings { Symbol = "SBER", Ticker = "SBER" };
+            frmPropertyGrid editor = null;
+            t.Ui(() => editor = new frmPropertyGrid { SelectedObject = risk });
+            t.Post(() => editor.ShowDialog(t.Main));
+            t.Until(() => editor.Visible, "the property grid");
+            t.Ui(() =>
+            {
+                var grid = Terminal.Get<PropertyGrid>(editor, "propertyGrid1");
+                Assert.Same(risk, grid.SelectedObject);
+                var item = Items(grid.SelectedGridItem).First(i => i.PropertyDescriptor != null && i.PropertyDescriptor.Name == "Ticker");
+                Assert.Equal("SBER", item.Value);
+                editor.Close();
+            });
+        }
+
+        private static IEnumerable<GridItem> Items(GridItem item)
+        {
+            while (item.Parent != null) item = item.Parent;
+            var all = new List<GridItem>();
+            void Walk(GridItem i) { all.Add(i); foreach (GridItem c in i.GridItems) Walk(c); }
+            Walk(item);
+            return all;
         }
     }
 

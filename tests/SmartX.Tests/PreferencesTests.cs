@@ -12,6 +12,7 @@ using SmartX.Common.DataManager;
 using SmartX.Common.RiskManager;
 using SmartX.Controls;
 using SmartX.Controls.TableControl;
+using SmartX.Controls.TableControl.TableControl.Common;
 using SmartX.Forms;
 using SmartX.Properties;
 using Xunit;
@@ -108,6 +109,62 @@ namespace SmartX.Tests
                 Settings.Default.HotKeysString = before["HotKeysString"];
                 Settings.Default.Save();
             }
+        }
+
+        [Fact]
+        public void TradingOrderBookAndSoundTabs_OkAppliesThePanelTypeOneClickVariantLotsAndDealSound()
+        {
+            var before = State();
+            var form = Open("mnuSettingsTrade");
+            try
+            {
+                t.Ui(() =>
+                {
+                    Assert.Equal(4, C<NTabControl>(form, "prefernceTabs").SelectedIndex);
+                    C<RadioButton>(form, "rbnTrPanelProfi").Checked = true;
+                    C<NumericUpDown>(form, "npd5Lot").Value = 3;
+                    C<CheckBox>(form, "cbxOneClickTrading").Checked = true;
+                    C<RadioButton>(form, "rbtVariantB").Checked = true;
+                    C<CheckBox>(form, "cbxDealSound").Checked = !Settings.Default.PlayDealSound;
+                });
+                Press(form, "btnOk");
+                t.Ui(() =>
+                {
+                    Assert.Equal("Pro", Settings.Default.TrPanelType);
+                    Assert.IsType<CtlTradingPanel>(t.Main.TradingPanel);
+                    Assert.Equal(3, Settings.Default.Lot5);
+                    Assert.True(Terminal.Get<bool>(typeof(ctlBidAskQueue), "AllowOneClickTrading"));
+                    Assert.True(Terminal.Get<bool>(typeof(ctlBidAskQueue), "OneClickTradingTypeB"));
+                    Assert.Equal(before["PlayDealSound"] != "True", Terminal.Get<bool>(typeof(SmartX.Common.PortfolioCalculator.PortfolioCalculator), "PlayDealSound"));
+                });
+            }
+            finally
+            {
+                t.Ui(() =>
+                {
+                    foreach (var name in new[] { "TrPanelType", "Lot5", "AllowOneClickTrading", "OneClickTradingTypeB", "PlayDealSound" })
+                        Settings.Default[name] = Convert.ChangeType(before[name], Settings.Default.Properties[name].PropertyType);
+                    Settings.Default.Save();
+                    typeof(ctlBidAskQueue).GetProperty("AllowOneClickTrading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Settings.Default.AllowOneClickTrading);
+                    typeof(ctlBidAskQueue).GetProperty("OneClickTradingTypeB", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Settings.Default.OneClickTradingTypeB);
+                    SmartX.Common.PortfolioCalculator.PortfolioCalculator.PlayDealSound = Settings.Default.PlayDealSound;
+                    t.Main.SetTradingPanel();
+                    t.Main.TradingPanel.SetLots();
+                });
+            }
+        }
+
+        [Fact]
+        public void Ok_WithLettersInTheMinimumVolume_IsRefusedWithItsMessageAndTheWindowStays()
+        {
+            var volume = Settings.Default.MinDisplayVolume;
+            var form = Open("mnuSettingsDesign");
+            t.Ui(() => C<TextBox>(form, "txtVolume").Text = "1O");
+            t.Post(() => C<NButton>(form, "btnOk").PerformClick());
+            Assert.Equal("Ошибка: поле 'Мин. отображаемый объем' содержит недопустимые символы!", t.CloseMessageBox());
+            Assert.True(t.Ui(() => form.Visible));
+            Assert.Equal(volume, Settings.Default.MinDisplayVolume);
+            Press(form, "btnCancel");
         }
 
         [Fact]

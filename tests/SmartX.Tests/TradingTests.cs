@@ -45,6 +45,8 @@ namespace SmartX.Tests
                 t.WaitLog("Заявка " + o.Id + " ");
             foreach (var o in cancelled)
                 t.WaitLog("Заявка " + o.Id + " снята");
+            for (var lines = -1; lines != t.LogLines().Count; System.Threading.Thread.Sleep(500))
+                lines = t.LogLines().Count;
             Settings.Default.ConfimOrders = true;
             Settings.Default.MessagesToLog = false;
             Risk.SettingsCache = null;
@@ -59,7 +61,7 @@ namespace SmartX.Tests
         private sealed class ServerOrder
         {
             public long Id;
-            public string Pf, Exch, Sec;
+            public string Pf, Exch, Sec, CondSec;
             public int Action, Type, Cond;
             public double Price, Stop, Take, Amount, CondVal;
             public bool Active;
@@ -71,7 +73,7 @@ namespace SmartX.Tests
                 return Terminal.Get<IList>(t.Server, "orders").Cast<object>().Select(o => new ServerOrder
                 {
                     Id = Terminal.Get<long>(o, "Id"), Pf = Terminal.Get<string>(o, "Pf"), Exch = Terminal.Get<string>(o, "Exch"),
-                    Sec = Terminal.Get<string>(o, "Sec"), Action = Terminal.Get<int>(o, "Action"), Type = Terminal.Get<int>(o, "Type"),
+                    Sec = Terminal.Get<string>(o, "Sec"), CondSec = Terminal.Get<string>(o, "CondSec"), Action = Terminal.Get<int>(o, "Action"), Type = Terminal.Get<int>(o, "Type"),
                     Cond = Terminal.Get<int>(o, "Cond"), Price = Terminal.Get<double>(o, "Price"), Stop = Terminal.Get<double>(o, "Stop"),
                     Take = Terminal.Get<double>(o, "Take"), Amount = Terminal.Get<double>(o, "Amount"),
                     CondVal = Terminal.Get<double>(o, "CondVal"), Active = Terminal.Get<bool>(o, "Active")
@@ -124,8 +126,8 @@ namespace SmartX.Tests
             }
         }
 
-        private void Press(ITradingPanel panel, string button) => t.Ui(() => Terminal.Find<Control>((Form)panel, button).GetType()
-            .GetMethod("PerformClick").Invoke(Terminal.Find<Control>((Form)panel, button), null));
+        private void Press(object panel, string button) => t.Ui(() => Terminal.Get<Control>(panel, button).GetType()
+            .GetMethod("PerformClick").Invoke(Terminal.Get<Control>(panel, button), null));
 
         [Fact]
         public void ProPanel_PreparedBuysShowTheLotsHeld_ReverseAndCloseSendTheirPosition()
@@ -297,6 +299,115 @@ namespace SmartX.Tests
             {
                 buyLimit.Key = key;
             }
+        }
+
+        private void SetPrice(string sec, double price) => t.Server.GetType().GetMethod("SetPrice").Invoke(t.Server, new object[] { sec, price });
+
+        private static void Set(Control owner, string member, string property, object value)
+        {
+            var control = Terminal.Get<Control>(owner, member);
+            control.GetType().GetProperty(property).SetValue(control, value);
+        }
+
+        [Fact]
+        public void BigPanel_IqIcebergAndTakeStopTabs_ReachTheServerAsTheirOrderTypes_ExpiryOnlyForOptions()
+        {
+            Flatten("SBER");
+            var low = Math.Round(Bid * 0.98, 2);
+            var panel = (frmTradingPanel)OpenPanel("Big", 2, (decimal)low);
+            t.Ui(() => panel.OrderMarket(MyOrder.OrderAction.Buy, 1));
+            t.Until(() => ServerPosition("SBER") == 1, "the position");
+            var before = ServerOrders().Count;
+            // An IQ order prepared from a table: the condition symbol, value and direction.
+            t.Ui(() => panel.PrepareOrder(this, new PrepareOrderEventArgs
+            {
+                OrderType = PrepareOrderEventArgs.PrepareOrderType.IqLimit, Symbol = "SBER", Account = Program.DataManager.GetPortfolio(Pf),
+                Amount = 2, Price = (decimal)low, CondSymbol = "GAZP", CondValue = 1, Condition = PrepareOrderEventArgs.PrepareOrderCondition.Fall
+            }));
+            Press(panel, "btnIQBuyLimit");
+            var tabs = Terminal.Get<NTabControl>(panel, "nTabControl1");
+            t.Ui(() =>
+            {
+                tabs.SelectedIndex = 4;
+                Set(panel, "npdIcebergQuant", "Value", 1m);
+            });
+            Press(panel, "btnIcebergBuy");
+            t.Ui(() =>
+            {
+                tabs.SelectedIndex = 3;
+                Set(panel, "nMarketStop", "Checked", true);
+                Set(panel, "npdPriceLimitOCO", "Value", (decimal)Math.Round(low * 1.1, 2));
+            });
+            Press(panel, "btnSellOCO");
+            // Expiry is for options only: for a share the button says so and stays off.
+            t.Ui(() => tabs.SelectedIndex = 5);
+            Assert.Equal((false, "Экспирация недоступна"), t.Ui(() => (Terminal.Get<Control>(panel, "btnExpiry").Enabled, Terminal.Get<Control>(panel, "btnExpiry").Text)));
+            t.Until(() => NewOrders(before).Count == 3, "the three orders");
+            var sent = NewOrders(before);
+            Assert.Equal(new[] { 5, 7, 10 }, sent.Select(o => o.Type));
+            Assert.Equal(("GAZP", 1.0, (int)MyOrder.OrderCond.PRICE_FALL, low), (sent[0].CondSec, sent[0].CondVal, sent[0].Cond, sent[0].Price));
+            Assert.Equal(low, sent[1].Price);
+            Assert.Equal((Math.Round(low * 1.1, 2), low), (sent[2].Take, sent[2].Stop));
+        }
+
+        [Fact]
+        public void StopPanel_ReadsThePositionInLots_ItsTrailingStopFollowsTheRisingPrice()
+        {
+            Flatten("SBER");
+            var panel = OpenPanel("Pro", 2);
+            t.Ui(() => panel.OrderMarket(MyOrder.OrderAction.Buy));
+            t.Until(() => ServerPosition("SBER") == 2 && panel.ActiveAccount.GetOpenPos("SBER").amount == 2, "the position");
+            var average = t.Ui(() => panel.ActiveAccount.GetOpenPos("SBER").averagePrice);
+            Risk.SettingsCache = new[] { new RiskSettings { Symbol = "SBER", StopLoss = 2, TakeProfit = 3, TrailLoss = 1 } };
+
+            t.Ui(() => t.Main.InitTradingStopPanel());
+            var stopPanel = (Form)t.Main.TradingStopPanel;
+            t.Ui(() => t.Main.TradingStopPanel.PrepareOrder(this, new PrepareOrderEventArgs { Symbol = "SBER", Account = Program.DataManager.GetPortfolio(Pf) }));
+            t.Ui(() =>
+            {
+                Assert.Equal(2m, Terminal.Get<NumericUpDown>(stopPanel, "nVolumeNum").Value);
+                Assert.Equal((decimal)Math.Round(average - 2, 2), Terminal.Get<NumericUpDown>(stopPanel, "nStopPrice").Value);
+                Assert.Equal((decimal)Math.Round(average + 3, 2), Terminal.Get<NumericUpDown>(stopPanel, "nTakePrice").Value);
+                Assert.Equal(1m, Terminal.Get<NumericUpDown>(stopPanel, "nTrailNum").Value);
+            });
+
+            var before = ServerOrders().Count;
+            Press(stopPanel, "btnTrailStop");
+            t.Until(() => NewOrders(before).Count == 1, "the trailing stop");
+            var stop = NewOrders(before).Single();
+            Assert.Equal((3, 2, 2.0, Math.Round(average - 2, 2)), (stop.Type, stop.Action, stop.Amount, stop.Stop));
+            // The price rises by more than two trail steps: the stop moves up with it.
+            SetPrice("SBER", average + 2.6);
+            t.Until(() => ServerOrders().Single(o => o.Id == stop.Id).Stop >= Math.Round(average - 2 + 2, 2), "the stop moved up", 30);
+        }
+
+        [Fact]
+        public void EasyPanel_ReplacesThePanel_ProtectionsComeFromTheRiskSettings()
+        {
+            Flatten("SBER");
+            var pro = OpenPanel("Pro", 1);
+            var easy = OpenPanel("Easy", 1);
+            Assert.IsType<CtlTradingPanelLite>(easy);
+            Assert.NotSame(pro, easy);
+            Assert.True(t.Ui(() => ((Form)pro).IsDisposed));
+            Assert.False(t.Ui(() => Terminal.Get<Control>((Form)easy, "nButtonReverse").Visible));
+
+            t.Ui(() => easy.OrderMarket(MyOrder.OrderAction.Buy, 1));
+            t.Until(() => easy.ActiveAccount.GetOpenPos("SBER").amount == 1, "the position");
+            var average = t.Ui(() => easy.ActiveAccount.GetOpenPos("SBER").averagePrice);
+
+            Risk.SettingsCache = null;
+            t.Post(() => easy.TakeProfit());
+            Assert.Equal("Настройки тейк-профит для выбранной позиции не найдены!", t.CloseMessageBox());
+
+            Risk.SettingsCache = new[] { new RiskSettings { Symbol = "SBER", StopLoss = 2, TakeProfit = 3 } };
+            var before = ServerOrders().Count;
+            Assert.True(t.Ui(() => easy.TakeProfit()));
+            Assert.True(t.Ui(() => easy.StopLoss()));
+            t.Until(() => NewOrders(before).Count == 2, "the protections");
+            var sent = NewOrders(before);
+            Assert.Equal((2, 2, 1.0, Math.Round(average + 3, 2)), (sent[0].Type, sent[0].Action, sent[0].Amount, sent[0].Price));
+            Assert.Equal((2, 1.0, Math.Round(average - 2, 2)), (sent[1].Action, sent[1].Amount, sent[1].Stop));
         }
     }
 }

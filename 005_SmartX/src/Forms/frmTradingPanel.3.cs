@@ -568,7 +568,8 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 			}
 		}
 
-		Program.DataManager.ExecuteIQOrder(portfolio, exchange, code, action, num, price, 0.0, type, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day, iqOrderCond, security2.exchange_name, security2.code, num2, ExitId);
+		// The panel's limit and market kinds go to the server as the IQ order types.
+		Program.DataManager.ExecuteIQOrder(portfolio, exchange, code, action, num, price, 0.0, type == PelteTra.MyOrder.OrderType.StopLimit ? PelteTra.MyOrder.OrderType.OT_StopIQ : PelteTra.MyOrder.OrderType.OT_MarketIQ, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day, iqOrderCond, security2.exchange_name, security2.code, num2, ExitId);
 		return true;
 	}
 

@@ -259,7 +259,8 @@ namespace SmartX.Common.DataManager
                                     Portfolio = portfolio,
                                     Symbol = symbol,
                                     Action = action,
-                                    Amount = amount,
+                                    // The order comes back with its amount in papers, as the order tables read it.
+                                    Amount = (int)security.GetAmountFromLots(amount),
                                     StopPrice = stopprice,
                                     TrailLoss = trailloss,
                                     Extremum = quote.last,

@@ -241,6 +241,51 @@ namespace SmartX.Tests
         }
     }
 
+    /// <summary>J22: alerts.</summary>
+    [Collection(TerminalCollection.Name)]
+    public class AlertTests
+    {
+        private readonly Terminal t;
+
+        public AlertTests(Terminal terminal) { t = terminal; t.Connect(); }
+
+        [Fact]
+        public void NewAlert_FiresWithItsMessage_IsListed_AndIsRemovedFromTheServer()
+        {
+            t.Click("mnuAlerts");
+            t.Until(() => Tables.Window<ctlAlert>(t).Any(), "the alerts window");
+            var alerts = t.Ui(() => Tables.Window<ctlAlert>(t).Single());
+            try
+            {
+                var before = t.Ui(() => alerts.RowCount);
+                var onServer = Tables.ServerAlerts(t);
+                t.Post(() => Tables.Command(Terminal.Get<NToolbar>(alerts, "toolBar").Commands.Cast<NCommand>().First()));
+                var dialog = Tables.WaitForm<frmNewAlert>(t);
+                t.Ui(() =>
+                {
+                    Terminal.Get<TextBox>(dialog, "txtSymbol").Text = "SBER";
+                    Terminal.Get<ComboBox>(dialog, "cbxSource").SelectedIndex = 0;
+                    Terminal.Get<ComboBox>(dialog, "cbxCondition").SelectedIndex = 1;
+                    Terminal.Get<NumericUpDown>(dialog, "numValue").Value = 1;
+                    Terminal.Get<Button>(dialog, "btnOk").PerformClick();
+                });
+                Assert.Equal(onServer + 1, Tables.ServerAlerts(t));
+                Assert.Equal("Условие 'Last вырастет до 1' выполнено для инструмента 'SBER'!", t.CloseMessageBox());
+                t.Until(() => alerts.RowCount == before + 1, "the alert in the list");
+                Assert.Equal("SBER", t.Ui(() => Tables.Shown(alerts).First()["Symbol"]));
+                t.Ui(() => Tables.MouseDown(alerts, 0, MouseButtons.Left));
+                t.Post(() => Tables.Command(Terminal.Get<NToolbar>(alerts, "toolBar").Commands.Cast<NCommand>().ElementAt(1)));
+                Assert.Equal("Удалить выбранный Alert из системы?", t.CloseMessageBox(DialogResult.Yes));
+                t.Until(() => alerts.RowCount == before, "the alert removed");
+                t.Until(() => Tables.ServerAlerts(t) == onServer, "the alert removed on the server");
+            }
+            finally
+            {
+                t.Ui(() => alerts.DockHandler.Close());
+            }
+        }
+    }
+
     /// <summary>Helpers of the table tests.</summary>
     internal static class Tables
     {
@@ -274,8 +319,8 @@ namespace SmartX.Tests
 
         /// <summary>A mouse press on the shown row (0 is the first below the header).</summary>
         public static void MouseDown<T>(TableControl<T> table, int index, MouseButtons button) =>
-            typeof(TableControl<T>).GetMethod("Grid_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(table, new object[] { null, new MouseEventArgs(button, 1, 5, RowY(table, index), 0) });
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Terminal.Get<Control>(table, "grid"), new object[] { new MouseEventArgs(button, 1, 5, RowY(table, index), 0) });
 
         /// <summary>Drops a row item on the shown row, as a drag from the table ends.</summary>
         public static void Drop<T>(TableControl<T> table, T dragged, int index)
@@ -310,6 +355,12 @@ namespace SmartX.Tests
                     Id = Terminal.Get<long>(o, "Id"), Sec = Terminal.Get<string>(o, "Sec"),
                     Price = Terminal.Get<double>(o, "Price"), Active = Terminal.Get<bool>(o, "Active")
                 }).ToList();
+        }
+
+        public static int ServerAlerts(Terminal t)
+        {
+            lock (Terminal.Get<object>(t.Server, "sync"))
+                return Terminal.Get<System.Collections.IDictionary>(t.Server, "users").Values.Cast<object>().Sum(u => Terminal.Get<System.Collections.IList>(u, "Alerts").Count);
         }
 
         public static SymbolWrapper<Quote> Item(ctlData table, string code) =>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -27,6 +28,7 @@ namespace SmartX.Tests
 
         public void Dispose()
         {
+            t.Ui(() => Terminal.Get<frmChartProperties>(typeof(frmChartProperties), "one")?.Close());
             if (chart != null) t.Ui(() => chart.Close());
         }
 
@@ -124,6 +126,8 @@ namespace SmartX.Tests
                 Assert.Equal("Сбербанк 1 Min", chart.Text);
                 var box = Manager.ChartBoxes[0];
                 Assert.Equal(bars, Manager.Position + box.Map.Length);
+                Assert.True(Manager.Bars[bars - 1].TimeClose > Manager.Bars[0].TimeClose, "the newest bar is the last");
+                Assert.True(DateTime.Now - Manager.Bars[bars - 1].TimeClose < TimeSpan.FromMinutes(2), "the last bar is now");
                 var shown = box.Map.Length;
                 Tool("cmdZoomOut").PerformClick();
                 Assert.True(box.Map.Length > shown, "zoom out shows more bars");
@@ -203,6 +207,150 @@ namespace SmartX.Tests
                 Assert.Null(Manager.MouseType);
                 Assert.Empty(Figures(Manager.ChartBoxes[0]).OfType<ChartObject>());
             });
+        }
+
+        private frmChartProperties PropertiesForm(string toolbarItem)
+        {
+            t.Ui(() => Tool(toolbarItem).PerformClick());
+            t.Until(() => Terminal.Get<frmChartProperties>(typeof(frmChartProperties), "one")?.Visible == true, "the chart properties");
+            return Terminal.Get<frmChartProperties>(typeof(frmChartProperties), "one");
+        }
+
+        private static bool HasValues(ChartFigureIndicator figure) => Enumerable.Range(0, figure.Indicator.Functions.Count)
+            .Any(f => Enumerable.Range(0, figure.ChartBox.ChartManager.ChartBoxes[0].Map.Length).Any(i => !float.IsNaN(figure.GetVisibleValue(f, i))));
+
+        [Fact]
+        public void Indicators_EachIsAddedFromThePropertiesFormComputedAndDeletedWithItsPane()
+        {
+            OpenChart();
+            var form = PropertiesForm("cmdIndicator");
+            t.Ui(() =>
+            {
+                var tabs = Terminal.Get<TabControl>(form, "tabs");
+                var tree = Terminal.Get<TreeView>(form, "treeIndicators");
+                var figures = Terminal.Get<TreeView>(form, "treeFigures");
+                var leaves = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).ToList();
+                Assert.Equal(45, leaves.Count);
+                var panes = Manager.ChartBoxes.Length;
+                var failed = new List<string>();
+                foreach (var leaf in leaves)
+                {
+                    tabs.SelectedIndex = 2;
+                    tree.SelectedNode = leaf;
+                    Terminal.Get<Button>(form, "cmdAddIndicator").PerformClick();
+                    var figure = (ChartFigureIndicator)figures.SelectedNode.Tag;
+                    Assert.Equal(leaf.Text, figure.Name);
+                    Assert.Equal(figure.Indicator.IsSeparateWindow ? panes + 1 : panes, Manager.ChartBoxes.Length);
+                    Paint();
+                    if (!HasValues(figure)) failed.Add(figure.Name);
+                    Terminal.Get<Button>(form, "cmdDelete").PerformClick();
+                    Assert.DoesNotContain(Manager.ChartBoxes, b => Figures(b).Contains(figure));
+                    Assert.Equal(panes, Manager.ChartBoxes.Length);
+                }
+                Assert.Empty(failed);
+            });
+        }
+
+        /// <summary>Adds an indicator as the properties form does on a double-click of its name, and returns its figure.</summary>
+        private ChartFigureIndicator AddIndicator(frmChartProperties form, string name)
+        {
+            Terminal.Get<TabControl>(form, "tabs").SelectedIndex = 2;
+            var tree = Terminal.Get<TreeView>(form, "treeIndicators");
+            var leaf = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text == name);
+            tree.SelectedNode = leaf;
+            Terminal.Get<Button>(form, "cmdAddIndicator").PerformClick();
+            return (ChartFigureIndicator)Terminal.Get<TreeView>(form, "treeFigures").SelectedNode.Tag;
+        }
+
+        [Fact]
+        public void IndicatorEditedInTheGrid_AndTheChartTemplate_BringBackPanesFiguresStyleAndZoom()
+        {
+            OpenChart();
+            var form = PropertiesForm("cmdIndicator");
+            var file = Path.Combine(Terminal.Home, "template.xml");
+            t.Ui(() =>
+            {
+                // The period of a moving average, edited in the grid of the selected figure.
+                var ma = AddIndicator(form, "Moving Average");
+                var grid = Terminal.Get<PropertyGrid>(form, "gridFigure");
+                Assert.Same(ma, grid.SelectedObject);
+                var period = TypeDescriptor.GetProperties(grid.SelectedObject).Cast<PropertyDescriptor>().Single(d => d.Name.IndexOf("period", StringComparison.OrdinalIgnoreCase) >= 0);
+                period.SetValue(ma, 5);
+                Paint();
+                var last = Manager.ChartBoxes[0].Map.Length - 1;
+                var closes = Enumerable.Range(Manager.Bars.Count - 5, 5).Select(i => (double)Manager.Bars[i].Close).Average();
+                Assert.Equal(closes, ma.GetVisibleValue(0, last), 2);
+
+                AddIndicator(form, "RSI");
+                var line = Draw(typeof(ChartObjectTrendLine), At(0.3f, 0.3f), At(0.6f, 0.5f));
+                var points = Enumerable.Range(0, 2).Select(i => (line.CoPoints[i].BarIndex, line.CoPoints[i].Price)).ToList();
+                Tool("cmdZoomIn").PerformClick();
+                Key(Keys.L);
+                var zoom = Manager.Zoom;
+                var panes = Manager.ChartBoxes.Length;
+                Manager.SaveTemplate(file);
+
+                Key(Keys.C);
+                Tool("cmdZoomOut").PerformClick();
+                Manager.SelectedFigure = line;
+                Key(Keys.Delete);
+                Manager.RemoveFigure(ma);
+                Manager.LoadTemplate(file);
+                Assert.Equal(panes, Manager.ChartBoxes.Length);
+                Assert.Equal(zoom, Manager.Zoom);
+                Assert.Equal(ChartFigureBarType.Line, Manager.BarType);
+                var loaded = Manager.ChartBoxes.SelectMany(Figures).OfType<ChartFigureIndicator>().ToList();
+                Assert.Contains("RSI", loaded.Select(f => f.Name));
+                Assert.Equal("5", loaded.Single(f => f.Name == "Moving Average").Parameters.Single(p => p.Name == period.Name).ValueString);
+                var copy = Figures(Manager.ChartBoxes[0]).OfType<ChartObjectTrendLine>().Single();
+                Paint();
+                Assert.Equal(points, Enumerable.Range(0, 2).Select(i => (copy.CoPoints[i].BarIndex, copy.CoPoints[i].Price)));
+            });
+        }
+
+        [Fact]
+        public void SaveAsPng_WritesTheChartPicture()
+        {
+            OpenChart();
+            var file = Path.Combine(Terminal.Home, "chart.png");
+            t.Ui(() => Manager.SaveBitmap(file, System.Drawing.Imaging.ImageFormat.Png));
+            using (var image = Image.FromFile(file))
+            {
+                Assert.Equal(System.Drawing.Imaging.ImageFormat.Png.Guid, image.RawFormat.Guid);
+                Assert.Equal(t.Ui(() => Manager.Size), image.Size);
+            }
+        }
+
+        [Theory]
+        [InlineData(SmartX.Common.ExportArg.Excel)]
+        [InlineData(SmartX.Common.ExportArg.OpenOffice)]
+        public void ExportToSpreadsheet_WritesTheLastBarsWithAHeaderToTheBook(int application)
+        {
+            var saved = Properties.Settings.Default.ExportApplication;
+            Properties.Settings.Default.ExportApplication = application;
+            try
+            {
+                OpenChart();
+                t.Post(() => Tool("cmdChartToExcel").PerformClick());
+                t.Until(() => Application.OpenForms.OfType<frmExportExcelChart>().Any(f => f.Visible), "the export dialog");
+                var (file, sheetName) = t.Ui(() =>
+                {
+                    var dialog = Application.OpenForms.OfType<frmExportExcelChart>().Single();
+                    dialog.BarsCount = 10;
+                    return (dialog.FilePath, dialog.SheetName);
+                });
+                t.Post(() => Application.OpenForms.OfType<frmExportExcelChart>().Single().AcceptButton.PerformClick());
+                t.Until(() => File.Exists(file), "the exported book");
+                var sheet = Office.BookData.Load(file).Sheets.Single(x => x.Name == sheetName);
+                Assert.Equal(new object[] { "Date", "Time", "Open", "High", "Low", "Close", "Volume" }, sheet.Rows[1].Values.Take(7));
+                Assert.Equal(11, sheet.Rows.Count);
+                var lastBar = t.Ui(() => Manager.Bars[Manager.Bars.Count - 1]);
+                Assert.Equal((double)lastBar.Open, Convert.ToDouble(sheet.GetCell(11, 3)), 4);
+            }
+            finally
+            {
+                Properties.Settings.Default.ExportApplication = saved;
+            }
         }
     }
 }

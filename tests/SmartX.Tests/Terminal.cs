@@ -218,12 +218,36 @@ namespace SmartX.Tests
             });
         }
 
+        /// <summary>
+        /// For a test's start (its class's constructor): cancels the message boxes and other modal
+        /// dialogs an earlier test left open, innermost first (the login dialog stays), so that one
+        /// failed test does not take the next ones with it.
+        /// </summary>
+        public Terminal Reset()
+        {
+            for (var i = 0; i < 10; i++)
+            {
+                var open = Ui(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal && !(f is frmDataLogin)));
+                if (open == null) break;
+                Ui(() => open.DialogResult = DialogResult.Cancel);
+                Until(() => !open.Visible, "the dialog " + open.Text + " to close", 5);
+            }
+            return this;
+        }
+
         public void Dispose()
         {
-            Server.Stop();
             Settings.Default.SaveWorkspaceOnClose = true;
-            Main.BeginInvoke(new Action(Main.Close));
-            ui.Join(TimeSpan.FromSeconds(20));
+            Post(Main.Close);
+            var deadline = DateTime.Now.AddSeconds(20);
+            while (ui.IsAlive && DateTime.Now < deadline)
+            {
+                // Closing asks about the open positions and orders that tests left: OK.
+                try { if (MessageBoxes().Count > 0) CloseMessageBox(DialogResult.OK); }
+                catch (Exception) { }
+                ui.Join(100);
+            }
+            Server.Stop();
         }
     }
 }

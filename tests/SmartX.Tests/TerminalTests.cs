@@ -19,7 +19,7 @@ namespace SmartX.Tests
     {
         private readonly Terminal t;
 
-        public StartAndConnectTests(Terminal terminal) { t = terminal; }
+        public StartAndConnectTests(Terminal terminal) { t = terminal.Reset(); }
 
         [Fact]
         public void Start_OpensMainWindowWithMenuToolbarsTradingDesktopAndLoginDialog()
@@ -75,7 +75,7 @@ namespace SmartX.Tests
     {
         private readonly Terminal t;
 
-        public ConnectionRuleTests(Terminal terminal) { t = terminal; }
+        public ConnectionRuleTests(Terminal terminal) { t = terminal.Reset(); }
 
         private string DialogMessage() => t.Ui(() => Terminal.Find<Label>(t.LoginDialog, "lblMessage").Text);
 

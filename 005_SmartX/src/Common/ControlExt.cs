@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace SmartX.Common
@@ -32,6 +33,22 @@ namespace SmartX.Common
             if (Math.Abs(current.Size - size) > 0.01f)
                 control.Font = new Font(current.FontFamily, size, current.Style);
             control.Text = text;
+        }
+
+        private static readonly FieldInfo LabelFormat = typeof(Label).GetField("string_format", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        /// <summary>
+        /// Mono's label lays out whole lines only, so a label lower than the font's line (13 px
+        /// under the 8.25 pt font) shows no text; its line is let through, clipped to the label as
+        /// on Windows. For the control and every control inside it; nothing where the label has no
+        /// such format (.NET).
+        /// </summary>
+        public static void LetLowLabelsDraw(Control control)
+        {
+            if (control is Label && LabelFormat?.GetValue(control) is StringFormat format)
+                format.FormatFlags &= ~StringFormatFlags.LineLimit;
+            foreach (Control child in control.Controls)
+                LetLowLabelsDraw(child);
         }
     }
 }

@@ -69,6 +69,7 @@ namespace SmartX.Forms
 			}
 
 			this.Palette = NUIManager.Palette;
+			ControlExt.LetLowLabelsDraw(this);
 			
 			base.OnLoad(e);
 		}

@@ -88,6 +88,7 @@ namespace SmartX.Controls.Parents
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
+            ControlExt.LetLowLabelsDraw(this);
             base.OnLoad(e);
             if (!connected && Program.DataManager != null && Program.DataManager.Connected)
             {

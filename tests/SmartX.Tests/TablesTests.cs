@@ -89,6 +89,78 @@ namespace SmartX.Tests
                 t.Ui(() => { foreach (var s in table.GetWatchedSymbols().Except(start).ToList()) table.RemoveL1Watch(s); });
             }
         }
+
+        [Fact]
+        public void Export_WritesTheHeaderAndTheShownRowsToTheChosenBook()
+        {
+            t.Connect();
+            var table = Quotes;
+            var start = t.Ui(() => table.GetWatchedSymbols().ToList());
+            var path = System.IO.Path.Combine(Terminal.Home, "quotes-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            try
+            {
+                t.Ui(() => { table.ClearAllWaches(); table.AddL1Watch("GAZP"); table.AddL1Watch("SBER"); });
+                var shown = t.Ui(() => Tables.Shown(table));
+                var header = t.Ui(() => table.GetColumnInfo().Items.Where(c => c.Visible).Select(c => c.Text).ToList());
+                t.Post(() => Tables.Command(Terminal.Get<NCommand>(table, "exportCommand")));
+                // The save dialog: the file name typed and Save pressed.
+                t.Until(() => Application.OpenForms.Cast<Form>().Any(f => f != t.Main && f.Visible && Tables.SaveButton(f) != null), "the save dialog");
+                t.Ui(() =>
+                {
+                    var dialog = Application.OpenForms.Cast<Form>().First(f => f != t.Main && f.Visible && Tables.SaveButton(f) != null);
+                    Tables.All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = path;
+                    Tables.SaveButton(dialog).PerformClick();
+                });
+                t.Until(() => System.IO.File.Exists(path) && Office.BookData.Load(path).Sheets.Any(sh => sh.GetCell(3, 1) != null), "the book");
+                var sheet = Office.BookData.Load(path).Sheets.Single(sh => sh.Name == "Котировки");
+                Assert.Equal(header, Enumerable.Range(1, header.Count).Select(c => (string)sheet.GetCell(1, c)));
+                Assert.Equal(new[] { "GAZP", "SBER" }, new[] { sheet.GetCell(2, 1), sheet.GetCell(3, 1) });
+                Assert.Equal(shown[0]["Name"], sheet.GetCell(2, 2));
+                Assert.Null(sheet.GetCell(4, 1));
+            }
+            finally
+            {
+                t.Ui(() => { table.ClearAllWaches(); foreach (var s in start) table.AddL1Watch(s); });
+            }
+        }
+
+        [Fact]
+        public void AddL1Watch_KeepsOneRowPerKnownSymbol_AndTheOrderSurvivesTheWorkspace()
+        {
+            t.Connect();
+            var table = Quotes;
+            var start = t.Ui(() => table.GetWatchedSymbols().ToList());
+            try
+            {
+                var rows = t.Ui(() =>
+                {
+                    table.ClearAllWaches();
+                    foreach (var s in new[] { "SiH7", "SBER", "SiH7", "NOSUCH" })
+                        table.AddL1Watch(s);
+                    return Tables.Shown(table).Select(r => r["Symbol"]).ToList();
+                });
+                Assert.Equal(new[] { "SiH7", "SBER" }, rows);
+                t.Ui(() =>
+                {
+                    // The unknown code waits for the next connect, so it is still saved.
+                    Assert.Equal(new[] { "SiH7", "SBER", "NOSUCH" }, table.GetWatchedSymbols());
+                    table.RemoveL1Watch("NOSUCH");
+                    var doc = new System.Xml.XmlDocument();
+                    doc.AppendChild(doc.CreateElement("Content"));
+                    var manager = new XmlNodeManager(doc.DocumentElement);
+                    table.SaveTemplate(manager);
+                    table.ClearAllWaches();
+                    Assert.Equal(1, table.RowCount);
+                    table.LoadTemplate(manager);
+                    Assert.Equal(new[] { "SiH7", "SBER" }, table.GetWatchedSymbols());
+                    Assert.Equal(new[] { "SiH7", "SBER" }, Tables.Shown(table).Select(r => r["Symbol"]));
+                });
+            }
+            finally
+            {
+                t.Ui(() => { table.ClearAllWaches(); foreach (var s in start) table.AddL1Watch(s); });
+            }
+        }
     }
 
     /// <summary>J14, J15: the order book and the time and sales tape.</summary>
@@ -292,6 +364,14 @@ namespace SmartX.Tests
         /// <summary>Chooses a table command as a menu click does.</summary>
         public static void Command(NCommand command) =>
             typeof(NCommand).GetMethod("PerformClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, null);
+
+        /// <summary>Every control inside the parent.</summary>
+        public static IEnumerable<Control> All(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        /// <summary>The Save button of a file dialog.</summary>
+        public static Button SaveButton(Form form) =>
+            All(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
 
         /// <summary>Waits for an open form of the type and returns it.</summary>
         public static T WaitForm<T>(Terminal t) where T : Form

@@ -311,6 +311,75 @@ namespace SmartX.Tests
                 t.Ui(() => table.DockHandler.Close());
             }
         }
+
+        [Fact]
+        public void OrdersTable_InFollowState_SwitchesToTheAccountSelectedInTheAccountState_AndHoldsItOtherwise()
+        {
+            t.Ui(() => ((ToolStripMenuItem)Terminal.Get<ToolStripMenuItem>(t.Main, "mnuAccount").DropDownItems.Cast<ToolStripItem>()
+                .Single(i => i.Text == "DEMO-10001")).DropDownItems[0].PerformClick());
+            var table = t.Ui(() => Tables.Window<ctlOrdersTable>(t).Single(o => o.Portfolio == "DEMO-10001"));
+            t.Click("cmdPortfInfo");
+            t.Until(() => Tables.Window<ctlPortfolioInfo>(t).Any(i => i.RowCount == 3), "the account state");
+            var info = t.Ui(() => Tables.Window<ctlPortfolioInfo>(t).Single());
+            void Select(string pf) => t.Ui(() => Tables.MouseDown(info, Tables.Shown(info).FindIndex(r => r["Portfolio"] == pf), MouseButtons.Left));
+            try
+            {
+                Select("DEMO-10002");
+                Assert.Equal("DEMO-10001", t.Ui(() => table.Portfolio));
+                Assert.Equal(1, t.Ui(() => table.SwitchState()));
+                Select("DEMO-10002");
+                t.Ui(() =>
+                {
+                    Assert.Equal("DEMO-10002", table.Portfolio);
+                    Assert.Contains("DEMO-10002", table.Text);
+                });
+                Assert.Equal(0, t.Ui(() => table.SwitchState()));
+                Select("DEMO-10001");
+                Assert.Equal("DEMO-10002", t.Ui(() => table.Portfolio));
+            }
+            finally
+            {
+                t.Ui(() => { info.DockHandler.Close(); table.DockHandler.Close(); });
+            }
+        }
+
+        [Fact]
+        public void AllOrdersTable_ShowsTheOrdersOfEveryAccount()
+        {
+            var ids = new List<long>();
+            try
+            {
+                var sber = t.Ui(() => Math.Round(Program.DataManager.GetLastQuote("SBER").bid * 0.9, 2));
+                t.Ui(() =>
+                {
+                    Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "SBER", MyOrder.OrderAction.Buy, 1, sber,
+                        MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0);
+                    Program.DataManager.ExecuteOrder("DEMO-10002", "RTS_FUT", "SiH7", MyOrder.OrderAction.Sell, 1, 200000,
+                        MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0);
+                });
+                t.Until(() => Tables.ServerOrders(t).Count(o => o.Active) == 2, "the two orders on the server");
+                ids = Tables.ServerOrders(t).Where(o => o.Active).Select(o => o.Id).ToList();
+                t.Click("toolStripMenuItemAllMyOrders");
+                t.Until(() => Tables.Window<ctlOrdersTable>(t).Any(o => o.PortfolioTableType == PortfolioTableType.AllPortfolios), "the all-account orders table");
+                var table = t.Ui(() => Tables.Window<ctlOrdersTable>(t).Single(o => o.PortfolioTableType == PortfolioTableType.AllPortfolios));
+                try
+                {
+                    t.Until(() => ids.All(id => Tables.Items(table).Any(o => o.Item.id == id)), "both orders in the table");
+                    Assert.StartsWith("Все заявки #", t.Ui(() => table.Text));
+                    Assert.Equal(new[] { "DEMO-10001", "DEMO-10002" }, t.Ui(() => Tables.Items(table).Where(o => ids.Contains(o.Item.id)).Select(o => o.Item.portfolio).OrderBy(p => p)));
+                }
+                finally
+                {
+                    t.Ui(() => table.DockHandler.Close());
+                }
+            }
+            finally
+            {
+                foreach (var o in Tables.ServerOrders(t).Where(o => o.Active).ToList())
+                    t.Ui(() => Program.DataManager.CancelOrder(o.Sec == "SBER" ? "DEMO-10001" : "DEMO-10002", o.Id, o.Sec == "SBER" ? "EQ" : "RTS_FUT", o.Sec, MyOrder.OrderType.Limit));
+                t.Until(() => !Tables.ServerOrders(t).Any(o => o.Active), "the orders cancelled");
+            }
+        }
     }
 
     /// <summary>J22: alerts.</summary>

@@ -216,6 +216,42 @@ namespace SmartX.Tests
         }
 
         [Fact]
+        public void OrderBook_DoubleClickOnTheOwnOrderRow_CancelsIt()
+        {
+            var book = t.Ui(() => t.Main.AddBidaskPanel("GAZP"));
+            Settings.Default.ConfimOrders = false;
+            bool trading = Settings.Default.DoMTrading, cancel = Settings.Default.AllowDblClickCancel;
+            Settings.Default.DoMTrading = Settings.Default.AllowDblClickCancel = true;
+            long id = 0;
+            try
+            {
+                t.Until(() => Tables.Items(book).Count(l => l.Volume > 0) >= 20, "the GAZP levels");
+                var price = t.Ui(() => Math.Round(Tables.Items(book).Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) - 0.03, 2));
+                t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "GAZP", MyOrder.OrderAction.Buy, 1, price,
+                    MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0));
+                t.Until(() => (id = Tables.ServerOrders(t).FirstOrDefault(o => o.Sec == "GAZP" && o.Active)?.Id ?? 0) != 0, "the order on the server");
+                t.Until(() =>
+                {
+                    var row = Tables.Items(book).FindIndex(l => l.OwnVolume > 0);
+                    if (row < 0) return false;
+                    Tables.DoubleClick(book, row);
+                    return true;
+                }, "the own order row");
+                t.Until(() => !Tables.ServerOrders(t).Single(o => o.Id == id).Active, "the order cancelled");
+            }
+            finally
+            {
+                Settings.Default.ConfimOrders = true;
+                Settings.Default.DoMTrading = trading;
+                Settings.Default.AllowDblClickCancel = cancel;
+                foreach (var o in Tables.ServerOrders(t).Where(o => o.Active).ToList())
+                    t.Ui(() => Program.DataManager.CancelOrder("DEMO-10001", o.Id, "EQ", "GAZP", MyOrder.OrderType.Limit));
+                t.Until(() => !Tables.ServerOrders(t).Any(o => o.Active), "the orders cancelled");
+                t.Ui(() => book.DockHandler.Close());
+            }
+        }
+
+        [Fact]
         public void Tape_FillsWithTrades_TheDirectionFilterKeepsOnlyBuys()
         {
             var tape = t.Ui(() => t.Main.AddTradesPanel("SBER"));
@@ -470,6 +506,14 @@ namespace SmartX.Tests
         public static void MouseDown<T>(TableControl<T> table, int index, MouseButtons button) =>
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(Terminal.Get<Control>(table, "grid"), new object[] { new MouseEventArgs(button, 1, 5, RowY(table, index), 0) });
+
+        /// <summary>A double-click on the shown row, the mouse pointer on it.</summary>
+        public static void DoubleClick<T>(TableControl<T> table, int index)
+        {
+            var grid = Terminal.Get<Control>(table, "grid");
+            Cursor.Position = grid.PointToScreen(new System.Drawing.Point(5, RowY(table, index)));
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { EventArgs.Empty });
+        }
 
         /// <summary>Drops a row item on the shown row, as a drag from the table ends.</summary>
         public static void Drop<T>(TableControl<T> table, T dragged, int index)

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
 using SmartX.Common;
 using SmartX.Controls;
+using SmartX.Controls.Docking;
 using SmartX.Forms;
 using SmartX.Properties;
 using Xunit;
@@ -80,11 +81,28 @@ namespace SmartX.Tests
                 Thread.Sleep(20);
             }
             Until(() => LoginDialog != null, "the login dialog");
-            LoginTitleAtStart = Ui(() => LoginDialog.Text);
+            AtStart = View();
         }
 
-        /// <summary>The title of the login dialog that the start opened.</summary>
-        public readonly string LoginTitleAtStart;
+        /// <summary>
+        /// What the start showed, before any test changed it, as a user reads it: "login" the login
+        /// dialog's title, "menu" the menu bar, "toolbars" the names of the visible toolbars and
+        /// "desktop NAME" the windows of each desktop (type names, joined by '|').
+        /// </summary>
+        public readonly Dictionary<string, string> AtStart;
+
+        public Dictionary<string, string> View() => Ui(() =>
+        {
+            var view = new Dictionary<string, string>
+            {
+                ["login"] = LoginDialog?.Text,
+                ["menu"] = string.Join("|", Main.m_MainMenu.Items.Cast<ToolStripItem>().Select(i => i.Text)),
+                ["toolbars"] = string.Join("|", Main.Controls.OfType<ToolStripPanel>().SelectMany(p => p.Controls.OfType<ToolStrip>()).Where(s => s.Visible).Select(s => s.Name)),
+            };
+            for (var i = 0; i < Main.DockTabControl.TabPages.Count; i++)
+                view["desktop " + Main.DockTabControl.TabPages[i].Text] = string.Join("|", ((DockPanel)Main.DockTabControl.TabPages[i].Controls[0]).Contents.Select(c => c.GetType().Name));
+            return view;
+        });
 
         internal frmMain Main => Program.MainForm;
 

@@ -6,8 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
 using SmartX.Common;
-using SmartX.Controls;
-using SmartX.Controls.Docking;
 using SmartX.Properties;
 using Xunit;
 
@@ -24,20 +22,14 @@ namespace SmartX.Tests
         [Fact]
         public void Start_OpensMainWindowWithMenuToolbarsTradingDesktopAndLoginDialog()
         {
-            Assert.Equal("Соединение", t.LoginTitleAtStart);
-            t.Ui(() =>
-            {
-                Assert.StartsWith("SmartX ", t.Main.Text);
-                Assert.Equal(new[] { "Файл", "Вид", "Счет", "График", "Настройки", "Расширения", "Помощь" },
-                    t.Main.m_MainMenu.Items.Cast<ToolStripItem>().Take(7).Select(i => i.Text));
-                foreach (var bar in new[] { "m_ToolsConnection", "m_ToolsChart", "m_ToolsChartObjects", "m_ToolsInstrument", "m_ToolsCancelOrders" })
-                    Assert.True(Terminal.Get<ToolStrip>(t.Main, bar).Visible, bar);
-                var desktop = t.Main.DockTabControl.TabPages[0];
-                Assert.Equal("Торговля", desktop.Text);
-                var contents = ((DockPanel)desktop.Controls[0]).Contents.Select(c => c.GetType().Name).ToList();
-                Assert.Contains("ctlData", contents);
-                Assert.Contains("ctlLogView", contents);
-            });
+            var start = t.AtStart;
+            Assert.Equal("Соединение", start["login"]);
+            Assert.StartsWith("Файл|Вид|Счет|График|Настройки|Расширения|Помощь|", start["menu"]);
+            Assert.Equal(new[] { "m_ToolsCancelOrders", "m_ToolsChart", "m_ToolsChartObjects", "m_ToolsConnection", "m_ToolsInstrument" },
+                start["toolbars"].Split('|').OrderBy(n => n));
+            Assert.Equal(new[] { "desktop Торговля" }, start.Keys.Where(k => k.StartsWith("desktop ")));
+            Assert.Equal(new[] { "ctlData", "ctlLogView" }, start["desktop Торговля"].Split('|').OrderBy(n => n));
+            Assert.StartsWith("SmartX ", t.Ui(() => t.Main.Text));
         }
 
         [Fact]
@@ -98,7 +90,7 @@ namespace SmartX.Tests
             t.OpenLoginDialog();
             var before = t.LogLines().Count;
             t.Login(password: "wrong");
-            t.WaitLog("Ошибка соединения", before);
+            t.WaitLog("Ошибка соединения: -1002", before);
             t.Until(() => t.LoginDialog != null, "the login dialog");
             Assert.Equal("Неверное имя пользователя или пароль", DialogMessage());
             Assert.False(t.Connected);

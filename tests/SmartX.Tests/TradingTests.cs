@@ -179,8 +179,7 @@ namespace SmartX.Tests
             t.Until(() => NewOrders(before).Count(o => o.Active) == 4, "the four resting orders");
             var sent = NewOrders(before);
             Assert.Equal(new[] { 2, 2, 3, 4 }, sent.Select(o => o.Type));
-            Assert.Equal(new[] { low, high }, sent.Take(2).Select(o => o.Price));
-            Assert.Equal(new[] { high, low }, sent.Skip(2).Select(o => o.Stop));
+            Assert.Equal(new[] { low, high, high, low }, new[] { sent[0].Price, sent[1].Price, sent[2].Stop, sent[3].Stop }.Select(p => Math.Round(p, 2)));
 
             t.Until(() => panel.ActiveAccount.GetAllOrders("SBER").Count(o => o.state == MyOrder.OrderState.Open) >= 2, "the orders at the account");
             Assert.True(t.Ui(() => panel.CancelBuys()));
@@ -206,6 +205,24 @@ namespace SmartX.Tests
             t.Ui(() => Terminal.Get<NComboBox>(panel, "PortfolioComboBox").SelectedIndex = -1);
             t.Post(() => panel.ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Market, 0, 0, 1));
             Assert.Equal("Вы должны сначала выбрать субсчет!", t.CloseMessageBox());
+
+            // An account that may not trade the instrument's exchange.
+            t.Ui(() => panel.PrepareOrder(this, new PrepareOrderEventArgs { Symbol = "SBER", Account = Program.DataManager.GetPortfolio("DEMO-10002"), Amount = 1 }));
+            t.Post(() => panel.ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Market, 0, 0, 1));
+            Assert.Equal("Нельзя совершать операции с инструментом SBER по субсчету DEMO-10002!", t.CloseMessageBox());
+
+            // A price further from the market than the limit of the settings asks first.
+            OpenPanel("Pro", 1, (decimal)Math.Round(Bid * 0.8, 2));
+            Settings.Default.CheckPriceVariation = true;
+            try
+            {
+                t.Post(() => panel.ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Limit, Math.Round(Bid * 0.8, 2), 0, 1));
+                Assert.StartsWith("Внимание! Вы ввели цену, отклоняющуюся от текущей рыночной более, чем на 10%.", t.CloseMessageBox(DialogResult.No));
+            }
+            finally
+            {
+                Settings.Default.CheckPriceVariation = false;
+            }
 
             // With confirmations on, a cancelled confirmation sends nothing.
             OpenPanel("Pro", 1);
@@ -292,7 +309,8 @@ namespace SmartX.Tests
                 Assert.Equal("HotKey pressed: 'Buy Limit'", t.WaitLog("HotKey pressed", log));
                 t.Until(() => NewOrders(before).Count == 1, "the hot key's order");
                 var order = NewOrders(before).Single();
-                Assert.Equal((2, 1, t.Ui(() => panel.Price)), (order.Type, order.Action, order.Price));
+                Assert.Equal((2, 1), (order.Type, order.Action));
+                Assert.Equal(t.Ui(() => panel.Price), order.Price, 6);
                 Assert.False(PressKey(Keys.F1), "the old binding");
             }
             finally
@@ -345,9 +363,11 @@ namespace SmartX.Tests
             t.Until(() => NewOrders(before).Count == 3, "the three orders");
             var sent = NewOrders(before);
             Assert.Equal(new[] { 5, 7, 10 }, sent.Select(o => o.Type));
-            Assert.Equal(("GAZP", 1.0, (int)MyOrder.OrderCond.PRICE_FALL, low), (sent[0].CondSec, sent[0].CondVal, sent[0].Cond, sent[0].Price));
-            Assert.Equal(low, sent[1].Price);
-            Assert.Equal((Math.Round(low * 1.1, 2), low), (sent[2].Take, sent[2].Stop));
+            Assert.Equal(("GAZP", 1.0, (int)MyOrder.OrderCond.PRICE_FALL), (sent[0].CondSec, sent[0].CondVal, sent[0].Cond));
+            Assert.Equal(low, sent[0].Price, 6);
+            Assert.Equal(low, sent[1].Price, 6);
+            Assert.Equal(Math.Round(low * 1.1, 2), sent[2].Take, 6);
+            Assert.Equal(low, sent[2].Stop, 6);
         }
 
         [Fact]
@@ -366,8 +386,8 @@ namespace SmartX.Tests
             t.Ui(() =>
             {
                 Assert.Equal(2m, Terminal.Get<NumericUpDown>(stopPanel, "nVolumeNum").Value);
-                Assert.Equal((decimal)Math.Round(average - 2, 2), Terminal.Get<NumericUpDown>(stopPanel, "nStopPrice").Value);
-                Assert.Equal((decimal)Math.Round(average + 3, 2), Terminal.Get<NumericUpDown>(stopPanel, "nTakePrice").Value);
+                Assert.Equal(Math.Round(average - 2, 2), (double)Terminal.Get<NumericUpDown>(stopPanel, "nStopPrice").Value, 6);
+                Assert.Equal(Math.Round(average + 3, 2), (double)Terminal.Get<NumericUpDown>(stopPanel, "nTakePrice").Value, 6);
                 Assert.Equal(1m, Terminal.Get<NumericUpDown>(stopPanel, "nTrailNum").Value);
             });
 
@@ -375,7 +395,8 @@ namespace SmartX.Tests
             Press(stopPanel, "btnTrailStop");
             t.Until(() => NewOrders(before).Count == 1, "the trailing stop");
             var stop = NewOrders(before).Single();
-            Assert.Equal((3, 2, 2.0, Math.Round(average - 2, 2)), (stop.Type, stop.Action, stop.Amount, stop.Stop));
+            Assert.Equal((3, 2, 2.0), (stop.Type, stop.Action, stop.Amount));
+            Assert.Equal(Math.Round(average - 2, 2), stop.Stop, 6);
             // The price rises by more than two trail steps: the stop moves up with it.
             SetPrice("SBER", average + 2.6);
             t.Until(() => ServerOrders().Single(o => o.Id == stop.Id).Stop >= Math.Round(average - 2 + 2, 2), "the stop moved up", 30);
@@ -406,8 +427,32 @@ namespace SmartX.Tests
             Assert.True(t.Ui(() => easy.StopLoss()));
             t.Until(() => NewOrders(before).Count == 2, "the protections");
             var sent = NewOrders(before);
-            Assert.Equal((2, 2, 1.0, Math.Round(average + 3, 2)), (sent[0].Type, sent[0].Action, sent[0].Amount, sent[0].Price));
-            Assert.Equal((2, 1.0, Math.Round(average - 2, 2)), (sent[1].Action, sent[1].Amount, sent[1].Stop));
+            Assert.Equal((2, 2, 1.0), (sent[0].Type, sent[0].Action, sent[0].Amount));
+            Assert.Equal(Math.Round(average + 3, 2), sent[0].Price, 6);
+            Assert.Equal((2, 1.0), (sent[1].Action, sent[1].Amount));
+            Assert.Equal(Math.Round(average - 2, 2), sent[1].Stop, 6);
+        }
+
+        [Fact]
+        public void BestBid_StepsInsideTheBidByTheIndent_CancelLastCancelsIt()
+        {
+            Risk.SettingsCache = new[] { new RiskSettings { Symbol = "SBER", BestIndent = 2 } };
+            var panel = OpenPanel("Pro", 1);
+            var before = ServerOrders().Count;
+            var expected = t.Ui(() =>
+            {
+                var price = Math.Round(Program.DataManager.GetLastQuote("SBER").bid + 2 * 0.01, 2);
+                Assert.True(panel.OrderBestBid(MyOrder.OrderAction.Buy));
+                return price;
+            });
+            t.Until(() => NewOrders(before).Count == 1, "the best-bid order");
+            var order = NewOrders(before).Single();
+            Assert.Equal((2, 1), (order.Type, order.Action));
+            Assert.Equal(expected, order.Price, 6);
+            if (!order.Active) return; // filled at once: nothing left to cancel
+            t.Until(() => panel.ActiveAccount.GetLastOrder().id == order.Id, "the account's last order");
+            Assert.True(t.Ui(() => panel.CancelLast(false)));
+            t.Until(() => !ServerOrders().Single(o => o.Id == order.Id).Active, "the order cancelled");
         }
     }
 }

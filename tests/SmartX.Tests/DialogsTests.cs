@@ -51,6 +51,17 @@ namespace SmartX.Tests
                 Assert.True(text.Text.IndexOf(body) < text.Text.IndexOf("Соединение с торговым сервером установлено."));
                 Assert.StartsWith("Техническая служба (", text.Text);
                 Assert.False(panel.IsHidden);
+            });
+
+            // A reconnect reloads today's messages: each once, the newest still on top.
+            t.OpenLoginDialog();
+            t.Connect();
+            t.Until(() => text.Text.Contains(body) && text.Text.Contains("Соединение с торговым сервером установлено."), "the messages of today");
+            t.Ui(() =>
+            {
+                Assert.Equal(1, Count(text.Text, body));
+                Assert.Equal(1, Count(text.Text, "Соединение с торговым сервером установлено."));
+                Assert.StartsWith("Техническая служба (", text.Text);
                 panel.Hide();
             });
         }
@@ -188,24 +199,55 @@ namespace SmartX.Tests
             t.Ui(() => t.Main.DockTabControl.SelectedTab.Text = old);
         }
 
-        [Fact]
-        public void AskForClosing_ShowsOneGroupPerReason_AnEmptyReasonAsNoDescription()
+        /// <summary>A window that objects to a mass close, with the reason given (empty: none).</summary>
+        private sealed class Objecting : DockContent
         {
+            public string Reason;
+            public override void AskForClose(BeforeCloseEventArgs e)
+            {
+                e.Cancel = true;
+                e.Message = Reason;
+            }
+        }
+
+        [Fact]
+        public void CloseConfirmation_ListsOneGroupPerObjectingWindow_OkClosesAnyway_CancelKeepsThem()
+        {
+            var windows = new List<Objecting>();
             t.Ui(() =>
             {
-                using (var dialog = new frmAskForClosing())
+                var panel = (DockPanel)t.Main.DockTabControl.SelectedTab.Controls[0];
+                foreach (var reason in new[] { "Есть несохраненные линии", "" })
                 {
-                    dialog.SetMessages(new[]
-                    {
-                        new KeyValuePair<string, string>("График SBER", "Есть несохраненные линии"),
-                        new KeyValuePair<string, string>("График SBER", ""),
-                    });
-                    var list = Terminal.Get<ListView>(dialog, "nListView1");
-                    Assert.Equal(new[] { "График SBER", "График SBER" }, list.Groups.Cast<ListViewGroup>().Select(g => g.Header));
-                    Assert.Equal(new[] { "Есть несохраненные линии", "Описание отсутствует" },
-                        list.Groups.Cast<ListViewGroup>().Select(g => g.Items.Cast<ListViewItem>().Single().Text));
+                    var window = new Objecting { Text = "График SBER", Reason = reason };
+                    window.Show(panel);
+                    windows.Add(window);
                 }
             });
+            try
+            {
+                foreach (var answer in new[] { DialogResult.Cancel, DialogResult.OK })
+                {
+                    bool? allowed = null;
+                    t.Post(() => allowed = (bool)typeof(frmMain).GetMethod("AskForCloseAllContents", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(t.Main, new object[] { DockClosingCase.Workspace }));
+                    var dialog = OpenDialog<frmAskForClosing>();
+                    t.Ui(() =>
+                    {
+                        var list = Terminal.Get<ListView>(dialog, "nListView1");
+                        Assert.Equal(new[] { "График SBER", "График SBER" }, list.Groups.Cast<ListViewGroup>().Select(g => g.Header));
+                        Assert.Equal(new[] { "Есть несохраненные линии", "Описание отсутствует" },
+                            list.Groups.Cast<ListViewGroup>().Select(g => g.Items.Cast<ListViewItem>().Single().Text));
+                        Terminal.Get<NButton>(dialog, answer == DialogResult.OK ? "btnOk" : "btnCancel").PerformClick();
+                    });
+                    t.Until(() => allowed.HasValue, "the answer");
+                    Assert.Equal(answer == DialogResult.OK, allowed);
+                }
+            }
+            finally
+            {
+                t.Ui(() => windows.ForEach(w => w.Close()));
+            }
         }
     }
 

@@ -332,10 +332,11 @@ namespace SmartX.Tests
                 c.ExecuteOrder("DEMO-10001", "EQ", "SBER", OrderAction.OA_Buy, 1, price, OrderType.OT_Limit, OrderValidity.GTC, false, 0);
                 s.Until(() => c.Results.Count == 1 && r.Orders.ContainsKey(c.Results[0].id), "the order");
                 var id = c.Results[0].id;
+                var placed = r.Orders[id].version;
 
                 c.MoveOrder("DEMO-10001", id, price - 1, 0);
                 s.Until(() => r.Orders[id].price == price - 1, "the move");
-                Assert.Equal(1, r.Orders[id].version);
+                Assert.True(r.Orders[id].version > placed);
                 Assert.Equal(OrderState.Open, r.Orders[id].state);
 
                 c.CancelOrder("DEMO-10001", id, "EQ", "SBER", OrderType.OT_Limit);

@@ -352,5 +352,93 @@ namespace SmartX.Tests
                 Properties.Settings.Default.ExportApplication = saved;
             }
         }
+
+        [Fact]
+        public void BidAskLine_ShownSubscribesToQuotesAndFollowsThem_LastPriceIsTheLastClose()
+        {
+            OpenChart();
+            var figure = t.Ui(() => Figures(Manager.ChartBoxes[0]).OfType<ChartFigureBidAsk>().Single());
+            Assert.True(float.IsNaN(Terminal.Get<float>(figure, "bid")));
+            t.Ui(() => figure.Visible = true);
+            t.Until(() =>
+            {
+                var quote = Program.DataManager.GetLastQuote("SBER");
+                return Terminal.Get<float>(figure, "bid") == (float)quote.bid && Terminal.Get<float>(figure, "ask") == (float)quote.ask;
+            }, "the bid and ask of the last quote on the chart");
+            t.Ui(() => figure.Visible = false);
+        }
+
+        private List<ChartFigureOrder> OrderLines() => t.Ui(() => Figures(Manager.ChartBoxes[0]).OfType<ChartFigureOrder>().ToList());
+
+        private static PelteTra.MyOrder OrderOf(ChartFigureOrder line) => Terminal.Get<PelteTra.MyOrder>(line, "order");
+
+        [Fact]
+        public void OrderLine_IsDraggedToMoveTheOrder_AndDeleteCancelsIt()
+        {
+            var confirm = Properties.Settings.Default.ConfimOrders;
+            var filter = Properties.Settings.Default.ChartOrderPortfolios;
+            Properties.Settings.Default.ConfimOrders = false;
+            try
+            {
+                OpenChart();
+                var price = t.Ui(() => Math.Round(Manager.Bars.Last.Close - 0.5, 2));
+                Properties.Settings.Default.ChartOrderPortfolios = "*";
+                Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "SBER", PelteTra.MyOrder.OrderAction.OA_Buy, 1, price, PelteTra.MyOrder.OrderType.OT_Limit, PelteTra.MyOrder.OrderValidity.GTC, false, 0);
+                t.Until(() => OrderLines().Count == 1, "the order line");
+                var line = OrderLines().Single();
+                Assert.Equal(price, OrderOf(line).price, 2);
+
+                double moved = 0;
+                t.Ui(() =>
+                {
+                    var box = Manager.ChartBoxes[0];
+                    Manager.SelectedFigure = line;
+                    Paint();
+                    var at = new Point(box.Left + box.Width / 2, box.Top + box.GetY((float)price));
+                    Mouse("Down", MouseButtons.Left, at);
+                    Mouse("Move", MouseButtons.Left, new Point(at.X, at.Y - 15));
+                    moved = Math.Round(Manager.priceMoveFigure, 2);
+                    Mouse("Up", MouseButtons.Left, new Point(at.X, at.Y - 15));
+                });
+                Assert.True(moved > price, "moved to " + moved);
+                t.Until(() => OrderLines().Count == 1 && Math.Abs(OrderOf(OrderLines()[0]).price - moved) < 0.001, "the order at " + moved);
+
+                t.Ui(() =>
+                {
+                    Manager.SelectedFigure = OrderLines().Single();
+                    Key(Keys.Delete);
+                });
+                t.Until(() => OrderLines().Count == 0, "the order line to go with the cancelled order");
+            }
+            finally
+            {
+                Properties.Settings.Default.ConfimOrders = confirm;
+                Properties.Settings.Default.ChartOrderPortfolios = filter;
+                foreach (var o in OrderLines().Select(OrderOf))
+                    Program.DataManager.CancelOrder(o.portfolio, o.id, o.exchange, o.security, o.type);
+                // The order reports of the main window.
+                for (var end = DateTime.Now.AddSeconds(1.5); DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                    while (t.MessageBoxes().Count > 0) t.CloseMessageBox();
+            }
+        }
+
+        [Fact]
+        public void DoubleClickOnTheChart_OpensTheTradingPanelAtThatPrice()
+        {
+            OpenChart();
+            double price = 0;
+            t.Ui(() =>
+            {
+                Manager.SelectedFigure = null;
+                var box = Manager.ChartBoxes[0];
+                var at = At(0.5f, 0.4f);
+                price = box.GetPrice(at.Y - box.Top);
+                typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(Manager, new object[] { new MouseEventArgs(MouseButtons.Left, 2, at.X, at.Y, 0) });
+            });
+            t.Until(() => t.Main.TradingPanel is Form f && f.Visible, "the trading panel");
+            t.Until(() => t.Main.TradingPanel.ActiveSymbol == "SBER" && Math.Abs(t.Main.TradingPanel.Price - price) < 0.011, "the panel at " + price);
+            t.Ui(() => ((Form)t.Main.TradingPanel).Hide());
+        }
     }
 }

@@ -252,6 +252,38 @@ namespace SmartX.Tests
         }
 
         [Fact]
+        public void Tape_VolumeFilter_KeepsTheTradesOfAtLeastTheEnteredVolume()
+        {
+            var tape = t.Ui(() => t.Main.AddTradesPanel("SBER"));
+            try
+            {
+                t.Until(() => tape.RowCount > 20, "trades in the tape");
+                int Amount(Dictionary<string, string> row) => int.Parse(new string(row["Amount"].Where(char.IsDigit).ToArray()));
+                var amounts = t.Ui(() => Tables.Shown(tape).Select(Amount).OrderBy(a => a).ToList());
+                var min = Math.Max(2, amounts[amounts.Count / 2]);
+                t.Post(() => Tables.Command(Terminal.Get<NCommand>(tape, "nCommandAmSFltr")));
+                var dialog = Tables.WaitForm<frmIntValue>(t);
+                t.Ui(() =>
+                {
+                    Terminal.Get<NumericUpDown>(dialog, "npd_value").Value = min;
+                    Terminal.Get<Button>(dialog, "btnOK").PerformClick();
+                });
+                t.Until(() => !dialog.Visible, "the dialog closed");
+                t.Ui(() =>
+                {
+                    var shown = Tables.Shown(tape).Select(Amount).ToList();
+                    Assert.NotEmpty(shown);
+                    Assert.All(shown, a => Assert.True(a >= min, a + " < " + min));
+                    Assert.True(shown.Count < amounts.Count);
+                });
+            }
+            finally
+            {
+                t.Ui(() => tape.DockHandler.Close());
+            }
+        }
+
+        [Fact]
         public void Tape_FillsWithTrades_TheDirectionFilterKeepsOnlyBuys()
         {
             var tape = t.Ui(() => t.Main.AddTradesPanel("SBER"));

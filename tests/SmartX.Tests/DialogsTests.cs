@@ -409,6 +409,11 @@ namespace SmartX.Tests
                     // panel, made while connected, had its first connect (the one that navigates).
                     Assert.True(Terminal.Get<bool>(web, "wasConnected"));
 
+                    // Opening a page of the same title again brings that panel forward, with its own address.
+                    t.Main.OpenUrl("http://127.0.0.1:9/other.html", title);
+                    Assert.Same(web, panel.Contents.OfType<ctlWeb>().Single());
+                    Assert.Equal(url, web.Url);
+
                     panel.SaveAsXml(file);
                     web.DockHandler.Close();
                     Assert.Empty(panel.Contents.OfType<ctlWeb>());

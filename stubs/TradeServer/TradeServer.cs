@@ -331,6 +331,8 @@ namespace TradeServer
                     alert.Status = 10;
                     alert.Created = DateTime.Now;
                     Send(s, "PRES", f[1], Uri.UnescapeDataString(f[2]), alert.Exch, alert.Sec, "OK");
+                    // The user's terminals hear of the new or changed alert on the alerts channel, as of a fired one.
+                    foreach (var x in Subscribed("C|*ALERTS|").Where(x => x.User == s.User)) Send(x, "NEWMSG", "*ALERTS", 2, alert.No);
                     break;
                 case "ALERTDEL":
                     var removed = s.User.Alerts.RemoveAll(a => a.No == L(f[3]));

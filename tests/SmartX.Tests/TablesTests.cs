@@ -493,6 +493,53 @@ namespace SmartX.Tests
                 t.Ui(() => alerts.DockHandler.Close());
             }
         }
+
+        [Fact]
+        public void PendingAlert_IsListed_AndChangingItReplacesItOnTheServer()
+        {
+            t.Click("mnuAlerts");
+            t.Until(() => Tables.Window<ctlAlert>(t).Any(), "the alerts window");
+            var alerts = t.Ui(() => Tables.Window<ctlAlert>(t).Single());
+            try
+            {
+                var before = t.Ui(() => alerts.RowCount);
+                var onServer = Tables.ServerAlerts(t);
+                t.Post(() => Tables.Command(Terminal.Get<NToolbar>(alerts, "toolBar").Commands.Cast<NCommand>().First()));
+                var dialog = Tables.WaitForm<frmNewAlert>(t);
+                t.Ui(() =>
+                {
+                    Terminal.Get<TextBox>(dialog, "txtSymbol").Text = "GAZP";
+                    Terminal.Get<ComboBox>(dialog, "cbxSource").SelectedIndex = 0;
+                    Terminal.Get<ComboBox>(dialog, "cbxCondition").SelectedIndex = 0;
+                    Terminal.Get<NumericUpDown>(dialog, "numValue").Value = 1;
+                    Terminal.Get<Button>(dialog, "btnOk").PerformClick();
+                });
+                t.Until(() => alerts.RowCount == before + 1, "the pending alert in the list");
+                // Changed in the dialog the row menu opens: the old alert goes, the new one comes.
+                t.Ui(() => Tables.MouseDown(alerts, Tables.Shown(alerts).FindIndex(r => r["Symbol"] == "GAZP"), MouseButtons.Right));
+                var change = t.Ui(() => Terminal.Get<System.Collections.IEnumerable>(alerts, "userCommands").Cast<NCommand>().Single(c => c.Properties.ID == 1021));
+                t.Post(() => Tables.Command(change));
+                dialog = Tables.WaitForm<frmNewAlert>(t);
+                t.Ui(() =>
+                {
+                    Assert.Equal("GAZP", Terminal.Get<TextBox>(dialog, "txtSymbol").Text);
+                    Assert.Equal(1m, Terminal.Get<NumericUpDown>(dialog, "numValue").Value);
+                    Terminal.Get<NumericUpDown>(dialog, "numValue").Value = 2;
+                    Terminal.Get<Button>(dialog, "btnOk").PerformClick();
+                });
+                t.Until(() => Tables.ServerAlertValues(t).SequenceEqual(new[] { 2.0 }), "the changed alert on the server");
+                t.Until(() => alerts.RowCount == before + 1, "the changed alert in the list");
+                // Removed from the row menu.
+                t.Ui(() => Tables.MouseDown(alerts, Tables.Shown(alerts).FindIndex(r => r["Symbol"] == "GAZP"), MouseButtons.Right));
+                t.Post(() => Tables.Command(t.Ui(() => Terminal.Get<System.Collections.IEnumerable>(alerts, "userCommands").Cast<NCommand>().Single(c => c.Properties.ID == 1022))));
+                t.CloseMessageBox(DialogResult.Yes);
+                t.Until(() => Tables.ServerAlerts(t) == onServer && alerts.RowCount == before, "the alert removed");
+            }
+            finally
+            {
+                t.Ui(() => alerts.DockHandler.Close());
+            }
+        }
     }
 
     /// <summary>Helpers of the table tests.</summary>
@@ -586,6 +633,14 @@ namespace SmartX.Tests
         {
             lock (Terminal.Get<object>(t.Server, "sync"))
                 return Terminal.Get<System.Collections.IDictionary>(t.Server, "users").Values.Cast<object>().Sum(u => Terminal.Get<System.Collections.IList>(u, "Alerts").Count);
+        }
+
+        /// <summary>The values of the pending alerts on the server.</summary>
+        public static List<double> ServerAlertValues(Terminal t)
+        {
+            lock (Terminal.Get<object>(t.Server, "sync"))
+                return Terminal.Get<System.Collections.IDictionary>(t.Server, "users").Values.Cast<object>().SelectMany(u => Terminal.Get<System.Collections.IList>(u, "Alerts").Cast<object>())
+                    .Where(a => Terminal.Get<int>(a, "Status") == 10).Select(a => Terminal.Get<double>(a, "Value")).ToList();
         }
 
         public static SymbolWrapper<Quote> Item(ctlData table, string code) =>

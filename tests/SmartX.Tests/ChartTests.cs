@@ -440,5 +440,63 @@ namespace SmartX.Tests
             t.Until(() => t.Main.TradingPanel.ActiveSymbol == "SBER" && Math.Abs(t.Main.TradingPanel.Price - price) < 0.011, "the panel at " + price);
             t.Ui(() => ((Form)t.Main.TradingPanel).Hide());
         }
+
+        [Fact]
+        public void VolumeBars_AreBuiltFromTheTicks_EachUpToTheChosenVolume()
+        {
+            OpenChart();
+            t.Post(() => chart.SetTimeFrameVolume());
+            t.Until(() => Application.OpenForms.OfType<frmIntValue>().Any(f => f.Visible), "the volume dialog");
+            t.Ui(() => Application.OpenForms.OfType<frmIntValue>().Single().Value = 20);
+            t.Post(() => Terminal.Get<NButton>(Application.OpenForms.OfType<frmIntValue>().Single(), "btnOK").PerformClick());
+            t.Until(() => chart.Interval == (PelteTra.Bar.BarsInterval)(-20) && Manager.Bars.Count >= 3, "three volume bars");
+            t.Ui(() =>
+            {
+                Assert.Equal(ChartFigureBarType.Bar, Manager.BarType);
+                for (var i = 0; i < Manager.Bars.Count - 1; i++)
+                    Assert.Equal(20f, Manager.Bars[i].Volume);
+                Assert.True(Manager.Bars[Manager.Bars.Count - 1].Volume <= 20f);
+            });
+        }
+
+        private List<object> ServerAlerts()
+        {
+            lock (Terminal.Get<object>(t.Server, "sync"))
+            {
+                var users = Terminal.Get<System.Collections.IDictionary>(t.Server, "users");
+                return Terminal.Get<System.Collections.IList>(users[Terminal.User], "Alerts").Cast<object>().ToList();
+            }
+        }
+
+        [Fact]
+        public void AlertFromTheContextMenu_TakesTheClickedPrice_AndReachesTheServer()
+        {
+            OpenChart();
+            var before = ServerAlerts().Count;
+            double price = 0;
+            var at = t.Ui(() => At(0.5f, 0.2f));
+            t.Post(() => Mouse("Up", MouseButtons.Right, at));
+            t.Ui(() =>
+            {
+                price = Manager.ChartBoxes[0].GetPrice(at.Y - Manager.ChartBoxes[0].Top);
+                var command = Terminal.Get<NCommand>(chart, "mnuAddAlert");
+                typeof(NCommand).GetMethod("PerformClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(command, null);
+            });
+            t.Until(() => Application.OpenForms.OfType<frmNewAlert>().Any(f => f.Visible), "the alert window");
+            t.Ui(() =>
+            {
+                var form = Application.OpenForms.OfType<frmNewAlert>().Single();
+                Assert.Equal(Math.Round(price, 2), (double)Terminal.Get<NumericUpDown>(form, "numValue").Value, 2);
+                Assert.Equal(price > Program.DataManager.GetLastQuote("SBER").last ? 1 : 0, form.cbxCondition.SelectedIndex);
+                Terminal.Get<CheckBox>(form, "chkMessage").Checked = false;
+                Terminal.Get<Button>(form, "btnOk").PerformClick();
+            });
+            t.Until(() => ServerAlerts().Count == before + 1, "the alert on the server");
+            var alert = ServerAlerts().Last();
+            Assert.Equal("SBER", Terminal.Get<string>(alert, "Sec"));
+            Assert.Equal(Math.Round(price, 2), Terminal.Get<double>(alert, "Value"), 2);
+            Program.DataManager.RemoveAlert("DEMO-10001", Terminal.Get<long>(alert, "No"));
+            t.Until(() => ServerAlerts().Count == before, "the alert removed");
+        }
     }
 }

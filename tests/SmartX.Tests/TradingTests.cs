@@ -297,9 +297,25 @@ namespace SmartX.Tests
             var panel = OpenPanel("Pro", 1, (decimal)Math.Round(Bid * 0.98, 2));
             var buyLimit = HotKeyHandler.Instance.BuyLimit;
             var key = buyLimit.Key;
-            buyLimit.Key = Keys.F9;
+            var saved = Settings.Default.HotKeysString;
             try
             {
+                // Settings > Hot keys: F9 pressed in the Buy Limit box, then OK.
+                t.Click("mnuSettingsHotKey");
+                t.Until(() => Application.OpenForms.Cast<Form>().Any(f => f is FrmPreferences && f.Visible), "the preferences");
+                var preferences = t.Ui(() => Application.OpenForms.Cast<Form>().OfType<FrmPreferences>().First(f => f.Visible));
+                t.Ui(() =>
+                {
+                    var box = Terminal.Find<Control>(preferences, "BuyLimit");
+                    var press = new object[] { Message.Create(box.Handle, 0x100, (IntPtr)(int)Keys.F9, IntPtr.Zero), Keys.F9 };
+                    Assert.True((bool)box.GetType().GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(box, press));
+                    Assert.Equal("F9", box.Text);
+                });
+                Press(preferences, "btnOk");
+                t.Until(() => !preferences.Visible, "the preferences closed");
+                Assert.Equal(Keys.F9, buyLimit.Key);
+                Assert.Contains("F9", Settings.Default.HotKeysString);
+
                 var before = ServerOrders().Count;
                 var log = t.LogLines().Count;
                 Settings.Default.UseHotKeys = false;
@@ -316,6 +332,7 @@ namespace SmartX.Tests
             finally
             {
                 buyLimit.Key = key;
+                Settings.Default.HotKeysString = saved;
             }
         }
 
@@ -450,7 +467,10 @@ namespace SmartX.Tests
             Assert.Equal((2, 1), (order.Type, order.Action));
             Assert.Equal(expected, order.Price, 6);
             if (!order.Active) return; // filled at once: nothing left to cancel
-            t.Until(() => panel.ActiveAccount.GetLastOrder().id == order.Id, "the account's last order");
+            t.Until(() => panel.ActiveAccount.GetAllOrders("SBER").Any(o => o.id == order.Id), "the order at the account");
+            var last = t.Ui(() => panel.ActiveAccount.GetLastOrder());
+            Assert.True(last.id == order.Id, $"last order {last.id} {last.security} {last.dateTime:O} {last.state}, not {order.Id} of " +
+                t.Ui(() => panel.ActiveAccount.GetAllOrders("SBER").Single(o => o.id == order.Id).dateTime.ToString("O")));
             Assert.True(t.Ui(() => panel.CancelLast(false)));
             t.Until(() => !ServerOrders().Single(o => o.Id == order.Id).Active, "the order cancelled");
         }

@@ -448,6 +448,31 @@ namespace SmartX.Tests
                 t.Until(() => !Tables.ServerOrders(t).Any(o => o.Active), "the orders cancelled");
             }
         }
+
+        [Fact]
+        public void TradesAndOpenPositionTables_ShowTheFilledBuy_AndThePositionGoesWhenItIsSoldBack()
+        {
+            var menu = t.Ui(() => (ToolStripMenuItem)Terminal.Get<ToolStripMenuItem>(t.Main, "mnuAccount").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "DEMO-10001"));
+            t.Ui(() => { menu.DropDownItems[1].PerformClick(); menu.DropDownItems[2].PerformClick(); });
+            var trades = t.Ui(() => Tables.Window<ctlTradesTable>(t).Single(o => o.Portfolio == "DEMO-10001"));
+            var positions = t.Ui(() => Tables.Window<ctlOpenPosTable>(t).Single(o => o.Portfolio == "DEMO-10001"));
+            void Market(MyOrder.OrderAction action) => t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "GAZP", action, 1, 0,
+                MyOrder.OrderType.Market, MyOrder.OrderValidity.Day, false, 0));
+            try
+            {
+                var tradesBefore = t.Ui(() => Tables.Items(trades).Count(r => r.Item.security == "GAZP"));
+                Market(MyOrder.OrderAction.Buy);
+                t.Until(() => Tables.Items(trades).Count(r => r.Item.security == "GAZP") == tradesBefore + 1, "the buy in the trades");
+                t.Until(() => Tables.Items(positions).Any(r => r.Item.security == "GAZP" && r.Item.amount == 10), "the GAZP position of one lot");
+                Market(MyOrder.OrderAction.Sell);
+                t.Until(() => Tables.Items(trades).Count(r => r.Item.security == "GAZP") == tradesBefore + 2, "the sale in the trades");
+                t.Until(() => !Tables.Items(positions).Any(r => r.Item.security == "GAZP" && r.Item.amount != 0), "the position closed");
+            }
+            finally
+            {
+                t.Ui(() => { trades.DockHandler.Close(); positions.DockHandler.Close(); });
+            }
+        }
     }
 
     /// <summary>J22: alerts.</summary>

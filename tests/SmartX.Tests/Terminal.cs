@@ -13,6 +13,8 @@ using SmartX.Forms;
 using SmartX.Properties;
 using Xunit;
 
+[assembly: SmartX.Tests.ResetTerminal]
+
 namespace System.Runtime.CompilerServices
 {
     [AttributeUsage(AttributeTargets.Method)]
@@ -28,6 +30,18 @@ namespace SmartX.Tests
     public class TerminalCollection : ICollectionFixture<Terminal>
     {
         public const string Name = "Terminal";
+    }
+
+    /// <summary>Before each test of the terminal's collection: <see cref="Terminal.Reset"/>.</summary>
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public sealed class ResetTerminalAttribute : Xunit.Sdk.BeforeAfterTestAttribute
+    {
+        public override void Before(MethodInfo methodUnderTest)
+        {
+            if (Terminal.Current != null && methodUnderTest.DeclaringType.GetCustomAttributesData().Any(a =>
+                a.AttributeType == typeof(CollectionAttribute) && (string)a.ConstructorArguments[0].Value == TerminalCollection.Name))
+                Terminal.Current.Reset();
+        }
     }
 
     /// <summary>
@@ -82,7 +96,11 @@ namespace SmartX.Tests
             }
             Until(() => LoginDialog != null, "the login dialog");
             AtStart = View();
+            Current = this;
         }
+
+        /// <summary>The running terminal, once started.</summary>
+        public static Terminal Current { get; private set; }
 
         /// <summary>
         /// What the start showed, before any test changed it, as a user reads it: "login" the login
@@ -237,7 +255,7 @@ namespace SmartX.Tests
         }
 
         /// <summary>
-        /// For a test's start (its class's constructor): cancels the message boxes and other modal
+        /// Before each test of the collection (ResetTerminal): cancels the message boxes and other modal
         /// dialogs an earlier test left open, innermost first (the login dialog stays), so that one
         /// failed test does not take the next ones with it.
         /// </summary>

@@ -17,7 +17,7 @@ namespace SmartX.Tests
     {
         private readonly Terminal t;
 
-        public StartAndConnectTests(Terminal terminal) { t = terminal.Reset(); }
+        public StartAndConnectTests(Terminal terminal) { t = terminal; }
 
         [Fact]
         public void Start_OpensMainWindowWithMenuToolbarsTradingDesktopAndLoginDialog()
@@ -67,7 +67,7 @@ namespace SmartX.Tests
     {
         private readonly Terminal t;
 
-        public ConnectionRuleTests(Terminal terminal) { t = terminal.Reset(); }
+        public ConnectionRuleTests(Terminal terminal) { t = terminal; }
 
         private string DialogMessage() => t.Ui(() => Terminal.Find<Label>(t.LoginDialog, "lblMessage").Text);
 

@@ -76,11 +76,23 @@ namespace SmartX.Tests
             });
         }
 
+        /// <summary>Types the file name into the open or save dialog and presses its button.</summary>
+        private void FileDialog(string title, string file)
+        {
+            t.Until(() => Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.Text == title), "the " + title + " dialog");
+            t.Ui(() =>
+            {
+                var all = All(Application.OpenForms.Cast<Form>().First(f => f.Visible && f.Text == title)).ToList();
+                all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                all.OfType<Button>().First(b => b.Text.Replace("&", "") == title).PerformClick();
+            });
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         [Fact]
-        public void Workspace_SaveNewAndLoad_RoundTripTheDesktopsAndWindows()
+        public void Workspace_SaveAsSaveNewAndLoad_RoundTripTheDesktopsAndWindows()
         {
             var file = Path.Combine(Terminal.Home, "round-trip.workspace");
             var last = Settings.Default.LastWorkspace;
@@ -90,9 +102,14 @@ namespace SmartX.Tests
                 t.Until(() => Tabs.TabPages.Count >= 2, "a second desktop");
                 var desktops = t.Ui(() => Enumerable.Range(0, Tabs.TabPages.Count).Select(i => Tabs.TabPages[i].Text).ToList());
                 var windows = t.Ui(() => Enumerable.Range(0, Tabs.TabPages.Count).Select(i => PanelOf(i).Contents.Count).ToList());
-                Settings.Default.LastWorkspace = file;
-                t.Click("mnuFileSave");
+                // File > Save as, naming the file in the save dialog; File > Save then writes to it again.
+                t.Click("mnuFileSaveAs");
+                FileDialog("Save", file);
                 t.Until(() => File.Exists(file), "the workspace file");
+                Assert.Equal(file, Settings.Default.LastWorkspace);
+                File.Delete(file);
+                t.Click("mnuFileSave");
+                t.Until(() => File.Exists(file), "the workspace saved again");
                 Assert.Contains("SmartX " , t.Ui(() => t.Main.Text));
                 Assert.EndsWith(file, t.Ui(() => t.Main.Text));
 
@@ -107,13 +124,7 @@ namespace SmartX.Tests
 
                 // File > Load, choosing the file in the open dialog.
                 t.Click("mnuFileLoad");
-                t.Until(() => Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.Text == "Open"), "the open dialog");
-                t.Ui(() =>
-                {
-                    var all = All(Application.OpenForms.Cast<Form>().First(f => f.Visible && f.Text == "Open")).ToList();
-                    all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                    all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
-                });
+                FileDialog("Open", file);
                 t.Until(() => Tabs.TabPages.Count == desktops.Count, "the loaded desktops");
                 t.Ui(() =>
                 {

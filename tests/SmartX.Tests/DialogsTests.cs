@@ -77,9 +77,14 @@ namespace SmartX.Tests
             {
                 var sber = Terminal.Get<System.Collections.IDictionary>(t.Server, "secs")["SBER"];
                 var open = Terminal.Get<double>(sber, "Open");
-                // The price jumps 1.5% above the session open and reverts: up through +1%, then back below it.
+                // The price jumps 1.5% above the session open and comes back: up through +1%, then below it
+                // (back where it was, so the tests after this one trade at the usual price).
+                var last = Terminal.Get<double>(sber, "Last");
+                bool Listed(string title) => list.Items.Cast<ListViewItem>().Any(i => i.SubItems[1].Text == title);
                 t.Server.SetPrice("SBER", open * 1.015);
-                t.Until(() => list.Items.Cast<ListViewItem>().Any(i => i.SubItems[1].Text == "Сбербанк: ниже +1% от открытия"), "the news of the return", 10);
+                t.Until(() => Listed("Сбербанк: выше +1% от открытия"), "the news of the rise", 10);
+                t.Server.SetPrice("SBER", last);
+                t.Until(() => Listed("Сбербанк: ниже +1% от открытия"), "the news of the return", 10);
                 t.Ui(() =>
                 {
                     var titles = list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).Where(s => s.StartsWith("Сбербанк")).ToList();

@@ -145,7 +145,22 @@ namespace SmartX.Tests
                 Assert.Equal(ChartFigureBarType.Bar, Manager.BarType);
                 Key(Keys.C);
                 Assert.Equal(ChartFigureBarType.CandleStick, Manager.BarType);
+                Tool("cmdCrosshair").PerformClick();
+                Assert.True(Manager.Crosshair);
+                Tool("cmdCrosshair").PerformClick();
+                Assert.False(Manager.Crosshair);
+                var width = Manager.Style.BarWidth;
+                Tool("cmdBawWidthPlus").PerformClick();
+                Assert.Equal(width + 1, Manager.Style.BarWidth);
+                Tool("cmdBarWidthMinus").PerformClick();
+                Assert.Equal(width, Manager.Style.BarWidth);
+
+                // The context menu's time frames: 5 minutes asks the history again.
+                var five = Terminal.Get<NCommand>(chart, "mnuTimeframe").Commands.Cast<NCommand>().Single(c => c.Properties.Text == "5 Min");
+                typeof(NCommand).GetMethod("PerformClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(five, null);
             });
+            t.Until(() => Manager.Bars.Count > 100 && Manager.Bars[1].TimeClose - Manager.Bars[0].TimeClose == TimeSpan.FromMinutes(5), "five-minute bars");
+            Assert.Equal("Сбербанк 5 Min", t.Ui(() => chart.Text));
         }
 
         [Fact]

@@ -24,6 +24,7 @@ using SmartX.Controls.Docking;
 using SmartX.Controls.TableControl;
 using SmartX.Controls.TableControl.Portfolio;
 using SmartX.Controls.TableControl.Portfolio.Children;
+using SmartX.Controls.TableControl.TableControl.Common.VisualModels;
 using SmartX.Notifications;
 using SmartX.Controls.BranoRel;
 using SmartX.Controls.Parents;

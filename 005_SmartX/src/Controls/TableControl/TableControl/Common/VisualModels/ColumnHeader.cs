@@ -168,6 +168,9 @@ namespace SmartX.Controls.TableControl.TableControl.Common.VisualModels {
 		}
 	}
 
+	/// <summary>
+	/// Moves a point; and keeps one in a setting as "x;y", an empty or unreadable setting reading as Point.Empty.
+	/// </summary>
 	public static class PointExt {
 		public static Point MoveX(this Point point, int xDelta) {
 			return new Point(point.X + xDelta, point.Y);
@@ -175,6 +178,25 @@ namespace SmartX.Controls.TableControl.TableControl.Common.VisualModels {
 
 		public static Point MoveY(this Point point, int yDelta) {
 			return new Point(point.X, point.Y + yDelta);
+		}
+
+		public static string Serialize(Point point) {
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0};{1}", point.X, point.Y);
+		}
+
+		public static Point Deserialize(string text) {
+			int a, b;
+			return TryParsePair(text, out a, out b) ? new Point(a, b) : Point.Empty;
+		}
+
+		internal static bool TryParsePair(string text, out int a, out int b) {
+			a = b = 0;
+			if (string.IsNullOrEmpty(text))
+				return false;
+			string[] parts = text.Split(';');
+			return parts.Length == 2
+				&& int.TryParse(parts[0].Trim(), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out a)
+				&& int.TryParse(parts[1].Trim(), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out b);
 		}
 	}
 }

@@ -359,7 +359,10 @@ namespace SmartX.Tests
                 var sheet = Office.BookData.Load(file).Sheets.Single(x => x.Name == sheetName);
                 Assert.Equal(new object[] { "Date", "Time", "Open", "High", "Low", "Close", "Volume" }, sheet.Rows[1].Values.Take(7));
                 Assert.Equal(11, sheet.Rows.Count);
-                var lastBar = t.Ui(() => Manager.Bars[Manager.Bars.Count - 1]);
+                // The last row is the chart's bar of that time (a new bar may have begun since the export).
+                var exportedTime = Convert.ToString(sheet.GetCell(11, 2));
+                var lastBar = t.Ui(() => Enumerable.Range(Manager.Bars.Count - 2, 2).Select(i => Manager.Bars[i])
+                    .Single(b => Manager.GetBarDisplayTime(b.TimeClose).ToLongTimeString() == exportedTime));
                 Assert.Equal((double)lastBar.Open, Convert.ToDouble(sheet.GetCell(11, 3)), 4);
             }
             finally

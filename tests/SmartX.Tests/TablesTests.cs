@@ -226,17 +226,32 @@ namespace SmartX.Tests
             try
             {
                 t.Until(() => Tables.Items(book).Count(l => l.Volume > 0) >= 20, "the GAZP levels");
-                var price = t.Ui(() => Math.Round(Tables.Items(book).Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) - 0.03, 2));
-                t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "GAZP", MyOrder.OrderAction.Buy, 1, price,
-                    MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0));
-                t.Until(() => (id = Tables.ServerOrders(t).FirstOrDefault(o => o.Sec == "GAZP" && o.Active)?.Id ?? 0) != 0, "the order on the server");
-                t.Until(() =>
+                // The moving price may fill the order, or take its level out of the book, before its row is
+                // seen: then it is cancelled and another is placed at the new price.
+                for (var attempt = 1; ; attempt++)
                 {
-                    var row = Tables.Items(book).FindIndex(l => l.OwnVolume > 0);
-                    if (row < 0) return false;
-                    Tables.DoubleClick(book, row);
-                    return true;
-                }, "the own order row");
+                    var price = t.Ui(() => Math.Round(Tables.Items(book).Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) - 0.03, 2));
+                    t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "GAZP", MyOrder.OrderAction.Buy, 1, price,
+                        MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0));
+                    t.Until(() => (id = Tables.ServerOrders(t).FirstOrDefault(o => o.Sec == "GAZP" && o.Active && o.Price == price)?.Id ?? 0) != 0, "the order on the server");
+                    var clicked = false;
+                    var deadline = DateTime.Now.AddSeconds(attempt < 3 ? 6 : 20);
+                    t.Until(() =>
+                    {
+                        var row = Tables.Items(book).FindIndex(l => l.OwnVolume > 0);
+                        if (row >= 0)
+                        {
+                            Tables.DoubleClick(book, row);
+                            clicked = true;
+                        }
+                        return clicked || DateTime.Now > deadline;
+                    }, "the own order row", 30);
+                    if (clicked) break;
+                    Assert.True(attempt < 3, "no own order row in three tries");
+                    var stale = id;
+                    t.Ui(() => Program.DataManager.CancelOrder("DEMO-10001", stale, "EQ", "GAZP", MyOrder.OrderType.Limit));
+                    t.Until(() => !Tables.ServerOrders(t).Single(o => o.Id == stale).Active, "the stale order gone");
+                }
                 t.Until(() => !Tables.ServerOrders(t).Single(o => o.Id == id).Active, "the order cancelled");
             }
             finally

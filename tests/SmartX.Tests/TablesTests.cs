@@ -187,22 +187,37 @@ namespace SmartX.Tests
                     Assert.Contains(levels, l => l.Type == eBidAsk.Ask && l.Volume > 0);
                     Assert.True(levels.Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) < levels.Where(l => l.Type == eBidAsk.Ask).Min(l => l.Value));
                 });
-                var price = t.Ui(() => Math.Round(Tables.Items(book).Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) - 0.03, 2));
-                t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "GAZP", MyOrder.OrderAction.Buy, 2, price,
-                    MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0));
-                t.Until(() => (id = Tables.ServerOrders(t).FirstOrDefault(o => o.Sec == "GAZP" && o.Price == price && o.Active)?.Id ?? 0) != 0, "the order on the server");
-                // The own order is drawn at its price; dropped on the row two steps lower it moves there.
+                // The own order is drawn at its price; dropped on the row two steps lower it moves there. The
+                // moving price may fill the order, or take its rows out of the book, before they are seen: then
+                // it is cancelled and another is placed at the new price.
                 double target = 0;
-                t.Until(() =>
+                for (var attempt = 1; ; attempt++)
                 {
-                    var own = Tables.Items(book).Where(l => l.OwnVolume > 0).ToList();
-                    var to = Tables.Items(book).FindIndex(l => Math.Abs(l.Value - (price - 0.02)) < 1e-6);
-                    if (own.Count == 0 || to < 0) return false;
-                    Assert.Equal(price, own.Single().Value, 6);
-                    target = Tables.Items(book)[to].Value;
-                    Tables.Drop(book, own.Single(), to);
-                    return true;
-                }, "the own order and a row below it");
+                    var price = t.Ui(() => Math.Round(Tables.Items(book).Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) - 0.03, 2));
+                    t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "GAZP", MyOrder.OrderAction.Buy, 2, price,
+                        MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0));
+                    t.Until(() => (id = Tables.ServerOrders(t).FirstOrDefault(o => o.Sec == "GAZP" && o.Price == price && o.Active)?.Id ?? 0) != 0, "the order on the server");
+                    var dropped = false;
+                    var deadline = DateTime.Now.AddSeconds(attempt < 3 ? 6 : 20);
+                    t.Until(() =>
+                    {
+                        var own = Tables.Items(book).Where(l => l.OwnVolume > 0).ToList();
+                        var to = Tables.Items(book).FindIndex(l => Math.Abs(l.Value - (price - 0.02)) < 1e-6);
+                        if (own.Count > 0 && to >= 0)
+                        {
+                            Assert.Equal(price, own.Single().Value, 6);
+                            target = Tables.Items(book)[to].Value;
+                            Tables.Drop(book, own.Single(), to);
+                            dropped = true;
+                        }
+                        return dropped || DateTime.Now > deadline;
+                    }, "the own order and a row below it", 30);
+                    if (dropped) break;
+                    Assert.True(attempt < 3, "no own order and row below it in three tries");
+                    var stale = id;
+                    t.Ui(() => Program.DataManager.CancelOrder("DEMO-10001", stale, "EQ", "GAZP", MyOrder.OrderType.Limit));
+                    t.Until(() => !Tables.ServerOrders(t).Single(o => o.Id == stale).Active, "the stale order gone");
+                }
                 t.Until(() => Tables.ServerOrders(t).Single(o => o.Id == id).Price == Math.Round(target, 2), "the order moved");
             }
             finally

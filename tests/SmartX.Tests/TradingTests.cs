@@ -467,7 +467,9 @@ namespace SmartX.Tests
             Assert.Equal((2, 1), (order.Type, order.Action));
             Assert.Equal(expected, order.Price, 6);
             if (!order.Active) return; // filled at once: nothing left to cancel
-            t.Until(() => panel.ActiveAccount.GetAllOrders("SBER").Any(o => o.id == order.Id), "the order at the account");
+            // The order sits inside the spread, so the moving price may fill it before the account lists it.
+            t.Until(() => !ServerOrders().Single(o => o.Id == order.Id).Active || panel.ActiveAccount.GetAllOrders("SBER").Any(o => o.id == order.Id), "the order at the account");
+            if (!ServerOrders().Single(o => o.Id == order.Id).Active) return;
             var last = t.Ui(() => panel.ActiveAccount.GetLastOrder());
             Assert.True(last.id == order.Id, $"last order {last.id} {last.security} {last.dateTime:O} {last.state}, not {order.Id} of " +
                 t.Ui(() => panel.ActiveAccount.GetAllOrders("SBER").Single(o => o.id == order.Id).dateTime.ToString("O")));

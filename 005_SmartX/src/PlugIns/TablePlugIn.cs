@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using SmartX.Controls;
 using SmartX.Controls.TableControl;
-using SmartX.Controls.TableControl.TableControl.Common;
+using TableControl = SmartX.Controls.TableControl.TableControl;
 using SmartX.Controls.Parents;
 using SmartX.Common;
 
@@ -18,6 +18,7 @@ namespace SmartX.PlugIns
     [SmartAssembly.Attributes.DoNotObfuscateType]
     [SmartAssembly.Attributes.DoNotObfuscateControlFlow]
     public abstract class TablePlugIn<T> : TableControl<T>, IPlugIn, ITablePlugIn
+        where T : TableControl.Common.ColumnInfo
     {
         private bool m_Initialized;
         private readonly Int32 _ServiceId;
@@ -46,7 +47,7 @@ namespace SmartX.PlugIns
         /// Конструктор для плагина (инициализация только на основе типа плагина)
         /// </summary>
         /// <param name="columns">Колонки для отображения данных</param>
-        protected TablePlugIn(ColumnInfo columns)
+        protected TablePlugIn(TableControl.Common.ColumnInfo columns)
             : base(columns)
         {
             _ServiceId = PlugInManager.GetServiceId(this.GetType());

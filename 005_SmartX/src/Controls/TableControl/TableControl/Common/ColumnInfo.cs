@@ -8,7 +8,7 @@ using SmartX.Controls.TableControl.TableControl.Common.Cells;
 
 namespace SmartX.Controls.TableControl.TableControl.Common {
 	[Serializable][DoNotObfuscateType]
-	public sealed class ColumnInfo {
+	public class ColumnInfo {
 		public enum Alignment {
 			Right,
 			Center,

@@ -1006,7 +1006,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 						Width = 60,
 						Visible = true,
 						Alignment = ColumnInfo.Alignment.Center,
-						SortMode = 0,
+						SortMode = SourceGrid.ColumnInfo.SortModeEnum.DoubleClick,
 					},
 					new ColumnInfo.ColumnInfoItem
 					{

@@ -512,7 +512,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
                         Width = 60,
                         Visible = true,
                         Alignment = ColumnInfo.Alignment.Center,
-                        SortMode = 1
+                        SortMode = DevAge.Windows.Forms.GridSortMode.Ascending
                     },
                     new ColumnInfo.ColumnInfoItem
                     {

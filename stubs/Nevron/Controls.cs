@@ -608,9 +608,4 @@ namespace Nevron.UI.WinForm.Controls
         {
         }
     }
-
-    /// <summary>Named by a using alias only.</summary>
-    public static class TaskDialog
-    {
-    }
 }

@@ -121,11 +121,7 @@ namespace uno.util
                 this.column = column;
             }
 
-            public double getValue() => data.GetCell(row, column) is double d ? d : 0;
-
             public void setValue(double value) => data.SetCell(row, column, value);
-
-            public string getFormula() => Convert.ToString(data.GetCell(row, column));
 
             public void setFormula(string formula) => data.SetCell(row, column, formula);
         }
@@ -178,9 +174,7 @@ namespace unoidl.com.sun.star.table
 {
     public interface XCell
     {
-        double getValue();
         void setValue(double value);
-        string getFormula();
         void setFormula(string formula);
     }
 }

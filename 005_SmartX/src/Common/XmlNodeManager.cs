@@ -170,12 +170,6 @@ namespace SmartX.Common
             return double.TryParse(GetAttributeString(name, null), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
         }
 
-        public decimal GetAttributeDecimal(string name, decimal defaultValue)
-        {
-            decimal value;
-            return decimal.TryParse(GetAttributeString(name, null), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
-        }
-
         public DateTime GetAttributeDateTime(string name, DateTime defaultValue)
         {
             DateTime value;

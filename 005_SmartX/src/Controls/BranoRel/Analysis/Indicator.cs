@@ -39,11 +39,6 @@ namespace SmartX.Controls.BranoRel.Analysis
         internal int DecimalDigits { get; set; }
 
         /// <summary>
-        /// File name of the indicator's picture in the list.
-        /// </summary>
-        internal string ImageFile { get; private set; }
-
-        /// <summary>
         /// The DrawingIndicator type that paints this indicator instead of the function styles,
         /// or null.
         /// </summary>
@@ -64,7 +59,6 @@ namespace SmartX.Controls.BranoRel.Analysis
 
         internal void SetImage(string file)
         {
-            ImageFile = file;
         }
 
         internal void SetCustomDrawingIndicator(Type type)

@@ -55,34 +55,30 @@ namespace SmartX.Common
 		}
 
 		/// <summary>
-		/// Records the command as pending and posts its render to the UI thread. A command still
-		/// pending is only overridden, so a burst of requests renders once. Failures to post are
+		/// Records the command as pending and posts it to the UI thread. Failures to post are
 		/// ignored.
 		/// </summary>
 		public void DoOrOverrideWork(int commandIndex)
 		{
 			var work = activeCommands[commandIndex];
 			activeCommands[commandIndex] = commandsMap[commandIndex];
-			if (work != null)
-				return;
 			try
 			{
-				Program.MainForm.BeginInvoke(renderDelegate, commandIndex);
+				Program.MainForm.BeginInvoke(commandsMap[commandIndex]);
 			}
 			catch
 			{
-				activeCommands[commandIndex] = null;
 			}
 		}
 
 		private void RenderCommand(int commandIndex)
 		{
-			// A suspended slot skips this pass: the flag is cleared and the render is posted
+			// A suspended slot skips this pass: the flag is cleared and the command is posted
 			// again once.
 			if (suspendMap[commandIndex])
 			{
 				suspendMap[commandIndex] = false;
-				Program.MainForm.BeginInvoke(renderDelegate, commandIndex);
+				Program.MainForm.BeginInvoke(commandsMap[commandIndex]);
 				return;
 			}
 

@@ -104,17 +104,6 @@ namespace SmartX.Tests
             Assert.IsType<TimeFrameQuater>(TimeFrame.CreateTimeFrame(BarsInterval.Quarter).Calculator);
             Assert.IsType<TimeFrameYear>(TimeFrame.CreateTimeFrame(BarsInterval.Year).Calculator);
         }
-
-        [Fact]
-        public void StandardIntervalsLieWhereTheChartLooksForThem()
-        {
-            // The chart asks the server for history only for intervals strictly between Full and
-            // 18; Tick, range and volume bars are built locally.
-            foreach (BarsInterval i in new[] { BarsInterval.Minute1, BarsInterval.Hour4, BarsInterval.Day, BarsInterval.Year })
-                Assert.True(i > BarsInterval.Full && (long)i < 18, i.ToString());
-            Assert.False((long)BarsInterval.Tick < 18);
-            Assert.True(BarsInterval.Minute1 > BarsInterval.TEN_SEC && BarsInterval.Week < BarsInterval.MONTH);
-        }
     }
 
     public class TradeModelTests
@@ -135,6 +124,9 @@ namespace SmartX.Tests
         [Fact]
         public void StockLotsAndFuturesPointsFollowTheSecurityKind()
         {
+            // The connection reads an EQ step as decimal places; other exchanges give the step itself.
+            Assert.Equal(0.01, Connection.GetStep(2, 2, "EQ"));
+            Assert.Equal(0.5, Connection.GetStep(0.5, 1, "RTS_FUT"));
             var stock = new Security { exchange_name = "EQ", security_type = "S", code = "SBER", lot_size = 10, punkt = 0.01, step = 0.01 };
             stock.SetType();
             Assert.True(stock.IsStock());

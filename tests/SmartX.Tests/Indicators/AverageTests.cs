@@ -66,26 +66,16 @@ namespace SmartX.Tests.Indicators
         [InlineData("RFTL", 44, -0.0025097319)]
         [InlineData("SATL", 65, 0.0982862174)]
         [InlineData("RSTL", 91, -0.0074151919)]
-        public void DigitalFilterWeighsTheCurrentBarWithItsFirstCoefficient(string filter, int length, double first)
+        public void DigitalFilterPassesAFlatPrice_AndWeighsTheCurrentBarWithItsFirstCoefficient(string filter, int length, double first)
         {
-            // Zero prices, then 1 on the last bar: the result there is the current bar's weight.
+            // A flat 100, then 101 on the last bar: the flat comes through, and the step there is the current bar's weight.
             var bench = new IndicatorBench();
             for (int i = 0; i < length + 5; i++)
-                bench.Add(i, 0, 0, 0, i == length + 4 ? 1 : 0, 1);
+                bench.Add(i, 100, 100, 100, i == length + 4 ? 101 : 100, 1);
             var values = bench.Compute(filter);
             Assert.True(float.IsNaN(values[length - 2]));
-            Assert.Equal(0, values[length - 1]);
-            Assert.Equal(first, values[length + 4], 6);
-        }
-
-        [Fact]
-        public void DigitalFiltersPassAFlatPriceUnchanged()
-        {
-            var bench = new IndicatorBench();
-            for (int i = 0; i < 100; i++)
-                bench.Add(i, 100, 100, 100, 100, 1);
-            foreach (var filter in new[] { "RFTL", "SATL", "RSTL" })
-                Assert.Equal(100, bench.Compute(filter).Last(), 1);
+            Assert.Equal(100, values[length - 1], 1);
+            Assert.Equal(first, values[length + 4] - values[length + 3], 4);
         }
 
         [Fact]

@@ -381,7 +381,7 @@ namespace TradeServer
             }
             sessions.Add(s);
             Send(s, "LOGON", "TS 1.0", DateTime.Now, string.Join(",", exchanges.Select(e => e[0])));
-            if (user.Messages.Count == 0) PostMessage(user, "Сервер", "Добро пожаловать", "Соединение с торговым сервером установлено.");
+            if (user.Messages.Count == 0) PostMessage(user, "ADMIN_EMAIL", "Добро пожаловать", "Соединение с торговым сервером установлено.");
         }
 
         static int Decimals(double step)
@@ -572,7 +572,7 @@ namespace TradeServer
             }
             var user = users.Values.FirstOrDefault(u => u.Portfolios.Contains(o.Pf));
             if (user != null)
-                PostMessage(user, "Сервер", "Сделка " + tradeNo, string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} по {3}, счет {4}",
+                PostMessage(user, "ADMIN_EMAIL", "Сделка " + tradeNo, string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} по {3}, счет {4}",
                     o.Buy ? "Покупка" : "Продажа", qty, o.Sec, price, o.Pf));
         }
 

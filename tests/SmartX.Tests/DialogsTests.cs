@@ -22,46 +22,47 @@ namespace SmartX.Tests
 
         public MessagesAndNewsTests(Terminal terminal) { t = terminal; }
 
-        /// <summary>The server posts a personal message to the demo user, as it does for a welcome or a fill.</summary>
-        private void PostPersonal(string body)
-        {
-            var users = Terminal.Get<System.Collections.IDictionary>(t.Server, "users");
-            typeof(TradeServer.Server).GetMethod("PostMessage", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(t.Server, new[] { users[Terminal.User], "ADMIN_EMAIL", "Проверка", body });
-        }
+        private const string Welcome = "Соединение с торговым сервером установлено.";
+        private const string Rule = "------------------------------------------------------------";
 
         private static int Count(string text, string part) => (text.Length - text.Replace(part, "").Length) / part.Length;
 
+        /// <summary>A market order of one lot; its fill makes the server post a personal message.</summary>
+        private void Fill(PelteTra.MyOrder.OrderAction action, int messages, TextBoxBase text)
+        {
+            t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10002", "RTS_FUT", "SiH7", action, 1, 0, PelteTra.MyOrder.OrderType.Market, PelteTra.MyOrder.OrderValidity.Day, false, 0));
+            t.Until(() => Count(text.Text, Rule) == messages, "the message of the fill");
+        }
+
         [Fact]
-        public void BrokerMessages_ShowTodaysHistoryAndANewMessageOnceNewestOnTop()
+        public void BrokerMessages_ShowTodaysHistoryAndNewMessagesOnceNewestOnTop()
         {
             t.Connect();
             var panel = t.Ui(() => Terminal.Get<ctlIQMessages>(t.Main, "iqMessages"));
             var text = t.Ui(() => Terminal.Get<RichTextBox>(panel, "nTextBox1"));
             t.Click("mnuIQMessages");
-            t.Until(() => text.Text.Contains("Соединение с торговым сервером установлено."), "the welcome message");
+            t.Until(() => text.Text.Contains(Welcome), "the welcome message");
 
-            var body = "Плановые работы " + Guid.NewGuid().ToString("N");
-            PostPersonal(body);
-            t.Until(() => text.Text.Contains(body), "the new message");
-            t.Ui(() =>
+            // A buy and the sell back, each filled: two new messages, the sell's on top.
+            var before = t.Ui(() => Count(text.Text, Rule));
+            Fill(PelteTra.MyOrder.OrderAction.Buy, before + 1, text);
+            Fill(PelteTra.MyOrder.OrderAction.Sell, before + 2, text);
+            var top = t.Ui(() =>
             {
-                Assert.Equal(1, Count(text.Text, body));
-                Assert.Equal(1, Count(text.Text, "Соединение с торговым сервером установлено."));
-                Assert.True(text.Text.IndexOf(body) < text.Text.IndexOf("Соединение с торговым сервером установлено."));
-                Assert.StartsWith("Техническая служба (", text.Text);
+                Assert.Equal(1, Count(text.Text, Welcome));
+                Assert.Matches(@"^Техническая служба \(\d\d:\d\d:\d\d\): Продажа \d+ SiH7 по [\d.]+, счет DEMO-10002\r?\n\r?\n" + Rule + @"\r?\n\r?\n\r?\nТехническая служба \(\d\d:\d\d:\d\d\): Покупка \d+ SiH7", text.Text);
                 Assert.False(panel.IsHidden);
+                return text.Text.Substring(0, text.Text.IndexOf(Rule));
             });
 
             // A reconnect reloads today's messages: each once, the newest still on top.
             t.OpenLoginDialog();
             t.Connect();
-            t.Until(() => text.Text.Contains(body) && text.Text.Contains("Соединение с торговым сервером установлено."), "the messages of today");
+            t.Until(() => text.Text.StartsWith(top) && text.Text.Contains(Welcome), "the messages of today");
             t.Ui(() =>
             {
-                Assert.Equal(1, Count(text.Text, body));
-                Assert.Equal(1, Count(text.Text, "Соединение с торговым сервером установлено."));
-                Assert.StartsWith("Техническая служба (", text.Text);
+                Assert.Equal(before + 2, Count(text.Text, Rule));
+                Assert.Equal(1, Count(text.Text, Welcome));
                 panel.Hide();
             });
         }
@@ -202,57 +203,6 @@ namespace SmartX.Tests
             t.Until(() => !dialog.Visible, "the dialog to close");
             Assert.Equal("Мой стол", t.Ui(() => t.Main.DockTabControl.SelectedTab.Text));
             t.Ui(() => t.Main.DockTabControl.SelectedTab.Text = old);
-        }
-
-        /// <summary>A window that objects to a mass close, with the reason given (empty: none).</summary>
-        private sealed class Objecting : DockContent
-        {
-            public string Reason;
-            public override void AskForClose(BeforeCloseEventArgs e)
-            {
-                e.Cancel = true;
-                e.Message = Reason;
-            }
-        }
-
-        [Fact]
-        public void CloseConfirmation_ListsOneGroupPerObjectingWindow_OkClosesAnyway_CancelKeepsThem()
-        {
-            var windows = new List<Objecting>();
-            t.Ui(() =>
-            {
-                var panel = (DockPanel)t.Main.DockTabControl.SelectedTab.Controls[0];
-                foreach (var reason in new[] { "Есть несохраненные линии", "" })
-                {
-                    var window = new Objecting { Text = "График SBER", Reason = reason };
-                    window.Show(panel);
-                    windows.Add(window);
-                }
-            });
-            try
-            {
-                foreach (var answer in new[] { DialogResult.Cancel, DialogResult.OK })
-                {
-                    bool? allowed = null;
-                    t.Post(() => allowed = (bool)typeof(frmMain).GetMethod("AskForCloseAllContents", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(t.Main, new object[] { DockClosingCase.Workspace }));
-                    var dialog = OpenDialog<frmAskForClosing>();
-                    t.Ui(() =>
-                    {
-                        var list = Terminal.Get<ListView>(dialog, "nListView1");
-                        Assert.Equal(new[] { "График SBER", "График SBER" }, list.Groups.Cast<ListViewGroup>().Select(g => g.Header));
-                        Assert.Equal(new[] { "Есть несохраненные линии", "Описание отсутствует" },
-                            list.Groups.Cast<ListViewGroup>().Select(g => g.Items.Cast<ListViewItem>().Single().Text));
-                        Terminal.Get<NButton>(dialog, answer == DialogResult.OK ? "btnOk" : "btnCancel").PerformClick();
-                    });
-                    t.Until(() => allowed.HasValue, "the answer");
-                    Assert.Equal(answer == DialogResult.OK, allowed);
-                }
-            }
-            finally
-            {
-                t.Ui(() => windows.ForEach(w => w.Close()));
-            }
         }
     }
 

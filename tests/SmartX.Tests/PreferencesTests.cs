@@ -140,17 +140,17 @@ namespace SmartX.Tests
             }
             finally
             {
+                // Set back the way they were set: in Preferences, then OK.
+                form = Open("mnuSettingsTrade");
                 t.Ui(() =>
                 {
-                    foreach (var name in new[] { "TrPanelType", "Lot5", "AllowOneClickTrading", "OneClickTradingTypeB", "PlayDealSound" })
-                        Settings.Default[name] = Convert.ChangeType(before[name], Settings.Default.Properties[name].PropertyType);
-                    Settings.Default.Save();
-                    typeof(ctlBidAskQueue).GetProperty("AllowOneClickTrading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Settings.Default.AllowOneClickTrading);
-                    typeof(ctlBidAskQueue).GetProperty("OneClickTradingTypeB", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Settings.Default.OneClickTradingTypeB);
-                    SmartX.Common.PortfolioCalculator.PortfolioCalculator.PlayDealSound = Settings.Default.PlayDealSound;
-                    t.Main.SetTradingPanel();
-                    t.Main.TradingPanel.SetLots();
+                    C<RadioButton>(form, before["TrPanelType"] == "Pro" ? "rbnTrPanelProfi" : before["TrPanelType"] == "Easy" ? "rbnTrPanelEasy" : "rbnTrPanelLooser").Checked = true;
+                    C<NumericUpDown>(form, "npd5Lot").Value = int.Parse(before["Lot5"]);
+                    C<RadioButton>(form, before["OneClickTradingTypeB"] == "True" ? "rbtVariantB" : "rbtVariantA").Checked = true;
+                    C<CheckBox>(form, "cbxOneClickTrading").Checked = before["AllowOneClickTrading"] == "True";
+                    C<CheckBox>(form, "cbxDealSound").Checked = before["PlayDealSound"] == "True";
                 });
+                Press(form, "btnOk");
             }
         }
 

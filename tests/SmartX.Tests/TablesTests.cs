@@ -514,43 +514,7 @@ namespace SmartX.Tests
         public AlertTests(Terminal terminal) { t = terminal; t.Connect(); }
 
         [Fact]
-        public void NewAlert_FiresWithItsMessage_IsListed_AndIsRemovedFromTheServer()
-        {
-            t.Click("mnuAlerts");
-            t.Until(() => Tables.Window<ctlAlert>(t).Any(), "the alerts window");
-            var alerts = t.Ui(() => Tables.Window<ctlAlert>(t).Single());
-            try
-            {
-                var before = t.Ui(() => alerts.RowCount);
-                var onServer = Tables.ServerAlerts(t);
-                t.Post(() => Tables.Command(Terminal.Get<NToolbar>(alerts, "toolBar").Commands.Cast<NCommand>().First()));
-                var dialog = Tables.WaitForm<frmNewAlert>(t);
-                t.Ui(() =>
-                {
-                    Terminal.Get<TextBox>(dialog, "txtSymbol").Text = "SBER";
-                    Terminal.Get<ComboBox>(dialog, "cbxSource").SelectedIndex = 0;
-                    Terminal.Get<ComboBox>(dialog, "cbxCondition").SelectedIndex = 1;
-                    Terminal.Get<NumericUpDown>(dialog, "numValue").Value = 1;
-                    Terminal.Get<Button>(dialog, "btnOk").PerformClick();
-                });
-                Assert.Equal(onServer + 1, Tables.ServerAlerts(t));
-                Assert.Equal("Условие 'Last вырастет до 1' выполнено для инструмента 'SBER'!", t.CloseMessageBox());
-                t.Until(() => alerts.RowCount == before + 1, "the alert in the list");
-                Assert.Equal("SBER", t.Ui(() => Tables.Shown(alerts).First()["Symbol"]));
-                t.Ui(() => Tables.MouseDown(alerts, 0, MouseButtons.Left));
-                t.Post(() => Tables.Command(Terminal.Get<NToolbar>(alerts, "toolBar").Commands.Cast<NCommand>().ElementAt(1)));
-                Assert.Equal("Удалить выбранный Alert из системы?", t.CloseMessageBox(DialogResult.Yes));
-                t.Until(() => alerts.RowCount == before, "the alert removed");
-                t.Until(() => Tables.ServerAlerts(t) == onServer, "the alert removed on the server");
-            }
-            finally
-            {
-                t.Ui(() => alerts.DockHandler.Close());
-            }
-        }
-
-        [Fact]
-        public void PendingAlert_IsListed_AndChangingItReplacesItOnTheServer()
+        public void Alert_AddedIsListed_ChangingItReplacesItOnTheServer_ItFiresWithItsMessage_AndIsRemoved()
         {
             t.Click("mnuAlerts");
             t.Until(() => Tables.Window<ctlAlert>(t).Any(), "the alerts window");
@@ -569,8 +533,8 @@ namespace SmartX.Tests
                     Terminal.Get<NumericUpDown>(dialog, "numValue").Value = 1;
                     Terminal.Get<Button>(dialog, "btnOk").PerformClick();
                 });
-                t.Until(() => alerts.RowCount == before + 1, "the pending alert in the list");
-                // Changed in the dialog the row menu opens: the old alert goes, the new one comes.
+                t.Until(() => alerts.RowCount == before + 1 && Tables.ServerAlertValues(t).Contains(1.0), "the pending alert in the list and on the server");
+                // Changed in the dialog the row menu opens: the old alert goes, the new one comes and its condition is met at once.
                 t.Ui(() => Tables.MouseDown(alerts, Tables.Shown(alerts).FindIndex(r => r["Symbol"] == "GAZP"), MouseButtons.Right));
                 var change = t.Ui(() => Terminal.Get<System.Collections.IEnumerable>(alerts, "userCommands").Cast<NCommand>().Single(c => c.Properties.ID == 1021));
                 t.Post(() => Tables.Command(change));
@@ -579,15 +543,17 @@ namespace SmartX.Tests
                 {
                     Assert.Equal("GAZP", Terminal.Get<TextBox>(dialog, "txtSymbol").Text);
                     Assert.Equal(1m, Terminal.Get<NumericUpDown>(dialog, "numValue").Value);
+                    Terminal.Get<ComboBox>(dialog, "cbxCondition").SelectedIndex = 1;
                     Terminal.Get<NumericUpDown>(dialog, "numValue").Value = 2;
                     Terminal.Get<Button>(dialog, "btnOk").PerformClick();
                 });
-                t.Until(() => Tables.ServerAlertValues(t).SequenceEqual(new[] { 2.0 }), "the changed alert on the server");
+                Assert.Equal("Условие 'Last вырастет до 2' выполнено для инструмента 'GAZP'!", t.CloseMessageBox());
+                t.Until(() => Tables.ServerAlerts(t) == onServer + 1 && !Tables.ServerAlertValues(t).Intersect(new[] { 1.0, 2.0 }).Any(), "the changed alert fired on the server");
                 t.Until(() => alerts.RowCount == before + 1, "the changed alert in the list");
-                // Removed from the row menu.
-                t.Ui(() => Tables.MouseDown(alerts, Tables.Shown(alerts).FindIndex(r => r["Symbol"] == "GAZP"), MouseButtons.Right));
-                t.Post(() => Tables.Command(t.Ui(() => Terminal.Get<System.Collections.IEnumerable>(alerts, "userCommands").Cast<NCommand>().Single(c => c.Properties.ID == 1022))));
-                t.CloseMessageBox(DialogResult.Yes);
+                // Removed from the toolbar.
+                t.Ui(() => Tables.MouseDown(alerts, Tables.Shown(alerts).FindIndex(r => r["Symbol"] == "GAZP"), MouseButtons.Left));
+                t.Post(() => Tables.Command(Terminal.Get<NToolbar>(alerts, "toolBar").Commands.Cast<NCommand>().ElementAt(1)));
+                Assert.Equal("Удалить выбранный Alert из системы?", t.CloseMessageBox(DialogResult.Yes));
                 t.Until(() => Tables.ServerAlerts(t) == onServer && alerts.RowCount == before, "the alert removed");
             }
             finally

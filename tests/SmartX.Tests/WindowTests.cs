@@ -91,6 +91,17 @@ namespace SmartX.Tests
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
+        /// <summary>A window that objects to a mass close, with the reason given (empty: none).</summary>
+        private sealed class Objecting : DockContent
+        {
+            public string Reason;
+            public override void AskForClose(BeforeCloseEventArgs e)
+            {
+                e.Cancel = true;
+                e.Message = Reason;
+            }
+        }
+
         [Fact]
         public void Workspace_SaveAsSaveNewAndLoad_RoundTripTheDesktopsAndWindows()
         {
@@ -113,8 +124,31 @@ namespace SmartX.Tests
                 Assert.Contains("SmartX " , t.Ui(() => t.Main.Text));
                 Assert.EndsWith(file, t.Ui(() => t.Main.Text));
 
-                t.Click("mnuNewWorkspace");
+                // Two windows object to closing: File > New lists one group each; Cancel keeps everything, OK closes anyway.
+                var objecting = t.Ui(() => new[] { "Есть несохраненные линии", "" }.Select(reason =>
+                {
+                    var window = new Objecting { Text = "График SBER", Reason = reason };
+                    window.Show(PanelOf(Tabs.SelectedIndex));
+                    return window;
+                }).ToList());
+                foreach (var answer in new[] { "btnCancel", "btnOk" })
+                {
+                    t.Click("mnuNewWorkspace");
+                    var dialog = OpenForm("frmAskForClosing");
+                    t.Ui(() =>
+                    {
+                        var list = Terminal.Get<ListView>(dialog, "nListView1");
+                        Assert.Equal(new[] { "График SBER", "График SBER" }, list.Groups.Cast<ListViewGroup>().Select(g => g.Header));
+                        Assert.Equal(new[] { "Есть несохраненные линии", "Описание отсутствует" },
+                            list.Groups.Cast<ListViewGroup>().Select(g => g.Items.Cast<ListViewItem>().Single().Text));
+                        Terminal.Get<NButton>(dialog, answer).PerformClick();
+                    });
+                    t.Until(() => !dialog.Visible, "the confirmation to close");
+                    if (answer == "btnCancel")
+                        Assert.Equal(desktops.Count, t.Ui(() => Tabs.TabPages.Count));
+                }
                 t.Until(() => Tabs.TabPages.Count == 1, "the new workspace");
+                Assert.All(objecting, w => Assert.True(t.Ui(() => w.IsDisposed || !w.Visible)));
                 t.Ui(() =>
                 {
                     Assert.Equal("Рабочий стол 1", Tabs.TabPages[0].Text);

@@ -160,6 +160,8 @@ namespace SmartX.Controls.Docking
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.Manual;
             KeyPreview = true;
+            // The terminal tells float windows apart by their Tag.
+            Tag = new object();
             if (bounds.Width <= 0 || bounds.Height <= 0)
                 bounds.Size = dockPanel.DefaultFloatWindowSize;
             Bounds = bounds;
@@ -250,16 +252,20 @@ namespace SmartX.Controls.Docking
         }
 
         /// <summary>
-        /// Closing the window by its frame closes (or hides) each content shown in it.
+        /// Closing the window by its frame closes (or hides) each content shown in it, once the
+        /// click on the frame is handled: the last content gone takes the window away.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             if (e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
-                foreach (DockPane pane in VisibleNestedPanes)
-                    foreach (IDockContent content in pane.DisplayingContents)
-                        content.DockHandler.Close();
+                BeginInvoke(new Action(() =>
+                {
+                    foreach (DockPane pane in VisibleNestedPanes)
+                        foreach (IDockContent content in pane.DisplayingContents)
+                            content.DockHandler.Close();
+                }));
             }
             base.OnFormClosing(e);
         }

@@ -366,22 +366,18 @@ namespace SmartX.Controls.Docking
                 if (handler.IsFloat)
                 {
                     if (handler.PanelPane != null)
-                    {
                         handler.IsFloat = false;
-                        handler.Activate();
-                    }
                     else
                         handler.DockState = handler.DefaultShowState == DockState.Float ? DockState.Document : handler.DefaultShowState;
+                    handler.Activate();
                 }
                 else if (DockHelper.IsDockStateValid(DockState.Float, handler.DockAreas))
                 {
                     if (handler.FloatPane != null)
-                    {
                         handler.IsFloat = true;
-                        handler.Activate();
-                    }
                     else
                         handler.DockState = DockState.Float;
+                    handler.Activate();
                 }
             }
 
@@ -447,8 +443,6 @@ namespace SmartX.Controls.Docking
         public DockAlignment Alignment { get; private set; }
 
         public double Proportion { get; private set; }
-
-        public bool IsDisplaying { get { return NestedPanes != null && !DockPane.IsHidden; } }
 
         public Rectangle PaneBounds { get; internal set; }
 

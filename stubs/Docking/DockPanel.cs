@@ -22,6 +22,7 @@ namespace SmartX.Controls.Docking
         private double m_dockTopPortion = 0.25;
         private double m_dockBottomPortion = 0.25;
         private IDockContent m_activeContent;
+        private bool m_activeIsFloat;
         private DockPane m_activeDocumentPane;
         private int m_suspendCount;
         private int m_floatCascade;
@@ -64,15 +65,11 @@ namespace SmartX.Controls.Docking
             get { return m_contents.Where(c => c.DockHandler.DockState == DockState.Document).ToArray(); }
         }
 
-        [Browsable(false)]
-        public int DocumentsCount { get { return Documents.Length; } }
-
         internal void AddContent(IDockContent content)
         {
             if (m_contents.Contains(content))
                 return;
             m_contents.Add(content);
-            OnContentAdded(new DockContentEventArgs(content));
         }
 
         internal void RemoveContent(IDockContent content)
@@ -80,7 +77,8 @@ namespace SmartX.Controls.Docking
             if (!m_contents.Contains(content))
                 return;
             m_contents.Remove(content);
-            OnContentRemoved(new DockContentEventArgs(content));
+            if (m_activeContent == content)
+                SetActiveContent(null);
         }
 
         internal void AddPane(DockPane pane)
@@ -208,10 +206,6 @@ namespace SmartX.Controls.Docking
         #region Activation
 
         public event EventHandler ActiveContentChanged;
-        public event EventHandler ActiveDocumentChanged;
-        public event EventHandler ActivePaneChanged;
-        public event EventHandler<DockContentEventArgs> ContentAdded;
-        public event EventHandler<DockContentEventArgs> ContentRemoved;
 
         [Browsable(false)]
         public IDockContent ActiveContent { get { return m_activeContent; } }
@@ -246,10 +240,17 @@ namespace SmartX.Controls.Docking
         internal void SetActiveContent(IDockContent content)
         {
             if (m_activeContent == content)
+            {
+                // The active content moved between floating and docked: told as a change too.
+                if (content != null && content.DockHandler.IsFloat != m_activeIsFloat)
+                {
+                    m_activeIsFloat = content.DockHandler.IsFloat;
+                    OnActiveContentChanged(EventArgs.Empty);
+                }
                 return;
+            }
+            m_activeIsFloat = content != null && content.DockHandler.IsFloat;
             IDockContent old = m_activeContent;
-            IDockContent oldDocument = ActiveDocument;
-            DockPane oldPane = ActivePane;
             m_activeContent = content;
             if (content != null && content.DockHandler.Pane != null && content.DockHandler.Pane.DockState == DockState.Document)
                 m_activeDocumentPane = content.DockHandler.Pane;
@@ -258,37 +259,11 @@ namespace SmartX.Controls.Docking
             if (content != null)
                 content.OnActivated(EventArgs.Empty);
             OnActiveContentChanged(EventArgs.Empty);
-            if (oldDocument != ActiveDocument)
-                OnActiveDocumentChanged(EventArgs.Empty);
-            if (oldPane != ActivePane)
-                OnActivePaneChanged(EventArgs.Empty);
         }
 
         protected virtual void OnActiveContentChanged(EventArgs e)
         {
             ActiveContentChanged?.Invoke(this, e);
-        }
-
-        protected virtual void OnActiveDocumentChanged(EventArgs e)
-        {
-            ActiveDocumentChanged?.Invoke(this, e);
-        }
-
-        protected virtual void OnActivePaneChanged(EventArgs e)
-        {
-            ActivePaneChanged?.Invoke(this, e);
-        }
-
-        protected virtual void OnContentAdded(DockContentEventArgs e)
-        {
-            ContentAdded?.Invoke(this, e);
-        }
-
-        protected virtual void OnContentRemoved(DockContentEventArgs e)
-        {
-            ContentRemoved?.Invoke(this, e);
-            if (m_activeContent == e.Content)
-                SetActiveContent(null);
         }
 
         #endregion
@@ -361,15 +336,5 @@ namespace SmartX.Controls.Docking
         }
 
         #endregion
-    }
-
-    public class DockContentEventArgs : EventArgs
-    {
-        public DockContentEventArgs(IDockContent content)
-        {
-            Content = content;
-        }
-
-        public IDockContent Content { get; private set; }
     }
 }

@@ -179,9 +179,13 @@ namespace Nevron.UI.WinForm.Controls
             get => scheme;
             set
             {
+                bool changed = scheme != value;
                 scheme = value;
                 if (value != ColorScheme.Custom)
                     Load(Tables.TryGetValue(value, out var table) ? table : SilverTable);
+                // The application's palette recolours every control at once when its scheme changes.
+                if (changed && this == NUIManager.Palette)
+                    NUIManager.ApplyPalette();
             }
         }
 

@@ -296,7 +296,7 @@ namespace TradeServer
                     {
                         order.State = 4;
                         order.CancelDescr = "Снята пользователем";
-                        Send(s, "RES", f[1], order.Id, order.Mark, true, "Заявка " + order.Id + " снята");
+                        Send(s, "RES", f[1], order.Id, order.Mark, true, "Заявка снята пользователем");
                     }
                     else
                     {
@@ -304,7 +304,7 @@ namespace TradeServer
                         if (order.Type == 3 || order.Type == 10 || order.Type == 11) order.Stop = price;
                         else if (order.Type == 4) { order.Stop += price - order.Price; order.Price = price; }
                         else order.Price = price;
-                        Send(s, "RES", f[1], order.Id, order.Mark, true, "Заявка " + order.Id + " перемещена");
+                        Send(s, "RES", f[1], order.Id, order.Mark, true, "");
                         Match(order, false);
                     }
                     Publish(order);
@@ -457,7 +457,7 @@ namespace TradeServer
             if (o.Type == 8) o.Action = positions[o.Pf + "|" + o.Sec].Qty > 0 ? 2 : 1;
             o.Id = nextOrder++;
             orders.Add(o);
-            Send(s, "RES", f[1], o.Id, o.Mark, true, "Заявка " + o.Id + " принята");
+            Send(s, "RES", f[1], o.Id, o.Mark, true, "");
             Match(o, true);
             if (o.Active && o.Behavior == 2 && o.Executed < o.Amount)
             {

@@ -40,11 +40,7 @@ namespace SmartX.Tests
                 t.Ui(() => Program.DataManager.CancelOrder(o.Pf, o.Id, o.Exch, o.Sec, (MyOrder.OrderType)o.Type));
             t.Until(() => !ServerOrders().Any(o => o.Active), "the test's orders cancelled");
             Flatten("SBER");
-            // The server's answers reach the log before it goes back to message boxes.
-            foreach (var o in NewOrders(ordersAtStart))
-                t.WaitLog("Заявка " + o.Id + " ");
-            foreach (var o in cancelled)
-                t.WaitLog("Заявка " + o.Id + " снята");
+            // The server's answers that carry a text reach the log before it goes back to message boxes.
             for (var lines = -1; lines != t.LogLines().Count; System.Threading.Thread.Sleep(500))
                 lines = t.LogLines().Count;
             Settings.Default.ConfimOrders = true;

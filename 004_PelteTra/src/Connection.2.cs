@@ -151,8 +151,9 @@ namespace PelteTra
                     FireLogEvent(Text(r[1]));
                     break;
                 case "CONNECTING":
+                    // A fresh connect is not told: the connector counts itself connecting from its own
+                    // Connect, and takes every state but Connected for a lost connection.
                     mState = ConnectionState.CONNECTION_INITIATED;
-                    FireConnectionStateChanged(mState);
                     break;
                 case "NETERR":
                     ProcessNetworkError(Text(r[2]), (int)Long(r[1]), eFeedType.FEED_LOGON);

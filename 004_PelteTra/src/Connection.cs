@@ -25,7 +25,6 @@ namespace PelteTra
             Disconnected = DISCONNECTED,
             Connecting = CONNECTION_INITIATED,
             CONNECTION_STATE_CONNECTED = CONNECTED,
-            CONNECTION_STATE_DISCONNECTED = DISCONNECTED,
             CONNECTION_STATE_CONNECTING = CONNECTION_INITIATED
         }
 

@@ -39,6 +39,7 @@ namespace SmartX.Tests
             var before = t.LogLines().Count;
             t.Login();
             t.WaitLog("Соединение установлено. Загружено 7 инструментов", before);
+            Assert.DoesNotContain("Соединение разорвано", t.LogLines().Skip(before));
             t.Until(() => t.LoginDialog == null, "the login dialog to close");
             t.Ui(() =>
             {

@@ -24,6 +24,23 @@ namespace SmartX.Controls
         public OutputWindow()
         {
             InitializeComponent();
+            InitializeComponent2();
+            SmartX.L.CultureChanged += OnCultureChanged;
+            Disposed += (s, e) => SmartX.L.CultureChanged -= OnCultureChanged;
+        }
+
+        private void OnCultureChanged(object sender, EventArgs e)
+        {
+            SmartX.L.LocalizeControl(this, false);
+        }
+
+        /// <summary>The texts in the language chosen, again whenever it changes.</summary>
+        private void InitializeComponent2()
+        {
+            m_ColumnTime.Text = L.T("Время");
+            m_ColumnMessage.Text = L.T("Сообщение");
+            m_Menu.Items[0].Text = L.T("Копировать");
+            m_Menu.Items[1].Text = L.T("Очистить");
         }
 
         /// <summary>
@@ -133,13 +150,11 @@ namespace SmartX.Controls
             m_Icons.Images.Add(MakeIcon(Color.SlateGray, "R"));
             m_Icons.Images.Add(MakeIcon(Color.DarkOrange, "!"));
 
-            m_ColumnTime.Text = L.T("Время");
             m_ColumnTime.Width = 90;
-            m_ColumnMessage.Text = L.T("Сообщение");
             m_ColumnMessage.Width = 780;
 
-            m_Menu.Items.Add(L.T("Копировать"), null, (s, e) => CopySelected());
-            m_Menu.Items.Add(L.T("Очистить"), null, (s, e) => Clear());
+            m_Menu.Items.Add("", null, (s, e) => CopySelected());
+            m_Menu.Items.Add("", null, (s, e) => Clear());
             m_Menu.Opening += Menu_Opening;
 
             m_ListAlerts.Columns.AddRange(new[] { m_ColumnTime, m_ColumnMessage });

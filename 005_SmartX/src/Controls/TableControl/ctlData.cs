@@ -54,11 +54,12 @@ namespace SmartX.Controls.TableControl
         private readonly NCommand removeCommand;
         private readonly NCommand sortCommand;
         private readonly NCommand clearCommand;
+        private string defaultTitle;
 
         public ctlData()
             : base(GetDefaultColumns())
         {
-            Text = L.T("Котировки");
+            Text = defaultTitle = L.T("Котировки");
             Icon = Properties.Resources.information;
 
             addCommand = new NCommand { Properties = { Text = L.T("Добавить инструменты...") } };
@@ -95,9 +96,12 @@ namespace SmartX.Controls.TableControl
 
         public override Size DefaultFloatSize => new Size(520, 300);
 
+        /// <summary>The title in the language chosen, unless the window has one of its own ("Котировки #2").</summary>
         public override string GetTitle()
         {
-            return string.IsNullOrEmpty(Text) ? L.T("Котировки") : Text;
+            if (!string.IsNullOrEmpty(Text) && Text != defaultTitle)
+                return Text;
+            return defaultTitle = L.T("Котировки");
         }
 
         #region Watch list

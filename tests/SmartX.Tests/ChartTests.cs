@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
 using SmartX.Controls;
 using SmartX.Controls.BranoRel;
+using SmartX.Controls.Docking;
 using SmartX.Controls.BranoRel.Analysis.Chart;
 using SmartX.Controls.BranoRel.Analysis.Chart.Figures;
 using SmartX.Controls.BranoRel.Analysis.Chart.Objects;
@@ -161,6 +162,19 @@ namespace SmartX.Tests
             });
             t.Until(() => Manager.Bars.Count > 100 && Manager.Bars[1].TimeClose - Manager.Bars[0].TimeClose == TimeSpan.FromMinutes(5), "five-minute bars");
             Assert.Equal("Сбербанк 5 Min", t.Ui(() => chart.Text));
+
+            // The main menu's chart commands are off for the floating chart and on again once it is docked back
+            // (the tab menu's "Документ").
+            var line = t.Ui(() => Terminal.Get<ToolStripMenuItem>(t.Main, "mnuChartLine"));
+            Assert.False(t.Ui(() => line.Enabled));
+            t.Ui(() =>
+            {
+                chart.DockHandler.DockState = DockState.Document;
+                chart.DockHandler.Activate();
+            });
+            Assert.True(t.Ui(() => line.Enabled));
+            t.Ui(() => line.PerformClick());
+            Assert.Equal(ChartFigureBarType.Line, t.Ui(() => Manager.BarType));
         }
 
         [Fact]

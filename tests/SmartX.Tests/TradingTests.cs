@@ -164,6 +164,7 @@ namespace SmartX.Tests
             var low = Math.Round(bid * 0.98, 2);
             var high = Math.Round(bid * 1.02, 2);
             var before = ServerOrders().Count;
+            var logged = t.LogLines().Count;
             t.Ui(() =>
             {
                 var big = (frmTradingPanel)panel;
@@ -183,6 +184,10 @@ namespace SmartX.Tests
             Assert.True(NewOrders(before)[1].Active);
             Assert.True(t.Ui(() => panel.CancelSells()));
             t.Until(() => !NewOrders(before)[1].Active, "the sell cancelled");
+            // Neither an accepted order nor a cancel brings a message (here the log would take it).
+            for (var lines = -1; lines != t.LogLines().Count; System.Threading.Thread.Sleep(500))
+                lines = t.LogLines().Count;
+            Assert.DoesNotContain(t.LogLines().Skip(logged), l => l.StartsWith("Заявка"));
         }
 
         [Fact]

@@ -38,6 +38,13 @@ namespace SmartX.Tests
             t.Click("mnuQuotes");
             t.Until(() => PanelOf(0).Contents.Any(c => c.DockHandler.DockState == DockState.Float), "a floating quotes window");
             var quotes = t.Ui(() => PanelOf(0).Contents.Last(c => c.DockHandler.DockState == DockState.Float));
+            t.Click("mnuQuotes");
+            t.Until(() => PanelOf(0).Contents.Count(c => c.DockHandler.DockState == DockState.Float) == 2, "a second floating quotes window");
+            var second = t.Ui(() => PanelOf(0).Contents.Last(c => c.DockHandler.DockState == DockState.Float));
+            // Each floating window keeps its own place when it follows the desktop.
+            Func<System.Drawing.Point[]> places = () => t.Ui(() => new[] { quotes, second }.Select(c => ((Form)c).ParentForm.Location).ToArray());
+            var placed = places();
+            Assert.NotEqual(placed[0], placed[1]);
 
             t.Click("mnuToolBarsTabAdd");
             t.Until(() => Tabs.TabPages.Count == count + 1, "the new desktop");
@@ -52,6 +59,17 @@ namespace SmartX.Tests
                 Assert.Same(PanelOf(0), quotes.DockHandler.DockPanel);
                 Tabs.SelectedIndex = added;
             });
+            Assert.Equal(placed, places());
+            // A click on the "x" of its frame closes the window once the click is handled.
+            var frame = t.Ui(() => ((Form)second).ParentForm);
+            t.Ui(() =>
+            {
+                var x = (IntPtr)(((frame.Top + 11) << 16) | (frame.Right - 13));
+                var wndProc = typeof(Form).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                foreach (var message in new[] { 0xA1, 0xA2 }) // left button down and up on the frame
+                    wndProc.Invoke(frame, new object[] { Message.Create(frame.Handle, message, (IntPtr)1, x) });
+            });
+            t.Until(() => frame.IsDisposed && second.DockHandler.Form.IsDisposed, "the closed floating window");
 
             t.Click("mnuToolBarsTabRename");
             var rename = OpenForm("frmStringValue");
@@ -165,6 +183,8 @@ namespace SmartX.Tests
                         Assert.Equal(1, new[] { "mnuLonghornBlack", "mnuOfficeBlue", "mnuWindowsVista", "mnuOfficeSilver" }
                             .Count(i => Terminal.Get<ToolStripMenuItem>(t.Main, i).Checked));
                         Assert.Equal(scheme, NUIManager.Palette.Scheme);
+                    // The windows take the scheme's colours at once.
+                    Assert.Equal(scheme, SmartX.Common.ColorThemeManager.CurrentColorScheme);
                         Assert.Equal(NUIManager.Palette.ControlText, t.Main.m_MainMenu.Items[0].ForeColor);
                     });
                 }
@@ -193,6 +213,10 @@ namespace SmartX.Tests
                 Assert.Equal(new[] { "File", "View", "Account", "Chart", "Settings", "Plug-ins", "Help" },
                     t.Ui(() => t.Main.m_MainMenu.Items.Cast<ToolStripItem>().Take(7).Select(i => i.Text)));
                 Assert.Equal(1, Settings.Default.LangId);
+                // The quotes window's title and the log window's column headers too.
+                Assert.Equal("Quotes", t.Ui(() => t.Main.QuoteTable.Text));
+                Assert.Equal(new[] { "Time", "Message" }, t.Ui(() => Terminal.Get<ctlLogView>(t.Main, "logView").OutputWindow1.m_ListAlerts.Columns
+                    .Cast<ColumnHeader>().Select(c => c.Text)));
             }
             finally
             {

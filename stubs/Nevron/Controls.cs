@@ -25,13 +25,19 @@ namespace Nevron.UI.WinForm.Controls
             var p = NUIManager.Palette.Clone();
             c.BackColor = window ? p.Window : p.Control;
             c.ForeColor = window ? p.WindowText : p.ControlText;
+            Shown.Add(c, new[] { c.BackColor, c.ForeColor });
             NUIManager.Register((NControlBase)c);
             return p;
         }
 
+        /// <summary>The colours each control last took from a palette (its own palette may have been changed since).</summary>
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Control, Color[]> Shown =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<Control, Color[]>();
+
         /// <summary>
         /// Takes the colours of <paramref name="palette"/> into the control's own palette. A colour of the
-        /// control that still shows its previous palette follows; one the program chose itself stays.
+        /// control that still shows the colours a palette gave it or its previous palette follows; one the
+        /// program chose itself stays.
         /// </summary>
         internal static NPalette Apply(Control c, NPalette own, NPalette palette, bool window)
         {
@@ -39,9 +45,13 @@ namespace Nevron.UI.WinForm.Controls
                 return null;
             var old = own.Clone();
             own.CopyFrom(palette);
+            var shown = Shown.GetValue(c, k => new[] { window ? old.Window : old.Control, window ? old.WindowText : old.ControlText });
+            Color back = window ? own.Window : own.Control, fore = window ? own.WindowText : own.ControlText;
             if (c.BackColor != Color.Transparent)
-                c.BackColor = Pick(c.BackColor, window ? old.Window : old.Control, window ? own.Window : own.Control);
-            c.ForeColor = Pick(c.ForeColor, window ? old.WindowText : old.ControlText, window ? own.WindowText : own.ControlText);
+                c.BackColor = Pick(Pick(c.BackColor, shown[0], back), window ? old.Window : old.Control, back);
+            c.ForeColor = Pick(Pick(c.ForeColor, shown[1], fore), window ? old.WindowText : old.ControlText, fore);
+            shown[0] = back;
+            shown[1] = fore;
             c.Invalidate(true);
             return old;
         }

@@ -40,11 +40,7 @@ namespace SmartX.Tests
                 t.Ui(() => Program.DataManager.CancelOrder(o.Pf, o.Id, o.Exch, o.Sec, (MyOrder.OrderType)o.Type));
             t.Until(() => !ServerOrders().Any(o => o.Active), "the test's orders cancelled");
             Flatten("SBER");
-            // The server's answers reach the log before it goes back to message boxes.
-            foreach (var o in NewOrders(ordersAtStart))
-                t.WaitLog("Заявка " + o.Id + " ");
-            foreach (var o in cancelled)
-                t.WaitLog("Заявка " + o.Id + " снята");
+            // The server's answers that carry a text reach the log before it goes back to message boxes.
             for (var lines = -1; lines != t.LogLines().Count; System.Threading.Thread.Sleep(500))
                 lines = t.LogLines().Count;
             Settings.Default.ConfimOrders = true;
@@ -168,6 +164,7 @@ namespace SmartX.Tests
             var low = Math.Round(bid * 0.98, 2);
             var high = Math.Round(bid * 1.02, 2);
             var before = ServerOrders().Count;
+            var logged = t.LogLines().Count;
             t.Ui(() =>
             {
                 var big = (frmTradingPanel)panel;
@@ -187,6 +184,10 @@ namespace SmartX.Tests
             Assert.True(NewOrders(before)[1].Active);
             Assert.True(t.Ui(() => panel.CancelSells()));
             t.Until(() => !NewOrders(before)[1].Active, "the sell cancelled");
+            // Neither an accepted order nor a cancel brings a message (here the log would take it).
+            for (var lines = -1; lines != t.LogLines().Count; System.Threading.Thread.Sleep(500))
+                lines = t.LogLines().Count;
+            Assert.DoesNotContain(t.LogLines().Skip(logged), l => l.StartsWith("Заявка"));
         }
 
         [Fact]

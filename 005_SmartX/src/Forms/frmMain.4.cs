@@ -755,11 +755,13 @@ namespace SmartX.Forms
                     }
                 }
               
-                // The GUI timer is stopped before the dock contents are asked to close.
+                // The GUI timer is stopped before the dock contents are asked to close; a cancelled
+                // close starts it again.
                 Program.applicationContext.guiTimer.Stop();
 
                 if (!AskForCloseAllContents(DockClosingCase.Exit))
                 {
+                    Program.applicationContext.guiTimer.Start();
                     e.Cancel = true;
                     return;
                 }
@@ -776,6 +778,7 @@ namespace SmartX.Forms
                         MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
                     {
                         case DialogResult.Cancel:
+                            Program.applicationContext.guiTimer.Start();
                             e.Cancel = true;
                             return;
                         case DialogResult.Yes:

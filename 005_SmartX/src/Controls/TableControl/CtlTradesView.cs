@@ -170,9 +170,10 @@ namespace SmartX.Controls.TableControl
 			filtered = rowFilterManager.AnyFilters;
 
 			filteredTradesBuffer.Clear();
-			foreach (var tickCell in tradesBuffer)
+			foreach (var tickCell in tradesBuffer.Reverse())
 			{
-				// The filtered buffer is rebuilt from the full tape. PriceMode is recomputed
+				// The filtered buffer is rebuilt from the full tape, oldest trade first, so that
+				// the newest comes out at index 0 as when trades arrive. PriceMode is recomputed
 				// against the previous surviving trade, so coloring follows the filtered sequence,
 				// not the raw one.
 				if (!MyApplyFilters((MyOrder.OrderAction) tickCell.Buysell, tickCell.Amount))

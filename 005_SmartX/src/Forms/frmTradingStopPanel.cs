@@ -28,6 +28,8 @@ namespace SmartX.Forms
         private bool ready;
         private bool isLong;
         private double averagePrice;
+        /// <summary>The position last read: one that differs from it is read again.</summary>
+        private OpenPos readPos;
 
         private IContainer components;
         private NComboBox PortfolioComboBox;
@@ -60,6 +62,7 @@ namespace SmartX.Forms
             InitializeComponent();
             InitializeComponent2();
             Program.DataManager.ConnectionState += ConnectionListener;
+            Program.MainForm.OnUpdTimerTick += FollowPosition;
         }
 
         #region ITradingStopPanel
@@ -227,6 +230,7 @@ namespace SmartX.Forms
             if (sec == null || account == null)
                 return;
             OpenPos pos = account.GetOpenPos(sec.code);
+            readPos = pos;
             if (pos.amount != 0)
             {
                 isLong = pos.type == OpenPos.OpenType.Long;
@@ -259,6 +263,21 @@ namespace SmartX.Forms
                 SetValue(nSlideNum, (decimal)rs.Slippage);
                 SetValue(nTrailNum, (decimal)PortfolioCalculator.RoundPrice(rs.TrailLoss, sec.step));
             }
+        }
+
+        /// <summary>
+        /// While the panel is shown it follows the position of the selected account and instrument:
+        /// once it changes (filled, closed, reversed) its side, amount and prices are read again.
+        /// </summary>
+        private void FollowPosition(object sender, EventArgs e)
+        {
+            Security sec = ActiveSecurity;
+            PortfolioCalculator account = ActiveAccount;
+            if (!Visible || sec == null || account == null)
+                return;
+            OpenPos pos = account.GetOpenPos(sec.code);
+            if (pos.type != readPos.type || pos.amount != readPos.amount || pos.averagePrice != readPos.averagePrice)
+                ReadPosition();
         }
 
         private void ShowPosition()
@@ -437,6 +456,7 @@ namespace SmartX.Forms
         protected override void Dispose(bool disposing)
         {
             Program.DataManager.ConnectionState -= ConnectionListener;
+            Program.MainForm.OnUpdTimerTick -= FollowPosition;
             if (disposing && components != null)
                 components.Dispose();
             base.Dispose(disposing);
@@ -459,6 +479,8 @@ namespace SmartX.Forms
             btnStopLoss.Text = L.T("Стоп-лосс");
             btnTakeStop.Text = L.T("Связка\r\nтейк + стоп");
             btnTrailStop.Text = L.T("Трейлинг-\r\nстоп");
+            // Relabelled (the language or the settings changed), the two buttons keep their side.
+            ShowPosition();
         }
 
         private void InitializeComponent()

@@ -11,8 +11,9 @@ namespace SmartX.Forms
     /// <summary>
     /// A server alert: on a symbol, when its last price, bid, ask or day volume falls to or rises
     /// to a value, within a number of days; when it fires the terminal shows a message and/or
-    /// plays a sound. OK sends it to the server as a new alert (an alert that is changed is sent
-    /// anew, the caller removes the old one). Read-only, it only shows an alert.
+    /// plays the alert sound of the preferences. OK sends it to the server as a new alert (an
+    /// alert that is changed is sent anew, the caller removes the old one). Read-only, it only
+    /// shows an alert.
     /// </summary>
     internal class frmNewAlert : TerminalForm
     {
@@ -30,8 +31,6 @@ namespace SmartX.Forms
         private readonly NumericUpDown numDays = new NumericUpDown { Minimum = 1, Maximum = 365, Value = 30 };
         private readonly CheckBox chkMessage = new CheckBox { Checked = true, AutoSize = true };
         private readonly CheckBox chkSound = new CheckBox { AutoSize = true };
-        private readonly TextBox txtSound = new TextBox();
-        private readonly Button btnSound = new Button { Text = "...", Width = 28 };
         private readonly Button btnOk = new Button { DialogResult = DialogResult.None };
         private readonly Button btnCancel = new Button { DialogResult = DialogResult.Cancel };
         private readonly bool readOnly;
@@ -87,8 +86,6 @@ namespace SmartX.Forms
             AddRow(table, L.T("Срок (дней)"), numDays);
             table.Controls.Add(chkMessage, 1, table.RowCount++);
             table.Controls.Add(chkSound, 1, table.RowCount++);
-            AddRow(table, L.T("Звук"), txtSound);
-            table.Controls.Add(btnSound, 2, table.RowCount - 1);
 
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34, Padding = new Padding(4) };
             if (!readOnly)
@@ -106,14 +103,12 @@ namespace SmartX.Forms
             txtSymbol.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
             txtSymbol.Leave += (s, e) => SetDecimals();
 
-            btnSound.Click += BtnSound_Click;
             btnOk.Click += BtnOk_Click;
-            chkSound.CheckedChanged += (s, e) => txtSound.Enabled = btnSound.Enabled = chkSound.Checked && !readOnly;
             AcceptButton = btnOk;
             CancelButton = readOnly ? btnOk : btnCancel;
 
             if (readOnly)
-                foreach (Control c in new Control[] { txtSymbol, cbxSource, cbxCondition, numValue, numDays, chkMessage, chkSound, txtSound, btnSound })
+                foreach (Control c in new Control[] { txtSymbol, cbxSource, cbxCondition, numValue, numDays, chkMessage, chkSound })
                     c.Enabled = false;
         }
 
@@ -132,13 +127,13 @@ namespace SmartX.Forms
             cbxSource.SelectedIndex = alert.field >= Alert.AlertField.FIELD_LAST && alert.field <= Alert.AlertField.FIELD_VOLTODAY ? (int)alert.field - 1 : 0;
             cbxCondition.SelectedIndex = alert.cond == Alert.AlertCondition.CONDITION_GT ? 1 : 0;
             SetDecimals();
-            numValue.Value = Math.Max(numValue.Minimum, Math.Min(numValue.Maximum, (decimal)alert.cond_value));
+            // A price (a chart click gives any point between steps) is taken rounded to the step, as shown.
+            decimal value = security != null && alert.field != Alert.AlertField.FIELD_VOLTODAY ? frmTradingPanel.RoundPrice((decimal)alert.cond_value, security.step) : (decimal)alert.cond_value;
+            numValue.Value = Math.Max(numValue.Minimum, Math.Min(numValue.Maximum, value));
             numDays.Value = Math.Max(numDays.Minimum, Math.Min(numDays.Maximum, alert.days > 0 ? alert.days : 30));
             bool known = alert.alertno > 0 && alert.flags != 0;
             chkMessage.Checked = !known || (alert.flags & Alert.AlertFlags.ALERT_FLAG_MBOX) != 0;
             chkSound.Checked = (alert.flags & Alert.AlertFlags.ALERT_FLAG_SDIALOG) != 0;
-            txtSound.Text = alert.sound ?? "";
-            txtSound.Enabled = btnSound.Enabled = chkSound.Checked && !readOnly;
         }
 
         /// <summary>
@@ -163,13 +158,6 @@ namespace SmartX.Forms
                 return null;
             return Program.DataManager.GetSymbol(text)
                    ?? Program.DataManager.GetSymbols().FirstOrDefault(s => string.Equals(s.tiker, text, StringComparison.OrdinalIgnoreCase));
-        }
-
-        private void BtnSound_Click(object sender, EventArgs e)
-        {
-            using (var dlg = new OpenFileDialog { Filter = L.T("Звуковые файлы") + " (*.wav)|*.wav", FileName = txtSound.Text })
-                if (dlg.ShowDialog(this) == DialogResult.OK)
-                    txtSound.Text = dlg.FileName;
         }
 
         private void BtnOk_Click(object sender, EventArgs e)
@@ -202,7 +190,7 @@ namespace SmartX.Forms
                 // Number 0: the server gives the alert a new number.
                 Program.DataManager.AddAlert(account.portfolio, security.exchange_name, security.code, 0,
                     (Alert.AlertField)(cbxSource.SelectedIndex + 1), (Alert.AlertCondition)(cbxCondition.SelectedIndex + 1),
-                    (double)numValue.Value, (int)numDays.Value, flags, "", chkSound.Checked ? txtSound.Text : "", "", "");
+                    (double)numValue.Value, (int)numDays.Value, flags, "", "", "", "");
             }
             catch (Exception ex)
             {

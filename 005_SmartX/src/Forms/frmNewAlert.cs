@@ -93,7 +93,7 @@ namespace SmartX.Forms
             buttons.Controls.Add(btnOk);
             Controls.Add(table);
             Controls.Add(buttons);
-            ClientSize = new Size(360, 300);
+            ClientSize = new Size(360, 244);
 
             var symbols = new AutoCompleteStringCollection();
             if (Program.DataManager != null)

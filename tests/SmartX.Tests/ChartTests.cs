@@ -504,7 +504,8 @@ namespace SmartX.Tests
             t.Ui(() =>
             {
                 var form = Application.OpenForms.OfType<frmNewAlert>().Single();
-                Assert.Equal(Math.Round(price, 2), (double)Terminal.Get<NumericUpDown>(form, "numValue").Value, 2);
+                // The clicked price lies between steps: the alert takes it rounded to the step, as shown.
+                Assert.Equal((decimal)Math.Round(price, 2, MidpointRounding.AwayFromZero), Terminal.Get<NumericUpDown>(form, "numValue").Value);
                 Assert.Equal(price > Program.DataManager.GetLastQuote("SBER").last ? 1 : 0, form.cbxCondition.SelectedIndex);
                 Terminal.Get<CheckBox>(form, "chkMessage").Checked = false;
                 Terminal.Get<Button>(form, "btnOk").PerformClick();
@@ -512,7 +513,7 @@ namespace SmartX.Tests
             t.Until(() => ServerAlerts().Count == before + 1, "the alert on the server");
             var alert = ServerAlerts().Last();
             Assert.Equal("SBER", Terminal.Get<string>(alert, "Sec"));
-            Assert.Equal(Math.Round(price, 2), Terminal.Get<double>(alert, "Value"), 2);
+            Assert.Equal(Math.Round(price, 2, MidpointRounding.AwayFromZero), Terminal.Get<double>(alert, "Value"));
             Program.DataManager.RemoveAlert("DEMO-10001", Terminal.Get<long>(alert, "No"));
             t.Until(() => ServerAlerts().Count == before, "the alert removed");
         }

@@ -254,6 +254,43 @@ namespace SmartX.Tests
                 t.Ui(() => windows.ForEach(w => w.Close()));
             }
         }
+        [Fact]
+        public void CancelledExit_LeavesTheTerminalRunning_QuotesKeepMoving()
+        {
+            t.Connect();
+            var quotes = t.Ui(() => Terminal.Get<ctlData>(t.Main, "ctlData"));
+            var watched = t.Ui(() => quotes.GetWatchedSymbols().Contains("SBER"));
+            var window = new Objecting { Text = "График SBER", Reason = "" };
+            t.Ui(() =>
+            {
+                if (!watched)
+                    quotes.AddL1Watch("SBER");
+                window.Show((DockPanel)t.Main.DockTabControl.SelectedTab.Controls[0]);
+            });
+            try
+            {
+                t.Post(t.Main.Close);
+                // Positions or orders that other tests left are confirmed first.
+                t.Until(() => t.MessageBoxes().Count > 0 || Application.OpenForms.OfType<frmAskForClosing>().Any(f => f.Visible), "the exit question");
+                if (t.MessageBoxes().Count > 0)
+                    t.CloseMessageBox(DialogResult.OK);
+                var dialog = OpenDialog<frmAskForClosing>();
+                t.Ui(() => Terminal.Get<NButton>(dialog, "btnCancel").PerformClick());
+                t.Until(() => !dialog.Visible, "the exit question to close");
+                var quote = t.Ui(() => Tables.Item(quotes, "SBER").Item);
+                t.Until(() => { var q = Tables.Item(quotes, "SBER").Item; return q.last != quote.last || q.bid != quote.bid; }, "a new SBER quote after the cancelled exit");
+                Assert.True(t.Ui(() => t.Main.Visible));
+            }
+            finally
+            {
+                t.Ui(() =>
+                {
+                    window.Close();
+                    if (!watched)
+                        quotes.RemoveL1Watch("SBER");
+                });
+            }
+        }
     }
 
     /// <summary>J25: the column chooser and the symbol sort of the quotes table, the futures changer and the property grid.</summary>

@@ -342,6 +342,44 @@ namespace SmartX.Tests
                 t.Ui(() => tape.DockHandler.Close());
             }
         }
+
+        [Fact]
+        public void Tape_Filtered_KeepsTheNewestTradeOnTop_AndExportsItsRowsAsShown()
+        {
+            var tape = t.Ui(() => t.Main.AddTradesPanel("SBER"));
+            var path = System.IO.Path.Combine(Terminal.Home, "tape-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            List<TimeSpan> Times(IEnumerable<Dictionary<string, string>> rows) => rows.Select(r => TimeSpan.Parse(r["Time"])).ToList();
+            try
+            {
+                t.Until(() => Times(Tables.Shown(tape).Where(r => r["Dir"] == "Buy")).Distinct().Count() > 2, "buys of three seconds in the tape");
+                t.Ui(() => Tables.Command(Terminal.Get<NCommand>(tape, "nCommandDrSBuy")));
+                var rows = t.Ui(() => tape.RowCount);
+                t.Until(() => tape.RowCount > rows, "a live buy");
+                var shown = t.Ui(() => Times(Tables.Shown(tape)));
+                Assert.Equal(shown.OrderByDescending(time => time), shown);
+
+                t.Post(() => Tables.Command(Terminal.Get<NCommand>(tape, "exportCommand")));
+                t.Until(() => Application.OpenForms.Cast<Form>().Any(f => f != t.Main && f.Visible && Tables.SaveButton(f) != null), "the save dialog");
+                t.Ui(() =>
+                {
+                    var dialog = Application.OpenForms.Cast<Form>().First(f => f != t.Main && f.Visible && Tables.SaveButton(f) != null);
+                    Tables.All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = path;
+                    Tables.SaveButton(dialog).PerformClick();
+                });
+                t.Until(() => System.IO.File.Exists(path) && Office.BookData.Load(path).Sheets.Any(sh => sh.GetCell(2, 1) != null), "the book");
+                var after = t.Ui(() => Tables.Shown(tape));
+                var sheet = Office.BookData.Load(path).Sheets.Single(sh => sh.GetCell(2, 1) != null);
+                var columns = t.Ui(() => tape.GetColumnInfo().Items.Where(c => c.Visible).Select(c => c.Name).ToList());
+                var exported = Enumerable.Range(2, after.Count).TakeWhile(r => sheet.GetCell(r, 1) != null)
+                    .Select(r => Enumerable.Range(1, columns.Count).Select(c => sheet.GetCell(r, c)).ToList()).ToList();
+                // Trades that came after the export stand above its rows; the rest read as on screen.
+                Assert.Equal(after.Skip(after.Count - exported.Count).Select(row => columns.Select(c => (object)row[c]).ToList()), exported);
+            }
+            finally
+            {
+                t.Ui(() => tape.DockHandler.Close());
+            }
+        }
     }
 
     /// <summary>J19, J20: the account state and the portfolio tables.</summary>

@@ -420,6 +420,44 @@ namespace SmartX.Tests
         }
 
         [Fact]
+        public void StopPanel_FollowsThePositionWhenItIsReversed_ItsButtonsKeepTheirSideAfterPreferences()
+        {
+            Flatten("SBER");
+            var panel = OpenPanel("Pro", 1);
+            t.Ui(() => panel.OrderMarket(MyOrder.OrderAction.Buy));
+            t.Until(() => ServerPosition("SBER") == 1 && panel.ActiveAccount.GetOpenPos("SBER").amount == 1, "the long position");
+            Risk.SettingsCache = new[] { new RiskSettings { Symbol = "SBER", StopLoss = 2, TakeProfit = 3 } };
+            t.Ui(() => t.Main.InitTradingStopPanel());
+            var stopPanel = (Form)t.Main.TradingStopPanel;
+            t.Ui(() => t.Main.TradingStopPanel.PrepareOrder(this, new PrepareOrderEventArgs { Symbol = "SBER", Account = Program.DataManager.GetPortfolio(Pf) }));
+            string Text(string control) => t.Ui(() => Terminal.Get<Control>(stopPanel, control).Text);
+            Assert.StartsWith("Long 1 ", Text("lblPosition"));
+            Assert.StartsWith("Продать", Text("btnStopLoss"));
+
+            // Two lots sold reverse the position: the open panel shows the short and offers buys.
+            t.Ui(() => Program.DataManager.ExecuteOrder(Pf, "EQ", "SBER", MyOrder.OrderAction.Sell, 2, 0, MyOrder.OrderType.Market, MyOrder.OrderValidity.Day, false, 0));
+            t.Until(() => ServerPosition("SBER") == -1 && Text("lblPosition").StartsWith("Short 1 "), "the short position in the stop panel");
+            var average = t.Ui(() => panel.ActiveAccount.GetOpenPos("SBER").averagePrice);
+            Assert.Equal(Math.Round(average + 2, 2), (double)t.Ui(() => Terminal.Get<NumericUpDown>(stopPanel, "nStopPrice").Value), 6);
+
+            // OK in Preferences relabels the windows; the buttons keep their side.
+            t.Click("mnuSettingsCommon");
+            t.Until(() => Application.OpenForms.Cast<Form>().Any(f => f is FrmPreferences && f.Visible), "the preferences");
+            var preferences = t.Ui(() => Application.OpenForms.Cast<Form>().OfType<FrmPreferences>().First(f => f.Visible));
+            Press(preferences, "btnOk");
+            t.Until(() => !preferences.Visible, "the preferences closed");
+            Assert.StartsWith("Купить", Text("btnTakeProfit"));
+            Assert.StartsWith("Купить", Text("btnStopLoss"));
+
+            var before = ServerOrders().Count;
+            Press(stopPanel, "btnStopLoss");
+            t.Until(() => NewOrders(before).Count == 1, "the stop-loss");
+            var stop = NewOrders(before).Single();
+            Assert.Equal((1, 1.0), (stop.Action, stop.Amount));
+            Assert.Equal(Math.Round(average + 2, 2), stop.Stop, 6);
+        }
+
+        [Fact]
         public void EasyPanel_ReplacesThePanel_ProtectionsComeFromTheRiskSettings()
         {
             Flatten("SBER");

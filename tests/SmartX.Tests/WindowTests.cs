@@ -110,7 +110,7 @@ namespace SmartX.Tests
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         /// <summary>A window that objects to a mass close, with the reason given (empty: none).</summary>
-        private sealed class Objecting : DockContent
+        internal sealed class Objecting : DockContent
         {
             public string Reason;
             public override void AskForClose(BeforeCloseEventArgs e)

@@ -970,6 +970,8 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
                         SetBarType(Figures.ChartFigureBarType.Bar);
                         return false;
                     case (int)Keys.C:
+                        if (Control.ModifierKeys == Keys.Control)
+                            break;
                         SetBarType(Figures.ChartFigureBarType.CandleStick);
                         return false;
                 }

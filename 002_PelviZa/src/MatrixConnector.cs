@@ -1357,6 +1357,8 @@ namespace PelviZa
                 try
                 {
                     var barsServer = barsC;
+                    // The connection hands history newest first; the list takes it oldest first.
+                    barsServer.Reverse();
                     FillBarListFromServerBars(resultBars, barsServer);
 
                     originalReport(resultBars);

@@ -228,10 +228,9 @@ namespace PelteTra
                     PortfolioActionResultFromPointer(Context(r[1]))?.Invoke(Text(r[2]), Text(r[3]), Text(r[4]), Text(r[5]));
                     break;
                 case "HIST":
-                    // The server sends the newest bar first; a callback gets them in time order.
+                    // The server sends the newest bar first, and a callback gets them so.
                     var history = HistoryBarsRequestFromPointer(Context(r[1]));
                     var bars = Long(r[2]) == 0 ? ReadBars(r[4]) : ConcurrentArraySegmentManager<Bar>.Instance.GetArrayChunk(0);
-                    bars.Reverse();
                     history?.Callback?.Invoke(bars);
                     break;
                 case "ALERTS":

@@ -2427,9 +2427,9 @@ namespace SmartX.Controls.BranoRel
             }
 
             /// <summary>
-            /// Runs when the data arrives. The connection hands the bars on in time order, oldest
-            /// first, as InsertBars takes them; then the optional callback runs, and the chunk is
-            /// disposed afterwards, so neither handler may keep request.Bars.
+            /// Runs when the data arrives. The bars are reversed before they are handed on, then
+            /// the optional callback runs, and the chunk is disposed afterwards, so neither handler
+            /// may keep request.Bars.
             /// </summary>
             public void SetBars(ConcurrentArraySegment<Bar>.ArrayChunkWrapper barsLoaded)
             {
@@ -2440,6 +2440,7 @@ namespace SmartX.Controls.BranoRel
 
                 owner.CancelBusyWait();
                 Bars = barsLoaded;
+                Bars.Reverse();
                 if (first)
                     owner.SetBarsFirstAsync(this);
                 else

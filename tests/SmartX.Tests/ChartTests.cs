@@ -363,7 +363,8 @@ namespace SmartX.Tests
                 var exportedTime = Convert.ToString(sheet.GetCell(11, 2));
                 var lastBar = t.Ui(() => Enumerable.Range(Manager.Bars.Count - 2, 2).Select(i => Manager.Bars[i])
                     .Single(b => Manager.GetBarDisplayTime(b.TimeClose).ToLongTimeString() == exportedTime));
-                Assert.Equal((double)lastBar.Open, Convert.ToDouble(sheet.GetCell(11, 3)), 4);
+                // Its prices read as the chart shows them, with the security's two decimals.
+                Assert.Equal(Math.Round(lastBar.Open, 2), Convert.ToDouble(sheet.GetCell(11, 3)));
             }
             finally
             {

@@ -1007,16 +1007,18 @@ namespace SmartX.Controls.BranoRel
                 foreach (var function in indicator.Indicator.Functions)
                     header.Add(indicator.Indicator.ShortName + " " + function.ShortName);
             var rows = new List<object[]>();
+            // Prices and values are written with the decimals the chart shows them with.
+            int digits = chartManager.ChartBoxes[0].DecimalDigits;
             for (int i = first; i <= indexFrom; i++)
             {
                 Model.Bar bar = bars[i];
                 DateTime time = chartManager.GetBarDisplayTime(bar.TimeClose);
-                var row = new List<object> { time.ToShortDateString(), time.ToLongTimeString(), (double) bar.Open, (double) bar.High, (double) bar.Low, (double) bar.Close, (double) bar.Volume };
+                var row = new List<object> { time.ToShortDateString(), time.ToLongTimeString(), Math.Round(bar.Open, digits), Math.Round(bar.High, digits), Math.Round(bar.Low, digits), Math.Round(bar.Close, digits), (double) bar.Volume };
                 foreach (var indicator in indicators)
                     for (int f = 0; f < indicator.Indicator.Functions.Count; f++)
                     {
                         float value = indicator.GetVisibleValue(f, i - chartManager.Position);
-                        row.Add(float.IsNaN(value) ? null : (object) (double) value);
+                        row.Add(float.IsNaN(value) ? null : (object) Math.Round(value, indicator.ChartBox.DecimalDigits));
                     }
                 if (form.ClearZeroValues)
                     for (int c = 2; c < row.Count; c++)

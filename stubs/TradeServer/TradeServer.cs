@@ -772,12 +772,12 @@ namespace TradeServer
         static TimeSpan Span(long interval)
         {
             var minutes = new[] { 0, 1, 2, 3, 4, 5, 6, 10, 15, 30, 60, 120, 240, 1440 };
-            if (interval == 0) return TimeSpan.FromSeconds(10);
             return interval > 0 && interval < minutes.Length ? TimeSpan.FromMinutes(minutes[interval]) : TimeSpan.FromMinutes(1);
         }
 
         /// <summary>
-        /// Bars up to the given time, newest first, each stamped with the end of its period. Before the
+        /// Bars up to the given time, newest first, each stamped with the end of its period; every
+        /// trade for Full (0) and Tick (18). Before the
         /// server started they come from the reference curve; after it, from the minute bars of the
         /// prices it has made.
         /// </summary>
@@ -790,7 +790,7 @@ namespace TradeServer
             }
             var now = DateTime.Now;
             var bars = new List<string>();
-            if (interval == 18)
+            if (interval == 0 || interval == 18)
             {
                 foreach (var t in s.Ticks.Where(t => t[0] <= to.Ticks).Reverse().Take(count))
                     bars.Add(Rec(new DateTime((long)t[0]), t[1], t[1], t[1], t[1], t[2]));

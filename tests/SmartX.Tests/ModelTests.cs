@@ -100,7 +100,8 @@ namespace SmartX.Tests
             Assert.Same(TimeFrame.TimeFrame5Min, TimeFrame.CreateTimeFrame(BarsInterval.Minute5));
             Assert.IsType<TimeFrameMinute>(TimeFrame.CreateTimeFrame(BarsInterval.Minute15).Calculator);
             Assert.Equal("4 Hour", TimeFrame.CreateTimeFrame(BarsInterval.Hour4).Name);
-            Assert.IsType<TimeFrameDay>(TimeFrame.CreateTimeFrame(BarsInterval.Full).Calculator);
+            Assert.IsType<TimeFrameTick>(TimeFrame.CreateTimeFrame(BarsInterval.Full).Calculator);
+            Assert.Equal("1 Day", TimeFrame.CreateTimeFrame(BarsInterval.Day).Name);
             Assert.IsType<TimeFrameQuater>(TimeFrame.CreateTimeFrame(BarsInterval.Quarter).Calculator);
             Assert.IsType<TimeFrameYear>(TimeFrame.CreateTimeFrame(BarsInterval.Year).Calculator);
         }
@@ -113,7 +114,7 @@ namespace SmartX.Tests
             foreach (BarsInterval i in new[] { BarsInterval.Minute1, BarsInterval.Hour4, BarsInterval.Day, BarsInterval.Year })
                 Assert.True(i > BarsInterval.Full && (long)i < 18, i.ToString());
             Assert.False((long)BarsInterval.Tick < 18);
-            Assert.True(BarsInterval.Minute1 > BarsInterval.TEN_SEC && BarsInterval.Week < BarsInterval.MONTH);
+            Assert.True(BarsInterval.Minute1 > BarsInterval.Full && BarsInterval.Week < BarsInterval.Month);
         }
     }
 

@@ -8,17 +8,14 @@ namespace PelteTra
 	public struct Bar
 	{
 		/// <summary>
-		/// The standard intervals lie strictly between Full and 18 (Minute1 to Year), and strictly
-		/// between TEN_SEC and MONTH for the chart levels. Tick and TouchOther lie outside them.
-		/// Any other positive value is a range interval (price range * 100000) and a negative
-		/// value a volume interval (-volume).
+		/// One name a value. The standard intervals lie strictly between Full (every trade of the
+		/// history) and 18 (Minute1 to Year); Tick lies outside them. Any other positive value is
+		/// a range interval (price range * 100000) and a negative value a volume interval (-volume).
 		/// </summary>
 		public enum BarsInterval : long
 		{
 			Full = 0,
-			TEN_SEC = 0,
 			Minute1 = 1,
-			Minute = 1,
 			Minute2 = 2,
 			Minute3 = 3,
 			Minute4 = 4,
@@ -28,17 +25,14 @@ namespace PelteTra
 			Minute15 = 8,
 			Minute30 = 9,
 			Hour1 = 10,
-			Hour = 10,
 			Hour2 = 11,
 			Hour4 = 12,
 			Day = 13,
 			Week = 14,
 			Month = 15,
-			MONTH = 15,
 			Quarter = 16,
 			Year = 17,
 			Tick = 18,
-			TouchOther = 19,
 		}
 		public double open { get; set; }
 		public double high { get; set; }

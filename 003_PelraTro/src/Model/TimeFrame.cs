@@ -30,6 +30,10 @@ namespace PelraTro.Model
                     {
                         return "Tick";
                     }
+                case BarsInterval.Full:
+                    {
+                        return "All ticks";
+                    }
                 case BarsInterval.Minute1:
                     {
                         return "1 Min";
@@ -115,8 +119,9 @@ namespace PelraTro.Model
             switch (interval)
             {
                 case BarsInterval.Tick:
-                case BarsInterval.TouchOther:
                     return TimeFrameTick;
+                case BarsInterval.Full:
+                    return new TimeFrame(GetTimeFrameName(interval), "T", 0) { Calculator = new TimeFrameTick() };
                 case BarsInterval.Minute1:
                     return TimeFrame1Min;
                 case BarsInterval.Minute5:
@@ -141,7 +146,6 @@ namespace PelraTro.Model
                     return Hours(interval, 2);
                 case BarsInterval.Hour4:
                     return Hours(interval, 4);
-                case BarsInterval.Full:
                 case BarsInterval.Day:
                     return new TimeFrame(GetTimeFrameName(BarsInterval.Day), "1D", 86400) { Calculator = new TimeFrameDay() };
                 case BarsInterval.Week:

@@ -258,7 +258,7 @@ namespace SmartX.Forms
 
         /// <summary>
         /// Adds one item per BarsInterval value in declaration order, with a separator after
-        /// TouchOther. Only these items carry the interval in Tag. The range and volume items have
+        /// Year, before Tick. Only these items carry the interval in Tag. The range and volume items have
         /// no Tag and use their own handlers.
         /// </summary>
         private void LoadTimeFrames()
@@ -277,7 +277,7 @@ namespace SmartX.Forms
                 item.Click += OnCmdTimeFrameClick;
                 cmdTimeFrame.DropDownItems.Add(item);
 
-                if (interval == PelteTra.Bar.BarsInterval.TouchOther)
+                if (interval == PelteTra.Bar.BarsInterval.Year)
                     cmdTimeFrame.DropDownItems.Add(new ToolStripSeparator());
 
             }

@@ -2344,10 +2344,10 @@ namespace SmartX.Controls.BranoRel
         {
             return new ToolStripItem[]
                        {
-                           CreateTimeFrameButton("cmdTimeFrame1Min", L.T("1m"), Bar.BarsInterval.Minute),
+                           CreateTimeFrameButton("cmdTimeFrame1Min", L.T("1m"), Bar.BarsInterval.Minute1),
                            CreateTimeFrameButton("cmdTimeFrame5Min", L.T("5m"), Bar.BarsInterval.Minute5),
                            CreateTimeFrameButton("cmdTimeFrame15Min", L.T("15m"), Bar.BarsInterval.Minute15),
-                           CreateTimeFrameButton("cmdTimeFrame1Hour", L.T("1H"), Bar.BarsInterval.Hour),
+                           CreateTimeFrameButton("cmdTimeFrame1Hour", L.T("1H"), Bar.BarsInterval.Hour1),
                            CreateTimeFrameButton("cmdTimeFrame1Day", L.T("1D"), Bar.BarsInterval.Day),
                            CreateTimeFrameButton("cmdTimeFrame1Week", L.T("1W"), Bar.BarsInterval.Week),
                            new ToolStripSeparator()

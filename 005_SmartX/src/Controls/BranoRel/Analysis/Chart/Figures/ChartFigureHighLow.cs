@@ -392,12 +392,12 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
 		}
 
 		/// <summary>
-		/// This relies on the order of Bar.BarsInterval: only intervals strictly between TEN_SEC
-		/// and MONTH get levels.
+		/// This relies on the order of Bar.BarsInterval: only intervals strictly between Full
+		/// and Month get levels.
 		/// </summary>
 		private static bool IsStandard(Bar.BarsInterval interval)
 		{
-		    return (interval > Bar.BarsInterval.TEN_SEC && interval < Bar.BarsInterval.MONTH);
+		    return (interval > Bar.BarsInterval.Full && interval < Bar.BarsInterval.Month);
 		}
 
 		protected internal override void OnCalculateScale()

@@ -111,6 +111,7 @@ namespace TradeServer
         readonly List<string[]> closed = new List<string[]>();
         readonly List<Session> sessions = new List<Session>();
         readonly List<Msg> news = new List<Msg>();
+        readonly Dictionary<string, TimeSpan[]> hours = new Dictionary<string, TimeSpan[]>();
         readonly Random random = new Random();
         readonly int tickMs;
         readonly DateTime startTime = DateTime.Now;
@@ -137,6 +138,9 @@ namespace TradeServer
                         break;
                     case "exchange":
                         exchanges.Add(new[] { f[1], f[2], f[3] });
+                        break;
+                    case "session":
+                        hours[f[1]] = new[] { TimeSpan.Parse(f[2], CultureInfo.InvariantCulture), TimeSpan.Parse(f[3], CultureInfo.InvariantCulture) };
                         break;
                     case "security":
                         var s = new Sec
@@ -802,16 +806,26 @@ namespace TradeServer
             for (var i = 0; i < count && start.Year > 1990; i++, start = Align(start.AddTicks(-1), interval))
             {
                 var end = Next(start, interval);
+                // Intraday bars of past days lie within the exchange's session, made of its hours only;
+                // today's prices run at any hour.
+                var begin = start;
+                var stop = end;
+                if (interval < 13 && start < DateTime.Today && hours.TryGetValue(s.Exchange, out var h))
+                {
+                    begin = start < start.Date + h[0] ? start.Date + h[0] : start;
+                    stop = end > start.Date + h[1] ? start.Date + h[1] : end;
+                    if (begin >= stop) { i--; continue; }
+                }
                 var prices = new List<double>();
                 double volume = 0;
-                if (start < startTime)
+                if (begin < startTime)
                 {
-                    var last = end < startTime ? end : startTime;
+                    var last = stop < startTime ? stop : startTime;
                     for (var k = 0; k <= 12; k++)
-                        prices.Add(Round(s, Reference(s, start + TimeSpan.FromTicks((last - start).Ticks * k / 12))));
-                    volume += Math.Round((last - start).TotalMinutes * (20 + 30 * Math.Abs(Noise(s.Seed + 7, start.Ticks / 1e9))));
+                        prices.Add(Round(s, Reference(s, begin + TimeSpan.FromTicks((last - begin).Ticks * k / 12))));
+                    volume += Math.Round((last - begin).TotalMinutes * (20 + 30 * Math.Abs(Noise(s.Seed + 7, start.Ticks / 1e9))));
                 }
-                foreach (var m in s.Minutes.Where(m => m.Key >= start.Ticks && m.Key < end.Ticks).Select(m => m.Value))
+                foreach (var m in s.Minutes.Where(m => m.Key >= begin.Ticks && m.Key < stop.Ticks).Select(m => m.Value))
                 {
                     prices.Add(m[0]);
                     prices.Add(m[1]);

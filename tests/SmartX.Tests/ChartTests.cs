@@ -478,6 +478,115 @@ namespace SmartX.Tests
             });
         }
 
+        private static NCommand TimeFrameCommand(ctlChart chart, string name) =>
+            Terminal.Get<NCommand>(chart, "mnuTimeframe").Commands.Cast<NCommand>().Single(c => c.Properties.Text == name);
+
+        [Fact]
+        public void TimeFrames_EachIsListedOnce_AndOpensAChartOfBarsOfItsLength()
+        {
+            // The new chart dialog starts on one minute.
+            t.Connect();
+            t.Click("mnuChartCreate");
+            t.Until(() => Application.OpenForms.OfType<frmSelectChart>().Any(f => f.Visible), "the new chart dialog");
+            var before = t.Ui(() => Charts().ToList());
+            var listed = t.Ui(() =>
+            {
+                var dialog = Application.OpenForms.OfType<frmSelectChart>().Single();
+                dialog.cboSymbol.Text = "SBER";
+                Assert.Equal("1 Min", dialog.cboPeriodicity.Items[dialog.cboPeriodicity.SelectedIndex].Text);
+                return Enumerable.Range(0, dialog.cboPeriodicity.Items.Count).Select(i => dialog.cboPeriodicity.Items[i].Text).ToList();
+            });
+            t.Post(() => Application.OpenForms.OfType<frmSelectChart>().Single().cmdOK.PerformClick());
+            t.Until(() => Charts().Except(before).Any(), "the chart window");
+            chart = t.Ui(() => Charts().Except(before).Single());
+            t.Until(() => Terminal.Get<int>(chart, "requestState") == 0 && Manager.Bars.Count > 2, "the history bars");
+            Assert.Equal("Сбербанк 1 Min", t.Ui(() => chart.Text));
+
+            // The dialog, the chart's menu and the main tool bar list the same names, each once.
+            var names = t.Ui(() => Terminal.Get<NCommand>(chart, "mnuTimeframe").Commands.Cast<NCommand>()
+                .Where(c => c.Properties.Tag is PelteTra.Bar.BarsInterval).Select(c => c.Properties.Text).ToList());
+            Assert.Equal(listed, names);
+            Assert.Equal(names.Count, names.Distinct().Count());
+            Assert.DoesNotContain(names, string.IsNullOrEmpty);
+            Assert.Equal(names, t.Ui(() => Terminal.Get<ToolStripDropDownItem>(t.Main, "cmdTimeFrame").DropDownItems.Cast<ToolStripItem>()
+                .Where(i => i.Tag is PelteTra.Bar.BarsInterval).Select(i => i.Text).ToList()));
+
+            // Each opens bars of its length: the shortest step between bars (a month is 28 days at
+            // least, a quarter 90), or one trade a bar.
+            var days = TimeSpan.FromDays(1);
+            var lengths = new Dictionary<string, TimeSpan>
+            {
+                ["1 Min"] = TimeSpan.FromMinutes(1), ["2 Min"] = TimeSpan.FromMinutes(2), ["3 Min"] = TimeSpan.FromMinutes(3),
+                ["4 Min"] = TimeSpan.FromMinutes(4), ["5 Min"] = TimeSpan.FromMinutes(5), ["6 Min"] = TimeSpan.FromMinutes(6),
+                ["10 Min"] = TimeSpan.FromMinutes(10), ["15 Min"] = TimeSpan.FromMinutes(15), ["30 Min"] = TimeSpan.FromMinutes(30),
+                ["1 Hour"] = TimeSpan.FromHours(1), ["2 Hour"] = TimeSpan.FromHours(2), ["4 Hour"] = TimeSpan.FromHours(4),
+                ["1 Day"] = days, ["1 Week"] = TimeSpan.FromDays(7), ["1 Month"] = TimeSpan.FromDays(28),
+                ["1 Quater"] = TimeSpan.FromDays(90), ["1 Year"] = TimeSpan.FromDays(365)
+            };
+            foreach (var name in names)
+            {
+                t.Ui(() => typeof(NCommand).GetMethod("PerformClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(TimeFrameCommand(chart, name), null));
+                t.Until(() => Terminal.Get<int>(chart, "requestState") == 0 && Manager.Bars.Count > 2, name + " bars");
+                t.Ui(() =>
+                {
+                    Assert.Equal("Сбербанк " + name, chart.Text);
+                    var bars = Enumerable.Range(0, Manager.Bars.Count - 1).Select(i => Manager.Bars[i]).ToList();
+                    if (lengths.TryGetValue(name, out var length))
+                        Assert.Equal(length, bars.Zip(bars.Skip(1), (a, b) => b.TimeClose - a.TimeClose).Min());
+                    else
+                        Assert.All(bars, b => Assert.True(b.High == b.Low && b.Open == b.Close, name + ": one trade a bar"));
+                    if (name == "All ticks")
+                        Assert.Equal(ChartFigureBarType.Line, Manager.BarType);
+                });
+            }
+            Assert.Equal(lengths.Count + 2, names.Count);
+        }
+
+        [Fact]
+        public void SessionsOverlay_OnOneHourBars_DrawsTheSeparatorsOfThePastDays()
+        {
+            OpenChart(interval: "1 Hour");
+            t.Ui(() =>
+            {
+                Paint();
+                var box = Manager.ChartBoxes[0];
+                var sessions = Figures(box).OfType<ChartFigureSessions>().Single();
+                using (var bitmap = new Bitmap(box.Width, box.Height))
+                {
+                    using (var g = Graphics.FromImage(bitmap))
+                        sessions.OnPaint(g);
+                    var drawn = Enumerable.Range(0, bitmap.Width).Count(x => bitmap.GetPixel(x, bitmap.Height / 2).A != 0 || bitmap.GetPixel(x, bitmap.Height / 2 + 3).A != 0);
+                    Assert.True(drawn > 0, "no separator drawn");
+                }
+            });
+        }
+
+        [Fact]
+        public void CtrlC_ClonesTheSelectedTrendLine_AndLeavesTheBarType()
+        {
+            OpenChart();
+            var line = t.Ui(() =>
+            {
+                Key(Keys.B);
+                var figure = Draw(typeof(ChartObjectTrendLine), At(0.3f, 0.3f), At(0.6f, 0.6f));
+                Manager.SelectedFigure = figure;
+                Manager.Focus();
+                return figure;
+            });
+            // A real Ctrl+C from the keyboard, through the X server, to the focused chart.
+            var handle = t.Ui(() => Manager.Handle);
+            System.Diagnostics.Process.Start("xdotool", $"windowfocus --sync {handle} key ctrl+c").WaitForExit();
+            t.Until(() => Figures(Manager.ChartBoxes[0]).OfType<ChartObjectTrendLine>().Count() == 2, "the clone");
+            t.Ui(() =>
+            {
+                var copy = Figures(Manager.ChartBoxes[0]).OfType<ChartObjectTrendLine>().Single(l => l != line);
+                Assert.Equal(line.CoPoints[1].BarIndex, copy.CoPoints[1].BarIndex);
+                Assert.NotEqual(line.CoPoints[0].Price, copy.CoPoints[0].Price);
+                Assert.Equal(ChartFigureBarType.Bar, Manager.BarType);
+            });
+        }
+
         private List<object> ServerAlerts()
         {
             lock (Terminal.Get<object>(t.Server, "sync"))

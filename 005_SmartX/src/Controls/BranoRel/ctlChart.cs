@@ -1390,6 +1390,9 @@ namespace SmartX.Controls.BranoRel
                 {
                     chartManager.SetBarType(ChartFigureBarType.CandleStick);
                 }
+                // Full (every trade) is drawn as a line.
+                else if (Interval == Bar.BarsInterval.Full)
+                    chartManager.SetBarType(ChartFigureBarType.Line);
 
                 chartManager.SetPositionToEnd();
                 chartManager.Symbol.FireBarsLoaded();

@@ -100,7 +100,8 @@ namespace SmartX.Tests
             Assert.Same(TimeFrame.TimeFrame5Min, TimeFrame.CreateTimeFrame(BarsInterval.Minute5));
             Assert.IsType<TimeFrameMinute>(TimeFrame.CreateTimeFrame(BarsInterval.Minute15).Calculator);
             Assert.Equal("4 Hour", TimeFrame.CreateTimeFrame(BarsInterval.Hour4).Name);
-            Assert.IsType<TimeFrameDay>(TimeFrame.CreateTimeFrame(BarsInterval.Full).Calculator);
+            Assert.IsType<TimeFrameTick>(TimeFrame.CreateTimeFrame(BarsInterval.Full).Calculator);
+            Assert.Equal("1 Day", TimeFrame.CreateTimeFrame(BarsInterval.Day).Name);
             Assert.IsType<TimeFrameQuater>(TimeFrame.CreateTimeFrame(BarsInterval.Quarter).Calculator);
             Assert.IsType<TimeFrameYear>(TimeFrame.CreateTimeFrame(BarsInterval.Year).Calculator);
         }

@@ -1007,16 +1007,18 @@ namespace SmartX.Controls.BranoRel
                 foreach (var function in indicator.Indicator.Functions)
                     header.Add(indicator.Indicator.ShortName + " " + function.ShortName);
             var rows = new List<object[]>();
+            // Prices and values are written with the decimals the chart shows them with.
+            int digits = chartManager.ChartBoxes[0].DecimalDigits;
             for (int i = first; i <= indexFrom; i++)
             {
                 Model.Bar bar = bars[i];
                 DateTime time = chartManager.GetBarDisplayTime(bar.TimeClose);
-                var row = new List<object> { time.ToShortDateString(), time.ToLongTimeString(), (double) bar.Open, (double) bar.High, (double) bar.Low, (double) bar.Close, (double) bar.Volume };
+                var row = new List<object> { time.ToShortDateString(), time.ToLongTimeString(), Math.Round(bar.Open, digits), Math.Round(bar.High, digits), Math.Round(bar.Low, digits), Math.Round(bar.Close, digits), (double) bar.Volume };
                 foreach (var indicator in indicators)
                     for (int f = 0; f < indicator.Indicator.Functions.Count; f++)
                     {
                         float value = indicator.GetVisibleValue(f, i - chartManager.Position);
-                        row.Add(float.IsNaN(value) ? null : (object) (double) value);
+                        row.Add(float.IsNaN(value) ? null : (object) Math.Round(value, indicator.ChartBox.DecimalDigits));
                     }
                 if (form.ClearZeroValues)
                     for (int c = 2; c < row.Count; c++)
@@ -1388,6 +1390,9 @@ namespace SmartX.Controls.BranoRel
                 {
                     chartManager.SetBarType(ChartFigureBarType.CandleStick);
                 }
+                // Full (every trade) is drawn as a line.
+                else if (Interval == Bar.BarsInterval.Full)
+                    chartManager.SetBarType(ChartFigureBarType.Line);
 
                 chartManager.SetPositionToEnd();
                 chartManager.Symbol.FireBarsLoaded();
@@ -2342,10 +2347,10 @@ namespace SmartX.Controls.BranoRel
         {
             return new ToolStripItem[]
                        {
-                           CreateTimeFrameButton("cmdTimeFrame1Min", L.T("1m"), Bar.BarsInterval.Minute),
+                           CreateTimeFrameButton("cmdTimeFrame1Min", L.T("1m"), Bar.BarsInterval.Minute1),
                            CreateTimeFrameButton("cmdTimeFrame5Min", L.T("5m"), Bar.BarsInterval.Minute5),
                            CreateTimeFrameButton("cmdTimeFrame15Min", L.T("15m"), Bar.BarsInterval.Minute15),
-                           CreateTimeFrameButton("cmdTimeFrame1Hour", L.T("1H"), Bar.BarsInterval.Hour),
+                           CreateTimeFrameButton("cmdTimeFrame1Hour", L.T("1H"), Bar.BarsInterval.Hour1),
                            CreateTimeFrameButton("cmdTimeFrame1Day", L.T("1D"), Bar.BarsInterval.Day),
                            CreateTimeFrameButton("cmdTimeFrame1Week", L.T("1W"), Bar.BarsInterval.Week),
                            new ToolStripSeparator()
@@ -2427,9 +2432,9 @@ namespace SmartX.Controls.BranoRel
             }
 
             /// <summary>
-            /// Runs when the data arrives. The connection hands the bars on in time order, oldest
-            /// first, as InsertBars takes them; then the optional callback runs, and the chunk is
-            /// disposed afterwards, so neither handler may keep request.Bars.
+            /// Runs when the data arrives. The bars are reversed before they are handed on, then
+            /// the optional callback runs, and the chunk is disposed afterwards, so neither handler
+            /// may keep request.Bars.
             /// </summary>
             public void SetBars(ConcurrentArraySegment<Bar>.ArrayChunkWrapper barsLoaded)
             {
@@ -2440,6 +2445,7 @@ namespace SmartX.Controls.BranoRel
 
                 owner.CancelBusyWait();
                 Bars = barsLoaded;
+                Bars.Reverse();
                 if (first)
                     owner.SetBarsFirstAsync(this);
                 else

@@ -278,6 +278,10 @@ namespace Nevron.UI.WinForm.Controls
         public NNumericUpDown()
         {
             palette = PaletteHelper.Init(this, true);
+            // Mono's box passes its KeyDown and KeyPress on to the control, but not its KeyUp.
+            foreach (Control box in Controls)
+                if (box is TextBox)
+                    box.KeyUp += (s, e) => OnKeyUp(e);
         }
 
         /// <summary>Raised whenever the text in the box changes, typed or set.</summary>
@@ -302,6 +306,13 @@ namespace Nevron.UI.WinForm.Controls
         {
             base.UpdateEditText();
             ChangingText = false;
+        }
+
+        /// <summary>Mono raises ValueChanged before it writes the new number into the box: the text is written first.</summary>
+        protected override void OnValueChanged(EventArgs e)
+        {
+            UpdateEditText();
+            base.OnValueChanged(e);
         }
     }
 

@@ -518,7 +518,8 @@ namespace SmartX.Forms
                     && keyData != (Keys.Control | Keys.ControlKey) || keyData == Keys.Oemcomma
                     || (msg.LParam.ToInt64() & 3407872) == 3407872)
             {
-                SendKeys.Send(".");
+                // SendKeys reaches no cell under Mono: the dot goes into the cell's editor itself.
+                (FromHandle(msg.HWnd) as TextBox)?.Paste(".");
                 return true;
             }
             return base.ProcessCmdKey(ref msg, keyData);

@@ -13,6 +13,21 @@ namespace SmartX.Properties
             get { return defaultInstance; }
         }
 
+        /// <summary>
+        /// Mono saves a setting still at its default as an empty value, which reads back as
+        /// Color.Empty or an empty text: such settings are given their value before a save.
+        /// </summary>
+        protected override void OnSettingsSaving(object sender, global::System.ComponentModel.CancelEventArgs e)
+        {
+            foreach (global::System.Configuration.SettingsProperty property in Properties)
+            {
+                object current = this[property.Name];
+                if (PropertyValues[property.Name].UsingDefaultValue)
+                    PropertyValues[property.Name].PropertyValue = current;
+            }
+            base.OnSettingsSaving(sender, e);
+        }
+
         [global::System.Configuration.UserScopedSetting]
         [global::System.Configuration.DefaultSettingValue("Blue")]
         public global::System.Drawing.Color ActiveOrderColor

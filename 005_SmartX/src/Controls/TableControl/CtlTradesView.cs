@@ -857,8 +857,8 @@ namespace SmartX.Controls.TableControl
 
 			public Color GetDynamicBackColor()
 			{
-				// The dark (Black) scheme colors the text. Other schemes color the background instead.
-				if (ColorThemeManager.CurrentColorScheme == ColorScheme.Black)
+				// The bright scheme colors the text. Other schemes color the background instead.
+				if (ColorThemeManager.CurrentColorScheme == ColorScheme.Bright)
 				{
 					return ColorThemeManager.BackColor;
 				}
@@ -872,7 +872,7 @@ namespace SmartX.Controls.TableControl
 
 			public Color GetDynamicForeColor()
 			{
-				if (ColorThemeManager.CurrentColorScheme != ColorScheme.Black)
+				if (ColorThemeManager.CurrentColorScheme != ColorScheme.Bright)
 				{
 					return ColorThemeManager.ForeColor;
 				}

@@ -427,9 +427,9 @@ namespace SmartX.Controls.TableControl
 
         protected override void UpdateCellValue(SymbolWrapper<Alert> item, string column, ref CellItem value)
         {
-            // In the dark (Black) scheme the status color goes to the text, and in other schemes to
+            // In the GoldenRatio scheme the status color goes to the text, and in other schemes to
             // the cell background.
-            if (ColorThemeManager.CurrentColorScheme == ColorScheme.Black)
+            if (ColorThemeManager.CurrentColorScheme == ColorScheme.GoldenRatio)
             {
                 value.BackColor = ColorThemeManager.BackColor;
                 value.ForeColor = GetCellColor(item.Item);

@@ -1808,7 +1808,7 @@ namespace SmartX.Controls.TableControl
 		protected override void UpdateCellValue(BidAskToDisplay bidask, string column, ref X.CellItem value)
 		{
 			//back color
-			if (ColorThemeManager.CurrentColorScheme == ColorScheme.Black)  // темная тема
+			if (ColorThemeManager.CurrentColorScheme == ColorScheme.BlackSte)  // темная тема = 5
 			{
 				value.BackColor = bidask.isAuctionPrice ? ColorThemeManager.AuctionColor : ColorThemeManager.BackColor;
 				value.ForeColor = GetColor(bidask);

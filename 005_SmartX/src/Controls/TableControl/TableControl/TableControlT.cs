@@ -145,7 +145,7 @@ namespace SmartX.Controls.TableControl {
 		protected virtual bool Filterable => false;
 		protected virtual bool Columnable => false;
 		protected virtual bool DragDropable => false;
-		protected virtual bool Colorable => false;
+		protected virtual bool Colorable => true;
 		protected virtual bool Editable => false;
 		protected virtual bool FullRowSelect => true;
 		protected virtual bool Exportable => false;
@@ -762,6 +762,8 @@ namespace SmartX.Controls.TableControl {
 			Controls.Add(toolBar);
 			// The grid fills what the tool bars leave, so it must be laid out last.
 			grid.BringToFront();
+			// A table that suspends its layout to build its tool bar is laid out again with it.
+			ResumeLayout();
 		}
 
 		protected void HideToolBar(bool hide) {

@@ -131,9 +131,9 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 
         protected override void UpdateCellValue(TradedSymbolWrapper<ClosePos> closepos, string column, ref CellItem value)
         {
-            // In the dark (Black) scheme the P/L colour goes on the text over the theme background.
+            // In the Metro scheme the P/L colour goes on the text over the theme background.
             // Otherwise it fills the cell behind the theme text colour.
-            if (ColorThemeManager.CurrentColorScheme == ColorScheme.Black)
+            if (ColorThemeManager.CurrentColorScheme == ColorScheme.Metro)
             {
                 value.BackColor = ColorThemeManager.BackColor;
                 value.ForeColor = GetCellColor(closepos.Item);

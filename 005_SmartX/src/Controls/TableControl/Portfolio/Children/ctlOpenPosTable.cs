@@ -391,9 +391,9 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         protected override void UpdateCellValue(TradedSymbolWrapper<OpenPos> openpos, string column, ref CellItem value)
         {
             string exchange = Program.DataManager.GetPortfolio(openpos.Item.portfolio).ExchangeName;
-            // In the dark (Black) scheme the P/L colour goes on the text and the theme colour on the
+            // In the Chocolate scheme the P/L colour goes on the text and the theme colour on the
             // background. In other schemes the two are swapped.
-            if (Common.ColorThemeManager.CurrentColorScheme == ColorScheme.Black) { 
+            if (Common.ColorThemeManager.CurrentColorScheme == ColorScheme.Chocolate) { 
                 value.BackColor = Common.ColorThemeManager.BackColor;
                 value.ForeColor = GetCellColor(openpos); 
             }

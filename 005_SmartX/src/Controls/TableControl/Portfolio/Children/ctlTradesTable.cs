@@ -183,7 +183,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         protected override void UpdateCellValue(TradedSymbolWrapper<MyTrade> trade, string column, ref CellItem value)
         {
             // в темной теме красим строку цветом фона
-            if (ColorThemeManager.CurrentColorScheme == ColorScheme.Black)
+            if (ColorThemeManager.CurrentColorScheme == ColorScheme.DarkBlue2010)
             {
                 value.BackColor = ColorThemeManager.BackColor;
                 value.ForeColor = GetCellColor(trade.Item);

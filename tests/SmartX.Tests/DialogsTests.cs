@@ -123,6 +123,13 @@ namespace SmartX.Tests
             return t.Ui(() => Application.OpenForms.OfType<T>().First(f => f.Visible));
         }
 
+        /// <summary>The X server's mouse and keyboard, as the user drives them.</summary>
+        private static void Xdotool(string args)
+        {
+            using (var x = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", args) { UseShellExecute = false }))
+                x.WaitForExit();
+        }
+
         [Fact]
         public void About_ShowsTheVersionLine()
         {
@@ -140,16 +147,16 @@ namespace SmartX.Tests
         [Fact]
         public void IntValue_UnchangedIsCancel_OutOfRangeShowsTheRange_InsideIsOk()
         {
-            // The user types a value and presses OK: the box is validated as the focus leaves it.
-            void Enter(frmIntValue dialog, string text) => t.Post(() =>
+            // The user types a value over the selected one and clicks OK: the box is validated as the focus leaves it.
+            // The keyboard follows the pointer here, so the pointer rests on the dialog before the keys and the click.
+            void Enter(frmIntValue dialog, string text)
             {
-                var box = Terminal.Get<NumericUpDown>(dialog, "npd_value");
-                box.Text = text;
-                typeof(frmIntValue).GetMethod("npd_value_KeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { box, new KeyEventArgs(Keys.D0) });
-                dialog.ValidateChildren();
-                if (dialog.Visible && dialog.DialogResult == DialogResult.None)
-                    Terminal.Get<NButton>(dialog, "btnOK").PerformClick();
-            });
+                System.Drawing.Point At(string name) => t.Ui(() => Terminal.Find<Control>(dialog, name).PointToScreen(new System.Drawing.Point(8, 8)));
+                Xdotool($"mousemove --sync {At("npd_value").X} {At("npd_value").Y} sleep 0.3 type --delay 50 {text}");
+                t.Until(() => t.Ui(() => Terminal.Find<Control>(dialog, "npd_value").Text) == text, "the typed text");
+                Xdotool($"mousemove --sync {At("btnOK").X} {At("btnOK").Y}");
+                Xdotool("sleep 0.3 click 1");
+            }
 
             frmIntValue Show(decimal value)
             {

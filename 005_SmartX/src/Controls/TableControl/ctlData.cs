@@ -297,8 +297,8 @@ namespace SmartX.Controls.TableControl
                 case "Symbol": value.Value = s.tiker; value.Font = FontStyle.Bold; break;
                 case "Name": value.Value = s.short_name; break;
                 case "Exchange": value.Value = s.exchange_name; break;
-                case "Bid": value.Value = Price(q.bid, s); value.ForeColor = ColorThemeManager.BidColor; break;
-                case "Ask": value.Value = Price(q.ask, s); value.ForeColor = ColorThemeManager.AskColor; break;
+                case "Bid": value.Value = Price(q.bid, s); value.BackColor = ColorThemeManager.BidColor; break;
+                case "Ask": value.Value = Price(q.ask, s); value.BackColor = ColorThemeManager.AskColor; break;
                 case "Last": value.Value = Price(q.last, s); break;
                 case "Change":
                 case "ChangePercent":

@@ -123,13 +123,6 @@ namespace SmartX.Tests
             return t.Ui(() => Application.OpenForms.OfType<T>().First(f => f.Visible));
         }
 
-        /// <summary>The X server's mouse and keyboard, as the user drives them.</summary>
-        private static void Xdotool(string args)
-        {
-            using (var x = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", args) { UseShellExecute = false }))
-                x.WaitForExit();
-        }
-
         [Fact]
         public void About_ShowsTheVersionLine()
         {
@@ -152,10 +145,10 @@ namespace SmartX.Tests
             void Enter(frmIntValue dialog, string text)
             {
                 System.Drawing.Point At(string name) => t.Ui(() => Terminal.Find<Control>(dialog, name).PointToScreen(new System.Drawing.Point(8, 8)));
-                Xdotool($"mousemove --sync {At("npd_value").X} {At("npd_value").Y} sleep 0.3 type --delay 50 {text}");
+                Terminal.Xdotool($"mousemove --sync {At("npd_value").X} {At("npd_value").Y} sleep 0.3 type --delay 50 {text}");
                 t.Until(() => t.Ui(() => Terminal.Find<Control>(dialog, "npd_value").Text) == text, "the typed text");
-                Xdotool($"mousemove --sync {At("btnOK").X} {At("btnOK").Y}");
-                Xdotool("sleep 0.3 click 1");
+                Terminal.Xdotool($"mousemove --sync {At("btnOK").X} {At("btnOK").Y}");
+                Terminal.Xdotool("sleep 0.3 click 1");
             }
 
             frmIntValue Show(decimal value)

@@ -99,6 +99,9 @@ namespace SmartX.Tests
                 var file = File.ReadAllText(Directory.GetFiles(Terminal.Home, "user.config", SearchOption.AllDirectories).Single());
                 Assert.Matches(new Regex("name=\"TableFont\"[^>]*>\\s*<value>12</value>"), file);
                 Assert.Matches(new Regex("name=\"MinDisplayVolume\"[^>]*>\\s*<value>7</value>"), file);
+                // Colours are read back from the file at the next start: the chosen one, and one left at its default.
+                Assert.Matches(new Regex("name=\"BidColor\"[^>]*>\\s*<value>10, 20, 30</value>"), file);
+                Assert.Matches(new Regex("name=\"HighColor\"[^>]*>\\s*<value>Green</value>"), file);
             }
             finally
             {
@@ -255,6 +258,18 @@ namespace SmartX.Tests
                 choice.DialogResult = DialogResult.OK;
             });
             t.Until(() => grid.Rows.Count == rows + 1, "the new risk row");
+            // A decimal typed into a cell is kept, with either separator key.
+            var gazp = t.Ui(() =>
+            {
+                var row = grid.Rows.Cast<DataGridViewRow>().Single(r => ((RiskSettings)r.DataBoundItem).Symbol == "GAZP");
+                grid.CurrentCell = row.Cells[grid.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "Slippage").Index];
+                grid.BeginEdit(true);
+                return (RiskSettings)row.DataBoundItem;
+            });
+            var cell = t.Ui(() => grid.PointToScreen(grid.GetCellDisplayRectangle(grid.CurrentCell.ColumnIndex, grid.CurrentCell.RowIndex, false).Location + new Size(5, 5)));
+            Terminal.Xdotool($"mousemove --sync {cell.X} {cell.Y} sleep 0.3 type --delay 50 0,5");
+            Terminal.Xdotool("sleep 0.3 key Return");
+            t.Until(() => gazp.Slippage == 0.5, "the slippage 0.5");
             Press(form, "btnOk");
             Assert.Contains(t.Ui(() => Program.DataManager.RskManager.GetRiskSettings().ToList()), r => r.Symbol == "GAZP");
             Assert.Contains("GAZP", Settings.Default.RiskManagment);

@@ -186,6 +186,16 @@ namespace SmartX.Tests
                     Assert.Contains(levels, l => l.Type == eBidAsk.Bid && l.Volume > 0);
                     Assert.Contains(levels, l => l.Type == eBidAsk.Ask && l.Volume > 0);
                     Assert.True(levels.Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) < levels.Where(l => l.Type == eBidAsk.Ask).Min(l => l.Value));
+                    // Bids and asks are drawn on their own colours.
+                    var grid = Terminal.Get<Control>(book, "grid");
+                    var bid = Tables.RowY(book, levels.FindIndex(l => l.Type == eBidAsk.Bid));
+                    var ask = Tables.RowY(book, levels.FindLastIndex(l => l.Type == eBidAsk.Ask));
+                    using (var shot = new System.Drawing.Bitmap(grid.Width, grid.Height))
+                    {
+                        grid.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, grid.Width, grid.Height));
+                        Assert.Equal(book.BidsColor.ToArgb(), shot.GetPixel(3, bid).ToArgb());
+                        Assert.Equal(book.AsksColor.ToArgb(), shot.GetPixel(3, ask).ToArgb());
+                    }
                 });
                 // The own order is drawn at its price; dropped on the row two steps lower it moves there. The
                 // moving price may fill the order, or take its rows out of the book, before they are seen: then
@@ -363,6 +373,8 @@ namespace SmartX.Tests
                 t.Until(() => info.RowCount == 3, "two accounts");
                 t.Ui(() =>
                 {
+                    // The grid fills the window (its search tool bar is hidden).
+                    Assert.Equal(info.ClientSize, Terminal.Get<Control>(info, "grid").Size);
                     var rows = Tables.Shown(info);
                     Assert.Equal(new[] { "DEMO-10001", "DEMO-10002" }, rows.Select(r => r["Portfolio"]).OrderBy(p => p));
                     Tables.MouseDown(info, rows.FindIndex(r => r["Portfolio"] == "DEMO-10002"), MouseButtons.Right);
@@ -522,6 +534,7 @@ namespace SmartX.Tests
             try
             {
                 var before = t.Ui(() => alerts.RowCount);
+                Assert.True(t.Ui(() => Terminal.Get<Control>(alerts, "grid").Top >= Terminal.Get<NToolbar>(alerts, "toolBar").Bottom), "the grid below the tool bar");
                 var onServer = Tables.ServerAlerts(t);
                 t.Post(() => Tables.Command(Terminal.Get<NToolbar>(alerts, "toolBar").Commands.Cast<NCommand>().First()));
                 var dialog = Tables.WaitForm<frmNewAlert>(t);
@@ -659,7 +672,7 @@ namespace SmartX.Tests
         }
 
         /// <summary>The grid's y of the shown row, scrolling it into view.</summary>
-        private static int RowY<T>(TableControl<T> table, int index)
+        internal static int RowY<T>(TableControl<T> table, int index)
         {
             var grid = Terminal.Get<SourceGrid2.GridVirtual>(table, "grid");
             for (int pass = 0; pass < 2; pass++)

@@ -138,6 +138,13 @@ namespace SmartX.Tests
         /// <summary>Clicks a toolbar button or menu item of the main window, by its field name.</summary>
         public void Click(string item) => Post(() => Get<ToolStripItem>(Main, item).PerformClick());
 
+        /// <summary>The X server's mouse and keyboard, as the user drives them (xdotool's commands).</summary>
+        public static void Xdotool(string args)
+        {
+            using (var x = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", args) { UseShellExecute = false }))
+                x.WaitForExit();
+        }
+
         /// <summary>Runs on the UI thread and waits for it.</summary>
         public T Ui<T>(Func<T> func)
         {

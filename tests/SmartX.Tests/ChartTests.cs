@@ -590,7 +590,7 @@ namespace SmartX.Tests
             });
             // A real Ctrl+C from the keyboard, through the X server, to the focused chart.
             var handle = t.Ui(() => Manager.Handle);
-            System.Diagnostics.Process.Start("xdotool", $"windowfocus --sync {handle} key ctrl+c").WaitForExit();
+            Terminal.Xdotool($"windowfocus --sync {handle} key ctrl+c");
             t.Until(() => Figures(Manager.ChartBoxes[0]).OfType<ChartObjectTrendLine>().Count() == 2, "the clone");
             t.Ui(() =>
             {

@@ -199,6 +199,13 @@ namespace SmartX.Controls.Docking
         {
         }
 
+        /// <summary>
+        /// The user clicked the icon on the content's tab.
+        /// </summary>
+        protected internal virtual void OnTabIconClick(EventArgs e)
+        {
+        }
+
         void IDockContent.OnActivated(EventArgs e)
         {
             OnActivated(e);

@@ -278,6 +278,7 @@ namespace SmartX.Controls.Docking
         {
             private const int StripHeight = 22;
             private const int CloseSize = 16;
+            private const int IconSize = 16;
             private readonly DockPane m_pane;
             private readonly List<KeyValuePair<Rectangle, IDockContent>> m_tabs = new List<KeyValuePair<Rectangle, IDockContent>>();
 
@@ -303,13 +304,17 @@ namespace SmartX.Controls.Docking
                 foreach (IDockContent c in m_pane.DisplayingContents)
                 {
                     string text = c.DockHandler.TabText ?? "";
-                    int w = Math.Min(200, (int)g.MeasureString(text, Font).Width + 12);
+                    Icon icon = c.DockHandler.Form.Icon;
+                    int iconWidth = icon != null ? IconSize + 3 : 0;
+                    int w = Math.Min(200 + iconWidth, (int)g.MeasureString(text, Font).Width + 12 + iconWidth);
                     var rect = new Rectangle(x, 2, w, Height - 2);
                     bool active = c == m_pane.ActiveContent;
                     using (var brush = new SolidBrush(active ? SystemColors.Window : SystemColors.Control))
                         g.FillRectangle(brush, rect);
                     g.DrawRectangle(active ? SystemPens.Highlight : SystemPens.ControlDark, rect.X, rect.Y, rect.Width - 1, rect.Height - 1);
-                    TextRenderer.DrawText(g, text, active ? new Font(Font, FontStyle.Bold) : Font, rect, SystemColors.ControlText,
+                    if (icon != null)
+                        g.DrawIcon(icon, IconRect(rect));
+                    TextRenderer.DrawText(g, text, active ? new Font(Font, FontStyle.Bold) : Font, new Rectangle(rect.X + iconWidth, rect.Y, rect.Width - iconWidth, rect.Height), SystemColors.ControlText,
                         TextFormatFlags.VerticalCenter | TextFormatFlags.HorizontalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
                     m_tabs.Add(new KeyValuePair<Rectangle, IDockContent>(rect, c));
                     x += w + 1;
@@ -321,6 +326,11 @@ namespace SmartX.Controls.Docking
                     g.DrawLine(SystemPens.ControlText, r.Left + 4, r.Top + 4, r.Right - 4, r.Bottom - 4);
                     g.DrawLine(SystemPens.ControlText, r.Right - 4, r.Top + 4, r.Left + 4, r.Bottom - 4);
                 }
+            }
+
+            private static Rectangle IconRect(Rectangle tab)
+            {
+                return new Rectangle(tab.X + 3, tab.Y + (tab.Height - IconSize) / 2, IconSize, IconSize);
             }
 
             private IDockContent HitTest(Point pt)
@@ -351,6 +361,17 @@ namespace SmartX.Controls.Docking
                 IDockContent active = m_pane.ActiveContent;
                 if (e.Button == MouseButtons.Left && active != null && active.DockHandler.CloseButton && CloseRect.Contains(e.Location))
                     active.DockHandler.Close();
+                else if (e.Button == MouseButtons.Left)
+                {
+                    // A click on a tab's icon goes to its content, and the tab shows the icon it has then.
+                    foreach (var tab in m_tabs)
+                        if (IconRect(tab.Key).Contains(e.Location) && tab.Value.DockHandler.Form is DockContent content)
+                        {
+                            content.OnTabIconClick(EventArgs.Empty);
+                            m_pane.RefreshTabs();
+                            break;
+                        }
+                }
             }
 
             protected override void OnMouseDoubleClick(MouseEventArgs e)

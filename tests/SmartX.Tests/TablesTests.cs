@@ -7,7 +7,9 @@ using Nevron.UI.WinForm.Controls;
 using PelteTra;
 using SmartX.Common;
 using SmartX.Common.Helpers;
+using SmartX.Controls.BranoRel;
 using SmartX.Controls.Docking;
+using SmartX.Controls.Parents;
 using SmartX.Controls.TableControl;
 using SmartX.Controls.TableControl.Portfolio;
 using SmartX.Controls.TableControl.TableControl.Common;
@@ -66,8 +68,7 @@ namespace SmartX.Tests
             });
 
             // The instrument tool bar lists the watched symbols and switches the active order book.
-            t.Ui(() => Program.MainForm.AddBidaskPanel("SBER"));
-            var book = t.Ui(() => Tables.Window<ctlBidAskQueue>(t).Single(b => b.trvSymbol == "SBER"));
+            var book = Tables.Open<ctlBidAskQueue>(t, "SBER", "Стакан");
             try
             {
                 t.Ui(() => book.Activate());
@@ -87,6 +88,30 @@ namespace SmartX.Tests
             {
                 t.Ui(() => book.DockHandler.Close());
                 t.Ui(() => { foreach (var s in table.GetWatchedSymbols().Except(start).ToList()) table.RemoveL1Watch(s); });
+            }
+        }
+
+        [Fact]
+        public void RowMenu_OpensTheOrderBookTheTapeAndTheChartOfTheRowsSymbol()
+        {
+            t.Connect();
+            var opened = new List<DockContent>();
+            try
+            {
+                foreach (var symbol in new[] { "GAZP", "SBER" })
+                {
+                    var book = Tables.Open<ctlBidAskQueue>(t, symbol, "Стакан");
+                    var tape = Tables.Open<CtlTradesView>(t, symbol, "Лента сделок");
+                    var chart = Tables.Open<ctlChart>(t, symbol, "График", "5 Min");
+                    opened.AddRange(new DockContent[] { book, tape, chart });
+                    t.Until(() => Tables.Items(book).Any(l => l.Volume > 0) && tape.RowCount > 1 && chart.chartManager.Bars?.Count > 0,
+                        symbol + " levels, trades and bars");
+                    Assert.Equal("5 Min", t.Ui(() => chart.chartManager.Bars.TimeFrame.Name));
+                }
+            }
+            finally
+            {
+                t.Ui(() => { foreach (var window in opened) window.DockHandler.Close(); });
             }
         }
 
@@ -174,7 +199,7 @@ namespace SmartX.Tests
         [Fact]
         public void OrderBook_ShowsLiveLevelsAndTheOwnOrder_DraggingItMovesTheOrderOnTheServer()
         {
-            var book = t.Ui(() => t.Main.AddBidaskPanel("GAZP"));
+            var book = Tables.Open<ctlBidAskQueue>(t, "GAZP", "Стакан");
             Settings.Default.ConfimOrders = false;
             long id = 0;
             try
@@ -233,7 +258,7 @@ namespace SmartX.Tests
         [Fact]
         public void OrderBook_DoubleClickOnTheOwnOrderRow_CancelsIt()
         {
-            var book = t.Ui(() => t.Main.AddBidaskPanel("GAZP"));
+            var book = Tables.Open<ctlBidAskQueue>(t, "GAZP", "Стакан");
             Settings.Default.ConfimOrders = false;
             bool trading = Settings.Default.DoMTrading, cancel = Settings.Default.AllowDblClickCancel;
             Settings.Default.DoMTrading = Settings.Default.AllowDblClickCancel = true;
@@ -284,7 +309,7 @@ namespace SmartX.Tests
         [Fact]
         public void Tape_VolumeFilter_KeepsTheTradesOfAtLeastTheEnteredVolume()
         {
-            var tape = t.Ui(() => t.Main.AddTradesPanel("SBER"));
+            var tape = Tables.Open<CtlTradesView>(t, "SBER", "Лента сделок");
             try
             {
                 t.Until(() => tape.RowCount > 20, "trades in the tape");
@@ -316,7 +341,7 @@ namespace SmartX.Tests
         [Fact]
         public void Tape_FillsWithTrades_TheDirectionFilterKeepsOnlyBuys()
         {
-            var tape = t.Ui(() => t.Main.AddTradesPanel("SBER"));
+            var tape = Tables.Open<CtlTradesView>(t, "SBER", "Лента сделок");
             try
             {
                 t.Until(() => tape.RowCount > 20, "trades in the tape");
@@ -424,14 +449,16 @@ namespace SmartX.Tests
             {
                 Select("DEMO-10002");
                 Assert.Equal("DEMO-10001", t.Ui(() => table.Portfolio));
-                Assert.Equal(1, t.Ui(() => table.SwitchState()));
+                Tables.ClickTabIcon(t, table);
+                Assert.Equal(1, t.Ui(() => table.State));
                 Select("DEMO-10002");
                 t.Ui(() =>
                 {
                     Assert.Equal("DEMO-10002", table.Portfolio);
                     Assert.Contains("DEMO-10002", table.Text);
                 });
-                Assert.Equal(0, t.Ui(() => table.SwitchState()));
+                Tables.ClickTabIcon(t, table);
+                Assert.Equal(0, t.Ui(() => table.State));
                 Select("DEMO-10001");
                 Assert.Equal("DEMO-10002", t.Ui(() => table.Portfolio));
             }
@@ -622,6 +649,40 @@ namespace SmartX.Tests
         /// <summary>The open dock windows of the type, on every desktop.</summary>
         public static List<T> Window<T>(Terminal t) where T : class =>
             Enumerable.Range(0, t.Main.DockTabControl.TabPages.Count).SelectMany(i => ((DockPanel)((Control)t.Main.DockTabControl.TabPages[i]).Controls[0]).Contents).OfType<T>().ToList();
+
+        /// <summary>
+        /// Opens a window of the symbol from the quotes table as a user does: a right click on its row (the
+        /// symbol is watched for the while if it is not) and the menu item (and submenu item) of the texts.
+        /// </summary>
+        public static T Open<T>(Terminal t, string symbol, params string[] menu) where T : DockContent, ISymbolNotifyableControl
+        {
+            var quotes = t.Ui(() => Terminal.Get<ctlData>(t.Main, "ctlData"));
+            var before = t.Ui(() => Window<T>(t));
+            t.Ui(() =>
+            {
+                bool watched = quotes.GetWatchedSymbols().Contains(symbol);
+                quotes.AddL1Watch(symbol);
+                MouseDown(quotes, Items(quotes).FindIndex(i => i.Security.code == symbol), MouseButtons.Right);
+                var items = Terminal.Get<System.Collections.IEnumerable>(quotes, "userCommands").Cast<NCommand>();
+                NCommand item = null;
+                foreach (var text in menu)
+                    items = (item = items.Single(c => c.Properties.Text == text)).Commands.Cast<NCommand>();
+                Command(item);
+                if (!watched)
+                    quotes.RemoveL1Watch(symbol);
+            });
+            t.Until(() => Window<T>(t).Except(before).Any(w => w.Symbol == symbol), typeof(T).Name + " of " + symbol);
+            return t.Ui(() => Window<T>(t).Except(before).Single(w => w.Symbol == symbol));
+        }
+
+        /// <summary>A click on the icon of the window's tab.</summary>
+        public static void ClickTabIcon(Terminal t, DockContent window) => t.Ui(() =>
+        {
+            var strip = window.Pane.Controls.Cast<Control>().Single(c => c.GetType().Name == "PaneStrip");
+            strip.Refresh();
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(strip, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, strip.Height / 2, 0) });
+        });
 
         /// <summary>The texts of the shown rows, by column name.</summary>
         public static List<Dictionary<string, string>> Shown<T>(TableControl<T> table)

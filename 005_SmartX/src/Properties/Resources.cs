@@ -61,6 +61,28 @@ namespace SmartX.Properties
             return new Icon(new MemoryStream(blankIcon));
         }
 
+        /// <summary>
+        /// A 16x16 icon holding a dot of the colour: the icons of a window's follow state, grey
+        /// while it keeps its own symbol or account, green while it follows the selection.
+        /// </summary>
+        private static Icon DotIcon(Color color)
+        {
+            var data = (byte[])blankIcon.Clone();
+            for (int y = 0; y < ImageSize; y++)
+                for (int x = 0; x < ImageSize; x++)
+                {
+                    double dx = x - 7.5, dy = y - 7.5;
+                    if (dx * dx + dy * dy > 25)
+                        continue;
+                    int i = 62 + (y * ImageSize + x) * 4;
+                    data[i] = color.B;
+                    data[i + 1] = color.G;
+                    data[i + 2] = color.R;
+                    data[i + 3] = 255;
+                }
+            return new Icon(new MemoryStream(data));
+        }
+
         private static Bitmap Blank()
         {
             return new Bitmap(ImageSize, ImageSize);
@@ -211,22 +233,22 @@ namespace SmartX.Properties
 
         internal static Icon chart_my
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.Gray); }
         }
 
         internal static Icon chart_my_green
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.LimeGreen); }
         }
 
         internal static Icon close_position_my
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.Gray); }
         }
 
         internal static Icon close_position_my_green
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.LimeGreen); }
         }
 
         internal static Icon information
@@ -241,22 +263,22 @@ namespace SmartX.Properties
 
         internal static Icon open_position_my
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.Gray); }
         }
 
         internal static Icon open_position_my_green
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.LimeGreen); }
         }
 
         internal static Icon sdelki_clienta
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.Gray); }
         }
 
         internal static Icon sdelki_clienta_green
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.LimeGreen); }
         }
 
         internal static Icon sostoynie_scheta_my
@@ -266,32 +288,32 @@ namespace SmartX.Properties
 
         internal static Icon stakan_my
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.Gray); }
         }
 
         internal static Icon stakan_my_green
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.LimeGreen); }
         }
 
         internal static Icon ticks_my
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.Gray); }
         }
 
         internal static Icon ticks_my_green
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.LimeGreen); }
         }
 
         internal static Icon zayvki
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.Gray); }
         }
 
         internal static Icon zayvki_green
         {
-            get { return BlankIcon(); }
+            get { return DotIcon(Color.LimeGreen); }
         }
 
         #endregion

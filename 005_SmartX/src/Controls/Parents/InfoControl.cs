@@ -148,6 +148,16 @@ namespace SmartX.Controls.Parents
                 OnCultureChanged();
         }
 
+        /// <summary>
+        /// A click on the tab's icon switches a window that can follow the selected symbol or
+        /// account between following it and keeping its own; its icon shows which.
+        /// </summary>
+        protected internal override void OnTabIconClick(EventArgs e)
+        {
+            base.OnTabIconClick(e);
+            (this as INotifyableControl)?.SwitchState();
+        }
+
         public override void SaveTemplate(XmlNodeManager nodemanager)
         {
             OnSaveTemplate(nodemanager);

@@ -69,10 +69,30 @@ namespace SmartX.Controls.TableControl
             sortCommand.Click += (s, e) => ShowSortDialog();
             clearCommand = new NCommand { Properties = { Text = L.T("Удалить все инструменты") } };
             clearCommand.Click += (s, e) => ClearAllWaches();
+            // The windows of the selected symbol: its order book, its tape and its chart in the
+            // time frame chosen from the submenu.
+            NCommand bidaskCommand = CreateMenuItemCommand("Стакан", "", null, 0);
+            bidaskCommand.Properties.BeginGroup = true;
+            bidaskCommand.Click += (s, e) => OpenForSelected(Program.AddBidaskPanel);
+            NCommand tradesCommand = CreateMenuItemCommand("Лента сделок", "", null, 0);
+            tradesCommand.Click += (s, e) => OpenForSelected(Program.AddTradesPanel);
+            NCommand chartCommand = CreateMenuItemCommand("График", "", null, 0);
+            foreach (Bar.BarsInterval interval in Enum.GetValues(typeof(Bar.BarsInterval)).Cast<Bar.BarsInterval>().Distinct())
+            {
+                string name = PelraTro.Model.TimeFrame.GetTimeFrameName(interval);
+                if (string.IsNullOrEmpty(name))
+                    continue;
+                NCommand timeFrame = new NCommand { Properties = { Text = name, Tag = interval } };
+                timeFrame.Click += (s, e) => OpenForSelected(symbol => Program.AddChart(symbol, interval));
+                chartCommand.Commands.Add(timeFrame);
+            }
 
             AddUserCommand(addCommand);
             AddUserCommand(removeCommand);
             AddUserCommand(sortCommand);
+            AddUserCommand(bidaskCommand);
+            AddUserCommand(tradesCommand);
+            AddUserCommand(chartCommand);
             AddSysCommand(addCommand);
             AddSysCommand(sortCommand);
             AddSysCommand(clearCommand);
@@ -172,6 +192,13 @@ namespace SmartX.Controls.TableControl
             SymbolWrapper<Quote> selected = GetCurrentSelected();
             if (selected != null)
                 RemoveL1Watch(selected.Security.code);
+        }
+
+        private void OpenForSelected(Action<string> open)
+        {
+            SymbolWrapper<Quote> selected = GetCurrentSelected();
+            if (selected != null)
+                open(selected.Security.code);
         }
 
         private void ShowSortDialog()

@@ -532,7 +532,7 @@ namespace TradeServer
             var tradeNo = nextTrade++;
             var now = DateTime.Now;
             var signed = o.Buy ? qty : -qty;
-            trades.Add(new[] { o.Pf, Rec(tradeNo, o.Id, o.Exch, o.Sec, o.Buy ? 1 : 2, price, qty * s.Lot, now) });
+            trades.Add(new[] { o.Pf, Rec(tradeNo, o.Id, o.Exch, o.Sec, o.Buy ? 1 : 2, price, qty, now) });
             a.Cash -= signed * price * s.Mult;
             var commission = Math.Round(qty * price * s.Mult * 0.0001, 2);
             a.Cash -= commission;
@@ -561,8 +561,8 @@ namespace TradeServer
                 }
             }
             p.Qty += signed;
-            s.Volume += qty;
-            s.Ticks.Add(new[] { now.Ticks, price, qty });
+            s.Volume += qty * s.Lot;
+            s.Ticks.Add(new[] { now.Ticks, price, qty * s.Lot });
             foreach (var session in Subscribed("P|" + o.Pf + "|"))
             {
                 Send(session, "MT", o.Pf, new Raw(trades[trades.Count - 1][1]));
@@ -583,8 +583,9 @@ namespace TradeServer
             foreach (var s in Subscribed("P|" + o.Pf + "|")) Send(s, "O", o.Pf, new Raw(OrderRec(o)));
         }
 
-        // Orders are placed in lots; orders (amount and unfilled rest), own trades and positions are reported in papers (lots times the lot size).
-        string OrderRec(Order o) => Rec(o.Id, o.Exch, o.Sec, o.Action, o.Type, o.State, o.Price, o.Stop, o.Amount * secs[o.Sec].Lot, (o.Amount - o.Executed) * secs[o.Sec].Lot,
+        // Orders (amount and unfilled rest) and own trades are reported in lots, as they are placed; positions and
+        // closed positions in papers (lots times the lot size).
+        string OrderRec(Order o) => Rec(o.Id, o.Exch, o.Sec, o.Action, o.Type, o.State, o.Price, o.Stop, o.Amount, o.Amount - o.Executed,
             o.Validity, o.Cond, o.CondSec, o.CondVal, o.Time, o.Mark, o.Behavior, o.Version, o.CancelDescr);
 
         static string PosRec(Pos p, Sec s) => Rec(p.Exch, p.Sec, p.Qty >= 0 ? 1 : 2, Math.Abs(p.Qty) * s.Lot, p.Avg, s.Last,
@@ -601,7 +602,9 @@ namespace TradeServer
                 margin += Math.Abs(p.Qty * s.Last * s.Mult) * MarginRate;
             }
             var total = a.Cash + value;
-            return Rec(a.Portfolio, a.Cash, value, profit, total, margin, total - margin, total > 0 ? Math.Abs(value) / total : 0,
+            // The positions' field carries their initial margin; a futures account's money is its free funds.
+            var futures = a.Exchange == "RTS_FUT";
+            return Rec(a.Portfolio, futures ? total - margin : a.Cash, margin, profit, total, margin, total - margin, total > 0 ? Math.Abs(value) / total : 0,
                 a.Commission, DateTime.Today);
         }
 
@@ -655,7 +658,8 @@ namespace TradeServer
                 s.Last = Math.Max(s.Step, Round(s, Reference(s, now) + s.Dev));
                 s.Bid = Round(s, s.Last - s.Step);
                 s.Ask = Round(s, s.Last + s.Step);
-                var volume = 1 + random.Next(50);
+                // The tape's volumes are papers of whole lots; the DOM's below are lots.
+                var volume = (1 + random.Next(50)) * s.Lot;
                 s.Volume += volume;
                 s.High = Math.Max(s.High, s.Last);
                 s.Low = Math.Min(s.Low, s.Last);

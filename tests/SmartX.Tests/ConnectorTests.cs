@@ -290,7 +290,7 @@ namespace SmartX.Tests
                 // Quotes are merged into the resting order (the price trailing stops follow).
                 s.Until(() => r.Orders[id].lastPrice > 0, "the merged last price");
                 s.Until(() => r.Orders[id].state == OrderState.Filled, "the fill", 60);
-                Assert.Contains(r.Trades, t => t.orderno == id && t.price <= price && t.amount == 20);
+                Assert.Contains(r.Trades, t => t.orderno == id && t.price <= price && t.amount == 2);
             }
         }
 

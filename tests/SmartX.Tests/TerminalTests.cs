@@ -38,7 +38,7 @@ namespace SmartX.Tests
             t.OpenLoginDialog();
             var before = t.LogLines().Count;
             t.Login();
-            t.WaitLog("Соединение установлено. Загружено 7 инструментов", before);
+            t.WaitLog("Соединение установлено. Загружено 8 инструментов", before);
             t.Until(() => t.LoginDialog == null, "the login dialog to close");
             t.Ui(() =>
             {

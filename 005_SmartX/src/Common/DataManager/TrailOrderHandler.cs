@@ -259,8 +259,7 @@ namespace SmartX.Common.DataManager
                                     Portfolio = portfolio,
                                     Symbol = symbol,
                                     Action = action,
-                                    // The order comes back with its amount in papers, as the order tables read it.
-                                    Amount = (int)security.GetAmountFromLots(amount),
+                                    Amount = amount,
                                     StopPrice = stopprice,
                                     TrailLoss = trailloss,
                                     Extremum = quote.last,

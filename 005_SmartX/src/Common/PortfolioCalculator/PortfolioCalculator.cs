@@ -676,7 +676,7 @@ namespace SmartX.Common.PortfolioCalculator
 		{
 			if(OpenPos.TryGetValue(symbol, out var pos))
 			{
-				var p = pos.Position;
+				var p = GetOpenPos(symbol);
 				// The sign shows direction: buy is positive, sell is negative. The amount is
 				// truncated to int.
 				return p.type == PelteTra.OpenPos.OpenType.buy

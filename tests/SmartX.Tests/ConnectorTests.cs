@@ -141,7 +141,7 @@ namespace SmartX.Tests
             using (var s = new Session("demo", "demo"))
             {
                 var c = s.Connector;
-                Assert.Equal(7, c.GetSymbolsCount());
+                Assert.Equal(8, c.GetSymbolsCount());
                 Assert.Equal(new[] { "DEMO-10001", "DEMO-10002" }, c.GetAccounts().Select(a => a.portfolio));
                 Assert.Equal(3, c.GetExchanges().Count);
                 Assert.True(c.IsAllowed("RTS_FUT"));
@@ -200,12 +200,12 @@ namespace SmartX.Tests
                 try
                 {
                     s.Login("demo", "demo");
-                    Assert.Equal(7, s.Connector.GetSymbolsCount());
+                    Assert.Equal(8, s.Connector.GetSymbolsCount());
                     // The next login reads the cache, so a security left out of it is not known.
                     File.WriteAllLines(cache, File.ReadAllLines(cache).Where(line => !line.Contains("\tLKOH\t")));
                     s.Connector.Disconnect();
                     s.Login("demo", "demo");
-                    Assert.Equal(6, s.Connector.GetSymbolsCount());
+                    Assert.Equal(7, s.Connector.GetSymbolsCount());
                     Assert.Null(s.Connector.GetSymbol("LKOH"));
                 }
                 finally

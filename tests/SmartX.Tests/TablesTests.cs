@@ -395,11 +395,16 @@ namespace SmartX.Tests
                     MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0));
                 t.Until(() => (id = Tables.ServerOrders(t).FirstOrDefault(o => o.Sec == "SBER" && o.Price == price && o.Active)?.Id ?? 0) != 0, "the order on the server");
                 t.Until(() => Tables.Items(table).Any(o => o.Item.id == id), "the order in the table");
-                t.Ui(() =>
+                // 3 lots of 10 papers: the quantity and the rest in lots, the value of 30 papers; the cancel question in lots.
+                var row = t.Ui(() => Tables.Shown(table)[Tables.Items(table).FindIndex(o => o.Item.id == id)]);
+                Assert.Equal(("3", "3", (30 * price).ToMoneyString()), (row["Quantity"], row["Balance"], row["Value"]));
+                Settings.Default.ConfimOrders = true;
+                t.Post(() =>
                 {
                     Tables.MouseDown(table, Tables.Items(table).FindIndex(o => o.Item.id == id), MouseButtons.Right);
                     Tables.Command(Terminal.Get<NCommand>(table, "delCommand"));
                 });
+                Assert.Contains("на ПОКУПКУ  3 лота инструмент SBER", t.CloseMessageBox(DialogResult.OK));
                 t.Until(() => !Tables.ServerOrders(t).Single(o => o.Id == id).Active, "the order cancelled on the server");
                 t.Until(() => Tables.Items(table).Where(o => o.Item.id == id).All(o => o.Item.state == MyOrder.OrderState.Canceled), "the cancel in the table");
             }
@@ -493,6 +498,14 @@ namespace SmartX.Tests
                 var tradesBefore = t.Ui(() => Tables.Items(trades).Count(r => r.Item.security == "GAZP"));
                 Market(MyOrder.OrderAction.Buy);
                 t.Until(() => Tables.Items(trades).Count(r => r.Item.security == "GAZP") == tradesBefore + 1, "the buy in the trades");
+                // The trade of 1 lot of 10 papers shows 1 lot and the value of 10 papers.
+                t.Ui(() =>
+                {
+                    var items = Tables.Items(trades);
+                    var i = items.FindIndex(r => r.Item.security == "GAZP" && r.Item.tradeno == items.Where(x => x.Item.security == "GAZP").Max(x => x.Item.tradeno));
+                    var row = Tables.Shown(trades)[i];
+                    Assert.Equal(("1", (10 * items[i].Item.price).ToMoneyString()), (row["Quantity"], row["Value"]));
+                });
                 t.Until(() => Tables.Items(positions).Any(r => r.Item.security == "GAZP" && r.Item.amount == 10), "the GAZP position of one lot");
                 Market(MyOrder.OrderAction.Sell);
                 t.Until(() => Tables.Items(trades).Count(r => r.Item.security == "GAZP") == tradesBefore + 2, "the sale in the trades");

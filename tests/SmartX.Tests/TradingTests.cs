@@ -248,8 +248,14 @@ namespace SmartX.Tests
             t.WaitLog("превышению максимально допустимой открытой позиции", log);
             Assert.Empty(NewOrders(before));
 
+            // With a position of 1 lot (10 papers) one more lot is within the 3-lot limit and three more are not.
+            Assert.True(t.Ui(() => panel.OrderMarket(MyOrder.OrderAction.Buy, 1)));
+            t.Until(() => ServerPosition("SBER") == 1 && panel.ActiveAccount.GetOpenPos("SBER").amount == 1, "the first lot");
+            log = t.LogLines().Count;
             Assert.True(t.Ui(() => panel.OrderMarket(MyOrder.OrderAction.Buy, 3)));
-            t.Until(() => ServerPosition("SBER") == 3, "the allowed order");
+            t.WaitLog("превышению максимально допустимой открытой позиции", log);
+            Assert.True(t.Ui(() => panel.OrderMarket(MyOrder.OrderAction.Buy, 1)));
+            t.Until(() => ServerPosition("SBER") == 2, "the allowed order");
         }
 
         private void PlaceLimits(double low, double high)

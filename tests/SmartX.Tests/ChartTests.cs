@@ -401,7 +401,7 @@ namespace SmartX.Tests
                 OpenChart();
                 var price = t.Ui(() => Math.Round(Manager.Bars.Last.Close - 0.5, 2));
                 Properties.Settings.Default.ChartOrderPortfolios = "*";
-                Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "SBER", PelteTra.MyOrder.OrderAction.OA_Buy, 1, price, PelteTra.MyOrder.OrderType.OT_Limit, PelteTra.MyOrder.OrderValidity.GTC, false, 0);
+                Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "SBER", PelteTra.MyOrder.OrderAction.OA_Buy, 2, price, PelteTra.MyOrder.OrderType.OT_Limit, PelteTra.MyOrder.OrderValidity.GTC, false, 0);
                 t.Until(() => OrderLines().Count == 1, "the order line");
                 var line = OrderLines().Single();
                 Assert.Equal(price, OrderOf(line).price, 2);
@@ -421,11 +421,17 @@ namespace SmartX.Tests
                 Assert.True(moved > price, "moved to " + moved);
                 t.Until(() => OrderLines().Count == 1 && Math.Abs(OrderOf(OrderLines()[0]).price - moved) < 0.001, "the order at " + moved);
 
-                t.Ui(() =>
+                // The moved order is still one of 2 lots when Delete asks to cancel it.
+                Properties.Settings.Default.ConfimOrders = true;
+                t.Post(() =>
                 {
-                    Manager.SelectedFigure = OrderLines().Single();
+                    Manager.SelectedFigure = Figures(Manager.ChartBoxes[0]).OfType<ChartFigureOrder>().Single();
                     Key(Keys.Delete);
                 });
+                // The order reports of the main window may come first.
+                string question;
+                while (!(question = t.CloseMessageBox(DialogResult.OK)).StartsWith("Отменить")) { }
+                Assert.Contains("на ПОКУПКУ  2 лота инструмент SBER", question);
                 t.Until(() => OrderLines().Count == 0, "the order line to go with the cancelled order");
             }
             finally

@@ -500,6 +500,8 @@ namespace Nevron.UI.WinForm.Controls
             FooterItem = new NGrouperItem();
             HeaderItem.Changed += (s, e) => Invalidate();
             FooterItem.Changed += (s, e) => Invalidate();
+            // A docked child fills the area below the caption.
+            Padding = new Padding(0, ItemHeight + 1, 0, 0);
         }
 
         public NGrouperItem HeaderItem { get; }

@@ -222,13 +222,13 @@ namespace SmartX.Tests
                         Assert.Equal(book.AsksColor.ToArgb(), shot.GetPixel(3, ask).ToArgb());
                     }
                 });
-                // The own order is drawn at its price; dropped on the row two steps lower it moves there. The
+                // The own order, eight steps below the best bid, is drawn at its price; dropped on the row two steps lower it moves there. The
                 // moving price may fill the order, or take its rows out of the book, before they are seen: then
                 // it is cancelled and another is placed at the new price.
                 double target = 0;
                 for (var attempt = 1; ; attempt++)
                 {
-                    var price = t.Ui(() => Math.Round(Tables.Items(book).Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) - 0.03, 2));
+                    var price = t.Ui(() => Math.Round(Tables.Items(book).Where(l => l.Type == eBidAsk.Bid).Max(l => l.Value) - 0.08, 2));
                     t.Ui(() => Program.DataManager.ExecuteOrder("DEMO-10001", "EQ", "GAZP", MyOrder.OrderAction.Buy, 2, price,
                         MyOrder.OrderType.Limit, MyOrder.OrderValidity.Day, false, 0));
                     t.Until(() => (id = Tables.ServerOrders(t).FirstOrDefault(o => o.Sec == "GAZP" && o.Price == price && o.Active)?.Id ?? 0) != 0, "the order on the server");

@@ -78,12 +78,9 @@ namespace SmartX.Controls.TableControl
             NCommand tradesCommand = CreateMenuItemCommand("Лента сделок", "", null, 0);
             tradesCommand.Click += (s, e) => OpenForSelected(Program.AddTradesPanel);
             NCommand chartCommand = CreateMenuItemCommand("График", "", null, 0);
-            foreach (Bar.BarsInterval interval in Enum.GetValues(typeof(Bar.BarsInterval)).Cast<Bar.BarsInterval>().Distinct())
+            foreach (Bar.BarsInterval interval in Enum.GetValues(typeof(Bar.BarsInterval)))
             {
-                string name = PelraTro.Model.TimeFrame.GetTimeFrameName(interval);
-                if (string.IsNullOrEmpty(name))
-                    continue;
-                NCommand timeFrame = new NCommand { Properties = { Text = name, Tag = interval } };
+                NCommand timeFrame = new NCommand { Properties = { Text = PelraTro.Model.TimeFrame.GetTimeFrameName(interval), Tag = interval } };
                 timeFrame.Click += (s, e) => OpenForSelected(symbol => Program.AddChart(symbol, interval));
                 chartCommand.Commands.Add(timeFrame);
             }

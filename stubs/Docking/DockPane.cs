@@ -341,9 +341,12 @@ namespace SmartX.Controls.Docking
                 return null;
             }
 
+            private Point m_dragFrom;
+
             protected override void OnMouseDown(MouseEventArgs e)
             {
                 base.OnMouseDown(e);
+                m_dragFrom = Cursor.Position;
                 IDockContent content = HitTest(e.Location);
                 if (content != null)
                     content.DockHandler.Activate();
@@ -352,6 +355,18 @@ namespace SmartX.Controls.Docking
                     content = content ?? m_pane.ActiveContent;
                     if (content != null)
                         ShowMenu(content, e.Location);
+                }
+            }
+
+            protected override void OnMouseMove(MouseEventArgs e)
+            {
+                base.OnMouseMove(e);
+                // A float window has no caption: a drag on its strip moves it.
+                if (e.Button == MouseButtons.Left && FindForm() is FloatWindow window)
+                {
+                    Point at = Cursor.Position;
+                    window.Location += new Size(at.X - m_dragFrom.X, at.Y - m_dragFrom.Y);
+                    m_dragFrom = at;
                 }
             }
 

@@ -156,7 +156,10 @@ namespace SmartX.Controls.Docking
         {
             DockPanel = dockPanel;
             NestedPanes = new NestedPaneCollection(this, RefreshChanges);
-            FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            // No caption of its own: its pane's strip is its title bar (moved by a drag, closed by its x),
+            // so that the window is 10 x 32 px larger than its content, as the terminal sizes it.
+            FormBorderStyle = FormBorderStyle.Sizable;
+            ControlBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.Manual;
             KeyPreview = true;
@@ -180,7 +183,7 @@ namespace SmartX.Controls.Docking
 
         public VisibleNestedPaneCollection VisibleNestedPanes { get { return NestedPanes.VisibleNestedPanes; } }
 
-        public Rectangle DisplayingRectangle { get { return ClientRectangle; } }
+        public Rectangle DisplayingRectangle { get { return Rectangle.Inflate(ClientRectangle, -1, -1); } }
 
         /// <summary>
         /// Appearing (a layout being restored) does not take the activation; activating a content
@@ -211,7 +214,6 @@ namespace SmartX.Controls.Docking
             if (visible.Count > 0 && visible[0].ActiveContent != null)
             {
                 Form content = visible[0].ActiveContent.DockHandler.Form;
-                Text = visible[0].ActiveContent.DockHandler.TabText;
                 if (content.Icon != null && Icon != content.Icon)
                     Icon = content.Icon;
             }

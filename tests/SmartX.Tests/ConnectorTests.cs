@@ -212,7 +212,9 @@ namespace SmartX.Tests
                 Assert.Equal(7, r.Orders[id].mark_order_id);
                 // Quotes are merged into the resting order (the price trailing stops follow).
                 s.Until(() => r.Orders[id].lastPrice > 0, "the merged last price");
-                s.Until(() => r.Orders[id].state == OrderState.Filled, "the fill", 60);
+                // The price falls below the order: it fills.
+                s.Server.SetPrice("SBER", price - 0.05);
+                s.Until(() => r.Orders[id].state == OrderState.Filled, "the fill");
                 Assert.Contains(r.Trades, t => t.orderno == id && t.price <= price && t.amount == 2);
             }
         }

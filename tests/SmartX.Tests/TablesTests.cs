@@ -379,7 +379,7 @@ namespace SmartX.Tests
         }
 
         [Fact]
-        public void Tape_Filtered_KeepsTheNewestTradeOnTop_AndExportsItsRowsAsShown()
+        public void Tape_Filtered_KeepsTheNewestTradeOnTop_AndExportsItsRowsAsNumbers()
         {
             var tape = t.Ui(() => t.Main.AddTradesPanel("SBER"));
             var path = System.IO.Path.Combine(Terminal.Home, "tape-" + Guid.NewGuid().ToString("N") + ".xlsx");
@@ -407,8 +407,15 @@ namespace SmartX.Tests
                 var columns = t.Ui(() => tape.GetColumnInfo().Items.Where(c => c.Visible).Select(c => c.Name).ToList());
                 var exported = Enumerable.Range(2, after.Count).TakeWhile(r => sheet.GetCell(r, 1) != null)
                     .Select(r => Enumerable.Range(1, columns.Count).Select(c => sheet.GetCell(r, c)).ToList()).ToList();
-                // Trades that came after the export stand above its rows; the rest read as on screen.
-                Assert.Equal(after.Skip(after.Count - exported.Count).Select(row => columns.Select(c => (object)row[c]).ToList()), exported);
+                // Trades that came after the export stand above its rows; the rest hold the shown values, the price
+                // and the lots as numbers.
+                var shownRows = after.Skip(after.Count - exported.Count).ToList();
+                for (var r = 0; r < exported.Count; r++)
+                    for (var c = 0; c < columns.Count; c++)
+                        if (columns[c] == "Price" || columns[c] == "Amount")
+                            Assert.Equal(double.Parse(shownRows[r][columns[c]].Replace(" ", "").Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture), Assert.IsType<double>(exported[r][c]), 4);
+                        else
+                            Assert.Equal(shownRows[r][columns[c]], exported[r][c]);
             }
             finally
             {

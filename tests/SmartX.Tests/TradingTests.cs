@@ -152,8 +152,17 @@ namespace SmartX.Tests
             Assert.Equal((1, 2, 12.0), (reverse.Type, reverse.Action, reverse.Amount));
 
             t.Until(() => panel.ActiveAccount.GetOpenPos("SBER").type == OpenPos.OpenType.Short, "the short position");
-            Assert.True(t.Ui(() => panel.CloseAsk()));
-            t.Until(() => ServerPosition("SBER") == 0, "the closed position");
+            // The short is closed by a limit buy of its 6 lots one step below the ask (it fills only if the price falls).
+            before = ServerOrders().Count;
+            var ask = 0.0;
+            Assert.True(t.Ui(() => { ask = Program.DataManager.GetLastQuote("SBER").ask; return panel.CloseAsk(); }));
+            t.Until(() => NewOrders(before).Count == 1, "the close order");
+            var close = NewOrders(before).Single();
+            Assert.Equal((2, 1, 6.0), (close.Type, close.Action, close.Amount));
+            Assert.Equal(Math.Round(ask - 0.01, 2), close.Price, 6);
+            t.Ui(() => Program.DataManager.CancelOrder(Pf, close.Id, "EQ", "SBER", MyOrder.OrderType.Limit));
+            t.Until(() => !ServerOrders().Single(o => o.Id == close.Id).Active, "the close order gone");
+            Flatten("SBER");
         }
 
         [Fact]

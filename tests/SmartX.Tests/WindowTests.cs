@@ -41,8 +41,8 @@ namespace SmartX.Tests
             t.Click("mnuQuotes");
             t.Until(() => PanelOf(0).Contents.Count(c => c.DockHandler.DockState == DockState.Float) == 2, "a second floating quotes window");
             var second = t.Ui(() => PanelOf(0).Contents.Last(c => c.DockHandler.DockState == DockState.Float));
-            // Each floating window keeps its own place when it follows the desktop.
-            Func<System.Drawing.Point[]> places = () => t.Ui(() => new[] { quotes, second }.Select(c => ((Form)c).ParentForm.Location).ToArray());
+            // Each floating window keeps its own place and size when it follows the desktop.
+            Func<System.Drawing.Rectangle[]> places = () => t.Ui(() => new[] { quotes, second }.Select(c => ((Form)c).ParentForm.Bounds).ToArray());
             var placed = places();
             Assert.NotEqual(placed[0], placed[1]);
 
@@ -60,14 +60,17 @@ namespace SmartX.Tests
                 Tabs.SelectedIndex = added;
             });
             Assert.Equal(placed, places());
-            // A click on the "x" of its frame closes the window once the click is handled.
+            // The window is 10 x 32 px larger than its content, as the terminal sizes it; a click on the "x" of its
+            // title strip closes it.
             var frame = t.Ui(() => ((Form)second).ParentForm);
             t.Ui(() =>
             {
-                var x = (IntPtr)(((frame.Top + 11) << 16) | (frame.Right - 13));
-                var wndProc = typeof(Form).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                foreach (var message in new[] { 0xA1, 0xA2 }) // left button down and up on the frame
-                    wndProc.Invoke(frame, new object[] { Message.Create(frame.Handle, message, (IntPtr)1, x) });
+                Assert.Equal(new System.Drawing.Size(10, 32), frame.Size - ((Form)second).Size);
+                var strip = All(frame).Single(c => c.GetType().Name == "PaneStrip");
+                var x = (IntPtr)((11 << 16) | (strip.Width - 11));
+                var wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                foreach (var message in new[] { 0x201, 0x202 }) // left button down and up
+                    wndProc.Invoke(strip, new object[] { Message.Create(strip.Handle, message, (IntPtr)1, x) });
             });
             t.Until(() => frame.IsDisposed && second.DockHandler.Form.IsDisposed, "the closed floating window");
 
@@ -219,6 +222,8 @@ namespace SmartX.Tests
                         Assert.Equal(scheme, NUIManager.Palette.Scheme);
                     // The windows take the scheme's colours at once.
                     Assert.Equal(scheme, SmartX.Common.ColorThemeManager.CurrentColorScheme);
+                    // The Black style's tables have dark cells (the dark scheme goes by several names in the code).
+                    Assert.Equal(scheme == ColorScheme.Longhorn, SmartX.Common.ColorThemeManager.BackColor.GetBrightness() < 0.5f);
                         Assert.Equal(NUIManager.Palette.ControlText, t.Main.m_MainMenu.Items[0].ForeColor);
                     });
                 }

@@ -277,7 +277,11 @@ namespace SmartX.Common
 			Graphics graphics = e.Graphics;
 			graphics.FillRectangle(brushControlMenu, bounds);
 			graphics.DrawRectangle(penBorder, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
-			e.Graphics.DrawImage(e.Image, imageRectangle.Location);
+			// Under Mono a checked item without an image of its own comes with none: a check mark stands for it.
+			if (e.Image != null)
+				e.Graphics.DrawImage(e.Image, imageRectangle.Location);
+			else
+				ControlPaint.DrawMenuGlyph(graphics, imageRectangle, MenuGlyph.Checkmark, e.Item.ForeColor, Color.Transparent);
 		}
 
 		protected override void OnRenderImageMargin(ToolStripRenderEventArgs e)

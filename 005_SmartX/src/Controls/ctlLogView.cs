@@ -45,11 +45,13 @@ namespace SmartX.Controls
             // palette change switches it to the Nevron palette's Control colour instead, so the
             // two handlers can leave different colours.
             OutputWindow1.m_ListAlerts.BackColor = ColorThemeManager.BackColor;
+            OutputWindow1.m_ListAlerts.ForeColor = ColorThemeManager.ForeColor;
         }
 
         private void OnPaletteChanged(object sender, EventArgs e)
         {
             OutputWindow1.m_ListAlerts.BackColor = NUIManager.Palette.Control;
+            OutputWindow1.m_ListAlerts.ForeColor = NUIManager.Palette.ControlText;
         }
 
         public override string GetTitle()

@@ -124,6 +124,8 @@ internal partial class frmMain : TerminalForm
 		LoadTimeFrames();
 		contextMenuTabs.Renderer = new NStyleRenderer();
 		m_MainMenu.Renderer = new NStyleRenderer();
+		// Under Mono a menu's drop-downs keep the manager's renderer: they take the menu's whenever it opens.
+		m_MainMenu.MenuActivate += (s, e) => SetForeColors(m_MainMenu);
 		m_ToolPanelTop.Renderer = new NStyleRenderer();
 		m_ToolPanelLeft.Renderer = new NStyleRenderer();
 		m_ToolsChart.Renderer = new NStyleRenderer();

@@ -386,6 +386,8 @@ namespace SmartX.Forms
             if (entryItem == null) return;
 
             entryItem.ForeColor = NUIManager.Palette.ControlText;
+            if (entryItem.HasDropDownItems)
+                entryItem.DropDown.Renderer = entryItem.Owner.Renderer;
 
             foreach (var item in entryItem.DropDownItems)
                 SetMenuItemForeColor(item as ToolStripDropDownItem);

@@ -8,6 +8,7 @@ using Nevron.UI.WinForm.Controls;
 using PelteTra;
 using SmartX.Common;
 using SmartX.Common.DataManager;
+using SmartX.Common.Helpers;
 using SmartX.Common.PortfolioCalculator;
 using SmartX.Common.RiskManager;
 using SmartX.Controls;
@@ -288,7 +289,7 @@ namespace SmartX.Forms
                 lblPosition.Text = string.Empty;
                 return;
             }
-            lblPosition.Text = (isLong ? "Long" : "Short") + " " + MStringBuilder.GetLotStr((double)nVolumeNum.Value, sec.code) + L.T(" по ") + averagePrice.ToString("0.########");
+            lblPosition.Text = (isLong ? "Long" : "Short") + " " + MStringBuilder.GetLotStr((double)nVolumeNum.Value, sec.code) + L.T(" по ") + averagePrice.ToPriceString(sec);
             btnTakeProfit.Text = (isLong ? L.T("Продать") : L.T("Купить")) + "\r\n" + L.T("тейк-профит");
             btnStopLoss.Text = (isLong ? L.T("Продать") : L.T("Купить")) + "\r\n" + L.T("стоп-лосс");
         }

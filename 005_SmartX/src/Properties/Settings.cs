@@ -85,7 +85,7 @@ namespace SmartX.Properties
         }
 
         [global::System.Configuration.UserScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("110, 40, 40")]
+        [global::System.Configuration.DefaultSettingValue("255, 130, 130")]
         public global::System.Drawing.Color AskColorBlack
         {
             get { return (global::System.Drawing.Color)this["AskColorBlack"]; }
@@ -141,7 +141,7 @@ namespace SmartX.Properties
         }
 
         [global::System.Configuration.UserScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("40, 50, 110")]
+        [global::System.Configuration.DefaultSettingValue("130, 170, 255")]
         public global::System.Drawing.Color BidColorBlack
         {
             get { return (global::System.Drawing.Color)this["BidColorBlack"]; }

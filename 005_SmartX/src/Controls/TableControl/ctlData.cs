@@ -320,13 +320,15 @@ namespace SmartX.Controls.TableControl
             Quote q = item.Item;
             Security s = item.Security;
             value.BackColor = ColorThemeManager.BackColor;
+            // In the dark scheme a side's colour goes to the text, as in the order book; otherwise to the cell.
+            bool dark = ColorThemeManager.CurrentColorScheme == ColorScheme.Black;
             switch (column)
             {
                 case "Symbol": value.Value = s.tiker; value.Font = FontStyle.Bold; break;
                 case "Name": value.Value = s.short_name; break;
                 case "Exchange": value.Value = s.exchange_name; break;
-                case "Bid": value.Value = Price(q.bid, s); value.BackColor = ColorThemeManager.BidColor; break;
-                case "Ask": value.Value = Price(q.ask, s); value.BackColor = ColorThemeManager.AskColor; break;
+                case "Bid": value.Value = Price(q.bid, s); if (dark) value.ForeColor = ColorThemeManager.BidColor; else value.BackColor = ColorThemeManager.BidColor; break;
+                case "Ask": value.Value = Price(q.ask, s); if (dark) value.ForeColor = ColorThemeManager.AskColor; else value.BackColor = ColorThemeManager.AskColor; break;
                 case "Last": value.Value = Price(q.last, s); break;
                 case "Change":
                 case "ChangePercent":

@@ -193,7 +193,7 @@ namespace SmartX.Controls.TableControl {
 		protected abstract void UpdateCellValue(T item, string column, ref CellItem value);
 
 		/// <summary>
-		/// The cell's value as data (export writes the shown text instead); the shown text by default.
+		/// The value written for the cell on export; the shown text by default.
 		/// </summary>
 		protected virtual object GetExportValue(T item, string column) {
 			return GetCellItem(item, column).GetCellValueAsString();
@@ -840,8 +840,8 @@ namespace SmartX.Controls.TableControl {
 		#region Export
 
 		/// <summary>
-		/// Writes the shown rows (header first), each cell as the table shows it, into a book the
-		/// user names, through the spreadsheet program chosen in the settings.
+		/// Writes the shown rows (header first) into a book the user names, through the
+		/// spreadsheet program chosen in the settings.
 		/// </summary>
 		void Export() {
 			string path;
@@ -856,7 +856,7 @@ namespace SmartX.Controls.TableControl {
 			}
 			var table = new List<object[]> { visibleColumns.Select(c => (object)c.Text).ToArray() };
 			foreach(T item in rows)
-				table.Add(visibleColumns.Select(c => (object)GetCellItem(item, c.Name).GetCellValueAsString()).ToArray());
+				table.Add(visibleColumns.Select(c => GetExportValue(item, c.Name)).ToArray());
 			try {
 				var book = ExcelInstance.GetOrCreateWorkbook(path);
 				if(book == null) {

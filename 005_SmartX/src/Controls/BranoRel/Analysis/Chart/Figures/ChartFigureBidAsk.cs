@@ -57,7 +57,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             using (var brush = new SolidBrush(color))
                 g.FillRectangle(brush, rect);
             g.DrawString(FormatHelper.ToNumericString(price, ChartBox.DecimalDigits, ChartBox.DecimalDigits),
-                ChartManager.TextFont, Brushes.White, rect, Sformat);
+                ChartManager.TextFont, Brushes.Black, rect, Sformat);
         }
     }
 

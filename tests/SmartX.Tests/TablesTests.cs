@@ -127,15 +127,7 @@ namespace SmartX.Tests
                 t.Ui(() => { table.ClearAllWaches(); table.AddL1Watch("GAZP"); table.AddL1Watch("SBER"); });
                 var shown = t.Ui(() => Tables.Shown(table));
                 var header = t.Ui(() => table.GetColumnInfo().Items.Where(c => c.Visible).Select(c => c.Text).ToList());
-                t.Post(() => Tables.Command(Terminal.Get<NCommand>(table, "exportCommand")));
-                // The save dialog: the file name typed and Save pressed.
-                t.Until(() => Application.OpenForms.Cast<Form>().Any(f => f != t.Main && f.Visible && Tables.SaveButton(f) != null), "the save dialog");
-                t.Ui(() =>
-                {
-                    var dialog = Application.OpenForms.Cast<Form>().First(f => f != t.Main && f.Visible && Tables.SaveButton(f) != null);
-                    Tables.All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = path;
-                    Tables.SaveButton(dialog).PerformClick();
-                });
+                Tables.ExportTo(t, table, path);
                 t.Until(() => System.IO.File.Exists(path) && Office.BookData.Load(path).Sheets.Any(sh => sh.GetCell(3, 1) != null), "the book");
                 var sheet = Office.BookData.Load(path).Sheets.Single(sh => sh.Name == "Котировки");
                 Assert.Equal(header, Enumerable.Range(1, header.Count).Select(c => (string)sheet.GetCell(1, c)));
@@ -393,14 +385,7 @@ namespace SmartX.Tests
                 var shown = t.Ui(() => Times(Tables.Shown(tape)));
                 Assert.Equal(shown.OrderByDescending(time => time), shown);
 
-                t.Post(() => Tables.Command(Terminal.Get<NCommand>(tape, "exportCommand")));
-                t.Until(() => Application.OpenForms.Cast<Form>().Any(f => f != t.Main && f.Visible && Tables.SaveButton(f) != null), "the save dialog");
-                t.Ui(() =>
-                {
-                    var dialog = Application.OpenForms.Cast<Form>().First(f => f != t.Main && f.Visible && Tables.SaveButton(f) != null);
-                    Tables.All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = path;
-                    Tables.SaveButton(dialog).PerformClick();
-                });
+                Tables.ExportTo(t, tape, path);
                 t.Until(() => System.IO.File.Exists(path) && Office.BookData.Load(path).Sheets.Any(sh => sh.GetCell(2, 1) != null), "the book");
                 var after = t.Ui(() => Tables.Shown(tape));
                 var sheet = Office.BookData.Load(path).Sheets.Single(sh => sh.GetCell(2, 1) != null);
@@ -675,6 +660,19 @@ namespace SmartX.Tests
         /// <summary>The Save button of a file dialog.</summary>
         public static Button SaveButton(Form form) =>
             All(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
+
+        /// <summary>Exports the table by its menu command: in the save dialog the path is typed and Save pressed.</summary>
+        public static void ExportTo(Terminal t, Control table, string path)
+        {
+            t.Post(() => Command(Terminal.Get<NCommand>(table, "exportCommand")));
+            t.Until(() => Application.OpenForms.Cast<Form>().Any(f => f != t.Main && f.Visible && SaveButton(f) != null), "the save dialog");
+            t.Ui(() =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().First(f => f != t.Main && f.Visible && SaveButton(f) != null);
+                All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = path;
+                SaveButton(dialog).PerformClick();
+            });
+        }
 
         /// <summary>Waits for an open form of the type and returns it.</summary>
         public static T WaitForm<T>(Terminal t) where T : Form

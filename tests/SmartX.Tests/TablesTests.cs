@@ -606,8 +606,13 @@ namespace SmartX.Tests
                 var before = t.Ui(() => alerts.RowCount);
                 Assert.True(t.Ui(() => Terminal.Get<Control>(alerts, "grid").Top >= Terminal.Get<NToolbar>(alerts, "toolBar").Bottom), "the grid below the tool bar");
                 var onServer = Tables.ServerAlerts(t);
+                // Shown modeless: Отмена closes the dialog and adds nothing.
                 t.Post(() => Tables.Command(Terminal.Get<NToolbar>(alerts, "toolBar").Commands.Cast<NCommand>().First()));
                 var dialog = Tables.WaitForm<frmNewAlert>(t);
+                t.Ui(() => Terminal.Get<Button>(dialog, "btnCancel").PerformClick());
+                t.Until(() => dialog.IsDisposed, "the cancelled alert dialog closed");
+                t.Post(() => Tables.Command(Terminal.Get<NToolbar>(alerts, "toolBar").Commands.Cast<NCommand>().First()));
+                dialog = Tables.WaitForm<frmNewAlert>(t);
                 t.Ui(() =>
                 {
                     Terminal.Get<TextBox>(dialog, "txtSymbol").Text = "GAZP";

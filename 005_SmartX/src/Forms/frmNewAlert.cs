@@ -63,6 +63,7 @@ namespace SmartX.Forms
             MinimizeBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
+            ForeColor = NUIManager.Palette.ControlText;
 
             cbxSource.Items.Add(L.T("Последняя цена"));
             cbxSource.Items.Add(L.T("Покупка (Bid)"));
@@ -104,6 +105,8 @@ namespace SmartX.Forms
             txtSymbol.Leave += (s, e) => SetDecimals();
 
             btnOk.Click += BtnOk_Click;
+            // Shown modeless too (ShowFormOnMousePosition), where the Cancel result alone closes nothing.
+            btnCancel.Click += (s, e) => Close();
             AcceptButton = btnOk;
             CancelButton = readOnly ? btnOk : btnCancel;
 

@@ -57,6 +57,7 @@ namespace SmartX.Forms
             MinimizeBox = false;
             MaximizeBox = false;
             ClientSize = new Size(460, 420);
+            ForeColor = NUIManager.Palette.ControlText;
 
             btnOk.Text = L.T("Добавить");
             btnCancel.Text = L.T("Отмена");

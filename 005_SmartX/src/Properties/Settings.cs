@@ -29,7 +29,7 @@ namespace SmartX.Properties
         }
 
         [global::System.Configuration.UserScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("Blue")]
+        [global::System.Configuration.DefaultSettingValue("LightSkyBlue")]
         public global::System.Drawing.Color ActiveOrderColor
         {
             get { return (global::System.Drawing.Color)this["ActiveOrderColor"]; }
@@ -765,7 +765,7 @@ namespace SmartX.Properties
         }
 
         [global::System.Configuration.UserScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("DarkRed")]
+        [global::System.Configuration.DefaultSettingValue("LightCoral")]
         public global::System.Drawing.Color RejectedOrderColor
         {
             get { return (global::System.Drawing.Color)this["RejectedOrderColor"]; }

@@ -145,6 +145,15 @@ namespace SmartX.Tests
             tms.SetType();
             Assert.True(tms.IsTMS());
             Assert.Equal(2, tms.GetAmountFromPapers(250));
+
+            // A zero-coupon bond (coupon period 0) counts its one coupon and the order book's
+            // yield figure returns.
+            var bond = new Security { exchange_name = "EQ", security_type = "EQOB", code = "SU26238", face_value_float = 1000, maturity = DateTime.Today.AddDays(365) };
+            bond.SetType();
+            var quote = new Quote { yield = 10, coupon_date = DateTime.Today.AddDays(30) };
+            var figure = System.Threading.Tasks.Task.Run(() => Security.calcBondYieldKoefDiff(bond, quote));
+            Assert.True(figure.Wait(5000), "the yield figure of a zero-coupon bond");
+            Assert.Equal(1000 / 1.21, figure.Result, 6);
         }
 
         [Fact]

@@ -154,7 +154,7 @@ namespace PelteTra
 					result = years * coupon / Math.Pow(rate, years + 1.0) + result;
 					daysToCoupon += q.coupon_period;
 				}
-				while (daysToCoupon <= lastDay);
+				while (q.coupon_period > 0 && daysToCoupon <= lastDay);
 			}
 			return result;
 		}
@@ -209,7 +209,7 @@ namespace PelteTra
 					price = coupon / Math.Pow(rate, daysToCoupon / 365.0) + price;
 					daysToCoupon += q.coupon_period;
 				}
-				while (daysToCoupon <= lastDay);
+				while (q.coupon_period > 0 && daysToCoupon <= lastDay);
 			}
 			double nominal = sec.m_FaceValueFloat;
 			// A face_value_float of zero makes this infinite or NaN.

@@ -814,10 +814,9 @@ namespace PelviZa
         #endregion
 
         /// <summary>
-        /// The validation exceptions are thrown inside an async void method, so they cannot be
-        /// caught by the caller and go to the synchronization context instead.
+        /// The validation exceptions are thrown synchronously, so the caller can catch them.
         /// </summary>
-        public async void Connect(ConnectionData connectionData)
+        public void Connect(ConnectionData connectionData)
         {
             var host = connectionData.Server;
             var port = (uint)connectionData.Port;

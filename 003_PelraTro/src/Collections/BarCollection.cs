@@ -272,12 +272,15 @@ namespace PelraTro.Collections
 
         public IEnumerator<Bar> GetEnumerator()
         {
-            return barChunk.GetEnumerator();
+            for (int i = 0; i <= lastIndex; i++)
+            {
+                yield return barChunk[i];
+            }
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return barChunk.GetEnumerator();
+            return GetEnumerator();
         }
 
     }

@@ -103,7 +103,8 @@ namespace PelraTro.ObjectPool
             }
             else
             {
-                if (!ConcurrentExpandableDirtyObjectPool<ConcurrentArraySegment<TData>>.Instance.ReturnObject(this))
+                if (Interlocked.CompareExchange(ref filled, 1, 0) == 0 &&
+                    !ConcurrentExpandableDirtyObjectPool<ConcurrentArraySegment<TData>>.Instance.ReturnObject(this))
                 {
                     Interlocked.Exchange(ref performGc, 1);
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -15,6 +16,16 @@ namespace PelraTro.Serialization
     /// </summary>
     public static class Serializer
     {
+        private static readonly ConcurrentDictionary<string, XmlSerializer> serializerCache = new ConcurrentDictionary<string, XmlSerializer>();
+
+        private static XmlSerializer GetSerializer(Type targetType, Type[] extraTypes)
+        {
+            StringBuilder key = new StringBuilder(targetType.AssemblyQualifiedName);
+            if (extraTypes != null)
+                foreach (Type t in extraTypes)
+                    key.Append('|').Append(t.AssemblyQualifiedName);
+            return serializerCache.GetOrAdd(key.ToString(), k => new XmlSerializer(targetType, extraTypes));
+        }
         public static bool SerializeObject(object target, string filename)
         {
             return SerializeObject(target.GetType(), new Type[] {}, target, filename, out var message);
@@ -46,7 +57,7 @@ namespace PelraTro.Serialization
                 if(target.GetType() != targetType)
                     throw new Exception(string.Format(LangLoader.T("Несовпадение типов: Тип для сериализации - {0}, а тип сериализуемого объекта - {1}!"), targetType, target.GetType()));
 
-                XmlSerializer serializer = new XmlSerializer(targetType, extraTypes);
+                XmlSerializer serializer = GetSerializer(targetType, extraTypes);
                 // FileMode.Create truncates an existing file, so a failed write can leave the old
                 // file emptied or partly written.
                 fileStream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
@@ -79,7 +90,7 @@ namespace PelraTro.Serialization
             try
             {
                 //type of serializer
-                XmlSerializer serializer = new XmlSerializer(typeof(T), extraTypes);
+                XmlSerializer serializer = GetSerializer(typeof(T), extraTypes);
                 // The writer is bound to the en-US culture.
                 StringWriter writer = new StringWriter(CultureInfo.GetCultureInfo("en-US"));
                 serializer.Serialize(writer, target);
@@ -124,7 +135,7 @@ namespace PelraTro.Serialization
 
             try
             {
-                XmlSerializer serializer = new XmlSerializer(targetType, extraTypes);
+                XmlSerializer serializer = GetSerializer(targetType, extraTypes);
                 // FileShare.None makes the open fail while another handle holds the file; the
                 // error text then comes back in message.
                 fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.None);
@@ -153,7 +164,7 @@ namespace PelraTro.Serialization
 
             try
             {
-                XmlSerializer serializer = new XmlSerializer(typeof(T), extraTypes);
+                XmlSerializer serializer = GetSerializer(typeof(T), extraTypes);
                 T result;
 
                 using (var stream = new MemoryStream())

@@ -8,8 +8,7 @@ namespace PelteTra
     internal partial class PortfolioCache
     {
         /// <summary>
-        /// Maps each portfolio name to its entry; guarded by mPortfolioMonitor except in
-        /// ClearCache, which clears without taking the lock.
+        /// Maps each portfolio name to its entry; guarded by mPortfolioMonitor.
         /// </summary>
         private Dictionary<string, PortfolioCache.CacheEntry> mInternalCache;
         /// <summary>
@@ -281,12 +280,20 @@ namespace PelteTra
         }
 
         /// <summary>
-        /// Runs without mPortfolioMonitor; PortfolioGroup.CleanPortfolioSubscribers calls it while
-        /// holding that group's own writer lock, which is a different lock object.
+        /// Takes mPortfolioMonitor's writer lock; PortfolioGroup.CleanPortfolioSubscribers calls it
+        /// while holding that group's own writer lock, which is a different lock object.
         /// </summary>
         public void ClearCache()
         {
-            this.mInternalCache.Clear();
+            try
+            {
+                this.mPortfolioMonitor.AcquireWriterLock(-1);
+                this.mInternalCache.Clear();
+            }
+            finally
+            {
+                this.mPortfolioMonitor.ReleaseWriterLock();
+            }
             GC.KeepAlive((object)this);
         }
 

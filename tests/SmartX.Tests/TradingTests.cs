@@ -424,7 +424,13 @@ namespace SmartX.Tests
                 Assert.Equal(1m, Terminal.Get<NumericUpDown>(stopPanel, "nTrailNum").Value);
             });
 
+            // The trailing engine follows the last price of the quotes table.
+            t.Ui(() => Terminal.Get<SmartX.Controls.TableControl.ctlData>(t.Main, "ctlData").AddL1Watch("SBER"));
+            t.Until(() => Program.DataManager.GetLastQuote("SBER").last > 0, "the SBER quote");
             var before = ServerOrders().Count;
+            // A trail of 0 (the open positions table's menu sends the risk setting as it is) is
+            // refused by the trailing engine, and no plain stop goes out in its place.
+            t.Ui(() => Program.DataManager.ExecuteTrailStopOrder(Pf, "EQ", "SBER", MyOrder.OrderAction.Sell, 2, Math.Round(average - 2, 2), 0, MyOrder.OrderValidity.GoodTillCancelled, 0));
             Press(stopPanel, "btnTrailStop");
             t.Until(() => NewOrders(before).Count == 1, "the trailing stop");
             var stop = NewOrders(before).Single();
@@ -433,6 +439,7 @@ namespace SmartX.Tests
             // The price rises by more than two trail steps: the stop moves up with it.
             SetPrice("SBER", average + 2.6);
             t.Until(() => ServerOrders().Single(o => o.Id == stop.Id).Stop >= Math.Round(average - 2 + 2, 2), "the stop moved up", 30);
+            Assert.Single(NewOrders(before));
         }
 
         [Fact]

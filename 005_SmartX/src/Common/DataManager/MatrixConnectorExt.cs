@@ -738,8 +738,7 @@ namespace SmartX.Common.DataManager
       }
       else
       {
-        // When registration fails with MessagesToLog on, the failure is logged and the stop order
-        // is still placed; only the message-box path returns early.
+        // When registration fails, the failure is logged or shown and no stop order is placed.
         if (!trailHandler.RegisterTrailStop(portfolioName, exchangeName, symbol, orderAction, quantity, stopPrice, trailloss, out message))
         {
           if (Settings.Default.MessagesToLog)
@@ -747,6 +746,7 @@ namespace SmartX.Common.DataManager
             var shortOrderDescr = MStringBuilder.GetShortOrderDescr(symbol, portfolioName, quantity, orderAction, MyOrder.OrderType.STOP, 0.0, stopPrice);
             var str = shortOrderDescr + " " + message;
             Program.ShowAlertMessage(str, OutputIcon.Warning, "");
+            return;
           }
           else
           {

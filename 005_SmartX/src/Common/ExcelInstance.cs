@@ -89,12 +89,17 @@ namespace SmartX.Common
 
 		public static void SetVisible()
 		{
-			CreateExcel().Visible = true;
+			var xl = CreateExcel();
+			if (xl != null)
+				xl.Visible = true;
 		}
 
 		public static Workbook CreateNewWorkbook()
 		{
-			var book = CreateExcel().Workbooks.Add(Type.Missing);
+			var xl = CreateExcel();
+			if (xl == null)
+				return null;
+			var book = xl.Workbooks.Add(Type.Missing);
 			return book;
 		}
 

@@ -55,19 +55,22 @@ namespace SmartX.Common
 		}
 
 		/// <summary>
-		/// Records the command as pending and posts it to the UI thread. Failures to post are
-		/// ignored.
+		/// Records the command as pending and posts one render to the UI thread unless one is
+		/// already pending. A failed post leaves nothing pending.
 		/// </summary>
 		public void DoOrOverrideWork(int commandIndex)
 		{
 			var work = activeCommands[commandIndex];
 			activeCommands[commandIndex] = commandsMap[commandIndex];
+			if (work != null)
+				return;
 			try
 			{
-				Program.MainForm.BeginInvoke(commandsMap[commandIndex]);
+				Program.MainForm.BeginInvoke(renderDelegate, commandIndex);
 			}
 			catch
 			{
+				activeCommands[commandIndex] = null;
 			}
 		}
 
@@ -78,7 +81,7 @@ namespace SmartX.Common
 			if (suspendMap[commandIndex])
 			{
 				suspendMap[commandIndex] = false;
-				Program.MainForm.BeginInvoke(commandsMap[commandIndex]);
+				Program.MainForm.BeginInvoke(renderDelegate, commandIndex);
 				return;
 			}
 

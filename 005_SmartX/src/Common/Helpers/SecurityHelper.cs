@@ -43,9 +43,10 @@ namespace SmartX.Common.Helpers
         public static double GetRateForFaceCurrencyOfBond(Security sec)
         {
             double curRate = 1.0;
-            if (sec.face_currency != "")
+            Security matrixSec;
+            if (int.TryParse(sec.face_currency, out int faceCurrency) &&
+                (matrixSec = Program.DataManager.GetMatrixSymbol(faceCurrency)) != null)
             {
-                var matrixSec = Program.DataManager.GetMatrixSymbol(Convert.ToInt32(sec.face_currency));
                 Quote q = Program.DataManager.GetLastQuote(matrixSec.code);
                 curRate = Math.Round(
                     q.last > 0 ? q.last : q.close > 0 ? q.close : 1, 4);

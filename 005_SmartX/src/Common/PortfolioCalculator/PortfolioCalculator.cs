@@ -634,10 +634,9 @@ namespace SmartX.Common.PortfolioCalculator
 				else
 				{
 					var sym = Program.DataManager.GetSymbol(newPos.security);
-					// An unknown security ends the whole batch here, so later positions are not
-					// applied and OnCalculateGains is not called.
+					// An unknown security is skipped here; later positions are still applied.
 					if(sym == null)
-						return;
+						continue;
 					currentPos = new MyPosWrapper { Position = newPos, Security = sym };
 					OpenPos[newPos.security] = currentPos;
 				}

@@ -224,7 +224,7 @@ namespace SmartX.Controls.BranoRel.Analysis
         // Public Methods (5) 
 
         /// <see cref="PropertyDescriptor.CanResetValue(object)"/>
-        public override bool CanResetValue(object component) { return _Parent.CanResetValue(component); }
+        public override bool CanResetValue(object component) { return _Parent.CanResetValue((component as Chart.Figures.ChartFigureBar).Style); }
 
         /// <see cref="PropertyDescriptor.GetValue(object)"/>
         public override object GetValue(object component) { return _Parent.GetValue((component as Chart.Figures.ChartFigureBar).Style); }

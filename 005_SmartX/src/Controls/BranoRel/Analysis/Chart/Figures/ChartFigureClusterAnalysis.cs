@@ -207,10 +207,11 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
         /// </summary>
         public bool InitCalculatorFromBars()
         {
-            // The old calculator is disposed before any early return, yet on the ChartBox and
-            // bar-count exits the field keeps pointing at it.
+            // The old calculator is disposed before any early return, and the field is cleared so
+            // no exit keeps pointing at it.
             if (currentCalculator != null)
                 currentCalculator.Dispose();
+            currentCalculator = null;
 
             if (!Visible)
             {
@@ -278,7 +279,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             {
                 // If the second bar already closes on or after the date, the whole loaded series
                 // lies inside the range.
-                if (bars[1].TimeClose >= date)
+                if (bars.Count < 2 || bars[1].TimeClose >= date)
                     return bars.Count;
             }
 

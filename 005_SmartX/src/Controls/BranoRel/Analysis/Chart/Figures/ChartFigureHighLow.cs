@@ -552,6 +552,11 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
 					}
 				}
 			}
+			else
+			{
+				highPeriod = 0f;
+				lowPeriod = 0f;
+			}
 			// Offsets are capped at Map.Length so that the Map lookups in OnPaint stay inside the
 			// array.
 			if (beginxHigh > Map.Length) beginxHigh = Map.Length;

@@ -141,6 +141,11 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             if (order.id == id && restrictSet)
             {
                 restrictSet = false;
+                if (!succeded)
+                {
+                    SetOrder(order);
+                    UnmanagedMethods.ShowMessage(message, "Move", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
                 if (ChartBox.ChartManager.SelectedFigure == this)
                     ChartBox.ChartManager.SelectedFigure = null;
                 ChartBox.ChartManager.Invalidate();

@@ -57,11 +57,11 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             // The bound is exclusive, so the last visible slot is never checked.
             for (var i = Math.Max(1, start); i < Math.Min(bl.Count, end); i++)
             {
-                var d1 = (bl[i]).TimeClose;
-                var d0 = (bl[i - 1]).TimeClose;
-                // A bar that closes exactly at midnight is skipped; only a bar whose close falls
-                // later into the new day marks the change.
-                if (d1.Date == d0.Date  || d1.Hour == 0)
+                var d1 = (bl[i]).TimeClose.AddTicks(-1);
+                var d0 = (bl[i - 1]).TimeClose.AddTicks(-1);
+                // A bar that closes exactly at midnight is counted with the day it ends; only a bar
+                // whose close falls later into the new day marks the change.
+                if (d1.Date == d0.Date)
                     continue;
                 // The separator sits half a bar width to the left, between the two bars; positions
                 // on or outside the edges are not drawn.

@@ -39,7 +39,8 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects
             BackBrush = new SolidBrush(Color.Red);
             ForeBrush = new SolidBrush(Color.Black);
             backColor = Color.Red;
-            foreColor = lineColor = Color.Black;
+            foreColor = Color.Black;
+            lineColor = LinePen.Color;
             // Labels are centred both ways on their anchor and kept on one line.
             Sformat = new StringFormat
             {

@@ -60,6 +60,8 @@ namespace SmartX.Tests.Indicators
             var bottom = bench.Compute("BottomBB", ("Period", 3), ("Deviation", 2f));
             AssertValues(new[] { N, N, 12.633, 12.276 }, top.Take(4).ToArray());
             AssertValues(new[] { N, N, 9.367, 10.391 }, bottom.Take(4).ToArray());
+            // A window of one bar has no spread.
+            AssertValues(new double[] { 0, 0, 0, 0 }, bench.Compute("StdDev", ("Period", 1)).Take(4).ToArray());
         }
 
         [Theory]

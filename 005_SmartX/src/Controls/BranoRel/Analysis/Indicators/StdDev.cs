@@ -15,10 +15,18 @@ namespace SmartX.Controls.BranoRel.Analysis.Indicators
             IVector VectorClose = vectors[0];
             int period = pi.Value;
 
-            // With period 1 the input vector itself is returned and no result is built.
+            // With period 1 each window holds a single value, so every deviation is zero.
             if (period == 1)
             {
-                return VectorClose;
+                if (result == null)
+                {
+                    result = new Vector();
+                }
+                while (result.Count < VectorClose.Count)
+                {
+                    result.Add(0.0f);
+                }
+                return result;
             }
             
             // инициализация

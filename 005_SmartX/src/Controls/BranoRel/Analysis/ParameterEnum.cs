@@ -92,7 +92,7 @@ namespace SmartX.Controls.BranoRel.Analysis
 			base.OnLoadTemplate(nodemanager);
 			var entype = nodemanager.GetAttributeString("EnmType", "");
 
-			enumType = ChartSerializationHelper.GetEnumType(entype);
+			enumType = ChartSerializationHelper.GetEnumType(entype) ?? enumType;
 			// Any failure to resolve the type or parse the name is swallowed, which leaves the
 			// previous Value and text.
 			try

@@ -1281,7 +1281,7 @@ namespace SmartX.Controls.BranoRel
                 ChartRequest request = new ChartRequest(this, true, cnt, version)
                                            {
                                                StartSymbol = startSymbol,
-                                               ClearClient = killPortfolios,
+                                               ClearClient = killPortfolios || clearPortfolios,
                                                StartPortfolios = startPortfolios
                                            };
                 SetBarsFirstTicks(request);

@@ -579,6 +579,23 @@ namespace SmartX.Tests
                 Market(MyOrder.OrderAction.Sell);
                 t.Until(() => Tables.Items(trades).Count(r => r.Item.security == "GAZP") == tradesBefore + 2, "the sale in the trades");
                 t.Until(() => !Tables.Items(positions).Any(r => r.Item.security == "GAZP" && r.Item.amount != 0), "the position closed");
+
+                // A short sold and bought back: its closed position shows the result in money and in percent with one sign.
+                t.Ui(() => menu.DropDownItems[3].PerformClick());
+                var closed = t.Ui(() => Tables.Window<ctlClosePosTable>(t).Single(o => o.Portfolio == "DEMO-10001"));
+                try
+                {
+                    Market(MyOrder.OrderAction.Sell);
+                    t.Until(() => Tables.Items(positions).Any(r => r.Item.security == "GAZP" && r.Item.amount != 0), "the short position");
+                    Market(MyOrder.OrderAction.Buy);
+                    t.Until(() => Tables.Items(closed).Any(r => r.Item.security == "GAZP" && r.Item.sellOrder < r.Item.buyOrder), "the closed short");
+                    var row = t.Ui(() => Tables.Shown(closed)[Tables.Items(closed).FindLastIndex(r => r.Item.security == "GAZP" && r.Item.sellOrder < r.Item.buyOrder)]);
+                    Assert.Equal(row["PL"].StartsWith("-"), row["PLP"].StartsWith("-"));
+                }
+                finally
+                {
+                    t.Ui(() => closed.DockHandler.Close());
+                }
             }
             finally
             {

@@ -117,7 +117,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
                 case "PL":
                     return x.Value1.CompareTo(y.Value1);
                 case "PLP":
-                    return string.Compare(GetPLP(x), GetPLP(y), StringComparison.Ordinal);
+                    return GetPLPValue(x).CompareTo(GetPLPValue(y));
                 case "Value":
                     return x.Value2.CompareTo(y.Value2);
                 case "Portfolio":
@@ -302,16 +302,21 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         /// <summary>
         /// The percent is taken against the opening leg's price. For example, buy first at 100 and
         /// sell at 110 gives (110 - 100) / 100 = 0.10. Sell first at 110 and buy at 100 gives (110
-        /// - 100) / 100 = 0.10. Valuable guarantees both prices are above zero, so the division
+        /// - 100) / 110 ≈ 0.091. Valuable guarantees both prices are above zero, so the division
         /// never sees a zero.
         /// </summary>
         private string GetPLP(TradedSymbolWrapper<ClosePos> closepos)
         {
-            return FormatHelper.ToMoneyPercentString(closepos.Valuable
+            return FormatHelper.ToMoneyPercentString(GetPLPValue(closepos));
+        }
+
+        private double GetPLPValue(TradedSymbolWrapper<ClosePos> closepos)
+        {
+            return closepos.Valuable
                 ? closepos.Item.buyOrder < closepos.Item.sellOrder
                     ? (closepos.Item.priceSell - closepos.Item.priceBuy) / closepos.Item.priceBuy
-                    : (closepos.Item.priceBuy - closepos.Item.priceSell) / closepos.Item.priceSell
-                : 0.0);
+                    : (closepos.Item.priceSell - closepos.Item.priceBuy) / closepos.Item.priceSell
+                : 0.0;
         }
 
         /// <summary>

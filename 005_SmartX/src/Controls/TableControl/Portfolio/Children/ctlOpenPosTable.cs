@@ -130,6 +130,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         private void OnAddClick(Object sender, CommandEventArgs e)
         {
             TradedSymbolWrapper<OpenPos> selected = GetCurrentSelected();
+            if (selected == null) return;
             var security = selected.Security;
             OnAddSymbolClick(security.code);
         }
@@ -193,6 +194,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         private void OnSecurePosClick(Object sender, CommandEventArgs e)
         {
             TradedSymbolWrapper<OpenPos> selected = GetCurrentSelected();
+            if (selected == null) return;
             OpenPos pos = selected.Item;
             if (pos.amount == 0) return;
             Common.RiskManager.RiskSettings rs = Program.DataManager.RskManager.GetRiskSettings(pos.security, true);
@@ -220,6 +222,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         private void OnTakeProfitClick(Object sender, CommandEventArgs e)
         {
             TradedSymbolWrapper<OpenPos> selected = GetCurrentSelected();
+            if (selected == null) return;
             OpenPos pos = selected.Item;
             if (pos.amount == 0) return;
             Common.RiskManager.RiskSettings rs = Program.DataManager.RskManager.GetRiskSettings(pos.security, true);
@@ -243,6 +246,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
         private void OnStopLossClick(Object sender, CommandEventArgs e)
         {
             TradedSymbolWrapper<OpenPos> selected = GetCurrentSelected();
+            if (selected == null) return;
             OpenPos pos = selected.Item;
             if (pos.amount == 0) return;
             Common.RiskManager.RiskSettings rs = Program.DataManager.RskManager.GetRiskSettings(pos.security, true);

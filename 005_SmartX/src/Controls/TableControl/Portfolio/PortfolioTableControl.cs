@@ -509,6 +509,10 @@ namespace SmartX.Controls.TableControl.Portfolio
                 portfolioFilter.TryAddItems(allPortfolios);
             }
             this.Text = GetTitle();
+            if (allportfs.Count == 0)
+            {
+                return;
+            }
             // A selection of six or more characters that no longer matches the resolved first
             // account is cut down to its last five characters, so the loose Contains lookup below
             // can find the same account under its new full name after reconnect.
@@ -518,8 +522,7 @@ namespace SmartX.Controls.TableControl.Portfolio
             }
             // Short selections are resolved by substring: first the kept fragment, then any
             // account name containing "-MO-", else the first account returned. An empty fragment
-            // matches the first account, and allportfs[0] throws when the data manager returns no
-            // accounts.
+            // matches the first account.
             if (portf_selected.Length < 6)
             {
                 var newportf = allportfs.FirstOrDefault(p => p.PfName.Contains(portf_selected));

@@ -808,6 +808,14 @@ namespace SmartX.Controls.TableControl
 		{
 			Program.MainForm.Notificator.OnSymbolSelectionChanged -= notify;
 
+			Unsubscribe();
+
+			if (lastSnapshot != null)
+			{
+				lastSnapshot.RemoveReference();
+			}
+			lastSnapshot = null;
+
 			base.OnDispose();
 		}
 
@@ -854,6 +862,7 @@ namespace SmartX.Controls.TableControl
 				if (snapshot.SortedAsks.Length > 0 || snapshot.SortedBids.Length > 0)
 				{
 					QueueLength = UserQueueLength * 2;
+					ClearItems();
 
 					var k = (lastBA.Length - (UserQueueLength * 2) >= 0) ? 0 : Math.Abs(lastBA.Length - (UserQueueLength * 2)) / 2;
 
@@ -1255,7 +1264,7 @@ namespace SmartX.Controls.TableControl
 			var currentPf = Program.MainForm.TradingPanel.ActiveAccount;
 			// When a default portfolio is configured, it is made active through a notification,
 			// and the active account is then read again.
-			if (Settings.Default.UseDefaultPortfolio && !string.IsNullOrWhiteSpace(Settings.Default.DefaultPortfolio) && currentPf.PfName != Settings.Default.DefaultPortfolio)
+			if (Settings.Default.UseDefaultPortfolio && !string.IsNullOrWhiteSpace(Settings.Default.DefaultPortfolio) && (currentPf == null || currentPf.PfName != Settings.Default.DefaultPortfolio))
 			{
 				var psc = new PortfolioSelectionChangedNotification { Portfolio = Settings.Default.DefaultPortfolio };
 				Program.MainForm.Notificator.SendNotification(psc);

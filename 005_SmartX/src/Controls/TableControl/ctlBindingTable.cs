@@ -258,9 +258,10 @@ namespace SmartX.Controls.TableControl
 		void ChangeItem(ListChangedEventArgs e)
 		{
 			if (source == null) return;
-			// The row is found by Equals on the item itself, so items that compare equal can map
-			// to the wrong row.
-			UpdateRow2(m_Equalier, source[e.NewIndex]);
+			// The row is replaced by its list index, so a replaced value-type item reaches the
+			// right row.
+			RemoveRowByItemIndex(e.NewIndex);
+			InsertRow(e.NewIndex + 1, source[e.NewIndex]);
 			if (!isLayoutSuspended) RefreshGridLazy();
 
 		}

@@ -100,6 +100,7 @@ namespace SmartX.Controls.TableControl
 			RefreshGridLazy();
 			// Grey matches indicator 0, the disconnected state.
 			Program.MainForm.m_MainMenu.Items[Program.MainForm.mainMenuServerTime].Image = Properties.Resources.circle_grey;
+			lastPingRes = -1;
 		}
 
 		protected override void OnTimer()

@@ -71,6 +71,7 @@ namespace SmartX.Controls.TableControl
             // Subscribes to a static event, which holds a reference to this control for as long as
             // the subscription stays.
             NUIManager.GlobalPaletteChange += OnPaletteChanged;
+            ResumeLayout(true);
         }
         System.Windows.Forms.Label mLabelSymbol = new System.Windows.Forms.Label();
         NTextBox txtSymbolPrefix = new NTextBox();
@@ -263,7 +264,7 @@ namespace SmartX.Controls.TableControl
                 updateRealizedPnL = true;
             }
 
-            // The loop starts at 1, so row 0 is never recalculated here.
+            // Row 0 is the header row, so the loop starts at 1.
             for (int i = 1; i < RowCount; i++)
             {
                 var pc = GetRowItem(i);

@@ -52,9 +52,8 @@ namespace SmartX.Controls
 					SetText();
 					nTextBox1.ResumeLayout(true);
 
-					// If this panel already sits in a dock tab it is only brought forward, and the
-					// early return skips the sound below; the sound plays only when the panel is
-					// first docked into the selected tab.
+					// If this panel already sits in a dock tab it is only brought forward; otherwise
+					// it is docked into the selected tab. The sound plays in both cases.
 					for (int i = 0; i < Program.MainForm.DockTabControl.TabPages.Count; i++)
 					{
 						var target = (DockPanel)Program.MainForm.DockTabControl.TabPages[i].Controls[0];
@@ -64,6 +63,8 @@ namespace SmartX.Controls
 								DockHandler.Activate();
 							else
 								Show();
+							if (Properties.Settings.Default.PlayIQMessagesSound)
+								ThreadPool.QueueUserWorkItem(DoPlaySound, null);
 							return;
 						}
 					}

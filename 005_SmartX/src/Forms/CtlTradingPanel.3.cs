@@ -240,6 +240,11 @@ namespace SmartX.Forms
                 UnmanagedMethods.ShowMessage(L.T("Выберите инструмент!"), "Close position", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
+            if (ActiveAccount == null)
+            {
+                UnmanagedMethods.ShowMessage(L.T("Сначала выберите субсчет!"), "Close position", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
             if (pos.amount != 0)
@@ -287,6 +292,11 @@ namespace SmartX.Forms
                 UnmanagedMethods.ShowMessage(L.T("Выберите инструмент!"), "Close position", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
+            if (ActiveAccount == null)
+            {
+                UnmanagedMethods.ShowMessage(L.T("Сначала выберите субсчет!"), "Close position", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
 
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
@@ -332,6 +342,11 @@ namespace SmartX.Forms
                 UnmanagedMethods.ShowMessage(L.T("Выберите инструмент!"), "Close position", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
+            if (ActiveAccount == null)
+            {
+                UnmanagedMethods.ShowMessage(L.T("Сначала выберите субсчет!"), "Close position", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
 
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
@@ -371,6 +386,11 @@ namespace SmartX.Forms
                 UnmanagedMethods.ShowMessage(L.T("Выберите инструмент!"), "Reverse", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
+            if (ActiveAccount == null)
+            {
+                UnmanagedMethods.ShowMessage(L.T("Сначала выберите субсчет!"), "Reverse", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
 
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
@@ -408,6 +428,11 @@ namespace SmartX.Forms
             if (!CheckInstrument())
             {
                 UnmanagedMethods.ShowMessage(L.T("Выберите инструмент!"), L.T("Take profit"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
+            if (ActiveAccount == null)
+            {
+                UnmanagedMethods.ShowMessage(L.T("Сначала выберите субсчет!"), "Take profit", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
 
@@ -451,6 +476,11 @@ namespace SmartX.Forms
                 UnmanagedMethods.ShowMessage(L.T("Выберите инструмент!"), "Stop loss", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
+            if (ActiveAccount == null)
+            {
+                UnmanagedMethods.ShowMessage(L.T("Сначала выберите субсчет!"), "Stop loss", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
 
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
@@ -489,6 +519,11 @@ namespace SmartX.Forms
             if (!CheckInstrument())
             {
                 UnmanagedMethods.ShowMessage(L.T("Выберите инструмент!"), "Take profit and Stop loss", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
+            if (ActiveAccount == null)
+            {
+                UnmanagedMethods.ShowMessage(L.T("Сначала выберите субсчет!"), "Take profit and Stop loss", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
 
@@ -530,6 +565,11 @@ namespace SmartX.Forms
             if (!CheckInstrument())
             {
                 UnmanagedMethods.ShowMessage(L.T("Выберите инструмент!"), "Trail stop", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
+            if (ActiveAccount == null)
+            {
+                UnmanagedMethods.ShowMessage(L.T("Сначала выберите субсчет!"), "Trail stop", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
 

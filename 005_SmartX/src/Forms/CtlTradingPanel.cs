@@ -201,9 +201,9 @@ namespace SmartX.Forms
         {
             get
             {
-                if (nInstrumentBox.SelectedItem is PelteTra.Security)
+                if (nInstrumentBox.SelectedIndex >= 0 && nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag is PelteTra.Security)
                 {
-                    return ((PelteTra.Security)nInstrumentBox.SelectedItem).code;
+                    return ((PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag).code;
                 }
                 else
                 {
@@ -217,7 +217,7 @@ namespace SmartX.Forms
         {
             get
             {
-                var activeSecurity = nInstrumentBox.SelectedItem is PelteTra.Security ? (PelteTra.Security)nInstrumentBox.SelectedItem : null;
+                var activeSecurity = nInstrumentBox.SelectedIndex >= 0 ? nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag as PelteTra.Security : null;
 
                 if (activeSecurity is not null && activeSecurity.lot_size < 1d)
                 {
@@ -661,9 +661,11 @@ namespace SmartX.Forms
                 }
             }
 
-            // Selecting index 0 needs at least one visible portfolio. If the list is empty,
-            // setting the index fails.
-            this.PortfolioComboBox.SelectedIndex = 0;
+            // Index 0 is selected only when at least one visible portfolio is listed.
+            if (this.PortfolioComboBox.Items.Count > 0)
+            {
+                this.PortfolioComboBox.SelectedIndex = 0;
+            }
             // Symbols are loaded after the accounts, because UpdateSymbols keeps only instruments
             // whose exchange some portfolio can trade.
             UpdateSymbols();

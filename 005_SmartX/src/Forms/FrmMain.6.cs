@@ -191,8 +191,8 @@ namespace SmartX.Forms
             {
                 toolStrip.Visible = false;
                 // Each later strip is placed to the right of the one before it, at an offset equal
-                // to that strip's Height.
-                toolStrip.Location = new Point(loc_pos.Location.X + loc_pos.Height, 0);
+                // to that strip's Width.
+                toolStrip.Location = new Point(loc_pos.Location.X + loc_pos.Width, 0);
                 toolStrip.Visible = true;
                 loc_pos = toolStrip;
             }

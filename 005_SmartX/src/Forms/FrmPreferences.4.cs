@@ -310,7 +310,7 @@ namespace SmartX.Forms
         /// </summary>
         private void ConnectionTableCellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex != 1)
+            if (e.ColumnIndex != 1 || e.RowIndex < 0)
                 return;
 
             for (int i = 0; i < nDataGridConnections.Rows.Count; i++)
@@ -516,7 +516,7 @@ namespace SmartX.Forms
             //ввод точки
             else if ((msg.LParam.ToInt64() & 5439489) == 5439489
                     && keyData != (Keys.Control | Keys.ControlKey) || keyData == Keys.Oemcomma
-                    || (msg.LParam.ToInt64() & 3407872) == 3407872)
+                    || (msg.LParam.ToInt64() & 16711680) == 3407872)
             {
                 // SendKeys reaches no cell under Mono: the dot goes into the cell's editor itself.
                 (FromHandle(msg.HWnd) as TextBox)?.Paste(".");

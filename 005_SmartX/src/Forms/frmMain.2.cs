@@ -291,7 +291,7 @@ internal partial class frmMain : TerminalForm
                         dockPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
                         logView.DockPanel = dockPanel;
                         logView.Activate();
-                        DockTabControl.SelectedTab = DockTabControl.TabPages[i];
+                        DockTabControl.SelectedTab = DockTabControl.TabPages[index];
                     }
                     else
                     {
@@ -349,7 +349,7 @@ internal partial class frmMain : TerminalForm
                         dockPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
                         iqMessages.DockPanel = dockPanel;
                         iqMessages.Activate();
-                        DockTabControl.SelectedTab = DockTabControl.TabPages[i];
+                        DockTabControl.SelectedTab = DockTabControl.TabPages[index];
                     }
                     else
                     {

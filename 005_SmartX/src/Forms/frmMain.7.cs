@@ -161,14 +161,13 @@ namespace SmartX.Forms
 
             try
             {
-                // This return skips ResumeLayout below, which runs only after the try block ends
-                // normally or after a caught exception.
+                // ResumeLayout in the finally block below runs after this return as well.
                 if (ctlData == null)
                     return;
 
                 string filename;
                 if (useDefault)
-                    filename = Settings.Default.LastWorkspace == string.Empty
+                    filename = string.IsNullOrEmpty(Settings.Default.LastWorkspace)
                         ? DefaultWorkspace
                         : Settings.Default.LastWorkspace;
                 else
@@ -183,8 +182,10 @@ namespace SmartX.Forms
                 UnmanagedMethods.ShowMessage(ex.ToString(), "Внимание", MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
             }
-
-            ResumeLayout(true);
+            finally
+            {
+                ResumeLayout(true);
+            }
         }
 
         /// <summary>

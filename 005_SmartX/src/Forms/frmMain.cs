@@ -386,7 +386,7 @@ namespace SmartX.Forms
                         ProcessStartInfo info = new ProcessStartInfo();
                         info.WorkingDirectory = TempDir;
                         info.FileName = updateExe;
-                        info.Arguments = "-update3 " + UpdUrlDir + " " + Application.StartupPath + " " + localId.ToString();
+                        info.Arguments = "-update3 " + UpdUrlDir + " \"" + Application.StartupPath + "\" " + localId.ToString();
                         info.UseShellExecute = true;
                         System.Diagnostics.Process.Start(info);
                     }

@@ -108,7 +108,7 @@ namespace SmartX.Forms
 
         private void nListBox1_DragEnter(object sender, DragEventArgs e)
         {
-            e.Effect = DragDropEffects.Move;
+            e.Effect = e.Data.GetDataPresent(typeof(int)) ? DragDropEffects.Move : DragDropEffects.None;
         }
 
         private void nListBox1_DragDrop(object sender, DragEventArgs e)

@@ -22,8 +22,8 @@ namespace SmartX.Forms
     {
         #region Управление формой
         /// <summary>
-        /// Fills the account list and selects the first entry, which throws when every portfolio is
-        /// hidden or none exist. The instrument list is then filtered to exchanges that at least
+        /// Fills the account list and selects the first entry, if there is one. The instrument list
+        /// is then filtered to exchanges that at least
         /// one portfolio supports, while the condition list is not filtered.
         /// </summary>
         void LoadAccountsSymbols()
@@ -42,7 +42,8 @@ namespace SmartX.Forms
                 PortfolioComboBox.Items[idx].Tag = account;
             }
 
-            PortfolioComboBox.SelectedIndex = 0;
+            if (PortfolioComboBox.Items.Count > 0)
+                PortfolioComboBox.SelectedIndex = 0;
 
             UpdateSymbols(nInstrumentBox, true);
             UpdateSymbols(cbxIQCondSymbol, false);
@@ -179,9 +180,8 @@ namespace SmartX.Forms
             // проверка пользовательских настроек
             string latestUsedAcct;
             // The remembered accounts are filled in PortfolioComboBox_SelectedIndexChanged and
-            // keyed by the instrument box text. That text can differ from the ticker looked up
-            // here.
-            if (userSelectedAccounts.TryGetValue(sec.tiker, out latestUsedAcct))
+            // keyed by the instrument box text, so the lookup uses the same display text.
+            if (userSelectedAccounts.TryGetValue(sec.exchange_name == "PMX" ? sec.code : Program.ShortNameToLatinName(sec), out latestUsedAcct))
             {
                 for (int i = 0; i < PortfolioComboBox.Items.Count; i++)
                 {

@@ -220,12 +220,11 @@ namespace SmartX.Forms
       get
       {
         PelteTra.Security security = this.nInstrumentBox.SelectedItem is PelteTra.Security ? (PelteTra.Security) this.nInstrumentBox.SelectedItem : (PelteTra.Security) null;
-        // For TMS instruments the spinner holds a lot count; it is scaled by the whole number of
-        // units per lot, so with lot_size 0.01 a spinner value of 3 yields 3 * 100 = 300. The
-        // factor is truncated to int before scaling, so a lot_size above 1 gives a factor of 0 and
-        // a volume of 0.
+        // For TMS instruments the spinner holds a lot count; it is divided by the lot size, so
+        // with lot_size 0.01 a spinner value of 3 yields 3 / 0.01 = 300. The result is rounded to
+        // a whole number.
         if (security != null && security.IsTMS())
-          return (int) System.Math.Round(this.nVolumeNum.Value * (Decimal) (int) (1.0 / security.lot_size), 0);
+          return (int) System.Math.Round(this.nVolumeNum.Value / (Decimal) security.lot_size, 0);
         // Other instruments send the spinner value rounded to a whole number, so 2.5 becomes 2
         // under banker's rounding and 3.5 becomes 4.
         return (int) System.Math.Round(this.nVolumeNum.Value, 0);

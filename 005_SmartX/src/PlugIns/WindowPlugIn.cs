@@ -106,8 +106,8 @@ namespace SmartX.PlugIns
                 {
                     WindowPlugIn w = null;
                     // Re-queries after each close because Close disposes the window and removes it
-                    // from _Windows. A window that stays in the list after Close would be found
-                    // again.
+                    // from _Windows. A window that stays in the list after Close counts as a
+                    // veto.
                     while ((w = (from window in _Windows where window.GetType() == pluginType select window).FirstOrDefault()) != null)
                     {
                         var arg = new BeforeApplicationExitEventArgs(w);
@@ -119,6 +119,10 @@ namespace SmartX.PlugIns
                         else
                         {
                             w.Close();
+                            if (_Windows.Contains(w))
+                            {
+                                return false;
+                            }
                         }
                     }
                 }

@@ -296,6 +296,8 @@ namespace SmartX.Forms
                 UnmanagedMethods.ShowMessage(L.T("Выберите инструмент!"), "Close position", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
+            if (ActiveAccount == null)
+                return false;
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
             if (pos.amount != 0)
@@ -343,6 +345,8 @@ namespace SmartX.Forms
                 return false;
             }
 
+            if (ActiveAccount == null)
+                return false;
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
             if (pos.amount != 0)
@@ -382,6 +386,8 @@ namespace SmartX.Forms
                 return false;
             }
 
+            if (ActiveAccount == null)
+                return false;
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
             if (pos.amount == 0)
@@ -423,6 +429,8 @@ namespace SmartX.Forms
                 return false;
             }
 
+            if (ActiveAccount == null)
+                return false;
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
             if (pos.amount == 0)
@@ -463,6 +471,8 @@ namespace SmartX.Forms
                 return false;
             }
 
+            if (ActiveAccount == null)
+                return false;
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
             if (pos.amount == 0)
@@ -504,6 +514,8 @@ namespace SmartX.Forms
                 return false;
             }
 
+            if (ActiveAccount == null)
+                return false;
             PelteTra.Security sec = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
             PelteTra.OpenPos pos = ActiveAccount.GetOpenPos(sec.code);
             if (pos.amount == 0)

@@ -180,7 +180,7 @@ namespace PelteTra
                         mPushTimer.Start();
                         mTimerStarted = true;
                     }
-                    NotifySecuriries(mPendingSecurities, mPendingExchanges);
+                    NotifySecurities(mPendingSecurities, mPendingExchanges);
                     break;
                 case "Q":
                     FirePricesCb(new Quote

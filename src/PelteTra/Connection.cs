@@ -472,11 +472,11 @@ namespace PelteTra
         {
             // The connection is aborted before the push timer is stopped.
             AbortConnection(false, true);
-            System.Timers.Timer mPushTimer = this.mPushTimer;
+            System.Timers.Timer pushTimer = this.mPushTimer;
 
-            if (mPushTimer != null)
+            if (pushTimer != null)
             {
-                mPushTimer.Stop();
+                pushTimer.Stop();
             }
 
             GC.KeepAlive(this);
@@ -511,7 +511,7 @@ namespace PelteTra
                 // (47..40), day (39..32), hour (31..24), minute (23..16) and second (15..8). The
                 // low byte is ignored and milliseconds are always zero. Example:
                 // 0x2024031514302500 gives 2024-03-15 14:30:25.
-                DateTime @new = new DateTime(
+                return new DateTime(
                     ((((((int)(datetime >> 60)) & 0xF) * 10 + (((int)(datetime >> 56)) & 0xF)) * 10 + (((int)(datetime >> 52)) & 0xF)) * 10)
                     + (((int)(datetime >> 48)) & 0xF),
                     ((((int)(datetime >> 44)) & 0xF) * 10) + (((int)(datetime >> 40)) & 0xF),
@@ -520,8 +520,6 @@ namespace PelteTra
                     ((((int)(datetime >> 20)) & 0xF) * 10) + (((int)(datetime >> 16)) & 0xF),
                     ((((int)(datetime >> 12)) & 0xF) * 10) + (((int)(datetime >> 8)) & 0xF),
                     0);
-
-                return @new;
             }
             catch (Exception)
             {
@@ -541,41 +539,41 @@ namespace PelteTra
         /// </summary>
         public static ulong DateTimeToBCDTime(DateTime datetime)
         {
-            ulong year = (ulong)((long)datetime.Year);
+            ulong year = (ulong)datetime.Year;
 
             // Year digits: thousands and hundreds first, each step shifting left by one nibble
             // (*16). For 2024 this yields 0x20, then 0x202, then 0x2024 on the next lines, which
             // is finally shifted into bits 63..48 by the 0x1000000000000 multiplier.
-            ulong num = (((year / 100UL / 10UL) * 16) + ((year / 100UL) % 10UL)) * 16;
+            ulong digits = (((year / 100UL / 10UL) * 16) + ((year / 100UL) % 10UL)) * 16;
 
-            num = (num + ((year % 100UL) / 10UL)) * 16;
+            digits = (digits + ((year % 100UL) / 10UL)) * 16;
 
-            ulong num4 = (num + ((year % 100UL) % 10UL)) * 0x1000000000000;
+            ulong yearBits = (digits + ((year % 100UL) % 10UL)) * 0x1000000000000;
 
-            num = (((ulong)((long)datetime.Month)) / 10UL) * 16;
+            digits = (((ulong)datetime.Month) / 10UL) * 16;
 
             // Month goes to bits 47..40. Example: month 3 becomes 0x03 << 40.
-            ulong num6 = ((num + ((ulong)((long)datetime.Month)) % 10UL) * 0x10000000000) | num4;
+            ulong withMonth = ((digits + ((ulong)datetime.Month) % 10UL) * 0x10000000000) | yearBits;
 
-            num = (((ulong)((long)datetime.Hour)) / 10UL) * 16;
+            digits = (((ulong)datetime.Hour) / 10UL) * 16;
 
             // Hour goes to bits 31..24.
-            ulong num8 = ((num + ((ulong)((long)datetime.Hour)) % 10UL) * 0x1000000) | num6;
+            ulong withHour = ((digits + ((ulong)datetime.Hour) % 10UL) * 0x1000000) | withMonth;
 
-            num = (((ulong)((long)datetime.Second)) / 10UL) * 16;
+            digits = (((ulong)datetime.Second) / 10UL) * 16;
 
             // Second goes to bits 15..8; bits 7..0 stay zero.
-            ulong num10 = ((num + ((ulong)((long)datetime.Second)) % 10UL) * 0x100) | num8;
+            ulong withSecond = ((digits + ((ulong)datetime.Second) % 10UL) * 0x100) | withHour;
 
-            num = (((ulong)((long)datetime.Day)) / 10UL) * 16;
+            digits = (((ulong)datetime.Day) / 10UL) * 16;
 
             // Day goes to bits 39..32.
-            ulong num12 = ((num + ((ulong)((long)datetime.Day)) % 10UL) * 0x100000000) | num10;
+            ulong withDay = ((digits + ((ulong)datetime.Day) % 10UL) * 0x100000000) | withSecond;
 
-            num = (((ulong)((long)datetime.Minute)) / 10UL) * 16;
+            digits = (((ulong)datetime.Minute) / 10UL) * 16;
 
             // Minute goes to bits 23..16.
-            return ((num + ((ulong)((long)datetime.Minute)) % 10UL) * 0x10000) | num12;
+            return ((digits + ((ulong)datetime.Minute) % 10UL) * 0x10000) | withDay;
         }
 
         public static Connection init(string version, eLogLevel level, eFlags flags)
@@ -627,16 +625,16 @@ namespace PelteTra
         /// </summary>
         public List<Security> getReferenceData()
         {
-            List<Security> mSecuritiesCache = this.mSecuritiesCache;
+            List<Security> securities = this.mSecuritiesCache;
             List<Security> result;
 
-            if (mSecuritiesCache == null)
+            if (securities == null)
             {
                 result = new List<Security>();
             }
             else
             {
-                result = mSecuritiesCache;
+                result = securities;
             }
 
             return result;
@@ -687,16 +685,16 @@ namespace PelteTra
         /// </summary>
         public List<UserAccount> getAccounts()
         {
-            List<UserAccount> mAccounts = this.mAccounts;
+            List<UserAccount> accounts = this.mAccounts;
             List<UserAccount> result;
 
-            if (mAccounts == null)
+            if (accounts == null)
             {
                 result = new List<UserAccount>();
             }
             else
             {
-                result = mAccounts;
+                result = accounts;
             }
 
             return result;
@@ -704,16 +702,16 @@ namespace PelteTra
 
         public List<Exchange> getExchangeList()
         {
-            List<Exchange> mExchanges = this.mExchanges;
+            List<Exchange> exchanges = this.mExchanges;
             List<Exchange> result;
 
-            if (mExchanges == null)
+            if (exchanges == null)
             {
                 result = new List<Exchange>();
             }
             else
             {
-                result = mExchanges;
+                result = exchanges;
             }
 
             return result;
@@ -721,16 +719,16 @@ namespace PelteTra
 
         public List<int> getSubscriptions()
         {
-            List<int> mSubscriptions = this.mSubscriptions;
+            List<int> subscriptions = this.mSubscriptions;
             List<int> result;
 
-            if (mSubscriptions == null)
+            if (subscriptions == null)
             {
                 result = new List<int>();
             }
             else
             {
-                result = mSubscriptions;
+                result = subscriptions;
             }
 
             return result;
@@ -910,15 +908,15 @@ namespace PelteTra
         /// Stores the new reference data and then re-raises the current connection state, so that
         /// subscribers can re-read the securities and exchanges through the getters.
         /// </summary>
-        internal void NotifySecuriries(List<Security> secuririesList, List<Exchange> exchangeDescr)
+        internal void NotifySecurities(List<Security> securitiesList, List<Exchange> exchangeDescr)
         {
-            mSecuritiesCache = secuririesList;
+            mSecuritiesCache = securitiesList;
             mExchanges = exchangeDescr;
-            ConnectionStateChanged mConnectionState = mConnectionStateChanged;
+            ConnectionStateChanged handler = mConnectionStateChanged;
 
-            if (mConnectionState != null)
+            if (handler != null)
             {
-                mConnectionState(mState);
+                handler(mState);
             }
         }
 
@@ -1068,10 +1066,9 @@ namespace PelteTra
 
             // The handle is freed as soon as its target has been read, so this pointer must not be
             // converted a second time.
-            IntPtr intPtr = new IntPtr(ptr);
-            GCHandle gCHandle = GCHandle.FromIntPtr(intPtr);
-            OrderActionResult result = (OrderActionResult)gCHandle.Target;
-            gCHandle.Free();
+            GCHandle handle = GCHandle.FromIntPtr(new IntPtr(ptr));
+            OrderActionResult result = (OrderActionResult)handle.Target;
+            handle.Free();
 
             return result;
         }
@@ -1083,10 +1080,9 @@ namespace PelteTra
                 return null;
             }
 
-            IntPtr intPtr = new IntPtr(ptr);
-            GCHandle gCHandle = GCHandle.FromIntPtr(intPtr);
-            HistoryBarsRequest result = (HistoryBarsRequest)gCHandle.Target;
-            gCHandle.Free();
+            GCHandle handle = GCHandle.FromIntPtr(new IntPtr(ptr));
+            HistoryBarsRequest result = (HistoryBarsRequest)handle.Target;
+            handle.Free();
 
             return result;
         }
@@ -1098,10 +1094,9 @@ namespace PelteTra
                 return null;
             }
 
-            IntPtr intPtr = new IntPtr(ptr);
-            GCHandle gCHandle = GCHandle.FromIntPtr(intPtr);
-            RealPosRequest result = (RealPosRequest)gCHandle.Target;
-            gCHandle.Free();
+            GCHandle handle = GCHandle.FromIntPtr(new IntPtr(ptr));
+            RealPosRequest result = (RealPosRequest)handle.Target;
+            handle.Free();
 
             return result;
         }
@@ -1113,10 +1108,9 @@ namespace PelteTra
                 return null;
             }
 
-            IntPtr intPtr = new IntPtr(ptr);
-            GCHandle gCHandle = GCHandle.FromIntPtr(intPtr);
-            PortfolioActionResult result = (PortfolioActionResult)gCHandle.Target;
-            gCHandle.Free();
+            GCHandle handle = GCHandle.FromIntPtr(new IntPtr(ptr));
+            PortfolioActionResult result = (PortfolioActionResult)handle.Target;
+            handle.Free();
 
             return result;
         }
@@ -1128,10 +1122,9 @@ namespace PelteTra
                 return null;
             }
 
-            IntPtr intPtr = new IntPtr(ptr);
-            GCHandle gCHandle = GCHandle.FromIntPtr(intPtr);
-            AlertsRequest result = (AlertsRequest)gCHandle.Target;
-            gCHandle.Free();
+            GCHandle handle = GCHandle.FromIntPtr(new IntPtr(ptr));
+            AlertsRequest result = (AlertsRequest)handle.Target;
+            handle.Free();
 
             return result;
         }
@@ -1143,10 +1136,9 @@ namespace PelteTra
                 return null;
             }
 
-            IntPtr intPtr = new IntPtr(ptr);
-            GCHandle gCHandle = GCHandle.FromIntPtr(intPtr);
-            GetOrderCancelDescr result = (GetOrderCancelDescr)gCHandle.Target;
-            gCHandle.Free();
+            GCHandle handle = GCHandle.FromIntPtr(new IntPtr(ptr));
+            GetOrderCancelDescr result = (GetOrderCancelDescr)handle.Target;
+            handle.Free();
 
             return result;
         }
@@ -1158,10 +1150,9 @@ namespace PelteTra
                 return null;
             }
 
-            IntPtr intPtr = new IntPtr(ptr);
-            GCHandle gCHandle = GCHandle.FromIntPtr(intPtr);
-            MessagesRequest result = (MessagesRequest)gCHandle.Target;
-            gCHandle.Free();
+            GCHandle handle = GCHandle.FromIntPtr(new IntPtr(ptr));
+            MessagesRequest result = (MessagesRequest)handle.Target;
+            handle.Free();
 
             return result;
         }

@@ -57,31 +57,31 @@ namespace SmartX.Common.DataManager
       serviceSubscriptions = new Dictionary<int, ServiceSubscription>();
       jellyLogger = LogManager.GetLogger("JellyLogger");
       frmDataLogin.Init(SafeConnect, GetPassword);
-      Connection.eFlags eFlags = Connection.eFlags.CONNECTION_FL_AUTOLOGIN;
+      Connection.eFlags flags = Connection.eFlags.CONNECTION_FL_AUTOLOGIN;
       if (Settings.Default.DoNotMergeOrdersWithQuotes)
       {
-        eFlags |= Connection.eFlags.CONNECTION_FL_DO_NOT_MERGE_ORDERS_WITH_QUOTES;
+        flags |= Connection.eFlags.CONNECTION_FL_DO_NOT_MERGE_ORDERS_WITH_QUOTES;
         Program.ShowAlertMessage(L.T("Функция \"Трейлинг-стоп\" недоступна, поскольку в конфигурации установлен флаг DO_NOT_MERGE_ORDERS_WITH_QUOTES"), OutputIcon.Warning, "");
       }
       if (Settings.Default.DoNotCacheCanceledOrders)
       {
-        eFlags |= Connection.eFlags.CONNECTION_FL_DO_NOT_CACHE_CANCELED_ORDERS;
+        flags |= Connection.eFlags.CONNECTION_FL_DO_NOT_CACHE_CANCELED_ORDERS;
         Program.ShowAlertMessage(L.T("Отмененные заявки отображаться не будут, поскольку в конфигурации установлен флаг DO_NOT_CACHE_CANCELED_ORDERS"), OutputIcon.Warning, "");
       }
       if (Settings.Default.DoNotRequestOrdersHistory)
       {
-        eFlags |= Connection.eFlags.CONNECTION_FL_DO_NOT_REQUEST_ORDERS_HISTORY;
+        flags |= Connection.eFlags.CONNECTION_FL_DO_NOT_REQUEST_ORDERS_HISTORY;
         Program.ShowAlertMessage(L.T("Отмененные и отклоненные заявки не будут запрошены с сервера, поскольку в конфигурации установлен флаг DO_NOT_REQUEST_ORDERS_HISTORY"), OutputIcon.Warning, "");
       }
       if (Settings.Default.UseLocalSymbolCache)
       {
-        eFlags |= Connection.eFlags.CONNECTION_FL_USE_LOCAL_SYMBOLS_CACHE;
+        flags |= Connection.eFlags.CONNECTION_FL_USE_LOCAL_SYMBOLS_CACHE;
         Program.ShowAlertMessage(L.T("Загрузка справочников будет производиться не с сервера, а из локального кеша, поскольку в конфигурации установлен флаг USE_LOCAL_SYMBOL_CACHE"), OutputIcon.Warning, "");
       }
       // The configured log level is capped at 5 before the cast, so a larger setting maps to level
       // 5 rather than to an undefined enum value.
-      var eLogLevel = (Connection.eLogLevel)(Settings.Default.JellyLogLevel > 5 ? 5 : Settings.Default.JellyLogLevel);
-      InitializeConnectionInner(string.Format("SMARTX/V.{0}", typeof(frmMain).Assembly.GetName().Version), eLogLevel, eFlags);
+      var logLevel = (Connection.eLogLevel)(Settings.Default.JellyLogLevel > 5 ? 5 : Settings.Default.JellyLogLevel);
+      InitializeConnectionInner(string.Format("SMARTX/V.{0}", typeof(frmMain).Assembly.GetName().Version), logLevel, flags);
       trailHandler = new TrailOrderHandler(this);
       var subscriptionItem = new SubscriptionItem<IAlertsSubscriber>
       {
@@ -181,16 +181,16 @@ namespace SmartX.Common.DataManager
 
     private List<string> GetQuoteFullList()
     {
-      var stringList = new List<string>();
-      for (var index1 = 0; index1 < frmMain.DockTabControl.TabPages.Count; ++index1)
+      var symbols = new List<string>();
+      for (var tabIndex = 0; tabIndex < frmMain.DockTabControl.TabPages.Count; ++tabIndex)
       {
         // Each tab page is expected to hold a DockPanel as its first control; hidden ctlData
         // panels add no symbols. The list can hold duplicates.
-        foreach (var content in ((DockPanel)frmMain.DockTabControl.TabPages[index1].Controls[0]).Contents)
+        foreach (var content in ((DockPanel)frmMain.DockTabControl.TabPages[tabIndex].Controls[0]).Contents)
           if (content is ctlData && content.DockHandler.DockState != DockState.Hidden)
-            stringList.AddRange((content as ctlData).GetWatchedSymbols());
+            symbols.AddRange((content as ctlData).GetWatchedSymbols());
       }
-      return stringList;
+      return symbols;
     }
 
     public void CancelOrders(string portfolioName, string security, MyOrder.OrderType type, MyOrder.OrderAction action, long markId)
@@ -315,15 +315,15 @@ namespace SmartX.Common.DataManager
     internal void SafeConnect()
     {
       // Only the first checked server is used; uint.Parse throws on an empty or non-numeric port.
-      var smartXconnectionInfo = Program.ConnectionInfos.FirstOrDefault(c => c.Checked);
-      if (smartXconnectionInfo == null)
+      var connectionInfo = Program.ConnectionInfos.FirstOrDefault(c => c.Checked);
+      if (connectionInfo == null)
       {
         frmDataLogin.ShowDlg(L.T("Необходимо выбрать сервер для подключения"), true);
       }
       else
       {
-        var server = smartXconnectionInfo.Server;
-        var num = uint.Parse(smartXconnectionInfo.Port);
+        var server = connectionInfo.Server;
+        var port = uint.Parse(connectionInfo.Port);
         if (string.IsNullOrEmpty(server))
           frmDataLogin.ShowDlg(L.T("Адрес сервера не должен быть пустым"), true);
         else if (string.IsNullOrEmpty(userName))
@@ -334,7 +334,7 @@ namespace SmartX.Common.DataManager
         }
         else
         {
-          var connectionData = new ConnectionData(server, (int) num, userName, password);
+          var connectionData = new ConnectionData(server, (int) port, userName, password);
           Connect(connectionData);
         }
       }
@@ -526,20 +526,20 @@ namespace SmartX.Common.DataManager
     {
       message = "OK";
       slippage = 0.0;
-      var portfolio1 = GetPortfolio(portfolioName);
-      if (portfolio1 == null)
+      var portfolio = GetPortfolio(portfolioName);
+      if (portfolio == null)
       {
         message = L.T("Данный приказ не может быть передан на сервер брокера, поскольку он относится к несуществующему счету!");
 
         return false;
       }
-      var position = portfolio1.GetPosition(symbol);
+      var position = portfolio.GetPosition(symbol);
       // The account loss limit is checked only when no position is open in this symbol, so closing
       // or adding to an existing position skips it.
       if (position == 0)
       {
         var portfolioLoss = riskManager.GetPortfolioLoss(portfolioName);
-        if (!portfolio1.AllowNewPos(portfolioLoss))
+        if (!portfolio.AllowNewPos(portfolioLoss))
         {
           message = L.T("Открытие новых позиций невозможно, т.к. превышен максимальный убыток по счету.");
           return false;
@@ -583,9 +583,9 @@ namespace SmartX.Common.DataManager
       }
       // For an EDP master the order is sent through the first slave on the same exchange; if none
       // matches, the master name stays.
-      if (portfolio1.IsEdpMaster)
+      if (portfolio.IsEdpMaster)
       {
-        var calc = portfolio1 as EdpCalculator;
+        var calc = portfolio as EdpCalculator;
         if (calc != null)
         {
           foreach (var edpSlaveCalculator in calc.Portfolios.Where(calculator => calculator.ExchangeName == exchangeName))
@@ -603,20 +603,20 @@ namespace SmartX.Common.DataManager
     protected override bool CheckExpireOrder(ref string portfolioName, string exchangeName, out string message)
     {
       message = "OK";
-      var portfolio1 = GetPortfolio(portfolioName);
-      if (portfolio1 == null)
+      var portfolio = GetPortfolio(portfolioName);
+      if (portfolio == null)
       {
         message = L.T("Данный приказ не может быть передан на сервер брокера, поскольку он относится к несуществующему счету!");
         return false;
       }
-      if (!portfolio1.IsEdpMaster)
+      if (!portfolio.IsEdpMaster)
         return true;
-      var calculator1 = portfolio1 as EdpCalculator;
-      if (calculator1 == null)
+      var master = portfolio as EdpCalculator;
+      if (master == null)
         return true;
       // Same slave choice as in CheckOrder, without the risk checks.
       foreach (
-        var edpSlaveCalculator in calculator1.Portfolios.Where(pc1 => pc1.ExchangeName == exchangeName))
+        var edpSlaveCalculator in master.Portfolios.Where(calculator => calculator.ExchangeName == exchangeName))
       {
         portfolioName = edpSlaveCalculator.PfName;
         break;
@@ -627,18 +627,18 @@ namespace SmartX.Common.DataManager
     protected override void OnListnerError<TListener>(SubscriptionItem<TListener> subscriptionItem, Exception exception)
     {
       base.OnListnerError(subscriptionItem, exception);
-      var text1 = subscriptionItem.Listener is Control ? (subscriptionItem.Listener as Control).Text : subscriptionItem.Listener.GetType().FullName;
+      var listenerName = subscriptionItem.Listener is Control ? (subscriptionItem.Listener as Control).Text : subscriptionItem.Listener.GetType().FullName;
       var errorCount = subscriptionItem.ErrorCount + 1;
       subscriptionItem.ErrorCount = errorCount;
       // Counts errors from this listener; once the count passes 20 a removal notice is shown
       // instead of the exception text.
       if (errorCount > 20)
       {
-        var text2 = text1 + string.Format(L.T(": листенер исключен из потока из-за {0} подряд вызванных исключений"), 20);
-        Program.ShowAlertMessage(text2, OutputIcon.Warning, "");
+        var notice = listenerName + string.Format(L.T(": листенер исключен из потока из-за {0} подряд вызванных исключений"), 20);
+        Program.ShowAlertMessage(notice, OutputIcon.Warning, "");
       }
       else
-        Program.ShowAlertMessage(text1 + ": " + exception.Message, OutputIcon.Warning, "");
+        Program.ShowAlertMessage(listenerName + ": " + exception.Message, OutputIcon.Warning, "");
     }
 
     private static void OrderPerformedCallbackEmpty(long id, long extId, bool succeded, string message)

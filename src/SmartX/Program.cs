@@ -492,17 +492,17 @@ namespace SmartX
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             // The system default encoding; Encoding.Default rather than GetEncoding(0), which the
             // code-pages provider answers through a Windows API that Mono lacks.
-            var encode = Encoding.Default.BodyName;
+            var encodingName = Encoding.Default.BodyName;
             // Under these encodings the message is returned unchanged; a UTF-8 system (Linux)
             // holds Cyrillic as it is too.
-            if (encode == "koi8-r" || encode == "koi8" || encode == "windows-1251" || encode == "utf-8")
+            if (encodingName == "koi8-r" || encodingName == "koi8" || encodingName == "windows-1251" || encodingName == "utf-8")
             {
                 return message;
             }
-            var encod = Encoding.GetEncoding(encode);
+            var encoding = Encoding.GetEncoding(encodingName);
             // Otherwise the message is encoded to bytes with the default encoding, and those bytes
             // are decoded as windows-1251.
-            return Encoding.GetEncoding("windows-1251").GetString(encod.GetBytes(message));
+            return Encoding.GetEncoding("windows-1251").GetString(encoding.GetBytes(message));
         }
 
         #region Методы, прямо связанные с главной формой
@@ -609,15 +609,15 @@ namespace SmartX
         /// <summary>
         /// 
         /// </summary>
-        /// <param name="obj"></param>
+        /// <param name="sender"></param>
         /// <param name="args"></param>
-        public static void PrepareStopOrder(object obj, PrepareOrderEventArgs args)
+        public static void PrepareStopOrder(object sender, PrepareOrderEventArgs args)
         {
-            MainForm.TradingStopPanel.PrepareOrder(obj, args);
+            MainForm.TradingStopPanel.PrepareOrder(sender, args);
         }
-        public static void PrepareOrder(object obj, PrepareOrderEventArgs args)
+        public static void PrepareOrder(object sender, PrepareOrderEventArgs args)
         {
-            MainForm.TradingPanel.PrepareOrder(obj, args);
+            MainForm.TradingPanel.PrepareOrder(sender, args);
         }
 
         /// <summary>

@@ -31,16 +31,16 @@ namespace SmartX
 		public static event EventHandler CultureChanged;
 
 		[UsedImplicitly]
-		internal static void SetLanguage(int langIdParam, bool refresh = false)
+		internal static void SetLanguage(int langId, bool refresh = false)
 		{
 			// Asking for the current language does nothing unless refresh forces listeners to run
 			// again.
-			if (langIdParam == LangLoader.LanguageId && !refresh)
+			if (langId == LangLoader.LanguageId && !refresh)
 				return;
 
 			try
 			{
-				LangLoader.SetLanguage(langIdParam);
+				LangLoader.SetLanguage(langId);
 			}
 			catch
 			{
@@ -67,9 +67,9 @@ namespace SmartX
 			Settings.Default.Save();
 		}
 
-		public static string T(string str)
+		public static string T(string text)
 		{
-			return LangLoader.T(str);
+			return LangLoader.T(text);
 		}
 
 		/// <summary>

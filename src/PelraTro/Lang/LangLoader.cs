@@ -24,12 +24,12 @@ namespace PelraTro.Lang
         /// Returns the input unchanged when no language is selected or the phrase has no
         /// translation.
         /// </summary>
-        public static string T(string str)
+        public static string T(string text)
         {
             if (LanguageId == 0 || lang == null)
-                return str;
+                return text;
 
-            return lang[str];
+            return lang[text];
         }
 
         /// <summary>
@@ -77,20 +77,20 @@ namespace PelraTro.Lang
         /// Throws if the id is non-zero and no loaded language has it; the current language is then
         /// left unchanged.
         /// </summary>
-        public static void SetLanguage(int langIdParam)
+        public static void SetLanguage(int langId)
         {
-            if (LanguageId == langIdParam)
+            if (LanguageId == langId)
                 return;
-            if (langIdParam == 0)
+            if (langId == 0)
             {
                 LanguageId = 0;
                 lang = null;
                 return;
             }
-            var curLang = AllLangs.FirstOrDefault(li => li.LangId == langIdParam);
+            var curLang = AllLangs.FirstOrDefault(li => li.LangId == langId);
             if (curLang == null)
                 throw new Exception();
-            LanguageId = langIdParam;
+            LanguageId = langId;
             lang = curLang;
         }
     }
@@ -128,11 +128,11 @@ namespace PelraTro.Lang
         {
             get
             {
-                var items1 = new DicItem[items.Count];
+                var itemArray = new DicItem[items.Count];
                 int index = -1;
                 foreach (var dicItem in items.Values)
-                    items1[++index] = dicItem;
-                return items1;
+                    itemArray[++index] = dicItem;
+                return itemArray;
             }
 
             set
@@ -146,15 +146,15 @@ namespace PelraTro.Lang
         }
 
         [System.Xml.Serialization.XmlIgnore]
-        public string this[string str]
+        public string this[string phrase]
         {
             get
             {
-                DicItem ret;
+                DicItem item;
                 // An empty Foreign value falls back to the source phrase.
-                if (items.TryGetValue(str, out ret) && !string.IsNullOrEmpty(ret.Foreign))
-                    return ret.Foreign;
-                return str;
+                if (items.TryGetValue(phrase, out item) && !string.IsNullOrEmpty(item.Foreign))
+                    return item.Foreign;
+                return phrase;
             }
         }
 

@@ -91,8 +91,8 @@ namespace PelraTro.Collections
         }
 
         /// <summary>
-        /// Prepends bars: existing bars shift right by num, then the inserted ones fill slots
-        /// 0..num-1. The old chunk is disposed only when a new one was taken.
+        /// Prepends bars: existing bars shift right by insertCount, then the inserted ones fill slots
+        /// 0..insertCount-1. The old chunk is disposed only when a new one was taken.
         /// </summary>
         public void InsertRangeToBegin(ConcurrentArraySegment<Bar>.ArrayChunkWrapper barsToInsert, int count = 0)
         {
@@ -102,8 +102,8 @@ namespace PelraTro.Collections
                 throw new ArgumentOutOfRangeException("count");
             int oldSize = Count;
             int cap = Capacity;
-            int num = count > 0 ? count : barsToInsert.Length;
-            int newSize = oldSize + num;
+            int insertCount = count > 0 ? count : barsToInsert.Length;
+            int newSize = oldSize + insertCount;
             bool isResize = newSize > cap;
             ConcurrentArraySegment<Bar>.ArrayChunkWrapper newArray = barChunk;
 
@@ -116,10 +116,10 @@ namespace PelraTro.Collections
             }
 
             // 1. copy old to temp
-            ConcurrentArraySegment<Bar>.ArrayChunkWrapper.CopyTo(barChunk, newArray, 0, num, oldSize);
+            ConcurrentArraySegment<Bar>.ArrayChunkWrapper.CopyTo(barChunk, newArray, 0, insertCount, oldSize);
             // 2. copy new to old
-            ConcurrentArraySegment<Bar>.ArrayChunkWrapper.CopyTo(barsToInsert, newArray, 0, 0, num);
-            lastIndex += num;
+            ConcurrentArraySegment<Bar>.ArrayChunkWrapper.CopyTo(barsToInsert, newArray, 0, 0, insertCount);
+            lastIndex += insertCount;
             if (isResize)
             {
                 barChunk.Dispose();
@@ -135,8 +135,8 @@ namespace PelraTro.Collections
             if (lastIndex < 0)
             {
                 // First bar.
-                var result = calculator.GetRoundTime(bar.TimeClose);
-                var newInitBar = new Bar(bar.Open, bar.Open, bar.Open, bar.Open, 0, result.Ticks, 0);
+                var roundTime = calculator.GetRoundTime(bar.TimeClose);
+                var newInitBar = new Bar(bar.Open, bar.Open, bar.Open, bar.Open, 0, roundTime.Ticks, 0);
                 barChunk[++lastIndex] = newInitBar;
             }
 
@@ -169,11 +169,11 @@ namespace PelraTro.Collections
                     // after the copy.
                     if (++lastIndex >= cap)
                     {
-                        ConcurrentArraySegment<Bar>.ArrayChunkWrapper newdata0 =
+                        ConcurrentArraySegment<Bar>.ArrayChunkWrapper newChunk =
                             ConcurrentArraySegmentManager<Bar>.Instance.GetArrayChunk(cap * 2);
-                        ConcurrentArraySegment<Bar>.ArrayChunkWrapper.CopyTo(barChunk, newdata0, 0, 0, cap);
+                        ConcurrentArraySegment<Bar>.ArrayChunkWrapper.CopyTo(barChunk, newChunk, 0, 0, cap);
                         barChunk.Dispose();
-                        barChunk = newdata0;
+                        barChunk = newChunk;
                     }
                     barChunk[lastIndex] = cachedBar;
                     if (OnNewBar != null)

@@ -40,10 +40,9 @@ namespace PelraTro.ObjectPool
 
             innerObjectContainer = new ConcurrentQueue<TPoolObject>();
 
-            var min = defaultPoolCapacity;
             maxCapacity = maxPoolCapacity;
 
-            for (var i = 0; i < min; i++)
+            for (var i = 0; i < defaultPoolCapacity; i++)
             {
                 var dirtyObject = new TPoolObject();
                 innerObjectContainer.Enqueue(dirtyObject);
@@ -83,34 +82,34 @@ namespace PelraTro.ObjectPool
         /// Returns true if the object was queued for reuse. False means it was dropped and its
         /// finalizer suppressed, so it will not come back through finalization.
         /// </summary>
-        public bool ReturnObject(PoolableDirtyObjectBase obj)
+        public bool ReturnObject(PoolableDirtyObjectBase pooledObject)
         {
-            var objTyped = (TPoolObject) obj;
-            objTyped.ClearReferences();
+            var typedObject = (TPoolObject) pooledObject;
+            typedObject.ClearReferences();
 
             // The capacity check and the enqueue are not atomic, so concurrent returns can push
             // the count slightly past maxCapacity.
-            var ca = Interlocked.Read(ref countAvailable);
+            var available = Interlocked.Read(ref countAvailable);
 
-            if (ca < maxCapacity && !obj.ManualCreated)
+            if (available < maxCapacity && !pooledObject.ManualCreated)
             {
                 Interlocked.Increment(ref countAvailable);
                 Interlocked.Decrement(ref countOutside);
-                innerObjectContainer.Enqueue(objTyped);
+                innerObjectContainer.Enqueue(typedObject);
                 return true;
             }
 
-            GC.SuppressFinalize(obj);
+            GC.SuppressFinalize(pooledObject);
             Interlocked.Decrement(ref countOutside);
 
-            if (ca >= maxCapacity)
+            if (available >= maxCapacity)
             {
-                Trace.TraceWarning("!!!!!!!!!!! Pool max limit exceeded: Count={0} Type={1}", ca, obj.Type.FullName);
+                Trace.TraceWarning("!!!!!!!!!!! Pool max limit exceeded: Count={0} Type={1}", available, pooledObject.Type.FullName);
             }
 
-            if (obj.ManualCreated)
+            if (pooledObject.ManualCreated)
             {
-                Trace.TraceWarning("!!!!!!!!!!! Return manual created obj -> to GC. Type={0}", obj.Type.FullName);
+                Trace.TraceWarning("!!!!!!!!!!! Return manual created obj -> to GC. Type={0}", pooledObject.Type.FullName);
             }
 
             return false;

@@ -23,10 +23,10 @@ namespace PelraTro.ObjectPool
             Pools[type] = objectPool;
         }
 
-        public static bool ReleaseObject(Type objectType, PoolableDirtyObjectBase obj)
+        public static bool ReleaseObject(Type objectType, PoolableDirtyObjectBase pooledObject)
         {
             // Throws KeyNotFoundException if no pool was registered for objectType.
-            return Pools[objectType].ReturnObject(obj);
+            return Pools[objectType].ReturnObject(pooledObject);
         }
 
         public static IEnumerable<KeyValuePair<Type, IDirtyObjectReleaser>> GetAllPools()

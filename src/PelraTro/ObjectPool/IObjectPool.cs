@@ -19,5 +19,5 @@ public interface IDirtyObjectReleaser
 {
     long CountAvailable { get; }
     long CountOutside { get; }
-    bool ReturnObject(PoolableDirtyObjectBase obj);
+    bool ReturnObject(PoolableDirtyObjectBase pooledObject);
 }

@@ -23,9 +23,9 @@ namespace PelraTro.ObjectPool
         /// </summary>
         ~PoolableDirtyObjectBase()
         {
-            var res = ReturnToPool(true);
+            var takenBack = ReturnToPool(true);
 
-            if (!res)
+            if (!takenBack)
                 return;
 
             GC.ReRegisterForFinalize(this);
@@ -70,8 +70,7 @@ namespace PelraTro.ObjectPool
                 BeforeReturnToPool();
             }
 
-            var obj = this;
-            return DirtyObjectPoolContainer.ReleaseObject(Type, obj);
+            return DirtyObjectPoolContainer.ReleaseObject(Type, this);
         }
 
         protected virtual void BeforeReturnToPool()

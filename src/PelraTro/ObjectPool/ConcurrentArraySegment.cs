@@ -120,9 +120,9 @@ namespace PelraTro.ObjectPool
         /// </summary>
         private void ReturnChunk()
         {
-            var newRef = Interlocked.Decrement(ref chunksOutside);
+            var remaining = Interlocked.Decrement(ref chunksOutside);
 
-            if (Interlocked.Read(ref filled) == 1 && newRef == 0)
+            if (Interlocked.Read(ref filled) == 1 && remaining == 0)
             {
                 if (!ConcurrentExpandableDirtyObjectPool<ConcurrentArraySegment<TData>>.Instance.ReturnObject(this))
                 {
@@ -162,15 +162,15 @@ namespace PelraTro.ObjectPool
 
                 public bool MoveNext()
                 {
-                    var myList = arrayChunk;
+                    var chunk = arrayChunk;
 
-                    if (enumVersion != myList.version || index >= myList.length)
+                    if (enumVersion != chunk.version || index >= chunk.length)
                     {
                         return MoveNextRare();
                     }
                     else
                     {
-                        current = (TData) myList[index];
+                        current = chunk[index];
                         index++;
                         return true;
                     }

@@ -111,7 +111,7 @@ namespace PelviZa
         {
             // Capacity is the total number of levels, e.g. 5 bids and 5 asks reserve 10 entries,
             // so the list does not regrow.
-            var res = new BidaskSnapshot
+            var bidaskSnapshot = new BidaskSnapshot
             {
                 exchange = snapshot.Exchange,
                 security = snapshot.Security,
@@ -123,7 +123,7 @@ namespace PelviZa
             for (int i = snapshot.SortedBids.Length - 1; i >= 0; i--)
             {
                 var curLevel = snapshot.SortedBids[i];
-                res.snapshot.Add(new BidAsk
+                bidaskSnapshot.snapshot.Add(new BidAsk
                 {
                     price = curLevel.Price,
                     volume = curLevel.Volume,
@@ -135,7 +135,7 @@ namespace PelviZa
             for (int i = snapshot.SortedAsks.Length - 1; i >= 0; i--)
             {
                 var curLevel = snapshot.SortedAsks[i];
-                res.snapshot.Add(new BidAsk
+                bidaskSnapshot.snapshot.Add(new BidAsk
                 {
                     price = curLevel.Price,
                     volume = curLevel.Volume,
@@ -143,7 +143,7 @@ namespace PelviZa
                 });
             }
 
-            return res;
+            return bidaskSnapshot;
         }
     }
 }

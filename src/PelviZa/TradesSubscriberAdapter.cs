@@ -111,9 +111,9 @@ namespace PelviZa
         {
             // Copying into a new list keeps the result usable after the pooled chunk is released;
             // capacity matches the chunk length.
-            var res = new List<Trade>(ticks.Length);
-            res.AddRange(ticks);
-            return res;
+            var trades = new List<Trade>(ticks.Length);
+            trades.AddRange(ticks);
+            return trades;
         }
     }
 }

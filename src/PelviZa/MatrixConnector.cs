@@ -563,15 +563,15 @@ namespace PelviZa
 
         public virtual bool CanConnect()
         {
-            var res = Connection.Status.errorCode;
-            // No error, or code -1049856, means no reconnect should be tried. Otherwise the
+            var errorCode = Connection.Status.errorCode;
+            // No error, or USER_DISCONNECT, means no reconnect should be tried. Otherwise the
             // library's canConnect verdict decides, and only NOT_UNDERSTAND blocks it.
-            if ((int)res == -1049856 ||
-                res == ErrorCode.NO_ERROR)
+            if (errorCode == ErrorCode.USER_DISCONNECT ||
+                errorCode == ErrorCode.NO_ERROR)
             {
                 return false;
             }
-            switch (canConnect(res))
+            switch (canConnect(errorCode))
             {
                 case ConnectionStatus.CanConnect.NOT_UNDERSTAND:
                     return false;
@@ -625,9 +625,9 @@ namespace PelviZa
                 {
                     if (Connection.Status.errorCode != ConnectionStatus.ErrorCode.NO_ERROR)
                     {
-                        // Error code -1049856 is not reported, and CanConnect also treats it as
+                        // USER_DISCONNECT is not reported, and CanConnect also treats it as
                         // "do not reconnect".
-                        if ((int)Connection.Status.errorCode != -1049856)
+                        if (Connection.Status.errorCode != ConnectionStatus.ErrorCode.USER_DISCONNECT)
                         {
                             OnConnectionError(string.Format("Ошибка соединения: {0:D} {1}",
                                 Connection.Status.errorCode, GetDecodingString(Connection.Status.errorText.Trim())));
@@ -671,21 +671,21 @@ namespace PelviZa
         /// Listeners + 1 references: one per listener that will get the snapshot, plus one kept by
         /// Storage. With 2 listeners the count becomes 3.
         /// </summary>
-        private void SnapshotRefCount(DomSnapshot snapshot, int listnersCount)
+        private void SnapshotRefCount(DomSnapshot snapshot, int listenersCount)
         {
-            ((PoolableDirtyObjectBase)snapshot).SetReferenceCount(listnersCount + 1); // +1 for the storage
+            snapshot.SetReferenceCount(listenersCount + 1); // +1 for the storage
         }
 
         /// <summary>
         /// The old snapshot for this security loses the reference Storage held on it. After that,
         /// the pool may reclaim it once its listeners release theirs.
         /// </summary>
-        private void SnapshotStorageUpdate(DomSnapshot snapshot, int listnersCount)
+        private void SnapshotStorageUpdate(DomSnapshot snapshot, int listenersCount)
         {
             // Set the new one and remove the old value
             if (SnapshotListener.Storage.TryGetValue(snapshot.Security, out var removedSnapshot))
             {
-                ((PoolableDirtyObjectBase)removedSnapshot).RemoveReference();
+                removedSnapshot.RemoveReference();
             }
             SnapshotListener.Storage[snapshot.Security] = snapshot;
         }
@@ -719,9 +719,9 @@ namespace PelviZa
         /// Sets the reference count and feeds symbolManager before dispatch. This way every tick is
         /// recorded even when no listener takes it.
         /// </summary>
-        private void TradesAddTickAndRefAction(ConcurrentArraySegment<Trade>.ArrayChunkWrapper ticks, int listnersCount)
+        private void TradesAddTickAndRefAction(ConcurrentArraySegment<Trade>.ArrayChunkWrapper ticks, int listenersCount)
         {
-            ((PoolableDirtyObjectBase)ticks).SetReferenceCount(listnersCount + 1); // +1 for the storage
+            ticks.SetReferenceCount(listenersCount + 1); // +1 for the storage
 
             foreach (var trade in ticks)
             {
@@ -729,7 +729,7 @@ namespace PelviZa
             }
         }
 
-        private void TradesStorageUpdate(ConcurrentArraySegment<Trade>.ArrayChunkWrapper ticks, int listnersCount)
+        private void TradesStorageUpdate(ConcurrentArraySegment<Trade>.ArrayChunkWrapper ticks, int listenersCount)
         {
             if (ticks.Length == 0)
             {
@@ -740,9 +740,9 @@ namespace PelviZa
 
             // Drop the storage reference on the chunk being replaced. Otherwise it would never
             // return to the pool.
-            if (TicksListener.Storage.TryGetValue(security, out var removedticks))
+            if (TicksListener.Storage.TryGetValue(security, out var removedTicks))
             {
-                ((PoolableDirtyObjectBase)removedticks).RemoveReference();
+                removedTicks.RemoveReference();
             }
             TicksListener.Storage[security] = ticks;
         }
@@ -926,31 +926,31 @@ namespace PelviZa
                 }
                 try
                 {
-                    ((PoolableDirtyObjectBase)ticks).AddReference();
+                    ticks.AddReference();
                     listener.OnNewTicks(ticks);
                 }
                 catch
                 {
                 }
-            }, (exc, sec) => Connection.IsAllowedExchange(exc), (exc, sec) =>
+            }, (exchangeName, securityName) => Connection.IsAllowedExchange(exchangeName), (exchangeName, securityName) =>
             {
-                Connection.subscribeTrades(exc, sec);
+                Connection.subscribeTrades(exchangeName, securityName);
             }, exchange, security, true, true);
         }
 
         public void UnsubscribeTicks(string exchange, string security, ITicksSubscriber listener)
         {
-            TicksListener.Unsubscribe(listener, (exc, sec) =>
+            TicksListener.Unsubscribe(listener, (exchangeName, securityName) =>
             {
-                Connection.unsubscribeTrades(exc, sec);
+                Connection.unsubscribeTrades(exchangeName, securityName);
                 // This runs only when the last listener on the security leaves. The storage
                 // reference is released and the entry removed, so no stale data reaches a future
                 // subscriber.
-                if (TicksListener.Storage.TryGetValue(sec, out var ticks))
+                if (TicksListener.Storage.TryGetValue(securityName, out var ticks))
                 {
-                    ((PoolableDirtyObjectBase)ticks).RemoveReference();
+                    ticks.RemoveReference();
                 }
-                TicksListener.Storage.Remove(sec);
+                TicksListener.Storage.Remove(securityName);
             }, exchange, security, true, true);
             // Unregister runs even if the listener was not subscribed. The balance with
             // RegisterSecurity depends on callers pairing the two calls.
@@ -980,14 +980,14 @@ namespace PelviZa
             {
                 TicksListener.Locker.ExitWriteLock();
             }
-            TicksListener.UnsubscribeAll(listener, (exc, sec) =>
+            TicksListener.UnsubscribeAll(listener, (exchangeName, securityName) =>
             {
-                Connection.unsubscribeTrades(exc, sec);
-                if (TicksListener.Storage.TryGetValue(sec, out var ticks))
+                Connection.unsubscribeTrades(exchangeName, securityName);
+                if (TicksListener.Storage.TryGetValue(securityName, out var ticks))
                 {
-                    ((PoolableDirtyObjectBase)ticks).RemoveReference();
+                    ticks.RemoveReference();
                 }
-                TicksListener.Storage.Remove(sec);
+                TicksListener.Storage.Remove(securityName);
             }, true, true);
         }
 
@@ -1004,21 +1004,21 @@ namespace PelviZa
                                     {
                                         listener.QuoteUpdate(quote);
                                     }
-                                }, (exc, sec) => Connection.IsAllowedExchange(exc), (exc, sec) =>
-                                                Connection.subscribeQuotes(exc, sec), exchange, security, true, true);
+                                }, (exchangeName, securityName) => Connection.IsAllowedExchange(exchangeName), (exchangeName, securityName) =>
+                                                Connection.subscribeQuotes(exchangeName, securityName), exchange, security, true, true);
         }
 
         public void UnsubscribeQuotes(string exchange, string security, IQuotesSubscriber listener)
         {
             QuotesListener.Unsubscribe(listener,
-                                      (exc, sec) => Connection.unsubscribeQuotes(exc, sec),
+                                      (exchangeName, securityName) => Connection.unsubscribeQuotes(exchangeName, securityName),
                                       exchange, security, true, true);
         }
 
         public void UnsubscribeAllQuotes(IQuotesSubscriber listener)
         {
             QuotesListener.UnsubscribeAll(listener,
-                                      (exc, sec) => Connection.unsubscribeQuotes(exc, sec),
+                                      (exchangeName, securityName) => Connection.unsubscribeQuotes(exchangeName, securityName),
                                       true, true);
         }
 
@@ -1035,45 +1035,45 @@ namespace PelviZa
                 {
                     try
                     {
-                        ((PoolableDirtyObjectBase)snapshot).AddReference();
+                        snapshot.AddReference();
                         listener.UpdateSnapshot(snapshot);
                     }
                     catch
                     {
                     }
                 }
-            }, (exc, sec) => Connection.IsAllowedExchange(exc),
-               (exc, sec) => Connection.subscribeBidasks(exc, sec),
+            }, (exchangeName, securityName) => Connection.IsAllowedExchange(exchangeName),
+               (exchangeName, securityName) => Connection.subscribeBidasks(exchangeName, securityName),
                exchange, security, true, true);
         }
 
         public void UnsubscribeSnapshots(string exchange, string security, IDomSnapshoptSubscriber listener)
         {
                 SnapshotListener.Unsubscribe(listener,
-                    (exc, sec) =>
+                    (exchangeName, securityName) =>
                     {
-                        Connection.unsubscribeBidasks(exc, sec);
+                        Connection.unsubscribeBidasks(exchangeName, securityName);
                         // This runs only after the last listener on the security is gone. The
                         // stored snapshot's reference is released and the slot cleared.
-                        if (SnapshotListener.Storage.TryGetValue(sec, out var snapshot))
+                        if (SnapshotListener.Storage.TryGetValue(securityName, out var snapshot))
                         {
-                            ((PoolableDirtyObjectBase)snapshot).RemoveReference();
+                            snapshot.RemoveReference();
                         }
-                        SnapshotListener.Storage.Remove(sec);
+                        SnapshotListener.Storage.Remove(securityName);
                     }, exchange, security, true, true);
         }
 
         public void UnsubscribeAllSnapshots(IDomSnapshoptSubscriber listener)
         {
             SnapshotListener.UnsubscribeAll(listener,
-                    (exc, sec) =>
+                    (exchangeName, securityName) =>
                     {
-                        Connection.unsubscribeBidasks(exc, sec);
-                        if (SnapshotListener.Storage.TryGetValue(sec, out var snapshot))
+                        Connection.unsubscribeBidasks(exchangeName, securityName);
+                        if (SnapshotListener.Storage.TryGetValue(securityName, out var snapshot))
                         {
-                            ((PoolableDirtyObjectBase)snapshot).RemoveReference();
+                            snapshot.RemoveReference();
                         }
-                        SnapshotListener.Storage.Remove(sec);
+                        SnapshotListener.Storage.Remove(securityName);
                     }, true, true);
         }
 
@@ -1153,7 +1153,7 @@ namespace PelviZa
 
             // Returns the other accounts whose edpId equals this portfolio, leaving out the
             // portfolio itself.
-            return Accounts.Where(uac => uac.edpId == portfolio && uac.portfolio != portfolio);
+            return Accounts.Where(account => account.edpId == portfolio && account.portfolio != portfolio);
         }
 
         public void RequestPortfolio(string portfolio, IPortfolioListener listener)
@@ -1351,14 +1351,13 @@ namespace PelviZa
             GCHandle[] handles = new GCHandle[3];
             var originalReport = report;
             IBarList resultBars = new BarCollection(TimeFrame.CreateTimeFrame(timeframe), defaultBarVectorCapacity);
-            GetHistoryBarsResult result = barsC =>
+            GetHistoryBarsResult result = barsFromServer =>
             {
                 try
                 {
-                    var barsServer = barsC;
                     // The connection hands history newest first; the list takes it oldest first.
-                    barsServer.Reverse();
-                    FillBarListFromServerBars(resultBars, barsServer);
+                    barsFromServer.Reverse();
+                    FillBarListFromServerBars(resultBars, barsFromServer);
 
                     originalReport(resultBars);
                 }
@@ -1893,12 +1892,12 @@ namespace PelviZa
                     // Count the listeners that match this value before any is notified, because
                     // beginAction uses it to set the reference count. An empty parameter matches
                     // every listener, so alerts (both null) count all subscribers.
-                    var listnersCount = Listeners.Count(item => (string.IsNullOrWhiteSpace(parameter1) || item.Param1 == parameter1) && (string.IsNullOrWhiteSpace(parameter2) || item.Param2 == parameter2));
+                    var listenersCount = Listeners.Count(item => (string.IsNullOrWhiteSpace(parameter1) || item.Param1 == parameter1) && (string.IsNullOrWhiteSpace(parameter2) || item.Param2 == parameter2));
 
                     // Runs before dispatch so pooled data already holds listeners + 1 references
                     // when the first listener gets it. Set later, a listener could release it too
                     // early.
-                    beginAction?.Invoke(newValue, listnersCount);
+                    beginAction?.Invoke(newValue, listenersCount);
 
                     foreach (var listener in Listeners)
                     {
@@ -1931,7 +1930,7 @@ namespace PelviZa
                     // Runs after dispatch so the new value replaces the stored one only once every
                     // listener has seen it. The storage holds the extra reference that beginAction
                     // added.
-                    postAction?.Invoke(newValue, listnersCount);
+                    postAction?.Invoke(newValue, listenersCount);
                 }
                 finally
                 {

@@ -632,9 +632,9 @@ namespace SmartX.Common.DataManager
       subscriptionItem.ErrorCount = errorCount;
       // Counts errors from this listener; once the count passes 20 a removal notice is shown
       // instead of the exception text.
-      if (errorCount > 20)
+      if (errorCount > MaxErrorCount)
       {
-        var notice = listenerName + string.Format(L.T(": листенер исключен из потока из-за {0} подряд вызванных исключений"), 20);
+        var notice = listenerName + string.Format(L.T(": листенер исключен из потока из-за {0} подряд вызванных исключений"), MaxErrorCount);
         Program.ShowAlertMessage(notice, OutputIcon.Warning, "");
       }
       else

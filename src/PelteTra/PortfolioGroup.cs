@@ -25,8 +25,7 @@ namespace PelteTra
             this.mJellyInstance = jellyInstance;
             // Bit 1 of the flags turns on the cache's no-cancel-orders option. Example: flags
             // value 2 or 3 gives true, 0 or 1 gives false.
-            int num = ((int)flags >> 1 & 1) != 0 ? 1 : 0;
-            this.mPortfolioCache = new PortfolioCache(num != 0);
+            this.mPortfolioCache = new PortfolioCache((flags & Connection.eFlags.DISABLE_CANCEL_ORDER_CACHING) != 0);
             this.mPortfolioSubscribers = new Dictionary<string, List<IPortfolioListener>>();
             this.mPortfolioMonitor = new ReaderWriterLock();
             // The callback delegates are built once in the constructor and reused.
@@ -45,7 +44,7 @@ namespace PelteTra
                 this.mPortfolioCache.UpdateClosePos(portfolioName, closepos);
                 if (portfolioListeners == null)
                 {
-                    GC.KeepAlive((object)this);
+                    GC.KeepAlive(this);
                 }
                 else
                 {
@@ -55,14 +54,14 @@ namespace PelteTra
                         {
                             try
                             {
-                                enumerator.Current.SetClosePos((IEnumerable<ClosePos>)closepos);
+                                enumerator.Current.SetClosePos(closepos);
                             }
                             catch (Exception)
                             {
                             }
                         }
                     }
-                    GC.KeepAlive((object)this);
+                    GC.KeepAlive(this);
                 }
             }
         }
@@ -90,7 +89,7 @@ namespace PelteTra
                 this.mPortfolioCache.UpdatePortfolio(portfolioName, portf);
                 if (portfolioListeners == null)
                 {
-                    GC.KeepAlive((object)this);
+                    GC.KeepAlive(this);
                 }
                 else
                 {
@@ -107,7 +106,7 @@ namespace PelteTra
                             }
                         }
                     }
-                    GC.KeepAlive((object)this);
+                    GC.KeepAlive(this);
                 }
             }
         }
@@ -120,7 +119,7 @@ namespace PelteTra
                 this.mPortfolioCache.UpdateTrades(portfolioName, mytrade);
                 if (portfolioListeners == null)
                 {
-                    GC.KeepAlive((object)this);
+                    GC.KeepAlive(this);
                 }
                 else
                 {
@@ -130,14 +129,14 @@ namespace PelteTra
                         {
                             try
                             {
-                                enumerator.Current.SetMyTrades((IEnumerable<MyTrade>)mytrade);
+                                enumerator.Current.SetMyTrades(mytrade);
                             }
                             catch (Exception)
                             {
                             }
                         }
                     }
-                    GC.KeepAlive((object)this);
+                    GC.KeepAlive(this);
                 }
             }
         }
@@ -181,7 +180,7 @@ namespace PelteTra
             {
                 this.mPortfolioMonitor.ReleaseReaderLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return null;
         }
 
@@ -272,7 +271,7 @@ namespace PelteTra
             {
                 this.mPortfolioMonitor.ReleaseWriterLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -302,7 +301,7 @@ namespace PelteTra
                         }
                     }
                 }
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -325,7 +324,7 @@ namespace PelteTra
                         }
                     }
                 }
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
 

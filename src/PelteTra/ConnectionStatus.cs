@@ -229,8 +229,7 @@ namespace PelteTra
 
         public int CompareTo(SmartMessage other)
         {
-            long num = this.m_Id;
-            return num.CompareTo(other.m_Id);
+            return this.m_Id.CompareTo(other.m_Id);
         }
 
         private long m_Id;

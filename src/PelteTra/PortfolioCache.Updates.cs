@@ -46,7 +46,7 @@ namespace PelteTra
             {
                 this.mPortfolioMonitor.ReleaseWriterLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>

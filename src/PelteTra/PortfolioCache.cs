@@ -69,8 +69,7 @@ namespace PelteTra
                     }
                     else
                     {
-                        MyTrade mytrade = mytrades[index];
-                        entry.TradesCache[key] = mytrade;
+                        entry.TradesCache[key] = mytrades[index];
                         ++index;
                     }
                 }
@@ -80,7 +79,7 @@ namespace PelteTra
                 this.mPortfolioMonitor.ReleaseWriterLock();
             }
             // Keeps this object reachable until the locked work is done.
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -101,31 +100,31 @@ namespace PelteTra
 
                 for (int i = 0; i < myopenpos.Count; ++i)
                 {
-                    OpenPos myopenpo = myopenpos[i];
+                    OpenPos position = myopenpos[i];
                     // OpenPos is passed by ref and written back below, so whatever
                     // UpdateOpenPosItem changes reaches both the cache and the caller's list.
-                    this.UpdateOpenPosItem(ref myopenpo);
-                    Dictionary<string, OpenPos> dictionary;
-                    if (!entry.OpenPosCache.TryGetValue(myopenpo.security, out dictionary))
+                    this.UpdateOpenPosItem(ref position);
+                    Dictionary<string, OpenPos> bySettle;
+                    if (!entry.OpenPosCache.TryGetValue(position.security, out bySettle))
                     {
-                        dictionary = new Dictionary<string, OpenPos>();
-                        entry.OpenPosCache.Add(myopenpo.security, dictionary);
+                        bySettle = new Dictionary<string, OpenPos>();
+                        entry.OpenPosCache.Add(position.security, bySettle);
                     }
                     // Per security, a net position is stored under the single key "netto" and all
                     // others under their settle date, so one security can hold one position per
                     // settle date plus one net position.
-                    string key = !myopenpo.isNettoPos ? myopenpo.settledate.ToString() : "netto";
-                    dictionary[key] = myopenpo;
+                    string key = !position.isNettoPos ? position.settledate.ToString() : "netto";
+                    bySettle[key] = position;
                     // Writes the possibly modified item back; this matters when OpenPos is a value
                     // type.
-                    myopenpos[i] = myopenpo;
+                    myopenpos[i] = position;
                 }
             }
             finally
             {
                 this.mPortfolioMonitor.ReleaseWriterLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         public void UpdateClosePos(string portfolio, List<ClosePos> myclosepos)
@@ -155,8 +154,7 @@ namespace PelteTra
                     }
                     else
                     {
-                        ClosePos myclosepo = myclosepos[index];
-                        entry.ClosePosCache[key] = myclosepo;
+                        entry.ClosePosCache[key] = myclosepos[index];
                         ++index;
                     }
                 }
@@ -165,7 +163,7 @@ namespace PelteTra
             {
                 this.mPortfolioMonitor.ReleaseWriterLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -180,14 +178,12 @@ namespace PelteTra
                 PortfolioCache.CacheEntry entry;
                 if (this.mInternalCache.TryGetValue(portfolio, out entry))
                 {
-                    DateTime settledate = portf.settledate;
-                    entry.MyPortfolios[settledate] = portf;
+                    entry.MyPortfolios[portf.settledate] = portf;
                 }
                 else
                 {
                     entry = new PortfolioCache.CacheEntry();
-                    DateTime settledate = portf.settledate;
-                    entry.MyPortfolios[settledate] = portf;
+                    entry.MyPortfolios[portf.settledate] = portf;
                     this.mInternalCache.Add(portfolio, entry);
                 }
             }
@@ -195,7 +191,7 @@ namespace PelteTra
             {
                 this.mPortfolioMonitor.ReleaseWriterLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -216,7 +212,7 @@ namespace PelteTra
             {
                 this.mPortfolioMonitor.ReleaseReaderLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return myOrderList;
         }
 
@@ -234,7 +230,7 @@ namespace PelteTra
             {
                 this.mPortfolioMonitor.ReleaseReaderLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return myTradeList;
         }
 
@@ -249,15 +245,15 @@ namespace PelteTra
                 {
                     // Flattens positions for all securities and settle keys into one list; the
                     // order is not defined.
-                    foreach (Dictionary<string, OpenPos> dictionary in entry.OpenPosCache.Values)
-                        openPosList.AddRange(dictionary.Values);
+                    foreach (Dictionary<string, OpenPos> bySettle in entry.OpenPosCache.Values)
+                        openPosList.AddRange(bySettle.Values);
                 }
             }
             finally
             {
                 this.mPortfolioMonitor.ReleaseReaderLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return openPosList;
         }
 
@@ -275,7 +271,7 @@ namespace PelteTra
             {
                 this.mPortfolioMonitor.ReleaseReaderLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return closePosList;
         }
 
@@ -294,7 +290,7 @@ namespace PelteTra
             {
                 this.mPortfolioMonitor.ReleaseWriterLock();
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>

@@ -202,26 +202,25 @@ namespace PelteTra
 					result = 0;
 					break;
 			}
-			return (byte)result != 0;
+			return result != 0;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsActive(MyOrder order)
 		{
 			int result;
-			// Switches on the raw enum values: 2 is OPEN, 1 is PENDING, 6 is PARTIAL. If the
-			// OrderState numbers change, these literals must change with them.
-			switch ((int)order._state)
+			// Switches on OPEN, PENDING and PARTIAL, the same states as the OrderState overload.
+			switch (order._state)
 			{
-				case 2:
-				case 1:
-				case 6:
+				case MyOrder.OrderState.ST_ORDER_STATE_OPEN:
+				case MyOrder.OrderState.ST_ORDER_STATE_PENDING:
+				case MyOrder.OrderState.ST_ORDER_STATE_PARTIAL:
 					result = 1;
 					break;
 				default:
 					result = 0;
 					break;
 			}
-			return (byte)result != 0;
+			return result != 0;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsNotActive(OrderState state)
@@ -230,16 +229,16 @@ namespace PelteTra
 			// else, including out-of-range values such as 0, counts as not active. This must stay
 			// the exact complement of IsActive(OrderState).
 			int result = (state <= MyOrder.OrderState.ST_ORDER_STATE_OPEN || state == MyOrder.OrderState.ST_ORDER_STATE_PARTIAL) && state >= MyOrder.OrderState.ST_ORDER_STATE_PENDING ? 0 : 1;
-			return (byte)result != 0;
+			return result != 0;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsNotActive(MyOrder order)
 		{
-			int state = (int)order._state;
-			// Same test as the OrderState overload on the raw integer: 1, 2 and 6 are active. An
+			OrderState state = order._state;
+			// Same test as the OrderState overload: PENDING, OPEN and PARTIAL are active. An
 			// order with a default state of 0 is reported as not active.
-			int result = (state <= 2 || state == 6) && state >= 1 ? 0 : 1;
-			return (byte)result != 0;
+			int result = (state <= MyOrder.OrderState.ST_ORDER_STATE_OPEN || state == MyOrder.OrderState.ST_ORDER_STATE_PARTIAL) && state >= MyOrder.OrderState.ST_ORDER_STATE_PENDING ? 0 : 1;
+			return result != 0;
 		}
 		public string portfolio
 		{
@@ -566,14 +565,13 @@ namespace PelteTra
 		/// </summary>
 		public int CompareTo(MyOrder other)
 		{
-			DateTime dateTime = this.dateTime;
-			return -dateTime.CompareTo(other.dateTime);
+			return -this.dateTime.CompareTo(other.dateTime);
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsSimilar(MyOrder x, MyOrder y)
 		{
 			int result = (x.type == y.type && x.action == y.action && x.amount == y.amount && x.price == y.price && x.priceStop == y.priceStop && x.security == y.security) ? 1 : 0;
-			return (byte)result != 0;
+			return result != 0;
 		}
 		/// <summary>
 		/// Key precedence is the numeric orderno when it is positive, then the string sorderno,
@@ -587,16 +585,14 @@ namespace PelteTra
 			long orderno = order.orderno;
 			if (orderno > 0)
 			{
-				long key = orderno;
-				result = key.ToString();
+				result = orderno.ToString();
 			}
 			else
 			{
 				result = order.sorderno;
 				if (string.IsNullOrEmpty(result))
 				{
-					long id = order.id;
-					result = ("iq" + id.ToString());
+					result = "iq" + order.id.ToString();
 				}
 			}
 			return result;
@@ -658,8 +654,7 @@ namespace PelteTra
 		/// </summary>
 		public int CompareTo(MyTrade other)
 		{
-			DateTime dateTime = this.datetime;
-			return -dateTime.CompareTo(other.datetime);
+			return -this.datetime.CompareTo(other.datetime);
 		}
 		public string portfolio
 		{
@@ -843,8 +838,7 @@ namespace PelteTra
 			long tradeno = trade.tradeno;
 			if (tradeno > 0)
 			{
-				long key = tradeno;
-				result = key.ToString();
+				result = tradeno.ToString();
 			}
 			else
 			{
@@ -1297,9 +1291,7 @@ namespace PelteTra
 		{
 			if (closepos.buyOrder != 0L && closepos.sellOrder != 0L)
 			{
-				long key = closepos.buyOrder;
-				long key2 = closepos.sellOrder;
-				return key.ToString() + "|" + key2.ToString();
+				return closepos.buyOrder.ToString() + "|" + closepos.sellOrder.ToString();
 			}
 			return closepos.sbuyOrder + "|" + closepos.ssellOrder;
 		}
@@ -1779,7 +1771,7 @@ namespace PelteTra
 					result = 0;
 					break;
 			}
-			return (byte)result != 0;
+			return result != 0;
 		}
 		/// <summary>
 		/// Order is by status code ascending, so pending (10) sorts before fired (20), fill (60),
@@ -1789,13 +1781,12 @@ namespace PelteTra
 		public int CompareTo(Alert other)
 		{
 			AlertStatus alertStatus = _status;
-			AlertStatus alertStatus2 = other._status;
-			if (alertStatus.CompareTo(alertStatus2) != 0)
+			AlertStatus otherStatus = other._status;
+			if (alertStatus.CompareTo(otherStatus) != 0)
 			{
-				return alertStatus.CompareTo(alertStatus2);
+				return alertStatus.CompareTo(otherStatus);
 			}
-			DateTime created = other.created;
-			return -DateTime.Compare(this.created, created);
+			return -DateTime.Compare(this.created, other.created);
 		}
 	}
 	public struct Exchange

@@ -120,8 +120,7 @@ namespace PelteTra
 			// a face of 1000 gives a redemption of 1010.
 			if (q.offer_price > 0.0)
 			{
-				double faceValue = sec.m_FaceValueFloat;
-				redemption = q.offer_price * faceValue / 100.0;
+				redemption = q.offer_price * sec.m_FaceValueFloat / 100.0;
 			}
 			else
 			{
@@ -179,8 +178,7 @@ namespace PelteTra
 			double redemption;
 			if (q.offer_price > 0.0)
 			{
-				double faceValue = sec.m_FaceValueFloat;
-				redemption = q.offer_price * faceValue / 100.0;
+				redemption = q.offer_price * sec.m_FaceValueFloat / 100.0;
 			}
 			else
 			{
@@ -234,23 +232,23 @@ namespace PelteTra
 				{
 					if (securityType[2] == 'E')
 					{
-						return (securityType[3] == 'U') ? true : false;
+						return securityType[3] == 'U';
 					}
 					if (securityType[2] == 'U')
 					{
-						return (securityType[3] == 'S') ? true : false;
+						return securityType[3] == 'S';
 					}
 					if (securityType[2] == 'N')
 					{
-						return (((securityType[3] == 'B' || securityType[3] == 'O') ? true : false)) ? true : false;
+						return securityType[3] == 'B' || securityType[3] == 'O';
 					}
 					if (securityType[2] == 'O')
 					{
-						return (((securityType[3] == 'B' || securityType[3] == 'S' || securityType[3] == 'V') ? true : false)) ? true : false;
+						return securityType[3] == 'B' || securityType[3] == 'S' || securityType[3] == 'V';
 					}
 					if (securityType[2] == 'D')
 					{
-						return (securityType[3] == 'B') ? true : false;
+						return securityType[3] == 'B';
 					}
 				}
 				result = false;
@@ -830,7 +828,7 @@ namespace PelteTra
 			double result;
 			if (this.m_IsTMS)
 			{
-				result = (double)((int)(amount / this.m_LotSize));
+				result = (int)(amount / this.m_LotSize);
 			}
 			else if (this.m_IsStock || this.m_IsBond)
 			{

@@ -83,14 +83,14 @@ namespace CrtImplementationDetails
 		public override string ToString()
 		{
 			// Null parts become empty strings, so formatting never sees null.
-			string arg5 = ((base.InnerException == null) ? string.Empty : base.InnerException.ToString());
-			string arg6 = ((this.NestedException == null) ? string.Empty : this.NestedException.ToString());
+			string innerText = ((base.InnerException == null) ? string.Empty : base.InnerException.ToString());
+			string nestedText = ((this.NestedException == null) ? string.Empty : this.NestedException.ToString());
 			object[] args = new object[]
 			{
 				base.GetType(),
 				(base.Message == null) ? string.Empty : base.Message,
-				(arg5 == null) ? string.Empty : arg5,
-				(arg6 == null) ? string.Empty : arg6
+				(innerText == null) ? string.Empty : innerText,
+				(nestedText == null) ? string.Empty : nestedText
 			};
 			string result = string.Format(ModuleLoadExceptionHandlerException.formatString, args);
 			GC.KeepAlive(this);
@@ -163,9 +163,9 @@ namespace CrtImplementationDetails
 		private ModuleUninitializer()
 		{
 			// The same handler is subscribed to both DomainUnload and ProcessExit.
-			EventHandler value = new EventHandler(SingletonDomainUnload);
-			AppDomain.CurrentDomain.DomainUnload += value;
-			AppDomain.CurrentDomain.ProcessExit += value;
+			EventHandler unloadHandler = new EventHandler(SingletonDomainUnload);
+			AppDomain.CurrentDomain.DomainUnload += unloadHandler;
+			AppDomain.CurrentDomain.ProcessExit += unloadHandler;
 		}
 
 		[SecurityCritical]

@@ -670,10 +670,10 @@ namespace SmartX.Common
                                 // into the saved panes array. This relies on panes having been
                                 // created in the same order they were saved. Contents without a
                                 // pane sort as 0.
-                                int index1 = pane1 == null ? 0 : panes[dockPanel.Panes.IndexOf(pane1)].ZOrderIndex;
+                                int zOrder1 = pane1 == null ? 0 : panes[dockPanel.Panes.IndexOf(pane1)].ZOrderIndex;
                                 DockPane pane2 = dockPanel.Contents[index[j]].DockHandler.Pane;
-                                int index2 = pane2 == null ? 0 : panes[dockPanel.Panes.IndexOf(pane2)].ZOrderIndex;
-                                if (index1 > index2)
+                                int zOrder2 = pane2 == null ? 0 : panes[dockPanel.Panes.IndexOf(pane2)].ZOrderIndex;
+                                if (zOrder1 > zOrder2)
                                 {
                                     int temp = index[i];
                                     index[i] = index[j];

@@ -509,7 +509,7 @@ namespace SmartX.Common.PortfolioCalculator
 		{
 			// Returns a copied array so callers can enumerate while the dictionary is being
 			// updated.
-			get { var array = new MyOrder[orders.Count]; orders.Values.CopyTo(array, 0); return array; }
+			get { var copy = new MyOrder[orders.Count]; orders.Values.CopyTo(copy, 0); return copy; }
 		}
 
 		public virtual IEnumerable<OpenPos> Positions

@@ -148,16 +148,16 @@ namespace SmartX.Common
 				return;
 			Size size = e.Item.Size;
 			Rectangle rect = new Rectangle(Point.Empty, size);
-			// rect2 is one pixel smaller because a one-pixel outline covers width+1 pixels. On a
+			// outline is one pixel smaller because a one-pixel outline covers width+1 pixels. On a
 			// 24x22 item it ends at (23,21).
-			Rectangle rect2 = new Rectangle(0, 0, size.Width - 1, size.Height - 1);
+			Rectangle outline = new Rectangle(0, 0, size.Width - 1, size.Height - 1);
 			if (e.Item.Pressed)
 			{
 				using (Brush brush = new LinearGradientBrush(rect, colorPressLight, colorPressDark, LinearGradientMode.Vertical))
 				{
 					e.Graphics.FillRectangle(brush, rect);
 				}
-				e.Graphics.DrawRectangle(penBorder, rect2);
+				e.Graphics.DrawRectangle(penBorder, outline);
 			}
 			else
 			{
@@ -165,7 +165,7 @@ namespace SmartX.Common
 				{
 					e.Graphics.FillRectangle(brush, rect);
 				}
-				e.Graphics.DrawRectangle(penBorder, rect2);
+				e.Graphics.DrawRectangle(penBorder, outline);
 			}
 		}
 
@@ -175,14 +175,14 @@ namespace SmartX.Common
 				return;
 			Size size = e.Item.Size;
 			Rectangle rect = new Rectangle(Point.Empty, size);
-			Rectangle rect2 = new Rectangle(0, 0, size.Width - 1, size.Height - 1);
+			Rectangle outline = new Rectangle(0, 0, size.Width - 1, size.Height - 1);
 			if (e.Item.Pressed)
 			{
 				using (Brush brush = new LinearGradientBrush(rect, colorPressLight, colorPressDark, LinearGradientMode.Vertical))
 				{
 					e.Graphics.FillRectangle(brush, rect);
 				}
-				e.Graphics.DrawRectangle(penBorder, rect2);
+				e.Graphics.DrawRectangle(penBorder, outline);
 			}
 			else
 			{
@@ -190,7 +190,7 @@ namespace SmartX.Common
 				{
 					e.Graphics.FillRectangle(brush, rect);
 				}
-				e.Graphics.DrawRectangle(penBorder, rect2);
+				e.Graphics.DrawRectangle(penBorder, outline);
 			}
 		}
 
@@ -210,14 +210,14 @@ namespace SmartX.Common
 			{
 				if (DrawBorderLine)
 				{
-					var rectangle1 = e.AffectedBounds;
+					var bounds = e.AffectedBounds;
 					if (e.ToolStrip.Orientation == Orientation.Horizontal)
 					{
-						e.Graphics.DrawLine(penBorder, rectangle1.X, rectangle1.Height - 1, rectangle1.Width, rectangle1.Height - 1);
+						e.Graphics.DrawLine(penBorder, bounds.X, bounds.Height - 1, bounds.Width, bounds.Height - 1);
 					}
 					else
 					{
-						e.Graphics.DrawLine(penBorder, rectangle1.Width - 1, rectangle1.Y, rectangle1.Width - 1, rectangle1.Height);
+						e.Graphics.DrawLine(penBorder, bounds.Width - 1, bounds.Y, bounds.Width - 1, bounds.Height);
 					}
 				}
 			}
@@ -302,23 +302,23 @@ namespace SmartX.Common
 			if (e.Item.Selected)
 			{
 				// On drop-downs the highlight is inset 2 pixels on each side. rect is the outline,
-				// one pixel shorter. rectangle1 is the fill.
+				// one pixel shorter than fill.
 				Rectangle rect = e.Item.IsOnDropDown ? new Rectangle(2, 0, size.Width - 4, size.Height - 1) : new Rectangle(0, 0, size.Width - 1, size.Height - 1);
-				Rectangle rectangle1 = e.Item.IsOnDropDown ? new Rectangle(2, 0, size.Width - 4, size.Height) : new Rectangle(Point.Empty, e.Item.Size);
+				Rectangle fill = e.Item.IsOnDropDown ? new Rectangle(2, 0, size.Width - 4, size.Height) : new Rectangle(Point.Empty, e.Item.Size);
 				// A pressed top-level item (its drop-down open) gets only an outline. A pressed
 				// drop-down item keeps the fill.
 				if (e.Item.Pressed)
 				{
 					if (e.Item.IsOnDropDown)
 					{
-						using (Brush brush = new LinearGradientBrush(rectangle1, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
-							e.Graphics.FillRectangle(brush, rectangle1);
+						using (Brush brush = new LinearGradientBrush(fill, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
+							e.Graphics.FillRectangle(brush, fill);
 					}
 					e.Graphics.DrawRectangle(penBorder, rect);
 					return;
 				}
-				using (Brush brush = new LinearGradientBrush(rectangle1, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
-					e.Graphics.FillRectangle(brush, rectangle1);
+				using (Brush brush = new LinearGradientBrush(fill, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
+					e.Graphics.FillRectangle(brush, fill);
 				e.Graphics.DrawRectangle(penBorder, rect);
 			}
 			else
@@ -334,9 +334,9 @@ namespace SmartX.Common
 				else if (e.Item is frmMain.UpdMenuItem)
 				{
 					var rect = e.Item.IsOnDropDown ? new Rectangle(2, 0, size.Width - 4, size.Height - 1) : new Rectangle(0, 0, size.Width - 1, size.Height - 1);
-					var rectangle1 = e.Item.IsOnDropDown ? new Rectangle(2, 0, size.Width - 4, size.Height) : new Rectangle(Point.Empty, e.Item.Size);
-					using (Brush brush = new LinearGradientBrush(rectangle1, Color.White, colorSelectLight, LinearGradientMode.Vertical))
-						e.Graphics.FillRectangle(brush, rectangle1);
+					var fill = e.Item.IsOnDropDown ? new Rectangle(2, 0, size.Width - 4, size.Height) : new Rectangle(Point.Empty, e.Item.Size);
+					using (Brush brush = new LinearGradientBrush(fill, Color.White, colorSelectLight, LinearGradientMode.Vertical))
+						e.Graphics.FillRectangle(brush, fill);
 					e.Graphics.DrawRectangle(penBorder, rect);
 				}
 			}
@@ -348,13 +348,13 @@ namespace SmartX.Common
 			Rectangle rect = new Rectangle(0, 0, size.Width - 1, size.Height - 1);
 			if (e.Item.Selected)
 			{
-				Rectangle rect2 = new Rectangle(Point.Empty, size);
+				Rectangle fill = new Rectangle(Point.Empty, size);
 				if (e.Item.Pressed)
 					e.Graphics.DrawRectangle(penBorder, rect);
 				else
 				{
-					using (Brush brush = new LinearGradientBrush(rect2, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
-						e.Graphics.FillRectangle(brush, rect2);
+					using (Brush brush = new LinearGradientBrush(fill, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
+						e.Graphics.FillRectangle(brush, fill);
 					e.Graphics.DrawRectangle(penBorder, rect);
 					// Divider 12 pixels from the right edge, between the button part and the arrow
 					// part.

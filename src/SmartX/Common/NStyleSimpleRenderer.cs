@@ -15,7 +15,7 @@ namespace SmartX.Common
 		Color colorControl; Color colorControlMenu;
 		Color colorControlLight; Color colorControlDark;
 		Color colorPressLight; Color colorPressDark;
-		Color colorSelecLight; Color colorSelectDark;
+		Color colorSelectLight; Color colorSelectDark;
 		Pen penBorder; Pen penControlLight;
 
 		public NStyleSimpleRenderer() :
@@ -39,7 +39,7 @@ namespace SmartX.Common
 			colorControlMenu = palette.Menu;
 			colorControlLight = palette.ControlLight;
 			colorControlDark = palette.ControlDark;
-			colorSelecLight = palette.HighlightLight;
+			colorSelectLight = palette.HighlightLight;
 			colorSelectDark = palette.HighlightDark;
 			colorPressLight = palette.PressedLight;
 			colorPressDark = palette.PressedDark;
@@ -123,7 +123,7 @@ namespace SmartX.Common
 				}
 				else
 				{
-					using (Brush brush = new LinearGradientBrush(rect, colorSelecLight, colorSelectDark, LinearGradientMode.Vertical))
+					using (Brush brush = new LinearGradientBrush(rect, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
 						e.Graphics.FillRectangle(brush, rect);
 					e.Graphics.DrawRectangle(penBorder, rect);
 				}
@@ -132,7 +132,7 @@ namespace SmartX.Common
 			{
 				Size size = e.Item.Size;
 				Rectangle rect = new Rectangle(1, 0, size.Width - 2, size.Height - 1);
-				using (Brush brush = new LinearGradientBrush(rect, colorSelecLight, colorSelectDark, LinearGradientMode.Vertical))
+				using (Brush brush = new LinearGradientBrush(rect, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
 					e.Graphics.FillRectangle(brush, rect);
 				e.Graphics.DrawRectangle(penBorder, rect);
 			}
@@ -223,24 +223,24 @@ namespace SmartX.Common
 			if (e.Item.Selected)
 			{
 				// On drop-downs the highlight is inset 2 pixels on each side. rect is the outline,
-				// rect2 is the fill.
+				// fill is the filled area.
 				Rectangle rect = e.Item.IsOnDropDown ? new Rectangle(2, 0, size.Width - 4, size.Height - 1) : new Rectangle(0, 0, size.Width - 1, size.Height - 1);
-				Rectangle rect2 = e.Item.IsOnDropDown ? new Rectangle(2, 0, size.Width - 4, size.Height) : new Rectangle(Point.Empty, e.Item.Size);
+				Rectangle fill = e.Item.IsOnDropDown ? new Rectangle(2, 0, size.Width - 4, size.Height) : new Rectangle(Point.Empty, e.Item.Size);
 				// A pressed top-level item gets only an outline. A pressed drop-down item keeps
 				// the fill.
 				if (e.Item.Pressed)
 				{
 					if (e.Item.IsOnDropDown)
 					{
-						using (Brush brush = new LinearGradientBrush(rect2, colorSelecLight, colorSelectDark, LinearGradientMode.Vertical))
-							e.Graphics.FillRectangle(brush, rect2);
+						using (Brush brush = new LinearGradientBrush(fill, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
+							e.Graphics.FillRectangle(brush, fill);
 					}
 					e.Graphics.DrawRectangle(penBorder, rect);
 				}
 				else
 				{
-					using (Brush brush = new LinearGradientBrush(rect2, colorSelecLight, colorSelectDark, LinearGradientMode.Vertical))
-						e.Graphics.FillRectangle(brush, rect2);
+					using (Brush brush = new LinearGradientBrush(fill, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
+						e.Graphics.FillRectangle(brush, fill);
 					e.Graphics.DrawRectangle(penBorder, rect);
 				}
 			}
@@ -257,13 +257,13 @@ namespace SmartX.Common
 			Rectangle rect = new Rectangle(0, 0, size.Width - 1, size.Height - 1);
 			if (e.Item.Selected)
 			{
-				Rectangle rect2 = new Rectangle(Point.Empty, size);
+				Rectangle fill = new Rectangle(Point.Empty, size);
 				if (e.Item.Pressed)
 					e.Graphics.DrawRectangle(penBorder, rect);
 				else
 				{
-					using (Brush brush = new LinearGradientBrush(rect2, colorSelecLight, colorSelectDark, LinearGradientMode.Vertical))
-						e.Graphics.FillRectangle(brush, rect2);
+					using (Brush brush = new LinearGradientBrush(fill, colorSelectLight, colorSelectDark, LinearGradientMode.Vertical))
+						e.Graphics.FillRectangle(brush, fill);
 					e.Graphics.DrawRectangle(penBorder, rect);
 					// Divider 12 pixels from the right edge, between the button part and the arrow
 					// part.

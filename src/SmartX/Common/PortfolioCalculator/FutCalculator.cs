@@ -32,37 +32,37 @@ namespace SmartX.Common.PortfolioCalculator
 
             uPnL = 0;
 
-            bool IsPosBidOffer = Properties.Settings.Default.PosResultBidAsk;
+            bool markByBidAsk = Properties.Settings.Default.PosResultBidAsk;
 
             foreach (var pw in OpenPos.Values)
             {
-                double sp, sp1 = pw.Security.GetRealPunkt();
+                double markPrice, pointValue = pw.Security.GetRealPunkt();
                 if (pw.Position.type == PelteTra.OpenPos.OpenType.Long)
-                    sp = pw.Position.Bid;
+                    markPrice = pw.Position.Bid;
                 else
-                    sp = pw.Position.Ask;
+                    markPrice = pw.Position.Ask;
 
                 // Mark price falls back to the last price, then to the average price, when bid/ask
                 // marking is off or the quote is zero.
-                if (!IsPosBidOffer || sp == 0.0)
-                    sp = pw.Position.price == 0.0 ? pw.Position.averagePrice : pw.Position.price;
+                if (!markByBidAsk || markPrice == 0.0)
+                    markPrice = pw.Position.price == 0.0 ? pw.Position.averagePrice : pw.Position.price;
 
                 // Positions without a usable mark or entry price add nothing to uPnL.
-                if (sp > 0.0 && pw.Position.averagePrice > 0.0)
+                if (markPrice > 0.0 && pw.Position.averagePrice > 0.0)
                 {
                     int acc = Portfolioval.accIdCurr;
                     int curr = pw.Security.curr_settl;
                     double mul = 1;
                     // No conversion is needed when the settlement currency equals the account
                     // currency.
-                    double sp2 = acc == curr ? 1 : pw.Security.GetPunktInCorrectCurrency(out mul);
+                    double currencyFactor = acc == curr ? 1 : pw.Security.GetPunktInCorrectCurrency(out mul);
 
                     // Avoids applying the same point value twice when it equals the conversion
                     // factor.
-                    sp1 = sp1 == sp2 ? 1.0 : sp1;
+                    pointValue = pointValue == currencyFactor ? 1.0 : pointValue;
                     // Example: long 3 lots, average 100, mark 102, point value 1 gives 1*(2)*3*1*1
                     // = 6; the same short gives -6.
-                    uPnL += sp2 * (sp - pw.Position.averagePrice) * pw.Position.amount * (pw.Position.type == PelteTra.OpenPos.OpenType.Long ? 1 : -1) * sp1;
+                    uPnL += currencyFactor * (markPrice - pw.Position.averagePrice) * pw.Position.amount * (pw.Position.type == PelteTra.OpenPos.OpenType.Long ? 1 : -1) * pointValue;
                 }
             }
 

@@ -48,7 +48,7 @@ namespace SmartX.Common
 
 			// Watcher polls every 500 ms. The loop only ends when a COM call throws, such as after
 			// Excel is closed. That clears the cache so the next call reconnects.
-			ThreadPool.QueueUserWorkItem(obj =>
+			ThreadPool.QueueUserWorkItem(state =>
 			{
 				try
 				{

@@ -86,17 +86,11 @@ public class CircularBuffer<T> : IEnumerable<T>, IEnumerable, IDisposable
             overridden = true;
         }
 
-        T tmp;
         if (overridden)
-            tmp = bufferManager![pointer];
+            removedItem = bufferManager![pointer];
         else
-        {
-            T defaultValue;
-            defaultValue = default!;
-            tmp = defaultValue;
-        }
+            removedItem = default!;
 
-        removedItem = tmp;
         bufferManager![pointer] = item;
 
         return overridden;

@@ -229,14 +229,14 @@ namespace SmartX.PlugIns
 
     private static System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
     {
-      String n = args.Name;
-      Match m = Regex.Match(n, ".*, Version");
-      if (m.Success)
-        n = m.Value;
+      String name = args.Name;
+      Match match = Regex.Match(name, ".*, Version");
+      if (match.Success)
+        name = match.Value;
 
-      foreach (var a in m_LoadedFiles.Values)
-        if (a.FullName.Contains(n))
-          return a;
+      foreach (var assembly in m_LoadedFiles.Values)
+        if (assembly.FullName.Contains(name))
+          return assembly;
 
       return null;
     }
@@ -442,9 +442,9 @@ namespace SmartX.PlugIns
     {
       try
       {
-        PlugInDescr type = m_LoadedTypes.FirstOrDefault(tp => tp.type.FullName == typename);
-        if (type == null) return null;
-        return Activator.CreateInstance(type.type) as IPlugIn;
+        PlugInDescr descr = m_LoadedTypes.FirstOrDefault(pd => pd.type.FullName == typename);
+        if (descr == null) return null;
+        return Activator.CreateInstance(descr.type) as IPlugIn;
       }
       catch (Exception exc)
       {
@@ -546,21 +546,21 @@ namespace SmartX.PlugIns
 
       try
       {
-        foreach (System.Xml.XmlNode n in xml.ChildNodes)
-          if (n.Name == "Packages")
-            foreach (System.Xml.XmlNode v in n.ChildNodes)
-              switch (v.Name)
+        foreach (System.Xml.XmlNode packagesNode in xml.ChildNodes)
+          if (packagesNode.Name == "Packages")
+            foreach (System.Xml.XmlNode packNode in packagesNode.ChildNodes)
+              switch (packNode.Name)
               {
                 case "Zip":
-                  result = InstallZip(v);
+                  result = InstallZip(packNode);
                   break;
                 case "Msi":
-                  InstallMsi(v);
+                  InstallMsi(packNode);
                   if (result == InstallResult.NotPerformed)
                     result = InstallResult.MsiOnly;
                   break;
                 case "Exe":
-                  InstallExe(v);
+                  InstallExe(packNode);
                   if (result == InstallResult.NotPerformed)
                     result = InstallResult.MsiOnly;
                   break;

@@ -415,9 +415,9 @@ namespace SmartX.Common.PortfolioCalculator
 				case "UD":
 					// GetUD returns a fraction capped at 1; it is formatted as a percent here,
 					// while udost stores the same figure times 100.
-					var q = GetUD(Velobesp, initialMargin);
-					value.Value = FormatHelper.ToMoneyPercentString(q);
-					value.ForeColor = GetUDColor(q);
+					var ud = GetUD(Velobesp, initialMargin);
+					value.Value = FormatHelper.ToMoneyPercentString(ud);
+					value.ForeColor = GetUDColor(ud);
 					value.BackColor = Color.Coral;
 					break;
 				case "Portfolio":

@@ -194,23 +194,23 @@ namespace SmartX.Common.RiskManager
         /// </summary>
         public object Clone()
         {
-            RiskSettings res = new RiskSettings();
-            res.defordamount = defordamount;
-            res.maxordamount = maxordamount;
-            res.maxpos = maxpos;
-            res.minstep = minstep;
-            res.slippage = slippage;
-            res.stoploss = stoploss;
-            res.symbol = symbol;
-            res.ticker = ticker;
-            res.takeprofit = takeprofit;
-            res.trailstop = trailstop;
-            res.lifetime = lifetime;
-            res.bestIndent = bestIndent;
+            RiskSettings copy = new RiskSettings();
+            copy.defordamount = defordamount;
+            copy.maxordamount = maxordamount;
+            copy.maxpos = maxpos;
+            copy.minstep = minstep;
+            copy.slippage = slippage;
+            copy.stoploss = stoploss;
+            copy.symbol = symbol;
+            copy.ticker = ticker;
+            copy.takeprofit = takeprofit;
+            copy.trailstop = trailstop;
+            copy.lifetime = lifetime;
+            copy.bestIndent = bestIndent;
             // Must stay after the field copies; setting it first would not change the copy, but
             // the fields would then be set without setter rounding anyway.
-            res.SetInitialized();
-            return res;
+            copy.SetInitialized();
+            return copy;
         }
 
         public void SetInitialized() { initialized = true; }

@@ -47,10 +47,10 @@ namespace SmartX.PlugIns
             {
                 // The lock is held while plug-in handlers run, so a handler that creates or
                 // disposes a window on another thread blocks until this loop ends.
-                foreach (var w in _Windows)
+                foreach (var window in _Windows)
                 {
-                    var arg = new BeforeApplicationExitEventArgs(w);
-                    w.AskForBeforeApplicationExit(arg);
+                    var arg = new BeforeApplicationExitEventArgs(window);
+                    window.AskForBeforeApplicationExit(arg);
                     if (arg.Cancel)
                     {
                         args.Add(arg);
@@ -104,22 +104,22 @@ namespace SmartX.PlugIns
             {
                 try
                 {
-                    WindowPlugIn w = null;
+                    WindowPlugIn plugin = null;
                     // Re-queries after each close because Close disposes the window and removes it
                     // from _Windows. A window that stays in the list after Close counts as a
                     // veto.
-                    while ((w = (from window in _Windows where window.GetType() == pluginType select window).FirstOrDefault()) != null)
+                    while ((plugin = (from window in _Windows where window.GetType() == pluginType select window).FirstOrDefault()) != null)
                     {
-                        var arg = new BeforeApplicationExitEventArgs(w);
-                        w.AskForBeforeApplicationExit(arg);
+                        var arg = new BeforeApplicationExitEventArgs(plugin);
+                        plugin.AskForBeforeApplicationExit(arg);
                         if (arg.Cancel)
                         {
                             return false;
                         }
                         else
                         {
-                            w.Close();
-                            if (_Windows.Contains(w))
+                            plugin.Close();
+                            if (_Windows.Contains(plugin))
                             {
                                 return false;
                             }

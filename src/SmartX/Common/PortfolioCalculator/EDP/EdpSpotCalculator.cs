@@ -41,13 +41,13 @@ namespace SmartX.Common.PortfolioCalculator.EDP
                 OpenPos position = posVal.Position;
                 var accCurrId = Portfolioval.accIdCurr;
                 var secCurrId = posVal.Security.curr_settl;
-                double tmpCurrRate = 1;
+                double currencyRate = 1;
                 // The rate is fetched only for a set settlement currency that differs from the
-                // account currency. Otherwise tmpCurrRate stays at 1.
+                // account currency. Otherwise currencyRate stays at 1.
                 if (accCurrId != secCurrId &&
                     secCurrId != 0)
                 {
-                    Helpers.SecurityHelper.GetPunktInCorrectCurrency(posVal.Security, out tmpCurrRate);
+                    Helpers.SecurityHelper.GetPunktInCorrectCurrency(posVal.Security, out currencyRate);
                 }
                 double punkt = posVal.Security.GetRealPunkt();
                 // Bond point value is also scaled by the face currency rate.
@@ -72,12 +72,12 @@ namespace SmartX.Common.PortfolioCalculator.EDP
                     if (position.averagePrice > 0 && bid > 0)
                     {
                         // Example: bid 110, average 100, 10 units, punkt 1, rate 2 gives 200.
-                        double posuPnL = (bid - position.averagePrice) * amount * punkt * tmpCurrRate;
+                        double posuPnL = (bid - position.averagePrice) * amount * punkt * currencyRate;
                         posUpnl += posuPnL;
                     }
                     // Coupon value is added per unit, with NaN treated as 0, so long value
                     // includes the accrued coupon.
-                    double posLongPos = amount * (bid * punkt + (double.IsNaN(position.couponValue) ? 0d : position.couponValue)) * tmpCurrRate;
+                    double posLongPos = amount * (bid * punkt + (double.IsNaN(position.couponValue) ? 0d : position.couponValue)) * currencyRate;
                     longPos += posLongPos;
                     if (posVal.Security.marginal)
                         longPosM += posLongPos;
@@ -96,12 +96,12 @@ namespace SmartX.Common.PortfolioCalculator.EDP
 
                     if (position.averagePrice > 0 && ask > 0)
                     {
-                        double posuPnL = (position.averagePrice - ask) * amount * punkt * tmpCurrRate;
+                        double posuPnL = (position.averagePrice - ask) * amount * punkt * currencyRate;
                         posUpnl += posuPnL;
                     }
                     // Short value is counted only when there is an average price.
                     if (position.averagePrice > 0)
-                        shortPos += amount * (ask * punkt + (double.IsNaN(position.couponValue) ? 0d : position.couponValue)) * tmpCurrRate;
+                        shortPos += amount * (ask * punkt + (double.IsNaN(position.couponValue) ? 0d : position.couponValue)) * currencyRate;
                     amount = -amount;
                 }
             }

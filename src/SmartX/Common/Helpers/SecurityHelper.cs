@@ -47,9 +47,9 @@ namespace SmartX.Common.Helpers
             if (int.TryParse(sec.face_currency, out int faceCurrency) &&
                 (matrixSec = Program.DataManager.GetMatrixSymbol(faceCurrency)) != null)
             {
-                Quote q = Program.DataManager.GetLastQuote(matrixSec.code);
+                Quote quote = Program.DataManager.GetLastQuote(matrixSec.code);
                 curRate = Math.Round(
-                    q.last > 0 ? q.last : q.close > 0 ? q.close : 1, 4);
+                    quote.last > 0 ? quote.last : quote.close > 0 ? quote.close : 1, 4);
             }
             return curRate;
         }
@@ -145,8 +145,8 @@ namespace SmartX.Common.Helpers
 
             Security fxSecurity = Program.DataManager.GetMatrixSymbol(security.curr_settl);
             string legCode = fxSecurity != null ? fxSecurity.code : currSecurity.code;
-            Quote q = Program.DataManager.GetLastQuote(legCode);
-            legQuote = q.last > 0 ? q.last : q.close > 0 ? q.close : 1;
+            Quote quote = Program.DataManager.GetLastQuote(legCode);
+            legQuote = quote.last > 0 ? quote.last : quote.close > 0 ? quote.close : 1;
             return true;
         }
 
@@ -174,9 +174,9 @@ namespace SmartX.Common.Helpers
             if (matrixSec == null)
                 return false;
 
-            Quote q = Program.DataManager.GetLastQuote(matrixSec.code);
+            Quote quote = Program.DataManager.GetLastQuote(matrixSec.code);
             // Unlike the leg quote, this can return 0 when both last and close are 0.
-            currencyQuote = q.last > 0 ? q.last : (q.close);
+            currencyQuote = quote.last > 0 ? quote.last : (quote.close);
             return true;
         }
 
@@ -203,8 +203,8 @@ namespace SmartX.Common.Helpers
 
             // Buy prices are compared with the bid and sell prices with the ask.
             bool isBuy = side == MyOrder.OrderAction.Buy || side == MyOrder.OrderAction.LimitBuy;
-            Quote q = Program.DataManager.GetLastQuote(sec.code);
-            double refPrice = isBuy ? q.bid : q.ask;
+            Quote quote = Program.DataManager.GetLastQuote(sec.code);
+            double refPrice = isBuy ? quote.bid : quote.ask;
             if (refPrice == 0)
             {
                 errMessage = L.T("Невозможно проверить отклонение цены заявки, так как сделок по инструменту ") +

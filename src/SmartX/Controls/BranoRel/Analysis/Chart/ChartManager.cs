@@ -41,15 +41,15 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
         /// <summary>
         /// Get font size for measure text (Additional words above the columns).
         /// </summary>
-        public static float GetMeasureFontSize(int f)
+        public static float GetMeasureFontSize(int fontSize)
         {
             // Returns a size just below the given one, with fixed values for sizes 8 to 10; above
             // that it is one point smaller.
-            if (f <= 7) return f - 0.25f;
-            if (f == 8) return 7.75f;
-            if (f == 9) return 8.85f;
-            if (f == 10) return 9.25f;
-            return f - 1;
+            if (fontSize <= 7) return fontSize - 0.25f;
+            if (fontSize == 8) return 7.75f;
+            if (fontSize == 9) return 8.85f;
+            if (fontSize == 10) return 9.25f;
+            return fontSize - 1;
         }
 
         public static Font TextFont => font;
@@ -62,11 +62,11 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
         internal static void UpdateFontHeight()
         {
             ChartFigureHighLow.UpdateFontHeight();
-            float f = (float)Properties.Settings.Default.GraphFont;
-            font = new Font("MS Sans Serif", f);
+            float fontSize = Properties.Settings.Default.GraphFont;
+            font = new Font("MS Sans Serif", fontSize);
             // The measure font is sized from twice the chart font size, after truncating to an
             // integer.
-            measureFont = new Font("MS Sans Serif", GetMeasureFontSize((int)f * 2));
+            measureFont = new Font("MS Sans Serif", GetMeasureFontSize((int)fontSize * 2));
 
             // Invalidate cache from happens FontHeightChanged 
             if (FontHeightChanged != null)
@@ -578,9 +578,9 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
 
         internal void AddObject(Type type)
         {
-            ChartObject obj = ChartObjectManager.Create(type);
-            if (obj != null)
-                this.SetMouseType(obj);
+            ChartObject chartObject = ChartObjectManager.Create(type);
+            if (chartObject != null)
+                this.SetMouseType(chartObject);
         }
         internal void RemoveFigure(ChartFigure figure)
         {
@@ -1971,13 +1971,13 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
             w.WriteLine("</style>");
             w.WriteLine("<h1>BranoRel Forex Optimizer TT: Chart Report</h1>");
             w.WriteLine("<p>{0}({1})</p>", this.Symbol.Name, bars.TimeFrame.Name);
-            string str = "<tr>";
-            str += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Date");
-            str += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Time");
-            str += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Open");
-            str += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Low");
-            str += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "High");
-            str += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Close");
+            string headerRow = "<tr>";
+            headerRow += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Date");
+            headerRow += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Time");
+            headerRow += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Open");
+            headerRow += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Low");
+            headerRow += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "High");
+            headerRow += string.Format("<td bgcolor='#E4EFFC'>{0}</td>", "Close");
             int columnsCount = 6;
             for (int i = 0; i < this.ChartBoxes.Length; i++)
             {
@@ -1989,18 +1989,18 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
                     {
                         for (int k = 0; k < chartFigureIndicator.Indicator.Functions.Count; k++)
                         {
-                            str += string.Format("<td bgcolor='#E4EFFC'>{0}</td>",
+                            headerRow += string.Format("<td bgcolor='#E4EFFC'>{0}</td>",
                                 chartFigureIndicator.Indicator.Functions[k].ShortName);
                             columnsCount++;
                         }
                     }
                 }
             }
-            str += "</tr>";
+            headerRow += "</tr>";
             w.WriteLine("<table border='0' cellpadding='1' cellspacing='1' bgcolor='#78B5FD'>");
             w.WriteLine("<tr><td bgcolor='#BBD6F7' colspan='{0}' align='center'><b>{1}</b></td></tr>", columnsCount,
                 this.Symbol?.ToString() + " (" + bars.TimeFrame.Name + ")");
-            w.WriteLine(str);
+            w.WriteLine(headerRow);
             ChartBox box = this.ChartBoxes[0];
             int decimalDigits = this.Symbol.DecimalDigits;
             // One row per visible bar of the main box; the indicator columns are read by visible
@@ -2033,13 +2033,13 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
                             {
                                 for (int m = 0; m < chartFigureIndicator.Indicator.Functions.Count; m++)
                                 {
-                                    string text3 = "";
-                                    float num2 = chartFigureIndicator.GetVisibleValue(m, j);
-                                    if (!float.IsNaN(num2))
+                                    string cell = "";
+                                    float value = chartFigureIndicator.GetVisibleValue(m, j);
+                                    if (!float.IsNaN(value))
                                     {
-                                        text3 = FormatHelper.ToNumericString(num2, decimalDigits, 6);
+                                        cell = FormatHelper.ToNumericString(value, decimalDigits, 6);
                                     }
-                                    w.WriteLine("<td>{0}</td>", text3);
+                                    w.WriteLine("<td>{0}</td>", cell);
                                 }
                             }
                         }

@@ -645,19 +645,19 @@ namespace SmartX.Controls.TableControl
 		{
 			set
 			{
-				int num = Math.Max(0, value);
+				int minAmount = Math.Max(0, value);
 				// Thresholds of 0 or 1 remove the volume filter. Resetting the same minimum is
 				// skipped, so filters are not reapplied for nothing.
-				if (num <= 1)
+				if (minAmount <= 1)
 				{
 					amountRangeFilter.ClearFilter();
 					return;
 				}
-				if (amountRangeFilter.Range != null && amountRangeFilter.Range.Min == num)
+				if (amountRangeFilter.Range != null && amountRangeFilter.Range.Min == minAmount)
 				{
 					return;
 				}
-				amountRangeFilter.SetFilter(new RangeInterval(num, decimal.MaxValue));
+				amountRangeFilter.SetFilter(new RangeInterval(minAmount, decimal.MaxValue));
 			}
 		}
 

@@ -197,7 +197,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects
         protected override void OnPaintObject(Graphics g)
         {
             GetCoPoint(1);
-            bool flag = ChartBox.ChartManager.SelectedFigureMouse == this;
+            bool isSelected = ChartBox.ChartManager.SelectedFigureMouse == this;
             SetColorLine();
             Pen pen = ChartBox.ChartManager.SelectedFigureMouse == this ? linePenSel : linePen;
             List<string> info = new List<string>();
@@ -273,36 +273,34 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects
                     path.AddLine(x1, y1, x3, y3);
                     // The midpoint of the parallel segment up to the third point becomes anchor 2.
                     // With the numbers above, that is (2,19).
-                    int x4 = (x1 + x2) / 2;
-                    int y4 = (y1 + y2) / 2;
+                    int midX = (x1 + x2) / 2;
+                    int midY = (y1 + y2) / 2;
                     if (CoPoints[2] != null)
                     {
-                        if (CoPoints[2].X != x4 || CoPoints[2].Y != y4)
+                        if (CoPoints[2].X != midX || CoPoints[2].Y != midY)
                         {
                             CoPoints[2].SetPoint(x1, y1, x3, y3);
                         }
                     }
-                    if (CoPoints.Anchors[2].X != x4 || CoPoints.Anchors[2].Y != y4)
+                    if (CoPoints.Anchors[2].X != midX || CoPoints.Anchors[2].Y != midY)
                     {
-                        CoPoints.Anchors[2].X = x4;
-                        CoPoints.Anchors[2].Y = y4;
+                        CoPoints.Anchors[2].X = midX;
+                        CoPoints.Anchors[2].Y = midY;
                     }
                     
                     // While selected, dashed guides (5 on, 5 off) join both base points to the
                     // parallel line's midpoint anchor.
-                    if (flag)//选中
+                    if (isSelected)//选中
                     {
-                        Pen midLinePen;
                         Point pt1;
                         Point pt2;
                         Point pt3;
-                        Pen midLinePen2 = new Pen(pen.Color);
-                        midLinePen2.DashStyle = DashStyle.Custom;
-                        midLinePen2.DashPattern = new float[] { 5, 5 };
-                        midLinePen = midLinePen2;
+                        Pen midLinePen = new Pen(pen.Color);
+                        midLinePen.DashStyle = DashStyle.Custom;
+                        midLinePen.DashPattern = new float[] { 5, 5 };
                         pt1 = new Point(coPoints[0].X, coPoints[0].Y);
                         pt2 = new Point(coPoints[1].X, coPoints[1].Y);
-                        pt3 = new Point(x4, y4);
+                        pt3 = new Point(midX, midY);
                         g.DrawLine(midLinePen, pt1, pt3);
                         g.DrawLine(midLinePen, pt2, pt3);
                     }

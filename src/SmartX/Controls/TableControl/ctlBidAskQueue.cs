@@ -513,14 +513,14 @@ namespace SmartX.Controls.TableControl
 
 		private void nCommand_lenght_Click(object sender, CommandEventArgs e)
 		{
-			var f = new frmIntValue(1, 60, UserQueueLength, 1, 0);
-			if (f.ShowDialogOnMousePosition(this) == DialogResult.OK)
+			var dialog = new frmIntValue(1, 60, UserQueueLength, 1, 0);
+			if (dialog.ShowDialogOnMousePosition(this) == DialogResult.OK)
 			{
-				UserQueueLength = (int)f.Value;
-				QueueLength = (int)f.Value * 2;
+				UserQueueLength = (int)dialog.Value;
+				QueueLength = (int)dialog.Value * 2;
 			}
 
-			f.Dispose();
+			dialog.Dispose();
 		}
 
 		private void nCommand_color_Click(object sender, CommandEventArgs e)
@@ -948,17 +948,17 @@ namespace SmartX.Controls.TableControl
 					var nonEmptyL = sortedFrom.Length - 1;
 					//заполняем не пустые элементы экспанд стакана
 					var nonEmptyLevels = Math.Round(
-						Math.Abs((double)(sortedFrom[nonEmptyL].Price - sortedFrom[0].Price) / (double)security.step) + 1,
+						Math.Abs((sortedFrom[nonEmptyL].Price - sortedFrom[0].Price) / security.step) + 1,
 						security.decimals);
 					var pr = 0;
 					for (var i = 0; i < UserQueueLength; i++)
 					{
 						//капля в море (эл-ты стакана должны быть кратны шагу цены)
-						var price = Math.Round((double)sortedFrom[0].Price - ((Inverse ? -1 : 1) * step * i), security.decimals);
+						var price = Math.Round(sortedFrom[0].Price - ((Inverse ? -1 : 1) * step * i), security.decimals);
 						var ask = new DomLevel { Price = price, Volume = 0, SumVolume = 0 };
 						PelraTro.Model.DomLevel levelToDisplay;
 						eBidAsk type;
-						if (price == Math.Round((double)sortedFrom[pr].Price, security.decimals))
+						if (price == Math.Round(sortedFrom[pr].Price, security.decimals))
 						{
 							levelToDisplay = sortedFrom[pr];
 							type = typeFrom;
@@ -970,7 +970,7 @@ namespace SmartX.Controls.TableControl
 							type = eBidAsk.Expanded;
 						}
 
-						var toDraw = !(((double)i < nonEmptyLevels)) ? emptyFrom : CreateViewLevel(levelToDisplay, type);
+						var toDraw = !(i < nonEmptyLevels) ? emptyFrom : CreateViewLevel(levelToDisplay, type);
 						levelsHolder.LevelsToDraw[queueLength - 1 - i] = toDraw;
 					}
 				}
@@ -1071,16 +1071,16 @@ namespace SmartX.Controls.TableControl
 					var nonEmptyL = sortedTo.Length - 1;
 					//заполняем не пустые элементы экспанд стакана
 					var nonEmptyLevels = Math.Round(
-						Math.Abs((double)(sortedTo[nonEmptyL].Price - sortedTo[0].Price) / (double)security.step) + 1,
+						Math.Abs((sortedTo[nonEmptyL].Price - sortedTo[0].Price) / security.step) + 1,
 						security.decimals);
 					var pr = 0;
 					for (var i = 0; i < queueLength; i++)
 					{
-						var price = Math.Round((double)sortedTo[0].Price + ((Inverse ? -1 : 1) * step * i), security.decimals);
+						var price = Math.Round(sortedTo[0].Price + ((Inverse ? -1 : 1) * step * i), security.decimals);
 						var bid = new DomLevel { Price = price, Volume = 0, SumVolume = 0 };
 						PelraTro.Model.DomLevel levelToDisplay;
 						eBidAsk type;
-						if (price == Math.Round((double)sortedTo[pr].Price, security.decimals))
+						if (price == Math.Round(sortedTo[pr].Price, security.decimals))
 						{
 							levelToDisplay = sortedTo[pr];
 							type = typeTo;
@@ -1092,7 +1092,7 @@ namespace SmartX.Controls.TableControl
 							type = eBidAsk.Expanded;
 						}
 
-						var toDraw = !(((double)i < nonEmptyLevels)) ? emptyTo : CreateViewLevel(levelToDisplay, type);
+						var toDraw = !(i < nonEmptyLevels) ? emptyTo : CreateViewLevel(levelToDisplay, type);
 						// This bound check keeps writes inside the buffer whatever number of
 						// spread rows were inserted above. Lower-side rows that do not fit are
 						// dropped.
@@ -1128,7 +1128,7 @@ namespace SmartX.Controls.TableControl
 		/// </summary>
 		private BidAskToDisplay CreateViewLevel(DomLevel level, eBidAsk type)
 		{
-			var b = new BidAskToDisplay
+			var viewLevel = new BidAskToDisplay
 					{
 						Type = type,
 						Value = level.Price,
@@ -1143,7 +1143,7 @@ namespace SmartX.Controls.TableControl
 			if (ShowAuctionPrice)
 			{
 				// This is an exact double comparison with the quote's opening auction price.
-				b.isAuctionPrice = quote.open_auction_price == level.Price;
+				viewLevel.isAuctionPrice = quote.open_auction_price == level.Price;
 			}
 
 			// For a bond, a NaN factor is computed again from the latest quote. While bondKoef
@@ -1158,12 +1158,12 @@ namespace SmartX.Controls.TableControl
 				// Yield moves from the quoted yield in proportion to the price distance from the
 				// last trade. Example: yield 8, last 100, price 101, face value 1000, bondKoef 500
 				// gives (0.08 − 0.01 × 2) × 100 = 6. Without a last price the yield is 0.
-				b.Yield = quote.last > 0 
+				viewLevel.Yield = quote.last > 0 
 						? (quote.@yield/100.0 - (level.Price - quote.last)/100.0*(security.face_value_float/bondKoef))*100
 						: 0;
 			}
 
-			return b;
+			return viewLevel;
 		}
 
 		/// <summary>
@@ -1298,10 +1298,10 @@ namespace SmartX.Controls.TableControl
 			var action = MyOrder.OrderAction.UserRequest;
 
 			// Смещение цены заявки от лучшей
-			var expression = 1;
-			var rs = Program.DataManager.GetRiskSettings(security.code);
-			if (rs != null)
-				expression = rs.BestIndent;
+			var bestIndent = 1;
+			var riskSettings = Program.DataManager.GetRiskSettings(security.code);
+			if (riskSettings != null)
+				bestIndent = riskSettings.BestIndent;
 
 			// Shift alone is required; Shift together with another modifier falls through to no
 			// branch and no order.
@@ -1364,14 +1364,14 @@ namespace SmartX.Controls.TableControl
 					{
 						action = MyOrder.OrderAction.Sell;
 						price = level.Type == eBidAsk.Ask
-								? level.Value - (expression * security.step)
+								? level.Value - (bestIndent * security.step)
 								: level.Value;
 					}
 					else // OpenType.Short
 					{
 						action = MyOrder.OrderAction.Buy;
 						price = level.Type == eBidAsk.Bid
-								? level.Value + (expression * security.step)
+								? level.Value + (bestIndent * security.step)
 								: level.Value;
 					}
 				}
@@ -1382,7 +1382,7 @@ namespace SmartX.Controls.TableControl
 				{
 					if (level.Type == eBidAsk.Bid)
 					{
-						price = level.Value + (expression * security.step);
+						price = level.Value + (bestIndent * security.step);
 						action = MyOrder.OrderAction.Buy;
 					}
 					else
@@ -1400,7 +1400,7 @@ namespace SmartX.Controls.TableControl
 					}
 					else
 					{
-						price = level.Value - (expression * security.step);
+						price = level.Value - (bestIndent * security.step);
 						action = MyOrder.OrderAction.Sell;
 					}
 				}
@@ -1410,12 +1410,12 @@ namespace SmartX.Controls.TableControl
 			{
 				if (level.Type == eBidAsk.Bid)
 				{
-					price = level.Value + (expression * security.step);
+					price = level.Value + (bestIndent * security.step);
 					action = MyOrder.OrderAction.Buy;
 				}
 				else
 				{
-					price = level.Value - (expression * security.step);
+					price = level.Value - (bestIndent * security.step);
 					action = MyOrder.OrderAction.Sell;
 				}
 			}
@@ -1473,9 +1473,9 @@ namespace SmartX.Controls.TableControl
 
 		private NCommand CreateCommand(string text, CommandEventHandler onclick)
 		{
-			var c = new NCommand { Properties = { Text = text } };
-			c.Click += onclick;
-			return c;
+			var command = new NCommand { Properties = { Text = text } };
+			command.Click += onclick;
+			return command;
 		}
 
 		private void nCommand_DOMType_Popup(object sender, CommandEventArgs e)

@@ -884,7 +884,7 @@ namespace SmartX.Controls.BranoRel
                                          DateTime.Today.ToString("ddMMyyyy"), ++fileCounter);
             }
             IBarList bl = chartManager.Symbol.Bars;
-            var f = new frmExportExcelChart
+            var exportForm = new frmExportExcelChart
                         {
                             SheetName = sheetName,
                             FilePath = filename,
@@ -897,13 +897,13 @@ namespace SmartX.Controls.BranoRel
                             TopMost = true
                         };
             if (!IsStandard(Interval))
-                f.SetPeriodDisable();
+                exportForm.SetPeriodDisable();
 
-            if (DialogFormHelper.ShowDialogOnMousePosition(f, this) != DialogResult.OK)
+            if (DialogFormHelper.ShowDialogOnMousePosition(exportForm, this) != DialogResult.OK)
                 return;
 
             // Проверка полей на корректность
-            if (f.FromDate > bl.TimeTo)
+            if (exportForm.FromDate > bl.TimeTo)
             {
                 UnmanagedMethods.ShowMessage(
                     L.T("Ошибка в параметрах экспорта: 'Время с' превышает время последней свечи"),
@@ -911,7 +911,7 @@ namespace SmartX.Controls.BranoRel
                 return;
             }
 
-            if (f.FromDate < bl.TimeFrom)
+            if (exportForm.FromDate < bl.TimeFrom)
             {
                 UnmanagedMethods.ShowMessage(
                     L.T(
@@ -919,14 +919,14 @@ namespace SmartX.Controls.BranoRel
                     "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
-            if (f.BarsCount <= 0)
+            if (exportForm.BarsCount <= 0)
             {
                 UnmanagedMethods.ShowMessage(L.T("Ошибка в параметрах экспорта: отрицательное количество свечей"),
                                              "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
 
-            StartExportToExcel(f, bl);
+            StartExportToExcel(exportForm, bl);
         }
 
         public string FileNameToURL(string FileName)
@@ -1015,9 +1015,9 @@ namespace SmartX.Controls.BranoRel
                 DateTime time = chartManager.GetBarDisplayTime(bar.TimeClose);
                 var row = new List<object> { time.ToShortDateString(), time.ToLongTimeString(), Math.Round(bar.Open, digits), Math.Round(bar.High, digits), Math.Round(bar.Low, digits), Math.Round(bar.Close, digits), (double) bar.Volume };
                 foreach (var indicator in indicators)
-                    for (int f = 0; f < indicator.Indicator.Functions.Count; f++)
+                    for (int functionIndex = 0; functionIndex < indicator.Indicator.Functions.Count; functionIndex++)
                     {
-                        float value = indicator.GetVisibleValue(f, i - chartManager.Position);
+                        float value = indicator.GetVisibleValue(functionIndex, i - chartManager.Position);
                         row.Add(float.IsNaN(value) ? null : (object) Math.Round(value, indicator.ChartBox.DecimalDigits));
                     }
                 if (form.ClearZeroValues)
@@ -1206,10 +1206,10 @@ namespace SmartX.Controls.BranoRel
             TimeFrame interval = TimeFrame.CreateTimeFrame(Interval);
             chartManager.SetTimeFrame(interval);
             // Requests at least 1000 bars, or 100 more than the longest map the main box needs.
-            int cnt = 1000;
+            int barsCount = 1000;
             if (chartManager.ChartBoxes != null && chartManager.ChartBoxes.Length > 0)
             {
-                cnt = Math.Max(cnt, chartManager.ChartBoxes[0].GetMaxMapLength() + 100);
+                barsCount = Math.Max(barsCount, chartManager.ChartBoxes[0].GetMaxMapLength() + 100);
             }
             // Boxes from index 1 hold the lower panes; volume figures are hidden for securities of
             // type IDX and every other figure is made visible.
@@ -1262,7 +1262,7 @@ namespace SmartX.Controls.BranoRel
                 // requestState 7 is the initial load; OnTimer and _chartManager_OnNeedData do
                 // nothing while it is above zero.
                 requestState = 7;
-                ChartRequest request = new ChartRequest(this, true, cnt, version)
+                ChartRequest request = new ChartRequest(this, true, barsCount, version)
                                            {
                                                StartSymbol = startSymbol,
                                                ClearClient = killPortfolios || clearPortfolios,
@@ -1278,7 +1278,7 @@ namespace SmartX.Controls.BranoRel
             }
             else
             {
-                ChartRequest request = new ChartRequest(this, true, cnt, version)
+                ChartRequest request = new ChartRequest(this, true, barsCount, version)
                                            {
                                                StartSymbol = startSymbol,
                                                ClearClient = killPortfolios || clearPortfolios,
@@ -1633,12 +1633,12 @@ namespace SmartX.Controls.BranoRel
             }
             // barsconv was sized for the source count; only the filled prefix is copied so
             // InsertBars gets exactly barsCounter bars.
-            var bars1 = ConcurrentArraySegmentManager<Model.Bar>.Instance.GetArrayChunk(barsCounter);
+            var filledBars = ConcurrentArraySegmentManager<Model.Bar>.Instance.GetArrayChunk(barsCounter);
             for (int i = 0; i < barsCounter; i ++)
             {
-                bars1[i] = barsconv[i];
+                filledBars[i] = barsconv[i];
             }
-            chartManager.InsertBars(bars1, true);
+            chartManager.InsertBars(filledBars, true);
         }
 
         /// <summary>
@@ -1720,9 +1720,9 @@ namespace SmartX.Controls.BranoRel
         {
             if (IsDisposed) return;
             if (State == 0) return;
-            var n = notification as SymbolSelectionChangedNotification;
-            if (n != null)
-                ForceNotification(n.Symbol);
+            var selectionChanged = notification as SymbolSelectionChangedNotification;
+            if (selectionChanged != null)
+                ForceNotification(selectionChanged.Symbol);
         }
 
         public void ForceNotification(string symbol)

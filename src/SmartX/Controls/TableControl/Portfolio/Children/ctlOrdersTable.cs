@@ -166,7 +166,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             else
             {
                 order.amount = (int)(GlobalReadonlyProperties.VolumeInLots
-                    ? order.amount / (double)sec.GetRealLotSize()
+                    ? order.amount / sec.GetRealLotSize()
                     : order.amount);
             }
 
@@ -371,16 +371,16 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 
 		protected override string GetToolTip(TradedSymbolWrapper<MyOrder> item, string column)
 		{
-			string toruturn = item.Description;
+			string toolTip = item.Description;
 			if (column == "CancelDescr")
 			{
 				string cancelDescr = GetCancelDescrForTable(item.Item);
 				if (!string.IsNullOrEmpty(cancelDescr))
 				{
-					toruturn = toruturn + Environment.NewLine + cancelDescr;
+					toolTip = toolTip + Environment.NewLine + cancelDescr;
 				}
 			}
-			return toruturn;
+			return toolTip;
 		}
 
 
@@ -448,7 +448,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 			}
 			if (sec.IsTMS())
 			{
-				return order.price * order.amount * koef * (double)sec.lot_size;
+				return order.price * order.amount * koef * sec.lot_size;
 			}
 			else
 			{
@@ -550,7 +550,7 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             else
             {
                 myOrder.amount = (int)(GlobalReadonlyProperties.VolumeInLots
-                    ? myOrder.amount / (double)sec.GetRealLotSize()
+                    ? myOrder.amount / sec.GetRealLotSize()
                     : myOrder.amount);
             }
             if (Properties.Settings.Default.ConfimOrders && UnmanagedMethods.ShowMessage(MStringBuilder.GetCancelOrderQuestion(myOrder), "Confirm", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK) { return; }
@@ -907,10 +907,9 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 		{
 			cancelDescription[orderId] = descr;
 			updateDescription.Add(orderId);
-			string descr2 = descr;
-			if (!string.IsNullOrEmpty(descr2))
+			if (!string.IsNullOrEmpty(descr))
 			{
-				UnmanagedMethods.ShowMessage(descr2, L.T("Причина отмены"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+				UnmanagedMethods.ShowMessage(descr, L.T("Причина отмены"), MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 		}
 
@@ -943,12 +942,12 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 			wrp.Item.amount = wrp.Security.GetAmountFromLots(wrp.Item.amount);
 			wrp.Item.executed = wrp.Security.GetAmountFromLots(wrp.Item.executed);
 			wrp.Description = MStringBuilder.GetOrderDetailsFull(order, (float) wrp.Item.amount);
-			var res = UpdateRow2(Equalier, wrp);
+			var updatedRows = UpdateRow2(Equalier, wrp);
 			// A zero result from UpdateRow2 is taken to mean no visible row was touched, for
 			// example because a filter hides it, and makes OnTimer reapply the filters.
-			if (res == 0)
+			if (updatedRows == 0)
 				refreshDueToFilters = true;
-			totalUpdatedRows += res;
+			totalUpdatedRows += updatedRows;
 			return totalUpdatedRows;
 		}
 
@@ -959,12 +958,12 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 		/// </summary>
 		private int AddOrder(MyOrder order)
 		{
-            int provizion = 0;
-            if (doNotCacheCancel && order.state == MyOrder.OrderState.Canceled) { return provizion; }
+            int addedRows = 0;
+            if (doNotCacheCancel && order.state == MyOrder.OrderState.Canceled) { return addedRows; }
 			var sec = GetSecurity(order.security);
 			if (sec == null)
 			{
-				return provizion;
+				return addedRows;
 			}
 
 			TradedSymbolWrapper<MyOrder> wrp = new TradedSymbolWrapper<MyOrder>
@@ -973,8 +972,8 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 				Security = sec,
 				Portfolio = PortfoliosToListen[order.portfolio],
 			};
-			if (wrp.Item.state == MyOrder.OrderState.Filled && Properties.Settings.Default.ShowFilledOrders == false) { return provizion; }
-			if (wrp.Item.state == MyOrder.OrderState.Canceled && Properties.Settings.Default.ShowCanceledOrders == false) { return provizion; }
+			if (wrp.Item.state == MyOrder.OrderState.Filled && Properties.Settings.Default.ShowFilledOrders == false) { return addedRows; }
+			if (wrp.Item.state == MyOrder.OrderState.Canceled && Properties.Settings.Default.ShowCanceledOrders == false) { return addedRows; }
 			
             // Makes room for one row before adding it.
             RemoveBigRows(1);
@@ -986,9 +985,9 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             ordersDic[order.id] = wrp;
             if (AddRow2(wrp) > -1)
 			{
-				provizion++;
+				addedRows++;
 			}
-			return provizion;
+			return addedRows;
 		}
 
 		public static ColumnInfo GetDefaultColumns()
@@ -1185,10 +1184,10 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 		public override string GetTitle()
 		{
 			string title = portfolioReplacer.Replace(Text, "");
-			string res;
+			string fullTitle;
 			if (title == "")
 			{
-				res = PortfolioTableType == PortfolioTableType.PortfolioBased ?
+				fullTitle = PortfolioTableType == PortfolioTableType.PortfolioBased ?
 					string.Format(L.T("Заявки: {0}"), Portfolio) :
 					L.T("Все заявки");
 			}
@@ -1200,13 +1199,13 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 				// Titles saved in English or Russian are both mapped to the localized text.
 				title = title.Replace("All orders", L.T("Все заявки"));
                 title = title.Replace("Все заявки", L.T("Все заявки"));
-				res = PortfolioTableType == PortfolioTableType.PortfolioBased ? string.Format(L.T(title) + ": {0}", Portfolio) : L.T(title);
+				fullTitle = PortfolioTableType == PortfolioTableType.PortfolioBased ? string.Format(L.T(title) + ": {0}", Portfolio) : L.T(title);
 			}
 
 			if (rowFilterManager.AnyFilters)
-				res += L.T(": (Фильтр)");
+				fullTitle += L.T(": (Фильтр)");
 
-			return res;
+			return fullTitle;
 		}
     }
 }

@@ -530,8 +530,8 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             double price_point = pos.Security.GetRealPunkt();
             if (pos.Security.IsBond())
             {
-                double exch_richt_price = Common.Helpers.SecurityHelper.GetRateForFaceCurrencyOfBond(pos.Security);
-                price_point *= exch_richt_price;
+                double faceCurrencyRate = Common.Helpers.SecurityHelper.GetRateForFaceCurrencyOfBond(pos.Security);
+                price_point *= faceCurrencyRate;
             }
             // In points mode the P/L is left in price points (coefficient 1). Otherwise it is
             // scaled by the point value, and for bonds also by the face-currency rate.
@@ -543,21 +543,21 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             if (selected != null && pos.Item.averagePrice == selected.Item.averagePrice && pos.Item.portfolio == selected.Item.portfolio && pos.Item.security == selected.Item.security)
             {
                 pos.MyAvgPrice = selected.MyAvgPrice;
-                averPrice = selected.MyAvgPrice != 0 ? (double)selected.MyAvgPrice : pos.Item.averagePrice;
+                averPrice = selected.MyAvgPrice != 0 ? selected.MyAvgPrice : pos.Item.averagePrice;
             }
             if (pos.Item.type == OpenPos.OpenType.OpenTypeLong)
             {
                 pos.Value0 = pos.Item.amount;
-                double b;
+                double longMarkPrice;
                 // Mark price for a long position: the bid (only when the bid/ask setting is on and
                 // the bid is positive), then the last price, then the average price. With the
                 // average-price fallback, P/L comes out as 0.
                 if (isValuable && pos.Item.Bid > 0)
-                    b = pos.Item.Bid;
+                    longMarkPrice = pos.Item.Bid;
                 else if (pos.Item.price > 0)
-                    b = pos.Item.price;
+                    longMarkPrice = pos.Item.price;
                 else if (pos.Item.averagePrice > 0)
-                    b = pos.Item.averagePrice;
+                    longMarkPrice = pos.Item.averagePrice;
                 else
                     return false;
                 // The average price must be positive, because Value3 divides by the average price.
@@ -567,19 +567,19 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
                 pos.Valuable = true;
                 if (pos.Security.IsBond())
                 {
-                    // Example (long): amount 10, b 105, average 100, coefficient 1 gives Value1 =
+                    // Example (long): amount 10, mark 105, average 100, coefficient 1 gives Value1 =
                     // 50 and Value3 = 0.05.
-                    pos.Value1 = pos.Item.amount * (b - averPrice) * punkt_coef; // profit Loss
+                    pos.Value1 = pos.Item.amount * (longMarkPrice - averPrice) * punkt_coef; // profit Loss
                     // For bonds the value adds couponValue to the point-scaled price for each
                     // unit.
-                    pos.Value2 = pos.Item.amount * (b * price_point + pos.Item.couponValue);
-                    pos.Value3 = (b - averPrice) / averPrice;
+                    pos.Value2 = pos.Item.amount * (longMarkPrice * price_point + pos.Item.couponValue);
+                    pos.Value3 = (longMarkPrice - averPrice) / averPrice;
                 }
                 else
                 {
-                    pos.Value1 = pos.Item.amount * (b - averPrice) * punkt_coef;
-                    pos.Value2 = b * pos.Item.amount * price_point;
-                    pos.Value3 = (b - averPrice) / averPrice;
+                    pos.Value1 = pos.Item.amount * (longMarkPrice - averPrice) * punkt_coef;
+                    pos.Value2 = longMarkPrice * pos.Item.amount * price_point;
+                    pos.Value3 = (longMarkPrice - averPrice) / averPrice;
                 }
                 return true;
             }
@@ -587,15 +587,15 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             // are zeroed.
             if (pos.Item.type != OpenPos.OpenType.OpenTypeShort) return false;
             pos.Value0 = -pos.Item.amount;
-            double a;
+            double shortMarkPrice;
             // Mark price for a short position uses the ask, with the same fallbacks. The sign is
             // reversed: a falling price gives a profit.
             if (isValuable && pos.Item.Ask > 0)
-                a = pos.Item.Ask;
+                shortMarkPrice = pos.Item.Ask;
             else if (pos.Item.price > 0)
-                a = pos.Item.price;
+                shortMarkPrice = pos.Item.price;
             else if (pos.Item.averagePrice > 0)
-                a = pos.Item.averagePrice;
+                shortMarkPrice = pos.Item.averagePrice;
             else
                 return false;
             if (pos.Item.averagePrice <= 0)
@@ -603,17 +603,17 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             pos.Valuable = true;
             if (pos.Security.IsBond())
             {
-                pos.Value1 = pos.Item.amount * (averPrice - a) * punkt_coef;
-                pos.Value2 = pos.Item.amount * (a * price_point + pos.Item.couponValue);
-                pos.Value3 = (averPrice - a) / averPrice;
+                pos.Value1 = pos.Item.amount * (averPrice - shortMarkPrice) * punkt_coef;
+                pos.Value2 = pos.Item.amount * (shortMarkPrice * price_point + pos.Item.couponValue);
+                pos.Value3 = (averPrice - shortMarkPrice) / averPrice;
             }
             else
             {
                 // Example (short): amount 10, average 100, ask 95, coefficient 1 gives Value1 =
                 // 50. Value0 is -10.
-                pos.Value1 = pos.Item.amount * (averPrice - a) * punkt_coef;
-                pos.Value2 = a * pos.Item.amount * price_point;
-                pos.Value3 = (averPrice - a) / averPrice;
+                pos.Value1 = pos.Item.amount * (averPrice - shortMarkPrice) * punkt_coef;
+                pos.Value2 = shortMarkPrice * pos.Item.amount * price_point;
+                pos.Value3 = (averPrice - shortMarkPrice) / averPrice;
             }
             return true;
         }

@@ -78,13 +78,13 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
-                var n = new SymbolSelectionChangedNotification
+                var notification = new SymbolSelectionChangedNotification
                 {
                     Symbol = symbol,
                     Account = e.SelectedItem.Portfolio
                 };
 
-                Program.MainForm.Notificator.SendNotification(n);
+                Program.MainForm.Notificator.SendNotification(notification);
             }
         }
 
@@ -271,8 +271,8 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             var timesFactorFuv = sec.GetRealPunkt();
             if (closepos.Security.IsBond())
             {
-                var mult = SecurityHelper.GetRateForFaceCurrencyOfBond(closepos.Security);
-                timesFactorFuv *= mult;
+                var faceCurrencyRate = SecurityHelper.GetRateForFaceCurrencyOfBond(closepos.Security);
+                timesFactorFuv *= faceCurrencyRate;
             }
 
             // A position missing either order number, or without both prices, has no value and
@@ -371,15 +371,15 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
                 var timesFactorFuv = security.GetRealPunkt();
                 if (security.IsBond())
                 {
-                    var mult = SecurityHelper.GetRateForFaceCurrencyOfBond(security);
-                    timesFactorFuv *= mult;
+                    var faceCurrencyRate = SecurityHelper.GetRateForFaceCurrencyOfBond(security);
+                    timesFactorFuv *= faceCurrencyRate;
                 }
                 // With CheckPointsPnL on, profit/loss is kept in price points and the point value
                 // and bond face-currency rate are ignored. Value2 below always uses the full
                 // factor.
                 var timesFactorPnl = checkPointsPnL ? 1 : timesFactorFuv;
 
-                var allClosePos1 = new TradedSymbolWrapper<ClosePos>
+                var row = new TradedSymbolWrapper<ClosePos>
                 {
                     Item = cp,
                     Security = security,
@@ -391,13 +391,13 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
                 // amount 10, factor 1 gives (105 - 100) * 10 * 1 = 50.
                 if (cp.priceBuy > 0 && cp.priceSell > 0)
                 {
-                    allClosePos1.Valuable = true;
-                    allClosePos1.Value1 = (cp.priceSell - cp.priceBuy) * cp.amount * timesFactorPnl;
+                    row.Valuable = true;
+                    row.Value1 = (cp.priceSell - cp.priceBuy) * cp.amount * timesFactorPnl;
                 }
                 else
                 {
-                    allClosePos1.Valuable = false;
-                    allClosePos1.Value1 = 0;
+                    row.Valuable = false;
+                    row.Value1 = 0;
                 }
 
                 RemoveBigRows(1, 1, 2);
@@ -405,10 +405,10 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
                 // position was closed by a sell, so the sell price sets the value. For example,
                 // buyOrder 5, sellOrder 9, priceSell 105, amount 10, factor 2 gives 2100. Equal
                 // numbers fall to the buy price.
-                allClosePos1.Value2 = Convert.ToDouble(cp.buyOrder < cp.sellOrder ? cp.priceSell * cp.amount * timesFactorFuv : cp.priceBuy * cp.amount * timesFactorFuv);
+                row.Value2 = cp.buyOrder < cp.sellOrder ? cp.priceSell * cp.amount * timesFactorFuv : cp.priceBuy * cp.amount * timesFactorFuv;
 
-                allClosePos.Add(allClosePos1);
-                AddRow2(allClosePos1);
+                allClosePos.Add(row);
+                AddRow2(row);
             }
 
             // Only the rows just processed are removed from the front. The rest keep their arrival

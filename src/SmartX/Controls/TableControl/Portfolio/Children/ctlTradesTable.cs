@@ -649,38 +649,38 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             // Everything from the first colon to the end is stripped, so a saved title like
             // "Trades: X" shrinks to its base before the portfolio is appended again.
             var reg = new Regex(":.*?$");
-            var ss = reg.Replace(Text, "");
-            string res;
+            var title = reg.Replace(Text, "");
+            string caption;
 
             // An empty base falls back to a title built from the table type.
-            if (ss == "")
+            if (title == "")
             {
-                res = PortfolioTableType == PortfolioTableType.CurrentUser
+                caption = PortfolioTableType == PortfolioTableType.CurrentUser
                       ? string.Format(L.T("Сделки: {0}"), Portfolio) 
                       : L.T("Все сделки");
             }
             else
             {
-                if (ss == "Trades")
-                    ss = L.T("Сделки");
+                if (title == "Trades")
+                    title = L.T("Сделки");
 
                 // English and local forms of the same title are both mapped to the localized text,
                 // so saved layouts from either language end up with one title.
-                ss = ss.Replace("All trades", L.T("Все сделки"));
-                ss = ss.Replace("Все сделки", L.T("Все сделки"));
+                title = title.Replace("All trades", L.T("Все сделки"));
+                title = title.Replace("Все сделки", L.T("Все сделки"));
 
-                res = PortfolioTableType == PortfolioTableType.CurrentUser 
-                      ? String.Format(L.T(ss) + ": {0}", Portfolio)
-                      : L.T(ss);
+                caption = PortfolioTableType == PortfolioTableType.CurrentUser 
+                      ? String.Format(L.T(title) + ": {0}", Portfolio)
+                      : L.T(title);
             }
 
             // если есть фильтр выводим
             if (rowFilterManager.AnyFilters)
             {
-                res += L.T(": (Фильтр)");
+                caption += L.T(": (Фильтр)");
             }
 
-            return res;
+            return caption;
         }
 
         private class TimeComparer : IComparer<MyTrade>

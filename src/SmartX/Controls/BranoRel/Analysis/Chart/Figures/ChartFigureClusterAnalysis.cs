@@ -448,7 +448,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
                 float priceInSteps = currentCalculator.GetPriceOnIndex(i);
                 // Length is scaled to the peak level; half the peak volume gives half of
                 // boxWidthPixels.
-                float boxlen = (float)boxWidthPixels * (curBarVol / maxVolumeLevel.Volume);
+                float boxlen = boxWidthPixels * (curBarVol / maxVolumeLevel.Volume);
 
                 int curBoxLeftPos = AxisPosition == FigureAxisPosition.Right ? ChartBox.Width - (int)boxlen : 0;
                 
@@ -497,7 +497,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             var volumeText = FormatHelper.ToVolumeString((double)(long)SecurityHelper.GetVolumeFromQuantity(security, volume));
             // volume is a long, so volume / maxVolumeLevel.Volume takes the division type of
             // Volume; the text is placed just past the end of the bar.
-            float boxlen = (float)boxWidthPixels * (volume / maxVolumeLevel.Volume);
+            float boxlen = boxWidthPixels * (volume / maxVolumeLevel.Volume);
             var textSize = graphic.MeasureString(volumeText, ChartManager.TextFont);
             int curBoxLeft = AxisPosition == FigureAxisPosition.Right ? ChartBox.Width - (int)(boxlen + textSize.Width) : (int)boxlen;
             // Centred vertically in the middle of the level, which spans Price to Price +
@@ -556,7 +556,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             var maxPrice = currentMouseLevel.Value.Price;
             var minPrice = currentMouseLevel.Value.Price + currentCalculator.StepInPriceSteps;
 
-            float boxlen = ((float)GetBoxWidthPixels() * (volume / maxVolumeLevel.Volume));
+            float boxlen = GetBoxWidthPixels() * (volume / maxVolumeLevel.Volume);
             int curBoxLeftPos = AxisPosition == FigureAxisPosition.Right ? ChartBox.Width - (int)boxlen : 0;
             var step = currentCalculator.StepInPriceSteps;
             var curBarTopPosition = ChartBox.GetY(maxPrice + step);
@@ -647,7 +647,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             if (maxVolumeLevel.Volume <= 0)
                 return null;
 
-            float boxlen = (float)GetBoxWidthPixels() * (mouseLevel.Value.Volume / maxVolumeLevel.Volume);
+            float boxlen = GetBoxWidthPixels() * (mouseLevel.Value.Volume / maxVolumeLevel.Volume);
             int curBoxLeftPos = AxisPosition == FigureAxisPosition.Right ? ChartBox.Width - (int)boxlen : 0;
             if (mousePoint.X > curBoxLeftPos + boxlen ||
                 mousePoint.X < curBoxLeftPos)

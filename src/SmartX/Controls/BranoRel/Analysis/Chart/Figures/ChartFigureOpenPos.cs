@@ -150,10 +150,10 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             // position.
             if (ChartBox.ChartManager.SelectedFigureMouse != this)
                 return;
-            var str = FormatHelper.ToNumericString((float) pos.averagePrice, ChartBox.ChartManager.Symbol.DecimalDigits);
-            var s = MStringBuilder.GetPositionSideString(pos.type);
-            var str1 = FormatHelper.ToNumericString(ChartBox.ChartManager.Symbol.GetVolumeFromQuantity(pos.amount));
-            comment.Text = s + " Position: \nAccount " + Program.DataManager.GetMasterPortfolio(pos.portfolio) + "\nPrice " + str + "\nAmount " + str1;
+            var priceText = FormatHelper.ToNumericString((float) pos.averagePrice, ChartBox.ChartManager.Symbol.DecimalDigits);
+            var side = MStringBuilder.GetPositionSideString(pos.type);
+            var amountText = FormatHelper.ToNumericString(ChartBox.ChartManager.Symbol.GetVolumeFromQuantity(pos.amount));
+            comment.Text = side + " Position: \nAccount " + Program.DataManager.GetMasterPortfolio(pos.portfolio) + "\nPrice " + priceText + "\nAmount " + amountText;
             DrawComment(g, comment, mouseposition.X, mouseposition.Y, ContentAlignment.MiddleRight);
         }
     }

@@ -391,10 +391,10 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
         {
             if (ChartBox.ChartManager.SelectedFigureMouse != this)
                 return;
-            var str = MStringBuilder.GetOrderPriceStrEng(order.type, order.price, order.priceStop);
-            var s = MStringBuilder.GetOrderSideString(order.action);
-            var s1 = FormatHelper.ToNumericString(ChartBox.ChartManager.Symbol.GetVolumeFromLots(order.amount));
-            comment.Text = s + " Order: \nAccount " + Program.DataManager.GetMasterPortfolio(order.portfolio) + "\n" + str + "\nAmount " + s1 + "\n";
+            var priceText = MStringBuilder.GetOrderPriceStrEng(order.type, order.price, order.priceStop);
+            var side = MStringBuilder.GetOrderSideString(order.action);
+            var amountText = FormatHelper.ToNumericString(ChartBox.ChartManager.Symbol.GetVolumeFromLots(order.amount));
+            comment.Text = side + " Order: \nAccount " + Program.DataManager.GetMasterPortfolio(order.portfolio) + "\n" + priceText + "\nAmount " + amountText + "\n";
             // Linked orders also show their trigger condition, with GreaterEqual shown as >= and
             // any other condition as <=.
             if (order.type == MyOrder.OrderType.LinkedLimit || order.type == MyOrder.OrderType.LinkedMarket)

@@ -327,10 +327,10 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
             if (string.IsNullOrEmpty(symbol)) return;
             if (e.Button == MouseButtons.Left)
             {
-                Notifications.SymbolSelectionChangedNotification notif = new Notifications.SymbolSelectionChangedNotification { Symbol = symbol };
-                Program.MainForm.Notificator.SendNotification(notif);
-                Notifications.PosSelectionChangedNotification notif2 = new Notifications.PosSelectionChangedNotification { Symbol = symbol, Account = account, Amount = amount, AveragePrice = avgPrice, isLong = isLong };
-                Program.MainForm.Notificator.SendNotification(notif2);
+                Notifications.SymbolSelectionChangedNotification symbolNotification = new Notifications.SymbolSelectionChangedNotification { Symbol = symbol };
+                Program.MainForm.Notificator.SendNotification(symbolNotification);
+                Notifications.PosSelectionChangedNotification positionNotification = new Notifications.PosSelectionChangedNotification { Symbol = symbol, Account = account, Amount = amount, AveragePrice = avgPrice, isLong = isLong };
+                Program.MainForm.Notificator.SendNotification(positionNotification);
             }
         }
 

@@ -1304,16 +1304,16 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
                         if (this.SelectedFigure is ChartObject)
                         {
                             ChartObject chartobject = (ChartObject)this.SelectedFigure;
-                            int index2 = chartobject.CoPoints.GetAnchorIndex(figp);
-                            if (index2 < 0)
+                            int anchorIndex = chartobject.CoPoints.GetAnchorIndex(figp);
+                            if (anchorIndex < 0)
                             {
                                 bool result = chartobject.CheckFigure(figp);
                                 // Any value at or above zero means the object is being dragged;
                                 // 65536 marks a hit on the body rather than on a specific anchor.
                                 if (result)
-                                    index2 = 65536;
+                                    anchorIndex = 65536;
                             }
-                            if (index2 > -1)
+                            if (anchorIndex > -1)
                             {
                                 chartobject.OnMouseDown(new MouseEventArgs(e.Button, e.Clicks, figp.X, figp.Y, e.Delta));
                                 this.status = ChartManagerStatus.ObjectMove;

@@ -22,11 +22,11 @@ namespace SmartX.Controls.BranoRel.Analysis.Indicators
             // Hides the fifth parameter of the first function; index 4 relies on BaseMACD being
             // registered first with at least five parameters.
             this.Functions[0].Parameters[4].Visible = false;
-            FunctionStyle func1 = this.RegFunction("SignalMACD");
+            FunctionStyle signalFunc = this.RegFunction("SignalMACD");
             // The signal line uses a dotted red pen, so it stands apart from the histogram.
             Pen MACDpen = new Pen(Color.Red);
             MACDpen.DashStyle = DashStyle.Dot;
-            func1.SetDrawPen(MACDpen);
+            signalFunc.SetDrawPen(MACDpen);
             this.RegFunction("NullLine").SetDrawPen(Color.Red);
         }
 

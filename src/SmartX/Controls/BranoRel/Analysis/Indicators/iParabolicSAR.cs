@@ -50,20 +50,20 @@ namespace SmartX.Controls.BranoRel.Analysis.Indicators
         {
             base.PaintElementInit(g);
 
-            Parameter par = this.Figure.GetParameter("Color") as ParameterColor;
-            Parameter par1 = this.Figure.GetParameter("Width") as ParameterInteger;
+            Parameter colorParam = this.Figure.GetParameter("Color") as ParameterColor;
+            Parameter widthParam = this.Figure.GetParameter("Width") as ParameterInteger;
             // If there is no Color parameter, the blue defaults stay and the Width parameter is
             // not read.
-            if (par != null)
+            if (colorParam != null)
             {
-                Color c = (par as ParameterColor).Value;
+                Color c = (colorParam as ParameterColor).Value;
                 // Rebuilding the fill from the chosen colour keeps the alpha at 50, so a new
                 // colour remains translucent.
                 this._brush.Color = Color.FromArgb(50, c);
                 this._pen.Color = c;
                 this._selectpen.Color = c;
-                this._pen.Width = (par1 as ParameterInteger).Value;
-                this._selectpen.Width = (par1 as ParameterInteger).Value;
+                this._pen.Width = (widthParam as ParameterInteger).Value;
+                this._selectpen.Width = (widthParam as ParameterInteger).Value;
 
             }
         }

@@ -504,7 +504,7 @@ namespace SmartX.Controls.TableControl
 
         private static string GetCondString(Alert item)
         {
-            var str = "";
+            var condition = "";
 
             // An unlisted field or condition adds no text, so the result can be just the threshold
             // value. For example, Last with CONDITION_GT and 100 gives "Last " plus the translated
@@ -512,34 +512,34 @@ namespace SmartX.Controls.TableControl
             switch (item.field)
             {
                 case Alert.AlertField.FIELD_LAST:
-                    str += "Last ";
+                    condition += "Last ";
                     break;
 
                 case Alert.AlertField.FIELD_ASK:
-                    str += "Ask ";
+                    condition += "Ask ";
                     break;
 
                 case Alert.AlertField.FIELD_BID:
-                    str += "Bid ";
+                    condition += "Bid ";
                     break;
 
                 case Alert.AlertField.FIELD_VOLTODAY:
-                    str += "Volume ";
+                    condition += "Volume ";
                     break;
             }
 
             switch (item.cond)
             {
                 case Alert.AlertCondition.CONDITION_LT:
-                    str += L.T("упадет до ");
+                    condition += L.T("упадет до ");
                     break;
 
                 case Alert.AlertCondition.CONDITION_GT:
-                    str += L.T("вырастет до ");
+                    condition += L.T("вырастет до ");
                     break;
             }
 
-            return str + item.cond_value;
+            return condition + item.cond_value;
         }
 
         private static string GetStatusString(Alert item)

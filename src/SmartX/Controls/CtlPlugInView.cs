@@ -393,17 +393,17 @@ namespace SmartX.Controls
 						case "Files":
 							foreach (XmlNode file in childNode)
 							{
-								var f = new FileDescription();
-								f.Filename = file.InnerText;
+								var fileDescription = new FileDescription();
+								fileDescription.Filename = file.InnerText;
 								// A file with dependency="yes" is left out of the version
 								// comparison.
 								var attribute = file.Attributes["dependency"];
-								f.Donotcheckversion = attribute != null && attribute.Value == "yes";
+								fileDescription.Donotcheckversion = attribute != null && attribute.Value == "yes";
 								// When FileCheckVersion is set, only the file with that exact name
 								// is kept, so status and removal consider that file alone; this
 								// relies on FileCheckVersion appearing before Files in the node.
-								if (string.IsNullOrEmpty(FileCheckVersion) || FileCheckVersion == f.Filename)
-									Files.Add(f);
+								if (string.IsNullOrEmpty(FileCheckVersion) || FileCheckVersion == fileDescription.Filename)
+									Files.Add(fileDescription);
 							}
 							break;
 					}

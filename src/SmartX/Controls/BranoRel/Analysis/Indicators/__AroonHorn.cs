@@ -18,7 +18,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Indicators
             ParameterInteger pPeriod = (ParameterInteger)valueParameters[0];
             // A value of 0 searches for the highest value; any other value searches for the
             // lowest.
-            ParameterInteger fld = (ParameterInteger)valueParameters[1];
+            ParameterInteger searchMode = (ParameterInteger)valueParameters[1];
             IVector vectSrc = vectors[0];
             int period = pPeriod.Value;
 
@@ -47,7 +47,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Indicators
                 float iMaxBars = 0;
                 for (int j = i; j >= i - period + 1; j--)
                 {
-                    if (fld.Value == 0)//max
+                    if (searchMode.Value == 0)//max
                     {
                         if (vectSrc[j] > fMinOrMax)
                         {
@@ -68,8 +68,8 @@ namespace SmartX.Controls.BranoRel.Analysis.Indicators
                 // iMaxBars is a float, so this is not integer division. Example: period 14 with
                 // the extreme 7 bars back gives 100-50=50. An extreme on the current bar gives
                 // 100.
-                float fP = iMaxBars / period;
-                result.Add(100 - fP * 100);
+                float periodFraction = iMaxBars / period;
+                result.Add(100 - periodFraction * 100);
             }
             return result;
         }

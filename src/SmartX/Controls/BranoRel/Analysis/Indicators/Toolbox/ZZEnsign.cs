@@ -36,12 +36,12 @@ namespace SmartX.Controls.BranoRel.Analysis.Indicators.Toolbox
       if (result == null)
       {
         result = new ZZEnsignVector();
-        ZZEnsignVector vecR1 = (ZZEnsignVector)result;
+        ZZEnsignVector newVector = (ZZEnsignVector)result;
         // di and countBar are set only when the result vector is created, so changing Bars or Size
         // later does not reach an existing vector. Example: Size 5 with Point 0.0001 gives di
         // 0.0005.
-        vecR1.di = (float)(sz * analyzer.Point);
-        vecR1.countBar = bar;
+        newVector.di = (float)(sz * analyzer.Point);
+        newVector.countBar = bar;
         
 
       }

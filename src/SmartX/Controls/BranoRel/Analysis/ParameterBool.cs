@@ -66,9 +66,9 @@ namespace SmartX.Controls.BranoRel.Analysis
 		#region Методы
 		internal override Parameter Clone()
 		{
-			var pb = new ParameterBool(Name, Captions, Value);
-			CopyTo(pb);
-			return pb;
+			var parameter = new ParameterBool(Name, Captions, Value);
+			CopyTo(parameter);
+			return parameter;
 		}
 		#endregion Методы
 

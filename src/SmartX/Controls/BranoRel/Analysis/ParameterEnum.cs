@@ -71,9 +71,9 @@ namespace SmartX.Controls.BranoRel.Analysis
 		#region Методы
 		internal override Parameter? Clone()
 		{
-			var pe = new ParameterEnum(Name, Captions, Value, enumType!);
-			CopyTo(pe);
-			return pe;
+			var parameter = new ParameterEnum(Name, Captions, Value, enumType!);
+			CopyTo(parameter);
+			return parameter;
 		}
 		#endregion Методы
 

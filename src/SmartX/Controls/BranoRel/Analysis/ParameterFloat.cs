@@ -122,9 +122,9 @@ namespace SmartX.Controls.BranoRel.Analysis
 		#region Методы
 		internal override Parameter Clone()
 		{
-			var pi = new ParameterFloat(Name, (string[])Captions.Clone(), Value, Minimum, Maximum, Step, Point);
-			CopyTo(pi);
-			return pi;
+			var parameter = new ParameterFloat(Name, (string[])Captions.Clone(), Value, Minimum, Maximum, Step, Point);
+			CopyTo(parameter);
+			return parameter;
 		}
 
 		public override string ToString()

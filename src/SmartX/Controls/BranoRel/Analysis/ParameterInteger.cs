@@ -137,9 +137,9 @@ namespace SmartX.Controls.BranoRel.Analysis
 		{
 			// Captions are copied first, because the captions constructor rewrites index 1 of the
 			// array it gets.
-			var pi = new ParameterInteger(Name, (string[])Captions.Clone(), Value, Minimum, Maximum, Step);
-			CopyTo(pi);
-			return pi;
+			var parameter = new ParameterInteger(Name, (string[])Captions.Clone(), Value, Minimum, Maximum, Step);
+			CopyTo(parameter);
+			return parameter;
 		}
 
 		public override string ToString()

@@ -44,13 +44,13 @@ namespace SmartX.Controls.TableControl.Portfolio
             // step computed some other way goes through the general formula.
             if (minstep == 1)
                 return Math.Round(price, MidpointRounding.AwayFromZero);
-            if (minstep == (double)0.1)
+            if (minstep == 0.1)
                 return Math.Round(price, 1, MidpointRounding.AwayFromZero);
-            if (minstep == (double)0.01)
+            if (minstep == 0.01)
                 return Math.Round(price, 2, MidpointRounding.AwayFromZero);
-            if (minstep == (double)0.001)
+            if (minstep == 0.001)
                 return Math.Round(price, 3, MidpointRounding.AwayFromZero);
-            if (minstep == (double)0.0001)
+            if (minstep == 0.0001)
                 return Math.Round(price, 4, MidpointRounding.AwayFromZero);
             if (minstep == 0)
                 return price;

@@ -145,15 +145,15 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             drawcom = false;
             if (trades.Count == 0)
                 return;
-            var t = ChartBox.ChartManager;
-            var selected = this == t.SelectedFigure || this == t.SelectedFigureMouse;
+            var manager = ChartBox.ChartManager;
+            var selected = this == manager.SelectedFigure || this == manager.SelectedFigureMouse;
 
             var j0 = 0;
-            var start = t.Position;
-            var barwith = t.ZoomValues[t.Zoom].BarWidth;
-            var halfBarWidth = barwith/2;
+            var start = manager.Position;
+            var barWidth = manager.ZoomValues[manager.Zoom].BarWidth;
+            var halfBarWidth = barWidth/2;
             var gp = GraphicsPath;
-            IBarList bl = t.Bars;
+            IBarList bl = manager.Bars;
             for (var j = 0; j < Map.Length; j++)
             {
                 if (j0 >= trades.Count)
@@ -169,30 +169,30 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
                 var bar = bl[i];
                 for (var k = j0; k < trades.Count; k++)
                 {
-                    var nt = trades.Values[k];
+                    var trade = trades.Values[k];
                     // A trade before this bar's window is passed over for good.
-                    if (nt.datetime.Ticks < prevClose)
+                    if (trade.datetime.Ticks < prevClose)
                     {
                         j0 = k + 1;
                         continue;
                     }
                     // A trade at or after this bar's close belongs to a later bar; the window
                     // includes the previous close and excludes this close.
-                    if (nt.datetime.Ticks >= bar.TicksClose) //неправильно фиксировался трейд - получался на самой следующей свече
+                    if (trade.datetime.Ticks >= bar.TicksClose) //неправильно фиксировался трейд - получался на самой следующей свече
                         break;
 
-                    var left = point - barwith / 2;
-                    var right = point + barwith / 2;
+                    var left = point - barWidth / 2;
+                    var right = point + barWidth / 2;
 
                     float y0;
                     float y1;
-                    switch (nt.action)
+                    switch (trade.action)
                     {
-                        case 1: //ASK
+                        case (int)MyTrade.TradeAction.Buy: //ASK
                             // In stacked mode, buy triangles go below the Low, each one lower by
                             // the marker height plus two pixels. With a bar width of 8: 5, 11, 17
                             // pixels below. In price mode the apex is at the trade price.
-                            y0 = showTradesByPrices ? ChartBox.GetY((float)nt.price) : ChartBox.GetY(bar.Low) + dvu*(2 + halfBarWidth)+5;
+                            y0 = showTradesByPrices ? ChartBox.GetY((float)trade.price) : ChartBox.GetY(bar.Low) + dvu*(2 + halfBarWidth)+5;
                             y1 = y0 + halfBarWidth;
                             var pts = new[] { new PointF(point, y0), new PointF(left, y1), new PointF(right, y1) };
                             g.FillPolygon(buyBrush, pts);
@@ -206,16 +206,16 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
                             {
                                 xSel = (int) point;
                                 drawcom = true;
-                                selectedTrade = nt;
+                                selectedTrade = trade;
                             }
                             dvu++;
 
                             break;
 
-                        case 2: //BID
+                        case (int)MyTrade.TradeAction.Sell: //BID
                             // Sell triangles mirror this above the High, with the apex pointing
                             // down.
-                            y0 = showTradesByPrices ? ChartBox.GetY((float)nt.price) : ChartBox.GetY(bar.High) - dvd*(2 + halfBarWidth)-5;
+                            y0 = showTradesByPrices ? ChartBox.GetY((float)trade.price) : ChartBox.GetY(bar.High) - dvd*(2 + halfBarWidth)-5;
                             y1 = y0 - halfBarWidth;
                             pts = new[] { new PointF(point, y0), new PointF(left, y1), new PointF(right, y1) };
                             g.FillPolygon(sellBrush, pts);
@@ -229,7 +229,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
                             {
                                 xSel = (int) point;
                                 drawcom = true;
-                                selectedTrade = nt;
+                                selectedTrade = trade;
                             }
                             dvd++;
 

@@ -407,13 +407,13 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
 
         private void InitChart(string symbol)
         {
-            Symbol.Symbol sym = new Symbol.Symbol();
-            sym.SecurityChanged += OnSymbolSecurityChanged;
-            sym.BarsLoaded += OnSymbolBarsLoaded;
-            sym.OnNewBar += OnSymbolNewBar;
+            Symbol.Symbol chartSymbol = new Symbol.Symbol();
+            chartSymbol.SecurityChanged += OnSymbolSecurityChanged;
+            chartSymbol.BarsLoaded += OnSymbolBarsLoaded;
+            chartSymbol.OnNewBar += OnSymbolNewBar;
 
             SetStyle();
-            SetTraderComponent(sym, TimeFrame.TimeFrame1Min);
+            SetTraderComponent(chartSymbol, TimeFrame.TimeFrame1Min);
             SetUniqueFigures();
             if (Program.DataManager.Connected)
             {
@@ -639,9 +639,9 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
             ChartBox box = boxes[0];
             // barPosition is the index just past the last visible bar; PositionChanged fires only
             // when it changes, not on every call.
-            int bp = position + box.Map.Length;
-            bool changed = bp != this.barPosition;
-            this.barPosition = bp;
+            int newBarPosition = position + box.Map.Length;
+            bool changed = newBarPosition != this.barPosition;
+            this.barPosition = newBarPosition;
             this.position = position;
             if (changed)
                 OnPositionChanged();

@@ -712,7 +712,7 @@ namespace SmartX.Controls.BranoRel
         private void AddNewAlert(MouseEventArgs e)
         {
             if (security == null) return;
-            Quote qq = SmartX.Program.DataManager.GetLastQuote(security.code);
+            Quote quote = SmartX.Program.DataManager.GetLastQuote(security.code);
             double price;
 
             // Если меню было вызвано по Поинтеру, то получаем цену из положения указателя
@@ -738,13 +738,13 @@ namespace SmartX.Controls.BranoRel
                 if (price <= 0) return;
             }
             else
-                price = qq.last;
+                price = quote.last;
             Alert alert = new Alert {alertno = 1, cond_value = price, security = security.tiker, days = 30};
 
             frmNewAlert frmAlert = new frmNewAlert(alert, false);
             DialogFormHelper.ShowFormOnMousePosition(frmAlert, this);
             frmAlert.cbxSource.SelectedIndex = 0;
-            if (price > qq.last)
+            if (price > quote.last)
                 frmAlert.cbxCondition.SelectedIndex = 1;
             else
                 frmAlert.cbxCondition.SelectedIndex = 0;

@@ -94,10 +94,10 @@ namespace SmartX.Controls
             }
             // Packs the time as hhmmss, 14:05:09 becoming 140509, so the text and icon change only
             // when the second changes.
-            int ct = dt.Hour * 10000 + dt.Minute * 100 + dt.Second;
-            if (ct != _CurrentTime)
+            int packedTime = dt.Hour * 10000 + dt.Minute * 100 + dt.Second;
+            if (packedTime != _CurrentTime)
             {
-                _CurrentTime = ct;
+                _CurrentTime = packedTime;
                 this.Text = dt.ToString("HH:mm:ss");
                 this.Image = global::SmartX.Properties.Resources.circle_green;
             }

@@ -342,12 +342,12 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
             base.OnPaint(g);
             if (CoPoints[0] != null && ChartBox.ChartManager.SelectedFigure == this)
             {
-                var mp = ChartBox.MousePosition();
+                var mousePoint = ChartBox.MousePosition();
                 var y = CoPoints[0].Y;
                 // Within four pixels of the selected line, a dot is drawn under the pointer.
-                if (Math.Abs(mp.Y - y) < 4)
+                if (Math.Abs(mousePoint.Y - y) < 4)
                 {
-                    lastMdPoint = new Point(mp.X, y);
+                    lastMdPoint = new Point(mousePoint.X, y);
                     PaintDot(g, lastMdPoint);
                 }
             }

@@ -1897,12 +1897,12 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
 
         protected override void OnDoubleClick(EventArgs e)
         {
-            MouseEventArgs me = e as MouseEventArgs;
-            if (me != null)
+            MouseEventArgs mouseArgs = e as MouseEventArgs;
+            if (mouseArgs != null)
             {
-                if (me.Button == MouseButtons.Left)
+                if (mouseArgs.Button == MouseButtons.Left)
                 {
-                    var p = me.Location;
+                    var p = mouseArgs.Location;
                     int index = GetIndexChartBox(p);
                     ChartBox box = boxes[index];
                     Point b = box.PointToClient(p);

@@ -111,14 +111,14 @@ namespace SmartX.Controls
 		private void SetText()
 		{
 			messages.Sort();
-			string txt = "";
+			string text = "";
 			// The text is rebuilt in full from the sorted list, newest assumed last, so the loop
 			// runs backwards to put the latest message on top.
 			for (int i = messages.Count - 1; i >= 0; i--)
 			{
-				txt += GetMessage(messages[i]);
+				text += GetMessage(messages[i]);
 			}
-			nTextBox1.Text = txt;
+			nTextBox1.Text = text;
 			nTextBox1.DeselectAll();
 			// Setting Text can reset the colours, so the theme is applied again after each
 			// rebuild.

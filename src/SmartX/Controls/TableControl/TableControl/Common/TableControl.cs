@@ -43,9 +43,9 @@ namespace SmartX.Controls.TableControl.TableControl.Common {
 		/// changes so row height follows.
 		/// </summary>
 		internal static void UpdateHeight() {
-			Common.VisualModels.VisualModel.RegularFont = new Font(SystemFonts.DefaultFont.FontFamily.Name, (float)Settings.Default.TableFont);
+			Common.VisualModels.VisualModel.RegularFont = new Font(SystemFonts.DefaultFont.FontFamily.Name, Settings.Default.TableFont);
 			Common.VisualModels.VisualModel.BoldFont = new Font(Common.VisualModels.VisualModel.RegularFont, FontStyle.Bold);
-			Common.VisualModels.ColumnHeader.HeaderFont = new Font(SystemFonts.DefaultFont.FontFamily.Name, (float)Settings.Default.TableFont);
+			Common.VisualModels.ColumnHeader.HeaderFont = new Font(SystemFonts.DefaultFont.FontFamily.Name, Settings.Default.TableFont);
 			// Row height is the measured height of one line plus 3 pixels of padding, e.g. a 13.0
 			// measured height gives 16.
 			RowHeight = (int)MeasureTextSize(Common.VisualModels.VisualModel.RegularFont).Height + 3;

@@ -504,8 +504,8 @@ namespace SmartX.Controls.TableControl {
 			// A stable sort, so rows that compare equal keep their order.
 			var sorted = rows.Select((item, index) => new KeyValuePair<int, T>(index, item)).ToList();
 			sorted.Sort((a, b) => {
-				int res = OnCompare(name, a.Value, b.Value) * sign;
-				return res != 0 ? res : a.Key.CompareTo(b.Key);
+				int comparison = OnCompare(name, a.Value, b.Value) * sign;
+				return comparison != 0 ? comparison : a.Key.CompareTo(b.Key);
 			});
 			rows.Clear();
 			rows.AddRange(sorted.Select(p => p.Value));
@@ -942,9 +942,9 @@ namespace SmartX.Controls.TableControl {
 
 		protected override void OnCultureChanged() {
 			base.OnCultureChanged();
-			ColumnInfo own = CreateColumns();
-			if(columns != null && own != null)
-				columns.Localize(own);
+			ColumnInfo defaultColumns = CreateColumns();
+			if(columns != null && defaultColumns != null)
+				columns.Localize(defaultColumns);
 			menu_localize();
 			grid.Invalidate();
 		}

@@ -118,8 +118,8 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects.Fibonacci
                 {
                     //Метод-измерение высоты и ширины строки текста
                     Size s = GetStringSize(g, Levels[i].Description + "W"); //W - для запаса длины текста
-                    int w = Convert.ToInt32(s.Width);
-                    int h = Convert.ToInt32(s.Height);
+                    int w = s.Width;
+                    int h = s.Height;
 
                     //Вывод текста - центрирование по горизонтали и вертикали
                     int xt = xb - w / 2;

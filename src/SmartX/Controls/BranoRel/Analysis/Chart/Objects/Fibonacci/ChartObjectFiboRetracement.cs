@@ -85,14 +85,14 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects.Fibonacci
             int xb = cp2.X;
             int yb = cp2.Y;
             int xbig = Math.Max(xa, xb);
-            int sxb = Math.Abs(xb - xa);
+            int spanX = Math.Abs(xb - xa);
             int xsmall = Math.Min(xa, xb);
             // Lines reach three times the anchors' horizontal span past the rightmost anchor, and
             // never less than 35 px. Example: xa=100, xb=150 gives max(300, 185)=300.
-            int lenx = Math.Max(xbig + sxb * 3, xbig + 35);
+            int lenx = Math.Max(xbig + spanX * 3, xbig + 35);
             // Labels are anchored at B's x, clamped to the box width so they stay inside the right
             // edge.
-            int xst = Math.Min(ChartBox.Width, xb);
+            int labelX = Math.Min(ChartBox.Width, xb);
             GraphicsPath gp = GraphicsPath;//Region скрипта
             // Must come before the pen is chosen, because it may replace both pen objects.
             SetColorLine();
@@ -114,13 +114,13 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects.Fibonacci
                 if (xsmall < ChartBox.Width && lenx > 0 && Levels[i].Description != string.Empty)
                 {
                     //Метод-измерение высоты и ширины строки текста
-                    SizeF s = g.MeasureString(Levels[i].Description + "W", this.Font, new PointF(xst, (int)lymin2), sformat); //W - для запаса длины текста
+                    SizeF s = g.MeasureString(Levels[i].Description + "W", this.Font, new PointF(labelX, lymin2), sformat); //W - для запаса длины текста
                     int w = Convert.ToInt32(s.Width);
                     int h = Convert.ToInt32(s.Height);
 
                     //Вывод текста - центрирование по горизонтали и вертикали
-                    int xt = xst - w / 2;
-                    int yt = (int)lymin2 - h / 2;
+                    int xt = labelX - w / 2;
+                    int yt = lymin2 - h / 2;
 
                     RectangleF rt = new RectangleF(xt,yt,w,h);
                     g.DrawString(Levels[i].Description, this.Font, this.ForeBrush, rt, sformat);

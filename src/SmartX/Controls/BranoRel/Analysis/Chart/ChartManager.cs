@@ -811,7 +811,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
                 }
                 else
                 {
-                    float oldvalues = 0;
+                    float percentTotal = 0;
                     for (int i = 0; i < boxes.Length; i++)
                     {
                         ChartBox box = boxes[i];
@@ -819,12 +819,12 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart
                         // not counted.
                         if (box.PercentHeight == 0)
                             break;
-                        oldvalues += box.PercentHeight;
+                        percentTotal += box.PercentHeight;
                     }
                     // Rounds the sum so float drift, such as 100.0001, does not trigger a reset of
                     // the proportions.
-                    oldvalues = Convert.ToInt32(oldvalues);
-                    if (oldvalues > 100)
+                    percentTotal = Convert.ToInt32(percentTotal);
+                    if (percentTotal > 100)
                     {
                         // Integer division: with 3 boxes each part is 100 / 4 = 25, the main box
                         // gets 50 and the others 25, summing to 100. With one box its share is

@@ -28,10 +28,10 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 			return;
 		}
 
-		double result;
+		double lots;
 		// Non-breaking spaces are thousand separators in the displayed text and would make the
 		// parse fail, so they are stripped first.
-		if (!double.TryParse(nVolumeNum.Text.Replace("\u00a0", ""), out result))
+		if (!double.TryParse(nVolumeNum.Text.Replace("\u00a0", ""), out lots))
 		{
 			return;
 		}
@@ -48,27 +48,27 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 			return;
 		}
 
-		var amountFromLots = security.GetAmountFromLots(result);
+		var amountFromLots = security.GetAmountFromLots(lots);
 		var lastQuote = Program.DataManager.GetLastQuote(security.code);
-		double result2;
-		if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out result2))
+		double price;
+		if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out price))
 		{
 			return;
 		}
 
-		double num;
+		double total;
 		if (security.IsBond())
 		{
 			var rateForFaceCurrencyOfBond = SecurityHelper.GetRateForFaceCurrencyOfBond(security);
 			// Example: price 98.5 (percent), face 1000, rate 1, coupon 12.3 gives 985 + 12.3 =
 			// 997.3 per unit, times the amount.
-			num = amountFromLots * ((result2 * security.face_value_float * 0.01 * rateForFaceCurrencyOfBond) + lastQuote.coupon_value);
+			total = amountFromLots * ((price * security.face_value_float * 0.01 * rateForFaceCurrencyOfBond) + lastQuote.coupon_value);
 		}
 		else if (security.exchange_name == "RTS_FUT" || lastQuote.go_buy > 0.0 || lastQuote.go_sell > 0.0)
 		{
 			// Portfolios whose name contains "-MO-" take the total from the portfolio calculator
 			// with the account leverage; others take the larger of the two margins.
-			num = PortfolioComboBox.Text.Contains("-MO-")
+			total = PortfolioComboBox.Text.Contains("-MO-")
 				? amountFromLots * PortfolioCalculator.GetTotalForFutures(security, ActiveAccount.GetLeverage(security.exchange_name), lastQuote)
 				: amountFromLots * Math.Max(lastQuote.go_sell, lastQuote.go_buy);
 		}
@@ -76,22 +76,22 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		{
 			// For TMS the lot box value is multiplied by price directly, skipping the lot
 			// conversion.
-			num = result * result2;
+			total = lots * price;
 		}
 		else
 		{
-			num = amountFromLots * result2;
+			total = amountFromLots * price;
 		}
 
 		try
 		{
 			// Rounded to cents before comparing with the up-down maximum; the decimal cast below
 			// may still throw, which the catch turns into a limit message.
-			var num2 = Math.Round(num, 2);
-			var value = volumeNumericUpDown.Value;
-			if (num2 <= (double)volumeNumericUpDown.Maximum)
+			var roundedTotal = Math.Round(total, 2);
+			var oldVolume = volumeNumericUpDown.Value;
+			if (roundedTotal <= (double)volumeNumericUpDown.Maximum)
 			{
-				var decimalVal = (decimal)num2;
+				var decimalVal = (decimal)roundedTotal;
 				// Whole amounts are shown as is; fractional or TMS amounts are shown divided by
 				// lot size.
 				if ((amountFromLots % 1.0 == 0.0) && !security.IsTMS())
@@ -106,7 +106,7 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 				// The guard is raised only when the value really changes, since an unchanged
 				// assignment fires no event and would leave the guard stuck to eat the user's next
 				// edit.
-				if (value != decimalVal)
+				if (oldVolume != decimalVal)
 				{
 					recursionGuardTotalVolume = true;
 				}
@@ -158,12 +158,12 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 			return;
 		}
 
-		if (!double.TryParse(volumeNumericUpDown.Text.Replace("\u00a0", ""), out var result))
+		if (!double.TryParse(volumeNumericUpDown.Text.Replace("\u00a0", ""), out var totalVolume))
 		{
 			return;
 		}
 
-		if (result > (double)volumeNumericUpDown.Maximum)
+		if (totalVolume > (double)volumeNumericUpDown.Maximum)
 		{
 			volumeNumericUpDown.Text = lastVolValue;
 			UnmanagedMethods.ShowMessage(L.T("Превышено максимальное значение Объема заявки"), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -174,85 +174,84 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		lastVolValue = volumeNumericUpDown.Text;
 
 		// Zero or negative volume is ignored except for TMS.
-		if (result <= 0.0 && !security.IsTMS())
+		if (totalVolume <= 0.0 && !security.IsTMS())
 		{
 			return;
 		}
 
 		var lastQuote = Program.DataManager.GetLastQuote(security.code);
-		int num2;
+		int units;
 		if (security.IsBond())
 		{
-			if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out var result2))
+			if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out var price))
 			{
 				return;
 			}
 
 			var rateForFaceCurrencyOfBond = SecurityHelper.GetRateForFaceCurrencyOfBond(security);
-			var num = (result2 * security.face_value_float * 0.01 * rateForFaceCurrencyOfBond) + lastQuote.coupon_value;
+			var unitCost = (price * security.face_value_float * 0.01 * rateForFaceCurrencyOfBond) + lastQuote.coupon_value;
 			// Guards the division by the per-unit bond cost.
-			if (num <= 0.0)
+			if (unitCost <= 0.0)
 			{
 				return;
 			}
 
 			// Truncated, so a partial unit is dropped: 5000 / 997.3 gives 5.
-			num2 = (int)(result / num);
+			units = (int)(totalVolume / unitCost);
 		}
 		else if (security.exchange_name == "RTS_FUT" || lastQuote.go_buy > 0.0 || lastQuote.go_sell > 0.0)
 		{
-			num2 = PortfolioComboBox.Text.Contains("-MO-") ? (int)(result / PortfolioCalculator.GetTotalForFutures(security, ActiveAccount.GetLeverage(security.exchange_name), lastQuote)) : (int)(result / Math.Max(lastQuote.go_sell, lastQuote.go_buy));
+			units = PortfolioComboBox.Text.Contains("-MO-") ? (int)(totalVolume / PortfolioCalculator.GetTotalForFutures(security, ActiveAccount.GetLeverage(security.exchange_name), lastQuote)) : (int)(totalVolume / Math.Max(lastQuote.go_sell, lastQuote.go_buy));
 		}
 		else if (security.IsTMS())
 		{
-			if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out var result3) || result3 <= 0.0)
+			if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out var price) || price <= 0.0)
 			{
 				return;
 			}
 
 			// TMS computes lots as volume / price / lot size and writes the quantity back in
 			// units, then returns without the shared tail below.
-			var num3 = (int)(((float)(result / result3)) / security.lot_size);
+			var lots = (int)(((float)(totalVolume / price)) / security.lot_size);
 			// Convert.ToInt32 throws if the amount box holds non-integer text.
-			var num4 = Convert.ToInt32(nAmountTextBox.Text);
-			var num5 = num3;
-			ControlExt.SetTextToWidth(nAmountTextBox, FormatHelper.ToIntString(num3), 6f, 8.25f);
-			if (num4 != num5)
+			var shownAmount = Convert.ToInt32(nAmountTextBox.Text);
+			ControlExt.SetTextToWidth(nAmountTextBox, FormatHelper.ToIntString(lots), 6f, 8.25f);
+			if (shownAmount != lots)
 			{
 				recursionGuardLots = true;
 			}
 
-			nVolumeNum.Value = new decimal(num3 * security.lot_size);
+			nVolumeNum.Value = new decimal(lots * security.lot_size);
 			return;
 		}
 		else
 		{
-			if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out var result4) || result4 <= 0.0)
+			if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out var price) || price <= 0.0)
 			{
 				return;
 			}
-			num2 = (int)(result / result4);
+			units = (int)(totalVolume / price);
 		}
 		// Example: 250 units with lot size 100 gives 2 lots; when this truncates to 0 the unit
 		// count itself is kept instead, so a small volume still yields a nonzero quantity.
-		var num10 = (int)(num2 / security.lot_size);
-		if (num10 == 0)
+		var lotCount = (int)(units / security.lot_size);
+		if (lotCount == 0)
 		{
-			num10 = num2;
+			lotCount = units;
 		}
 
-		var amountFromLots = security.GetAmountFromLots(num10);
+		var amountFromLots = security.GetAmountFromLots(lotCount);
 		ControlExt.SetTextToWidth(nAmountTextBox, FormatHelper.ToIntString(amountFromLots), 6f, 8.25f);
-		var value = nVolumeNum.Value;
-		var num8 = Convert.ToDecimal(num10);
+		var oldLots = nVolumeNum.Value;
+		var newLots = Convert.ToDecimal(lotCount);
 		// As above, the guard is raised only on a real change so the next real edit is not
 		// swallowed.
-		if (value != num8)
+		if (oldLots != newLots)
 		{
 			recursionGuardLots = true;
 		}
 
-		nVolumeNum.Value = num8;
+		nVolumeNum.Value = newLots;
 	}
 
 	/// <summary>
@@ -289,20 +288,20 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		var exchange = security.exchange_name;
 		var portfolio = pc.PfName;
 		var code = security.code;
-		var num = (int)nVolumeNum.Value;
-		if (num <= 0)
+		var amount = (int)nVolumeNum.Value;
+		if (amount <= 0)
 		{
 			UnmanagedMethods.ShowMessage(L.T("Вы должны выставить правильный объем!"), "Send Erorr", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			return;
 		}
 
 		// With confirmation on, cancelling the dialog sends nothing.
-		if (Settings.Default.ConfimOrders && UnmanagedMethods.ShowMessage(MStringBuilder.GetExpiryDetails(code, num), portfolio, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
+		if (Settings.Default.ConfimOrders && UnmanagedMethods.ShowMessage(MStringBuilder.GetExpiryDetails(code, amount), portfolio, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
 		{
 			return;
 		}
 
-		Program.DataManager.ExecuteExpireOrder(portfolio, exchange, code, num, ExitId);
+		Program.DataManager.ExecuteExpireOrder(portfolio, exchange, code, amount, ExitId);
 		if (Settings.Default.TrPanelAutoHide)
 		{
 			Hide();
@@ -315,10 +314,10 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 	/// </summary>
 	private void btnBuyOCO_Click(object sender, EventArgs e)
 	{
-		bool value;
+		bool sent;
 		if (nMarketStop.Checked)
 		{
-			value = ExecuteOrderTakeStop(PelteTra.MyOrder.OrderAction.Buy, (double)npdPriceLimitOCO.Value, Price, 0.0, Volume, ExitId, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day);
+			sent = ExecuteOrderTakeStop(PelteTra.MyOrder.OrderAction.Buy, (double)npdPriceLimitOCO.Value, Price, 0.0, Volume, ExitId, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day);
 		}
 		else
 		{
@@ -327,11 +326,11 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 				return;
 			}
 
-			var slippage = Price + Slippage;
-			value = ExecuteOrderTakeStop(PelteTra.MyOrder.OrderAction.Buy, (double)npdPriceLimitOCO.Value, Price, slippage, Volume, ExitId, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day);
+			var stopLimit = Price + Slippage;
+			sent = ExecuteOrderTakeStop(PelteTra.MyOrder.OrderAction.Buy, (double)npdPriceLimitOCO.Value, Price, stopLimit, Volume, ExitId, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day);
 		}
 
-		if (value && Settings.Default.TrPanelAutoHide)
+		if (sent && Settings.Default.TrPanelAutoHide)
 		{
 			Hide();
 		}
@@ -342,10 +341,10 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 	/// </summary>
 	private void btnSellOCO_Click(object sender, EventArgs e)
 	{
-		bool value;
+		bool sent;
 		if (nMarketStop.Checked)
 		{
-			value = ExecuteOrderTakeStop(PelteTra.MyOrder.OrderAction.Sell, (double)npdPriceLimitOCO.Value, Price, 0.0, Volume, ExitId, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day);
+			sent = ExecuteOrderTakeStop(PelteTra.MyOrder.OrderAction.Sell, (double)npdPriceLimitOCO.Value, Price, 0.0, Volume, ExitId, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day);
 		}
 		else
 		{
@@ -354,11 +353,11 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 				return;
 			}
 
-			var slippage = Price - Slippage;
-			value = ExecuteOrderTakeStop(PelteTra.MyOrder.OrderAction.Sell, (double)npdPriceLimitOCO.Value, Price, slippage, Volume, ExitId, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day);
+			var stopLimit = Price - Slippage;
+			sent = ExecuteOrderTakeStop(PelteTra.MyOrder.OrderAction.Sell, (double)npdPriceLimitOCO.Value, Price, stopLimit, Volume, ExitId, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day);
 		}
 
-		if (value && Settings.Default.TrPanelAutoHide)
+		if (sent && Settings.Default.TrPanelAutoHide)
 		{
 			Hide();
 		}
@@ -415,44 +414,44 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		var portfolio = pc.PfName;
 		var code = security.code;
 		// Only the box value is checked for being positive; the order itself uses Volume.
-		var num = (int)nVolumeNum.Value;
-		if (num <= 0)
+		var amount = (int)nVolumeNum.Value;
+		if (amount <= 0)
 		{
 			UnmanagedMethods.ShowMessage(L.T("Вы должны выставить правильный объем!"), "Send Erorr", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			return false;
 		}
 
-		num = Volume;
+		amount = Volume;
 		if (npdIcebergQuant.Value <= 0m)
 		{
 			UnmanagedMethods.ShowMessage(L.T("Вы должны выставить правильный квант объема!"), "Send Erorr", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			return false;
 		}
 
-		var num2 = (int)npdIcebergQuant.Value;
+		var quant = (int)npdIcebergQuant.Value;
 		if (security.IsTMS())
 		{
 			// For TMS the visible quantum is entered in units and converted to lots here.
-			num2 = (int)((float)npdIcebergQuant.Value / security.lot_size);
+			quant = (int)((float)npdIcebergQuant.Value / security.lot_size);
 		}
 
 		if (Settings.Default.ConfimOrders)
 		{
 			// Confirmation shows lots or units depending on the global setting; TMS always shows
 			// the raw volume.
-			var num3 = GlobalReadonlyProperties.VolumeInLots ? num : ((double)num * security.GetRealLotSize());
+			var shownAmount = GlobalReadonlyProperties.VolumeInLots ? amount : (amount * security.GetRealLotSize());
 			if (security.IsTMS())
 			{
-				num3 = num;
+				shownAmount = amount;
 			}
 
-			if (UnmanagedMethods.ShowMessage(MStringBuilder.GetIcebergDetails(action, code, num3, num2, Price), portfolio, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
+			if (UnmanagedMethods.ShowMessage(MStringBuilder.GetIcebergDetails(action, code, shownAmount, quant, Price), portfolio, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
 			{
 				return false;
 			}
 		}
 
-		Program.DataManager.ExecuteIcebergOrder(portfolio, exchange, code, action, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day, Price, num, num2, ExitId);
+		Program.DataManager.ExecuteIcebergOrder(portfolio, exchange, code, action, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day, Price, amount, quant, ExitId);
 		return true;
 	}
 
@@ -525,8 +524,8 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 
 		var pc = PortfolioComboBox.Items[PortfolioComboBox.SelectedIndex].Tag as PortfolioCalculator;
 		var security = nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag as PelteTra.Security;
-		var security2 = cbxIQCondSymbol.Items[cbxIQCondSymbol.SelectedIndex].Tag as PelteTra.Security;
-		if (pc == null || security == null || security2 == null)
+		var condSecurity = cbxIQCondSymbol.Items[cbxIQCondSymbol.SelectedIndex].Tag as PelteTra.Security;
+		if (pc == null || security == null || condSecurity == null)
 		{
 			return false;
 		}
@@ -540,8 +539,8 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		var exchange = security.exchange_name;
 		var portfolio = pc.PfName;
 		var code = security.code;
-		var num = (int)nVolumeNum.Value;
-		if (num <= 0)
+		var amount = (int)nVolumeNum.Value;
+		if (amount <= 0)
 		{
 			UnmanagedMethods.ShowMessage(L.T("Вы должны выставить правильный объем!"), "Send Erorr", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			return false;
@@ -549,27 +548,27 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 
 		// Stop-market orders carry no limit price.
 		var price = type == PelteTra.MyOrder.OrderType.StopLimit ? Price : 0.0;
-		var num2 = (double)npdIQCondPrice.Value;
+		var condPrice = (double)npdIQCondPrice.Value;
 		// The condition list is assumed to follow the OrderCond enum order, offset by one so index
 		// 0 maps to value 1.
 		var iqOrderCond = (PelteTra.MyOrder.OrderCond)(cbxIQCond.SelectedIndex + 1);
-		num = Volume;
+		amount = Volume;
 		if (Settings.Default.ConfimOrders)
 		{
-			var num3 = GlobalReadonlyProperties.VolumeInLots ? num : ((double)num * security.GetRealLotSize());
+			var shownAmount = GlobalReadonlyProperties.VolumeInLots ? amount : (amount * security.GetRealLotSize());
 			if (security.IsTMS())
 			{
-				num3 = num;
+				shownAmount = amount;
 			}
 
-			if (UnmanagedMethods.ShowMessage(MStringBuilder.GetIqOrderDetails(action, type, code, num3, price, iqOrderCond, security2.code, num2), portfolio, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
+			if (UnmanagedMethods.ShowMessage(MStringBuilder.GetIqOrderDetails(action, type, code, shownAmount, price, iqOrderCond, condSecurity.code, condPrice), portfolio, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
 			{
 				return false;
 			}
 		}
 
 		// The panel's limit and market kinds go to the server as the IQ order types.
-		Program.DataManager.ExecuteIQOrder(portfolio, exchange, code, action, num, price, 0.0, type == PelteTra.MyOrder.OrderType.StopLimit ? PelteTra.MyOrder.OrderType.OT_StopIQ : PelteTra.MyOrder.OrderType.OT_MarketIQ, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day, iqOrderCond, security2.exchange_name, security2.code, num2, ExitId);
+		Program.DataManager.ExecuteIQOrder(portfolio, exchange, code, action, amount, price, 0.0, type == PelteTra.MyOrder.OrderType.StopLimit ? PelteTra.MyOrder.OrderType.OT_StopIQ : PelteTra.MyOrder.OrderType.OT_MarketIQ, cbxGTC.Checked ? PelteTra.MyOrder.OrderValidity.GTC : PelteTra.MyOrder.OrderValidity.Day, iqOrderCond, condSecurity.exchange_name, condSecurity.code, condPrice, ExitId);
 		return true;
 	}
 
@@ -637,7 +636,7 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 				return false;
 			}
 
-			var flag = false;
+			var found = false;
 			for (var i = 0; i < nInstrumentBox.Items.Count; i++)
 			{
 				if (!(nInstrumentBox.Text == nInstrumentBox.Items[i].Text))
@@ -645,14 +644,14 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 					continue;
 				}
 
-				var value = nLimitPrice.Value;
+				var limitPrice = nLimitPrice.Value;
 				nInstrumentBox.SelectedIndex = i;
-				flag = true;
-				SetValueToNumericUpDown(nLimitPrice, value);
+				found = true;
+				SetValueToNumericUpDown(nLimitPrice, limitPrice);
 				break;
 			}
 
-			if (!flag)
+			if (!found)
 			{
 				return false;
 			}
@@ -669,8 +668,8 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		}
 
 		// A zero price falls back to the last trade; with no last trade no order is sent.
-		var value = (double)nLimitPrice.Value;
-		if (value == 0.0)
+		var price = (double)nLimitPrice.Value;
+		if (price == 0.0)
 		{
 			var security = (PelteTra.Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
 			var lastQuote = Program.DataManager.GetLastQuote(security.code);
@@ -679,10 +678,10 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 				return false;
 			}
 
-			value = lastQuote.last;
+			price = lastQuote.last;
 		}
 
-		return ExecuteOrder(action, PelteTra.MyOrder.OrderType.Limit, value, 0.0, amount, false, 0, PelteTra.MyOrder.OrderValidity.Day);
+		return ExecuteOrder(action, PelteTra.MyOrder.OrderType.Limit, price, 0.0, amount, false, 0, PelteTra.MyOrder.OrderValidity.Day);
 	}
 
 	public bool OrderMarket(PelteTra.MyOrder.OrderAction action, int amount = 0)
@@ -711,9 +710,9 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 
 		var riskSettings = Program.DataManager.GetRiskSettings(security.code);
 		// The indent, from the risk settings or the default, is a count of price steps.
-		var num = (double)Settings.Default.DefaultBestIndent;
+		var defaultIndent = (double)Settings.Default.DefaultBestIndent;
 		// Example: ask 100.50, indent 2, step 0.01 gives a limit of 100.48, inside the spread.
-		var price = lastQuote.ask - ((riskSettings == null ? num : riskSettings.BestIndent) * security.step);
+		var price = lastQuote.ask - ((riskSettings == null ? defaultIndent : riskSettings.BestIndent) * security.step);
 		return ExecuteOrder(action, PelteTra.MyOrder.OrderType.Limit, price, 0.0, amount, false, 0, PelteTra.MyOrder.OrderValidity.Day);
 	}
 
@@ -732,8 +731,8 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		}
 
 		var riskSettings = Program.DataManager.GetRiskSettings(security.code);
-		var num = (double)Settings.Default.DefaultBestIndent;
-		var price = lastQuote.bid + ((riskSettings == null ? num : riskSettings.BestIndent) * security.step);
+		var defaultIndent = (double)Settings.Default.DefaultBestIndent;
+		var price = lastQuote.bid + ((riskSettings == null ? defaultIndent : riskSettings.BestIndent) * security.step);
 		return ExecuteOrder(action, PelteTra.MyOrder.OrderType.Limit, price, 0.0, amount, false, 0, PelteTra.MyOrder.OrderValidity.Day);
 	}
 

@@ -225,12 +225,12 @@ namespace SmartX.Forms
 					nSlideNum.DecimalPlaces = security.decimals;
 					// Slippage comes from the risk settings when they exist, otherwise the current
 					// value is kept. The default amount is never allowed below 1.
-					decimal num = ((riskSettings == null) ? nSlideNum.Value : ((decimal)riskSettings.Slippage));
-					int num2 = Math.Max(1, (riskSettings == null) ? Settings.Default.DefaultOrderAmount : riskSettings.DefaultOrderAmount);
+					decimal slippage = ((riskSettings == null) ? nSlideNum.Value : ((decimal)riskSettings.Slippage));
+					int defaultAmount = Math.Max(1, (riskSettings == null) ? Settings.Default.DefaultOrderAmount : riskSettings.DefaultOrderAmount);
 					Quote lastQuote = Program.DataManager.GetLastQuote(security.code);
 					SetValue(nLimitPrice, RoundPrice((decimal)lastQuote.last, security.step));
-					SetValue(nVolumeNum, num2);
-					SetValue(nSlideNum, num);
+					SetValue(nVolumeNum, defaultAmount);
+					SetValue(nSlideNum, slippage);
 					SelectAccount(security);
 					nInstrumentBox.TooltipInfo.InitialDelay = 10;
 					nInstrumentBox.TooltipInfo.BetweenDelay = 50;
@@ -322,10 +322,10 @@ namespace SmartX.Forms
 
 		private void nStopBuy_Click(object sender, EventArgs e)
 		{
-			bool flag;
+			bool sent;
 			if (nMarketStop.Checked)
 			{
-				flag = ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Stop, 0.0, (double)nLimitPrice.Value, 0, autoclose: false, 0, MyOrder.OrderValidity.Day);
+				sent = ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.Stop, 0.0, (double)nLimitPrice.Value, 0, autoclose: false, 0, MyOrder.OrderValidity.Day);
 			}
 			else
 			{
@@ -333,9 +333,9 @@ namespace SmartX.Forms
 				// trigger 100.00 with slippage 0.05 gives a limit of 100.05; the trigger itself
 				// goes in the stop argument.
 				double stopAbsoluteValue = (double)nLimitPrice.Value + (double)nSlideNum.Value;
-				flag = ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.StopLimit, stopAbsoluteValue, (double)nLimitPrice.Value, 0, autoclose: false, 0, MyOrder.OrderValidity.Day);
+				sent = ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.StopLimit, stopAbsoluteValue, (double)nLimitPrice.Value, 0, autoclose: false, 0, MyOrder.OrderValidity.Day);
 			}
-			if (flag && Settings.Default.TrPanelAutoHide)
+			if (sent && Settings.Default.TrPanelAutoHide)
 			{
 				Hide();
 			}
@@ -343,19 +343,19 @@ namespace SmartX.Forms
 
 		private void nStopSell_Click(object sender, EventArgs e)
 		{
-			bool flag;
+			bool sent;
 			if (nMarketStop.Checked)
 			{
-				flag = ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.Stop, 0.0, (double)nLimitPrice.Value, 0, autoclose: false, 0, MyOrder.OrderValidity.Day);
+				sent = ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.Stop, 0.0, (double)nLimitPrice.Value, 0, autoclose: false, 0, MyOrder.OrderValidity.Day);
 			}
 			else
 			{
 				// A sell stop-limit places its limit below the trigger by the slippage, e.g.
 				// trigger 100.00 with slippage 0.05 gives 99.95.
 				double stopAbsoluteValue = (double)nLimitPrice.Value - (double)nSlideNum.Value;
-				flag = ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.StopLimit, stopAbsoluteValue, (double)nLimitPrice.Value, 0, autoclose: false, 0, MyOrder.OrderValidity.Day);
+				sent = ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.StopLimit, stopAbsoluteValue, (double)nLimitPrice.Value, 0, autoclose: false, 0, MyOrder.OrderValidity.Day);
 			}
-			if (flag && Settings.Default.TrPanelAutoHide)
+			if (sent && Settings.Default.TrPanelAutoHide)
 			{
 				Hide();
 			}
@@ -363,27 +363,27 @@ namespace SmartX.Forms
 
 		private void nButton5lots_Click(object sender, EventArgs e)
 		{
-			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot5 : (nVolumeNum.Value + (decimal)Settings.Default.Lot5));
+			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot5 : (nVolumeNum.Value + Settings.Default.Lot5));
 		}
 
 		private void nButton10lots_Click(object sender, EventArgs e)
 		{
-			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot10 : (nVolumeNum.Value + (decimal)Settings.Default.Lot10));
+			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot10 : (nVolumeNum.Value + Settings.Default.Lot10));
 		}
 
 		private void nButton50lots_Click(object sender, EventArgs e)
 		{
-			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot50 : (nVolumeNum.Value + (decimal)Settings.Default.Lot50));
+			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot50 : (nVolumeNum.Value + Settings.Default.Lot50));
 		}
 
 		private void nButton100lots_Click(object sender, EventArgs e)
 		{
-			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot100 : (nVolumeNum.Value + (decimal)Settings.Default.Lot100));
+			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot100 : (nVolumeNum.Value + Settings.Default.Lot100));
 		}
 
 		private void nButton500lots_Click(object sender, EventArgs e)
 		{
-			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot500 : (nVolumeNum.Value + (decimal)Settings.Default.Lot500));
+			SetValue(nVolumeNum, Settings.Default.ReplaceVolumeInsteadOfAdd ? Settings.Default.Lot500 : (nVolumeNum.Value + Settings.Default.Lot500));
 		}
 
 		private void nButton0lots_Click(object sender, EventArgs e)
@@ -478,12 +478,12 @@ namespace SmartX.Forms
 
 		private void nButtonCloseLimit_MouseUp(object sender, MouseEventArgs e)
 		{
-			bool flag = false;
+			bool closed = false;
 			if (e.Button == MouseButtons.Right && e.X >= 0 && e.X <= nButtonCloseLimit.Width && e.Y >= 0 && e.Y <= nButtonCloseLimit.Height)
 			{
-				flag = CloseMarket();
+				closed = CloseMarket();
 			}
-			if (flag && Settings.Default.TrPanelAutoHide)
+			if (closed && Settings.Default.TrPanelAutoHide)
 			{
 				Hide();
 			}
@@ -493,7 +493,7 @@ namespace SmartX.Forms
 		{
 			// Non-breaking spaces are stripped so that group-separated text still parses; if the
 			// text does not parse, the amount and value fields keep their previous contents.
-			if (!double.TryParse(nVolumeNum.Text.Replace("\u00a0", ""), out var result))
+			if (!double.TryParse(nVolumeNum.Text.Replace("\u00a0", ""), out var lots))
 			{
 				return;
 			}
@@ -507,8 +507,8 @@ namespace SmartX.Forms
 			{
 				return;
 			}
-			double num = security.GetAmountFromLots(result);
-			if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out var result2))
+			double amount = security.GetAmountFromLots(lots);
+			if (!double.TryParse(nLimitPrice.Text.Replace("\u00a0", ""), out var orderValue))
 			{
 				return;
 			}
@@ -519,7 +519,7 @@ namespace SmartX.Forms
 				// Bond value = lots converted to amount × (price as a percent of face value × face
 				// value × face-currency rate + coupon value), e.g. 10 × (98.5 × 1000 × 0.01 × 1 +
 				// 12) = 10 × 997 = 9970.
-				result2 = num * (result2 * security.face_value_float * 0.01 * rateForFaceCurrencyOfBond + lastQuote.coupon_value);
+				orderValue = amount * (orderValue * security.face_value_float * 0.01 * rateForFaceCurrencyOfBond + lastQuote.coupon_value);
 			}
 			else if (security.exchange_name == "RTS_FUT" || lastQuote.go_buy > 0.0 || lastQuote.go_sell > 0.0)
 			{
@@ -527,25 +527,25 @@ namespace SmartX.Forms
 				// contract times the amount. The larger of the buy and sell margins is used,
 				// unless the sub-account name contains "-MO-", in which case the value comes from
 				// the account leverage.
-				result2 = ((!PortfolioComboBox.Text.Contains("-MO-")) ? (num * Math.Max(lastQuote.go_sell, lastQuote.go_buy)) : (num * PortfolioCalculator.GetTotalForFutures(security, ActiveAccount.GetLeverage(security.exchange_name), lastQuote)));
+				orderValue = ((!PortfolioComboBox.Text.Contains("-MO-")) ? (amount * Math.Max(lastQuote.go_sell, lastQuote.go_buy)) : (amount * PortfolioCalculator.GetTotalForFutures(security, ActiveAccount.GetLeverage(security.exchange_name), lastQuote)));
 			}
 			else
 			{
 				// For TMS the value is the typed volume times the price; otherwise it is the
 				// amount converted from lots times the price.
-				result2 = (security.IsTMS() ? (result * result2) : (num * result2));
+				orderValue = (security.IsTMS() ? (lots * orderValue) : (amount * orderValue));
 			}
 			// A whole amount for a non-TMS instrument is shown as it is; in every other case it is
 			// divided by lot_size before display.
-			if (num % 1.0 == 0.0 && !security.IsTMS())
+			if (amount % 1.0 == 0.0 && !security.IsTMS())
 			{
-				nAmountTextBox.SetTextToWidth(FormatHelper.ToIntString(num));
+				nAmountTextBox.SetTextToWidth(FormatHelper.ToIntString(amount));
 			}
 			else
 			{
-				nAmountTextBox.SetTextToWidth(FormatHelper.ToIntString(num * 1.0 / (double)security.lot_size));
+				nAmountTextBox.SetTextToWidth(FormatHelper.ToIntString(amount * 1.0 / security.lot_size));
 			}
-			TrBox.SetTextToWidth(FormatHelper.ToNumericString(result2));
+			TrBox.SetTextToWidth(FormatHelper.ToNumericString(orderValue));
 		}
 
 		public void Notify(object sender, AbstractNotification notification)
@@ -576,19 +576,19 @@ namespace SmartX.Forms
 				// with exactly the same text is selected. The limit price is saved first and put
 				// back afterwards, because selecting the instrument resets the price to the last
 				// quote.
-				bool flag = false;
+				bool found = false;
 				for (int i = 0; i < nInstrumentBox.Items.Count; i++)
 				{
 					if (nInstrumentBox.Text == nInstrumentBox.Items[i].Text)
 					{
-						decimal value = nLimitPrice.Value;
+						decimal limitPrice = nLimitPrice.Value;
 						nInstrumentBox.SelectedIndex = i;
-						flag = true;
-						SetValue(nLimitPrice, value);
+						found = true;
+						SetValue(nLimitPrice, limitPrice);
 						break;
 					}
 				}
-				if (!flag)
+				if (!found)
 				{
 					return false;
 				}
@@ -602,10 +602,10 @@ namespace SmartX.Forms
 			{
 				return false;
 			}
-			double num = (double)nLimitPrice.Value;
+			double price = (double)nLimitPrice.Value;
 			// A zero limit price falls back to the last trade price; if that is also zero, no
 			// order is placed.
-			if (num == 0.0)
+			if (price == 0.0)
 			{
 				Security security = (Security)nInstrumentBox.Items[nInstrumentBox.SelectedIndex].Tag;
 				Quote lastQuote = Program.DataManager.GetLastQuote(security.code);
@@ -613,9 +613,9 @@ namespace SmartX.Forms
 				{
 					return false;
 				}
-				num = lastQuote.last;
+				price = lastQuote.last;
 			}
-			return ExecuteOrder(action, MyOrder.OrderType.Limit, num, 0.0, amount, autoclose: false, 0, MyOrder.OrderValidity.Day);
+			return ExecuteOrder(action, MyOrder.OrderType.Limit, price, 0.0, amount, autoclose: false, 0, MyOrder.OrderValidity.Day);
 		}
 
 		public bool OrderMarket(MyOrder.OrderAction action, int amount = 0)
@@ -640,12 +640,12 @@ namespace SmartX.Forms
 				return false;
 			}
 			Common.RiskManager.RiskSettings riskSettings = Program.DataManager.GetRiskSettings(security.code);
-			double num = (double)Settings.Default.DefaultBestIndent;
+			double defaultIndent = Settings.Default.DefaultBestIndent;
 			// The best-ask order steps inside the ask by BestIndent price steps, taken from the
 			// risk settings when present and otherwise from the default, e.g. ask 50.10, indent 2,
 			// step 0.01 gives 50.08. A zero ask means no quote, so no order is sent.
-			double num2 = lastQuote.ask - (((riskSettings == null) ? num : ((double)riskSettings.BestIndent)) * security.step);
-			return ExecuteOrder(action, MyOrder.OrderType.Limit, num2, 0.0, amount, autoclose: false, 0, MyOrder.OrderValidity.Day);
+			double price = lastQuote.ask - (((riskSettings == null) ? defaultIndent : riskSettings.BestIndent) * security.step);
+			return ExecuteOrder(action, MyOrder.OrderType.Limit, price, 0.0, amount, autoclose: false, 0, MyOrder.OrderValidity.Day);
 		}
 
 		public bool OrderBestBid(MyOrder.OrderAction action, int amount = 0)
@@ -661,11 +661,11 @@ namespace SmartX.Forms
 				return false;
 			}
 			Common.RiskManager.RiskSettings riskSettings = Program.DataManager.GetRiskSettings(security.code);
-			double num = (double)Settings.Default.DefaultBestIndent;
+			double defaultIndent = Settings.Default.DefaultBestIndent;
 			// Mirror of the ask case: the bid is raised by the indent, e.g. bid 50.00, indent 2,
 			// step 0.01 gives 50.02.
-			double num2 = lastQuote.bid + (((riskSettings == null) ? num : ((double)riskSettings.BestIndent)) * security.step);
-			return ExecuteOrder(action, MyOrder.OrderType.Limit, num2, 0.0, amount, autoclose: false, 0, MyOrder.OrderValidity.Day);
+			double price = lastQuote.bid + (((riskSettings == null) ? defaultIndent : riskSettings.BestIndent) * security.step);
+			return ExecuteOrder(action, MyOrder.OrderType.Limit, price, 0.0, amount, autoclose: false, 0, MyOrder.OrderValidity.Day);
 		}
 
 		public bool CancelLast(bool isHotKey)

@@ -29,7 +29,7 @@ namespace SmartX.Forms
     private bool recursionGuardTotalVolume;
     private string lastQtyValue;
     private string lastVolValue;
-    private IContainer components = (IContainer) null;
+    private IContainer components = null;
     private NComboBox PortfolioComboBox;
     private NButton nStopSell;
     private NButton nLimitBuy;
@@ -117,8 +117,8 @@ namespace SmartX.Forms
       this.InitializeComponent2();
       this.cbxIQCond.Items.AddRange(new object[2]
       {
-        (object) new NListBoxItem(L.T("Упадет"), -1, false, 0, new Size(0, 0)),
-        (object) new NListBoxItem(L.T("Вырастет"), -1, false, 0, new Size(0, 0))
+        new NListBoxItem(L.T("Упадет"), -1, false, 0, new Size(0, 0)),
+        new NListBoxItem(L.T("Вырастет"), -1, false, 0, new Size(0, 0))
       });
       TerminalForm.SetFontSize(this.nGrouper1);
       TerminalForm.SetFontSize(this.nGrouper2);
@@ -155,10 +155,10 @@ namespace SmartX.Forms
       // account selected.
       if (string.IsNullOrEmpty(portfolio))
         return;
-      PortfolioCalculator portfolio1 = Program.DataManager.GetPortfolio(portfolio);
-      if (portfolio1 == null)
+      PortfolioCalculator account = Program.DataManager.GetPortfolio(portfolio);
+      if (account == null)
         return;
-      this.SelectAccount(portfolio1, true);
+      this.SelectAccount(account, true);
     }
 
     int INotifyableControl.SwitchState()
@@ -202,24 +202,24 @@ namespace SmartX.Forms
       // A repeat of the current symbol is ignored, so the account is not reselected for it.
       if (string.IsNullOrEmpty(symbol) || this.ActiveSymbol == symbol)
         return;
-      PelteTra.Security symbol1 = Program.DataManager.GetSymbol(symbol);
-      if (symbol1 == null)
+      PelteTra.Security security = Program.DataManager.GetSymbol(symbol);
+      if (security == null)
         return;
       // A symbol missing from the list is appended and selected, so a notification always ends
       // with it selected.
-      if (!this.SelectSymbol(symbol1))
+      if (!this.SelectSymbol(security))
       {
-        int num = this.AddSymbol((NComboBox) this.nInstrumentBox, symbol1);
-        this.nInstrumentBox.SelectedIndex = num;
+        int index = this.AddSymbol(this.nInstrumentBox, security);
+        this.nInstrumentBox.SelectedIndex = index;
       }
-      this.SelectAccount(symbol1);
+      this.SelectAccount(security);
     }
 
     public int Volume
     {
       get
       {
-        PelteTra.Security security = this.nInstrumentBox.SelectedItem is PelteTra.Security ? (PelteTra.Security) this.nInstrumentBox.SelectedItem : (PelteTra.Security) null;
+        PelteTra.Security security = this.nInstrumentBox.SelectedItem is PelteTra.Security ? (PelteTra.Security) this.nInstrumentBox.SelectedItem : null;
         // For TMS instruments the spinner holds a lot count; it is divided by the lot size, so
         // with lot_size 0.01 a spinner value of 3 yields 3 / 0.01 = 300. The result is rounded to
         // a whole number.
@@ -231,7 +231,7 @@ namespace SmartX.Forms
       }
       set
       {
-        SetValueToNumericUpDown(this.nVolumeNum, (Decimal) value);
+        SetValueToNumericUpDown(this.nVolumeNum, value);
       }
     }
 
@@ -263,8 +263,8 @@ namespace SmartX.Forms
 
     public void UpdateSymbols()
     {
-      this.UpdateSymbols((NComboBox) this.nInstrumentBox, true);
-      this.UpdateSymbols((NComboBox) this.cbxIQCondSymbol, false);
+      this.UpdateSymbols(this.nInstrumentBox, true);
+      this.UpdateSymbols(this.cbxIQCondSymbol, false);
     }
 
     public void PrepareOrder(object sender, PrepareOrderEventArgs e)
@@ -272,7 +272,7 @@ namespace SmartX.Forms
       // Calls from other threads are marshalled to the UI thread through the main form, because
       // SafePrepareOrder works on controls.
       if (this.InvokeRequired)
-        Program.MainForm.TryInvoke((Delegate) new EventHandler<PrepareOrderEventArgs>(this.SafePrepareOrder), new object[] { sender, (object) e });
+        Program.MainForm.TryInvoke(new EventHandler<PrepareOrderEventArgs>(this.SafePrepareOrder), new object[] { sender, e });
       else
         this.SafePrepareOrder(sender, e);
     }
@@ -290,27 +290,27 @@ namespace SmartX.Forms
         UnmanagedMethods.ShowMessage(L.T("Вы должны сначала выбрать инструмент!"), "Send Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
       }
-      PortfolioCalculator tag1 = this.PortfolioComboBox.Items[this.PortfolioComboBox.SelectedIndex].Tag as PortfolioCalculator;
-      PelteTra.Security tag2 = this.nInstrumentBox.Items[this.nInstrumentBox.SelectedIndex].Tag as PelteTra.Security;
+      PortfolioCalculator account = this.PortfolioComboBox.Items[this.PortfolioComboBox.SelectedIndex].Tag as PortfolioCalculator;
+      PelteTra.Security security = this.nInstrumentBox.Items[this.nInstrumentBox.SelectedIndex].Tag as PelteTra.Security;
       // Items whose Tag is not the expected type fail silently, with no message shown.
-      if (tag1 == null || tag2 == null)
+      if (account == null || security == null)
         return false;
       // Instruments from an exchange the account cannot trade on are refused before any quantity
       // or price check.
-      if (!tag1.CheckExchange(tag2.exchange_name))
+      if (!account.CheckExchange(security.exchange_name))
       {
-        UnmanagedMethods.ShowMessage(string.Format(L.T("Нельзя совершать операции с инструментом {0} по субсчету {1}!"), (object) tag2.code, (object) tag1.PfName), "Send Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        UnmanagedMethods.ShowMessage(string.Format(L.T("Нельзя совершать операции с инструментом {0} по субсчету {1}!"), security.code, account.PfName), "Send Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
       }
-      string exchangeName = tag2.exchange_name;
-      string pfName = tag1.PfName;
-      string code = tag2.code;
+      string exchangeName = security.exchange_name;
+      string pfName = account.PfName;
+      string code = security.code;
       // An amount below 1 means "use the panel": the volume spinner supplies the quantity, so
       // callers pass 0 to take what the user typed.
-      int num = amount >= 1 ? amount : this.Volume;
+      int volume = amount >= 1 ? amount : this.Volume;
       // A zero or negative result, including a TMS volume that truncates to 0, stops the send
       // before any dialog or exchange call.
-      if (num <= 0)
+      if (volume <= 0)
       {
         UnmanagedMethods.ShowMessage(L.T("Вы должны выставить правильный объем!"), "Send Erorr", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
@@ -319,7 +319,7 @@ namespace SmartX.Forms
       bool forceQuerry;
       // The variation check always uses the price spinner, not the limit argument, so a caller
       // passing its own limit is still checked against the panel price.
-      if (!SecurityHelper.CheckPriceVariation(side, tag2, (double) this.nLimitPrice.Value, out message, out forceQuerry, false))
+      if (!SecurityHelper.CheckPriceVariation(side, security, (double) this.nLimitPrice.Value, out message, out forceQuerry, false))
       {
         // When the check asks for confirmation the user may go on with Yes; otherwise the message
         // is only informational and the order is dropped.
@@ -348,27 +348,27 @@ namespace SmartX.Forms
           // The confirmation shows units unless volume is shown in lots; e.g. 5 lots with a real
           // lot size of 10 shows 50. TMS instruments always show the raw count because Volume
           // already scaled it.
-          double quantity = GlobalReadonlyProperties.VolumeInLots ? (double) num : (double) num * tag2.GetRealLotSize();
-          if (tag2.IsTMS())
-            quantity = (double) num;
+          double quantity = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
+          if (security.IsTMS())
+            quantity = volume;
           if (UnmanagedMethods.ShowMessage(MStringBuilder.GetOrderDetails(side, code, quantity, limit, orderType, pfName, 0.0, mmOrder), pfName, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
             return false;
         }
         // Fill-or-kill and market-maker flags are passed only on this path; the stop path below
         // does not send execBehavior or mmOrder.
-        Program.DataManager.ExecuteOrder(pfName, exchangeName, code, side, num, limit, orderType, valid, execBehavior, mmOrder, markId);
+        Program.DataManager.ExecuteOrder(pfName, exchangeName, code, side, volume, limit, orderType, valid, execBehavior, mmOrder, markId);
         return true;
       }
       if (Settings.Default.ConfimOrders)
       {
-        double quantity = GlobalReadonlyProperties.VolumeInLots ? (double) num : (double) num * tag2.GetRealLotSize();
-        if (tag2.IsTMS())
-          quantity = (double) num;
+        double quantity = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
+        if (security.IsTMS())
+          quantity = volume;
         if (UnmanagedMethods.ShowMessage(MStringBuilder.GetOrderDetails(side, code, quantity, limit, orderType, pfName, stopPrice, mmOrder), pfName, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
           return false;
       }
       // Reached only for otStop and otStopLimit.
-      Program.DataManager.ExecuteStopOrder(pfName, exchangeName, code, side, num, limit, stopPrice, orderType, valid, markId);
+      Program.DataManager.ExecuteStopOrder(pfName, exchangeName, code, side, volume, limit, stopPrice, orderType, valid, markId);
       return true;
     }
 
@@ -389,20 +389,20 @@ namespace SmartX.Forms
         UnmanagedMethods.ShowMessage(L.T("Вы должны сначала выбрать инструмент!"), "Send Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
       }
-      PortfolioCalculator tag1 = this.PortfolioComboBox.Items[this.PortfolioComboBox.SelectedIndex].Tag as PortfolioCalculator;
-      PelteTra.Security tag2 = this.nInstrumentBox.Items[this.nInstrumentBox.SelectedIndex].Tag as PelteTra.Security;
-      if (tag1 == null || tag2 == null)
+      PortfolioCalculator account = this.PortfolioComboBox.Items[this.PortfolioComboBox.SelectedIndex].Tag as PortfolioCalculator;
+      PelteTra.Security security = this.nInstrumentBox.Items[this.nInstrumentBox.SelectedIndex].Tag as PelteTra.Security;
+      if (account == null || security == null)
         return false;
-      if (!tag1.CheckExchange(tag2.exchange_name))
+      if (!account.CheckExchange(security.exchange_name))
       {
-        UnmanagedMethods.ShowMessage(string.Format(L.T("Нельзя совершать операции с инструментом {0} по субсчету {1}!"), (object) tag2.code, (object) tag1.PfName), "Send Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        UnmanagedMethods.ShowMessage(string.Format(L.T("Нельзя совершать операции с инструментом {0} по субсчету {1}!"), security.code, account.PfName), "Send Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
       }
-      string exchangeName = tag2.exchange_name;
-      string pfName = tag1.PfName;
-      string code = tag2.code;
-      int num = amount >= 1 ? amount : this.Volume;
-      if (num <= 0)
+      string exchangeName = security.exchange_name;
+      string pfName = account.PfName;
+      string code = security.code;
+      int volume = amount >= 1 ? amount : this.Volume;
+      if (volume <= 0)
       {
         UnmanagedMethods.ShowMessage(L.T("Вы должны выставить правильный объем!"), "Send Erorr", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
@@ -411,13 +411,13 @@ namespace SmartX.Forms
         valid = this.cbxGTC.Checked ? MyOrder.OrderValidity.ovCancelled : MyOrder.OrderValidity.ovDay;
       if (Settings.Default.ConfimOrders)
       {
-        double quantity = GlobalReadonlyProperties.VolumeInLots ? (double) num : (double) num * tag2.GetRealLotSize();
-        if (tag2.IsTMS())
-          quantity = (double) num;
+        double quantity = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
+        if (security.IsTMS())
+          quantity = volume;
         if (UnmanagedMethods.ShowMessage(MStringBuilder.GetTakeLossDetails(side, code, quantity, limit, stopPrice), pfName, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
           return false;
       }
-      Program.DataManager.ExecuteTakeStopOrder(pfName, exchangeName, code, side, num, limit, stopPrice, stopLimit, valid, (long) markId);
+      Program.DataManager.ExecuteTakeStopOrder(pfName, exchangeName, code, side, volume, limit, stopPrice, stopLimit, valid, markId);
       return true;
     }
 
@@ -437,20 +437,20 @@ namespace SmartX.Forms
         UnmanagedMethods.ShowMessage(L.T("Вы должны сначала выбрать инструмент!"), "Send Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
       }
-      PortfolioCalculator tag1 = this.PortfolioComboBox.Items[this.PortfolioComboBox.SelectedIndex].Tag as PortfolioCalculator;
-      PelteTra.Security tag2 = this.nInstrumentBox.Items[this.nInstrumentBox.SelectedIndex].Tag as PelteTra.Security;
-      if (tag1 == null || tag2 == null)
+      PortfolioCalculator account = this.PortfolioComboBox.Items[this.PortfolioComboBox.SelectedIndex].Tag as PortfolioCalculator;
+      PelteTra.Security security = this.nInstrumentBox.Items[this.nInstrumentBox.SelectedIndex].Tag as PelteTra.Security;
+      if (account == null || security == null)
         return false;
-      if (!tag1.CheckExchange(tag2.exchange_name))
+      if (!account.CheckExchange(security.exchange_name))
       {
-        UnmanagedMethods.ShowMessage(string.Format(L.T("Нельзя совершать операции с инструментом {0} по субсчету {1}!"), (object) tag2.code, (object) tag1.PfName), "Send Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        UnmanagedMethods.ShowMessage(string.Format(L.T("Нельзя совершать операции с инструментом {0} по субсчету {1}!"), security.code, account.PfName), "Send Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
       }
-      string exchangeName = tag2.exchange_name;
-      string pfName = tag1.PfName;
-      string code = tag2.code;
-      int num = amount >= 1 ? amount : this.Volume;
-      if (num <= 0)
+      string exchangeName = security.exchange_name;
+      string pfName = account.PfName;
+      string code = security.code;
+      int volume = amount >= 1 ? amount : this.Volume;
+      if (volume <= 0)
       {
         UnmanagedMethods.ShowMessage(L.T("Вы должны выставить правильный объем!"), "Send Erorr", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
@@ -459,23 +459,23 @@ namespace SmartX.Forms
         valid = this.cbxGTC.Checked ? MyOrder.OrderValidity.ovCancelled : MyOrder.OrderValidity.ovDay;
       if (Settings.Default.ConfimOrders)
       {
-        double quantity = GlobalReadonlyProperties.VolumeInLots ? (double) num : (double) num * tag2.GetRealLotSize();
-        if (tag2.IsTMS())
-          quantity = (double) num;
+        double quantity = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
+        if (security.IsTMS())
+          quantity = volume;
         if (UnmanagedMethods.ShowMessage(MStringBuilder.GetTrailStopDetails(side, code, quantity, stopPrice, trail), pfName, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
           return false;
       }
-      Program.DataManager.ExecuteTrailStopOrder(pfName, exchangeName, code, side, num, stopPrice, trail, valid, markId);
+      Program.DataManager.ExecuteTrailStopOrder(pfName, exchangeName, code, side, volume, stopPrice, trail, valid, markId);
       return true;
     }
 
     public void SetLots()
     {
-      this.nButton5lots.SetTextToWidth(Settings.Default.Lot5.ToString((IFormatProvider) CultureInfo.InvariantCulture), 6f, 8.25f);
-      this.nButton10lots.SetTextToWidth(Settings.Default.Lot10.ToString((IFormatProvider) CultureInfo.InvariantCulture), 6f, 8.25f);
-      this.nButton50lots.SetTextToWidth(Settings.Default.Lot50.ToString((IFormatProvider) CultureInfo.InvariantCulture), 6f, 8.25f);
-      this.nButton100lots.SetTextToWidth(Settings.Default.Lot100.ToString((IFormatProvider) CultureInfo.InvariantCulture), 6f, 8.25f);
-      this.nButton500lots.SetTextToWidth(Settings.Default.Lot500.ToString((IFormatProvider) CultureInfo.InvariantCulture), 6f, 8.25f);
+      this.nButton5lots.SetTextToWidth(Settings.Default.Lot5.ToString(CultureInfo.InvariantCulture), 6f, 8.25f);
+      this.nButton10lots.SetTextToWidth(Settings.Default.Lot10.ToString(CultureInfo.InvariantCulture), 6f, 8.25f);
+      this.nButton50lots.SetTextToWidth(Settings.Default.Lot50.ToString(CultureInfo.InvariantCulture), 6f, 8.25f);
+      this.nButton100lots.SetTextToWidth(Settings.Default.Lot100.ToString(CultureInfo.InvariantCulture), 6f, 8.25f);
+      this.nButton500lots.SetTextToWidth(Settings.Default.Lot500.ToString(CultureInfo.InvariantCulture), 6f, 8.25f);
     }
 
     public bool SupportsOrderType(MyOrder.OrderType type)

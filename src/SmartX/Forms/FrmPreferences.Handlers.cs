@@ -34,12 +34,12 @@ namespace SmartX.Forms
                 if (rowIndex < 0 || rowIndex > dtgRiskSettings.Rows.Count - 1)
                     return;
 
-                object obj = e.Data.GetData(typeof(KeyValuePair<int,RiskSettings>));
+                object droppedData = e.Data.GetData(typeof(KeyValuePair<int,RiskSettings>));
 
-                if (obj == null)
+                if (droppedData == null)
                     return;
 
-                KeyValuePair<int, RiskSettings> data = (KeyValuePair<int, RiskSettings> )obj;                
+                KeyValuePair<int, RiskSettings> data = (KeyValuePair<int, RiskSettings> )droppedData;                
                 
                 //Перейти на ту же строку
                 if (data.Key == rowIndex)

@@ -136,17 +136,17 @@ namespace SmartX.Forms
 				// Items are added to the three lists in the same order, one per visible account.
 				// Each item carries its account in Tag, so the checked accounts can be read back
 				// without parsing the text.
-				int num = lbxChartOrders.Items.Add(port);
-				lbxChartOrders.Items[num].Checked = (chartOrderPortfolio == "*" || chartOrderPortfolio.Split('|').Contains(acc));
-				lbxChartOrders.Items[num].Tag = account;
+				int index = lbxChartOrders.Items.Add(port);
+				lbxChartOrders.Items[index].Checked = (chartOrderPortfolio == "*" || chartOrderPortfolio.Split('|').Contains(acc));
+				lbxChartOrders.Items[index].Tag = account;
 
-				num = lbxChartTrades.Items.Add(port);
-				lbxChartTrades.Items[num].Checked = (chartTradePortfolio == "*" || chartTradePortfolio.Split('|').Contains(acc));
-				lbxChartTrades.Items[num].Tag = account;
+				index = lbxChartTrades.Items.Add(port);
+				lbxChartTrades.Items[index].Checked = (chartTradePortfolio == "*" || chartTradePortfolio.Split('|').Contains(acc));
+				lbxChartTrades.Items[index].Tag = account;
 
-				num = lbxChartPositions.Items.Add(port);
-				lbxChartPositions.Items[num].Checked = (chartPositionPortfolio == "*" || chartPositionPortfolio.Split('|').Contains(acc));
-				lbxChartPositions.Items[num].Tag = account;
+				index = lbxChartPositions.Items.Add(port);
+				lbxChartPositions.Items[index].Checked = (chartPositionPortfolio == "*" || chartPositionPortfolio.Split('|').Contains(acc));
+				lbxChartPositions.Items[index].Tag = account;
 			}
 
 			//hot keys

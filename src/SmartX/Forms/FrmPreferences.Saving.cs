@@ -282,9 +282,9 @@ namespace SmartX.Forms
 				}
 			}
 
-			List<string> portfiles = new List<string>();
-			List<string> portfiles2 = new List<string>();
-			List<string> portfiles3 = new List<string>();
+			List<string> orderAccounts = new List<string>();
+			List<string> tradeAccounts = new List<string>();
+			List<string> positionAccounts = new List<string>();
 			int checkedOrders = 0, checkedTrades = 0, checkedPositions = 0;
 
 			// Builds the list of accounts whose orders are drawn on charts. Checking an EDP master
@@ -297,14 +297,14 @@ namespace SmartX.Forms
 				{
 					checkedOrders++;
 					var tag = (PelteTra.UserAccount) item.Tag;
-					portfiles.Add(tag.key);
+					orderAccounts.Add(tag.key);
 
 					if (SmartX.Common.DataManager.Extender.IsEdpMaster(tag))
 					{
 						var slaves = Program.dataManagerInternal.GetEDPSlaves(tag.portfolio);
 						foreach (var acc in slaves)
 						{
-							portfiles.Add(acc.key);
+							orderAccounts.Add(acc.key);
 						}
 					}
 				}
@@ -315,7 +315,7 @@ namespace SmartX.Forms
 			if (checkedOrders == lbxChartOrders.Items.Count)
 				Properties.Settings.Default.ChartOrderPortfolios = "*";
 			else
-				Properties.Settings.Default.ChartOrderPortfolios = String.Join("|", portfiles.ToArray());
+				Properties.Settings.Default.ChartOrderPortfolios = String.Join("|", orderAccounts.ToArray());
 
 			// The same filter is built for the trades shown on charts.
 			for (int i = 0; i < lbxChartTrades.Items.Count; i++)
@@ -325,13 +325,13 @@ namespace SmartX.Forms
 				{
 					checkedTrades++;
 					var tag = (PelteTra.UserAccount) item.Tag;
-					portfiles2.Add(tag.key);
+					tradeAccounts.Add(tag.key);
 					if (SmartX.Common.DataManager.Extender.IsEdpMaster(tag))
 					{
 						var slaves = Program.dataManagerInternal.GetEDPSlaves(tag.portfolio);
 						foreach (var acc in slaves)
 						{
-							portfiles2.Add(acc.key);
+							tradeAccounts.Add(acc.key);
 						}
 					}
 				}
@@ -340,7 +340,7 @@ namespace SmartX.Forms
 			if (checkedTrades == lbxChartTrades.Items.Count)
 				Properties.Settings.Default.ChartTradesPortfolios = "*";
 			else
-				Properties.Settings.Default.ChartTradesPortfolios = String.Join("|", portfiles2.ToArray());
+				Properties.Settings.Default.ChartTradesPortfolios = String.Join("|", tradeAccounts.ToArray());
 
 			// The same filter is built for the positions shown on charts.
 			for (int i = 0; i < lbxChartPositions.Items.Count; i++)
@@ -350,13 +350,13 @@ namespace SmartX.Forms
 				{
 					checkedPositions++;
 					var tag = (PelteTra.UserAccount) item.Tag;
-					portfiles3.Add(tag.key);
+					positionAccounts.Add(tag.key);
 					if (SmartX.Common.DataManager.Extender.IsEdpMaster(tag))
 					{
 						var slaves = Program.dataManagerInternal.GetEDPSlaves(tag.portfolio);
 						foreach (var acc in slaves)
 						{
-							portfiles3.Add(acc.key);
+							positionAccounts.Add(acc.key);
 						}
 					}
 				}
@@ -365,7 +365,7 @@ namespace SmartX.Forms
 			if (checkedPositions == lbxChartPositions.Items.Count)
 				Properties.Settings.Default.ChartPosPortfolios = "*";
 			else
-				Properties.Settings.Default.ChartPosPortfolios = String.Join("|", portfiles3.ToArray());
+				Properties.Settings.Default.ChartPosPortfolios = String.Join("|", positionAccounts.ToArray());
 
 			Properties.Settings.Default.UseHotKeys = this.nCheckBox_Use.Checked;
 
@@ -412,14 +412,14 @@ namespace SmartX.Forms
 
 			// The hot keys are serialized with HotKeyEvent as the known base type. The second
 			// output string is not used.
-			string org = PelraTro.Serialization.Serializer.SerializeToString(new List<HotKeyEvent>(SmartX.Common.HotKeyHandler.Instance.HotKeys), baseTypes, out output);
-			Properties.Settings.Default.HotKeysString = org;
+			string serializedHotKeys = PelraTro.Serialization.Serializer.SerializeToString(new List<HotKeyEvent>(SmartX.Common.HotKeyHandler.Instance.HotKeys), baseTypes, out output);
+			Properties.Settings.Default.HotKeysString = serializedHotKeys;
 
-			string output2;
-			Type[] baseTypes2 = RiskManager.Types;
+			string riskOutput;
+			Type[] riskBaseTypes = RiskManager.Types;
 
-			string org2 = PelraTro.Serialization.Serializer.SerializeToString(Program.DataManager.RskManager, baseTypes2, out output2);
-			Properties.Settings.Default.RiskManagment = org2;
+			string serializedRisk = PelraTro.Serialization.Serializer.SerializeToString(Program.DataManager.RskManager, riskBaseTypes, out riskOutput);
+			Properties.Settings.Default.RiskManagment = serializedRisk;
 
 			Properties.Settings.Default.AllowOneClickTrading = this.cbxOneClickTrading.Checked;
 			Properties.Settings.Default.OneClickTradingTypeB = this.rbtVariantB.Checked;

@@ -110,25 +110,24 @@ internal partial class frmMain : TerminalForm
 
     internal ctlChart LoadRealTimeChart(ChartSelection selection, bool suppressFailureMessage = false)
     {
-        string arg = $"{selection.Symbol} {TimeFrame.GetTimeFrameName((PelteTra.Bar.BarsInterval)selection.Interval)}";
+        string caption = $"{selection.Symbol} {TimeFrame.GetTimeFrameName((PelteTra.Bar.BarsInterval)selection.Interval)}";
         // The status line shows the symbol and time frame name while the chart is being requested.
-        Program.MainForm.ShowStatus("Requesting " + arg + "...");
-        ctlChart ctlChart = new ctlChart(selection.Symbol, (PelteTra.Bar.BarsInterval)selection.Interval)
+        Program.MainForm.ShowStatus("Requesting " + caption + "...");
+        ctlChart chart = new ctlChart(selection.Symbol, (PelteTra.Bar.BarsInterval)selection.Interval)
         {
-            Text = arg
+            Text = caption
         };
-        ctlChart value = ctlChart;
         // Subscribing lets the chart follow chart and symbol selection broadcasts from other
         // panels.
-        Notificator.OnChartSelectionChanged += value.notify;
-        Notificator.OnSymbolSelectionChanged += value.notify;
+        Notificator.OnChartSelectionChanged += chart.notify;
+        Notificator.OnSymbolSelectionChanged += chart.notify;
         // The new chart floats in whichever tab is selected when the request is made.
         int index = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
         // Each tab page is expected to hold its DockPanel as its first control. The cast throws if
         // that ever changes.
         DockPanel dockPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
-        value.Show(dockPanel, DockState.Float);
-        return value;
+        chart.Show(dockPanel, DockState.Float);
+        return chart;
     }
 
     internal CtlTradesView AddTradesPanel(string sym)
@@ -149,15 +148,14 @@ internal partial class frmMain : TerminalForm
             }
         }
         int index = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
-        CtlTradesView ctlTradesView2 = new CtlTradesView(sym)
+        CtlTradesView tradesView = new CtlTradesView(sym)
         {
             Text = sym
         };
-        CtlTradesView value = ctlTradesView2;
-        Notificator.OnSymbolSelectionChanged += value.notify;
-        DockPanel dockPanel2 = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
-        value.Show(dockPanel2, DockState.Float);
-        return value;
+        Notificator.OnSymbolSelectionChanged += tradesView.notify;
+        DockPanel selectedTabPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
+        tradesView.Show(selectedTabPanel, DockState.Float);
+        return tradesView;
     }
 
     internal ctlBidAskQueue AddBidaskPanel(string sym)
@@ -179,15 +177,14 @@ internal partial class frmMain : TerminalForm
         // No panel exists for this symbol, so a new one floats in the currently selected tab. Its
         // order book type comes from the user settings.
         int index = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
-        ctlBidAskQueue ctlBidAskQueue2 = new ctlBidAskQueue(sym, Settings.Default.DefaultOrderbookType)
+        ctlBidAskQueue orderBook = new ctlBidAskQueue(sym, Settings.Default.DefaultOrderbookType)
         {
             Text = sym
         };
-        ctlBidAskQueue value = ctlBidAskQueue2;
-        Notificator.OnSymbolSelectionChanged += value.notify;
-        DockPanel dockPanel2 = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
-        value.Show(dockPanel2, DockState.Float);
-        return value;
+        Notificator.OnSymbolSelectionChanged += orderBook.notify;
+        DockPanel selectedTabPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
+        orderBook.Show(selectedTabPanel, DockState.Float);
+        return orderBook;
     }
 
     private void CreatePortfolioInfo()
@@ -265,11 +262,11 @@ internal partial class frmMain : TerminalForm
                 }
             }
         }
-        ctlAlert ctlAlert2 = new ctlAlert();
+        ctlAlert alert = new ctlAlert();
         int index = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
-        DockPanel dockPanel2 = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
-        ctlAlert2.Show(dockPanel2, DockState.Document);
-        return ctlAlert2;
+        DockPanel selectedTabPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
+        alert.Show(selectedTabPanel, DockState.Document);
+        return alert;
     }
 
     private void ShowLogPanel()
@@ -304,8 +301,8 @@ internal partial class frmMain : TerminalForm
         }
         // The log view is in no tab's contents yet, so it is attached to the current tab.
         logView.DockHandler.Activate();
-        DockPanel dockPanel2 = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
-        logView.DockPanel = dockPanel2;
+        DockPanel selectedTabPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
+        logView.DockPanel = selectedTabPanel;
         logView.Activate();
     }
 
@@ -361,8 +358,8 @@ internal partial class frmMain : TerminalForm
             }
         }
         iqMessages.DockHandler.Activate();
-        DockPanel dockPanel2 = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
-        iqMessages.DockPanel = dockPanel2;
+        DockPanel selectedTabPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
+        iqMessages.DockPanel = selectedTabPanel;
         iqMessages.Activate();
     }
 
@@ -375,15 +372,15 @@ internal partial class frmMain : TerminalForm
             return;
         }
         SuspendLayout();
-        Size size = m_MainMenu.Size;
-        Size size2 = m_ToolPanelTop.Size;
-        Size size3 = m_ToolPanelLeft.Size;
+        Size menuSize = m_MainMenu.Size;
+        Size topPanelSize = m_ToolPanelTop.Size;
+        Size leftPanelSize = m_ToolPanelLeft.Size;
         // The tab control fills the area right of the left toolbar and below the menu and top
         // toolbar. For example, with menu height 24, top panel 50, left panel 30 and a 1000x700
         // client area, it is placed at (30,74) with size 970x626.
-        DockTabControl.Location = new Point(size3.Width, size2.Height + size.Height);
+        DockTabControl.Location = new Point(leftPanelSize.Width, topPanelSize.Height + menuSize.Height);
         Size clientSize = base.ClientSize;
-        DockTabControl.Size = new Size(clientSize.Width - size3.Width, clientSize.Height - size.Height - size2.Height);
+        DockTabControl.Size = new Size(clientSize.Width - leftPanelSize.Width, clientSize.Height - menuSize.Height - topPanelSize.Height);
         Invalidate();
         ResumeLayout(performLayout: true);
     }
@@ -519,9 +516,9 @@ internal partial class frmMain : TerminalForm
                 // The regex strips everything up to and including the first '#', and the rest must
                 // parse as an int. For example, "Все заявки #3" leaves "3", which counts as 3.
                 // Titles that don't parse are ignored.
-                if (content is ctlOrdersTable ctlOrdersTable && ctlOrdersTable.PortfolioTableType == PortfolioTableType.AllPortfolios && ctlOrdersTable.Text.Contains(L.T("Все заявки #")) && int.TryParse(prefixRegex.Replace(ctlOrdersTable.Text, ""), out var result) && maxNumber < result)
+                if (content is ctlOrdersTable ctlOrdersTable && ctlOrdersTable.PortfolioTableType == PortfolioTableType.AllPortfolios && ctlOrdersTable.Text.Contains(L.T("Все заявки #")) && int.TryParse(prefixRegex.Replace(ctlOrdersTable.Text, ""), out var number) && maxNumber < number)
                 {
-                    maxNumber = result;
+                    maxNumber = number;
                 }
             }
         }
@@ -529,16 +526,16 @@ internal partial class frmMain : TerminalForm
         // becomes #1. Gaps left by closed tables are not reused.
         maxNumber++;
         SuspendLayout();
-        ctlOrdersTable ctlOrdersTable2 = new ctlOrdersTable((from calc in Program.DataManager.GetPortfolios()
+        ctlOrdersTable table = new ctlOrdersTable((from calc in Program.DataManager.GetPortfolios()
                                                              where !calc.IsEdpSlave
                                                              select calc.PfName).ToList(), PortfolioTableType.AllPortfolios, interactionAllowed: false)
         {
             Text = $"{L.T("Все заявки")} #{maxNumber}"
         };
         int index = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
-        DockPanel dockPanel2 = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
+        DockPanel selectedTabPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
         // Opens floating at this fixed rectangle instead of docking into an area.
-        ctlOrdersTable2.Show(dockPanel2, new Rectangle(60, 40, 600, 400));
+        table.Show(selectedTabPanel, new Rectangle(60, 40, 600, 400));
         // Layout was suspended while the table was built and shown. Refresh then repaints right
         // away.
         ResumeLayout(performLayout: false);
@@ -560,23 +557,23 @@ internal partial class frmMain : TerminalForm
             {
                 // Same numbering rule as the orders table, keyed on the trades title. "Все сделки
                 // #2" parses as 2, so the next one is #3.
-                if (content is ctlTradesTable ctlTradesTable && ctlTradesTable.PortfolioTableType == PortfolioTableType.AllPortfolios && ctlTradesTable.Text.Contains(L.T("Все сделки #")) && int.TryParse(prefixRegex.Replace(ctlTradesTable.Text, ""), out var result) && maxNumber < result)
+                if (content is ctlTradesTable ctlTradesTable && ctlTradesTable.PortfolioTableType == PortfolioTableType.AllPortfolios && ctlTradesTable.Text.Contains(L.T("Все сделки #")) && int.TryParse(prefixRegex.Replace(ctlTradesTable.Text, ""), out var number) && maxNumber < number)
                 {
-                    maxNumber = result;
+                    maxNumber = number;
                 }
             }
         }
         maxNumber++;
         SuspendLayout();
-        ctlTradesTable ctlTradesTable2 = new ctlTradesTable((from calc in Program.DataManager.GetPortfolios()
+        ctlTradesTable table = new ctlTradesTable((from calc in Program.DataManager.GetPortfolios()
                                                              where !calc.IsEdpSlave
                                                              select calc.PfName).ToList(), PortfolioTableType.AllPortfolios, interactionAllowed: false)
         {
             Text = $"{L.T("Все сделки")} #{maxNumber}"
         };
         int index = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
-        DockPanel dockPanel2 = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
-        ctlTradesTable2.Show(dockPanel2, new Rectangle(60, 40, 600, 400));
+        DockPanel selectedTabPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
+        table.Show(selectedTabPanel, new Rectangle(60, 40, 600, 400));
         ResumeLayout(performLayout: false);
         Refresh();
     }
@@ -596,23 +593,23 @@ internal partial class frmMain : TerminalForm
             {
                 // Same numbering rule, keyed on the open positions title. Only AllPortfolios
                 // tables count toward the maximum.
-                if (content is ctlOpenPosTable ctlOpenPosTable && ctlOpenPosTable.PortfolioTableType == PortfolioTableType.AllPortfolios && ctlOpenPosTable.Text.Contains(L.T("Все откр. позиции #")) && int.TryParse(prefixRegex.Replace(ctlOpenPosTable.Text, ""), out var result) && maxNumber < result)
+                if (content is ctlOpenPosTable ctlOpenPosTable && ctlOpenPosTable.PortfolioTableType == PortfolioTableType.AllPortfolios && ctlOpenPosTable.Text.Contains(L.T("Все откр. позиции #")) && int.TryParse(prefixRegex.Replace(ctlOpenPosTable.Text, ""), out var number) && maxNumber < number)
                 {
-                    maxNumber = result;
+                    maxNumber = number;
                 }
             }
         }
         maxNumber++;
         SuspendLayout();
-        ctlOpenPosTable ctlOpenPosTable2 = new ctlOpenPosTable((from calc in Program.DataManager.GetPortfolios()
+        ctlOpenPosTable table = new ctlOpenPosTable((from calc in Program.DataManager.GetPortfolios()
                                                                 where !calc.IsEdpSlave
                                                                 select calc.PfName).ToList(), PortfolioTableType.AllPortfolios, interactionAllowed: false)
         {
             Text = $"{L.T("Все откр. позиции")} #{maxNumber}"
         };
         int index = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
-        DockPanel dockPanel2 = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
-        ctlOpenPosTable2.Show(dockPanel2, new Rectangle(60, 40, 600, 400));
+        DockPanel selectedTabPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
+        table.Show(selectedTabPanel, new Rectangle(60, 40, 600, 400));
         ResumeLayout(performLayout: false);
         Refresh();
     }
@@ -632,23 +629,23 @@ internal partial class frmMain : TerminalForm
             {
                 // Same numbering rule, keyed on the closed positions title. Only AllPortfolios
                 // tables count toward the maximum.
-                if (content is ctlClosePosTable ctlClosePosTable && ctlClosePosTable.PortfolioTableType == PortfolioTableType.AllPortfolios && ctlClosePosTable.Text.Contains(L.T("Все закр. позиции #")) && int.TryParse(prefixRegex.Replace(ctlClosePosTable.Text, ""), out var result) && maxNumber < result)
+                if (content is ctlClosePosTable ctlClosePosTable && ctlClosePosTable.PortfolioTableType == PortfolioTableType.AllPortfolios && ctlClosePosTable.Text.Contains(L.T("Все закр. позиции #")) && int.TryParse(prefixRegex.Replace(ctlClosePosTable.Text, ""), out var number) && maxNumber < number)
                 {
-                    maxNumber = result;
+                    maxNumber = number;
                 }
             }
         }
         maxNumber++;
         SuspendLayout();
-        ctlClosePosTable ctlClosePosTable2 = new ctlClosePosTable((from calc in Program.DataManager.GetPortfolios()
+        ctlClosePosTable table = new ctlClosePosTable((from calc in Program.DataManager.GetPortfolios()
                                                                    where !calc.IsEdpSlave
                                                                    select calc.PfName).ToList(), PortfolioTableType.AllPortfolios, interactionAllowed: false)
         {
             Text = $"{L.T("Все закр. позиции")} #{maxNumber}"
         };
         int index = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
-        DockPanel dockPanel2 = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
-        ctlClosePosTable2.Show(dockPanel2, new Rectangle(60, 40, 600, 400));
+        DockPanel selectedTabPanel = (DockPanel)((Control)DockTabControl.TabPages[index]).Controls[0];
+        table.Show(selectedTabPanel, new Rectangle(60, 40, 600, 400));
         ResumeLayout(performLayout: false);
         Refresh();
     }

@@ -282,22 +282,22 @@ namespace SmartX.Forms
 
             }
             cmdTimeFrame.DropDownItems.Add(new ToolStripSeparator());
-            var item1 = new ToolStripMenuItem
+            var rangeBarsItem = new ToolStripMenuItem
             {
                 Text = L.T("Range-бары"),
                 ForeColor = ColorThemeManager.ForeColor
             };
-            item1.Click += OnCmdTimeFrameRangeClick;
-            cmdTimeFrame.DropDownItems.Add(item1);
+            rangeBarsItem.Click += OnCmdTimeFrameRangeClick;
+            cmdTimeFrame.DropDownItems.Add(rangeBarsItem);
 
-            var item2 = new ToolStripMenuItem
+            var volumeBarsItem = new ToolStripMenuItem
             {
                 Text = L.T("Volume-бары"),
                 ForeColor = ColorThemeManager.ForeColor
             };
 
-            item2.Click += OnCmdTimeFrameVolumeClick;
-            cmdTimeFrame.DropDownItems.Add(item2);
+            volumeBarsItem.Click += OnCmdTimeFrameVolumeClick;
+            cmdTimeFrame.DropDownItems.Add(volumeBarsItem);
         }
 
         private void OnCmdTimeFrameRangeClick(object sender, EventArgs e)

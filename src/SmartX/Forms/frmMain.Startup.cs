@@ -179,14 +179,14 @@ internal partial class frmMain : TerminalForm
 		}
 		// Russian is not in the loaded language list; it is added by hand with id 0 and placed
 		// first.
-		ToolStripMenuItem toolStripMenuItem2 = new ToolStripMenuItem
+		ToolStripMenuItem russianItem = new ToolStripMenuItem
 		{
 			Text = "Русский",
 			Tag = 0,
 			Image = SmartX.Properties.Resources.ru_lang
 		};
-		toolStripMenuItem2.Click += mnuSwitchCulture_Click;
-		mnuSwithCulture.DropDownItems.Insert(0, toolStripMenuItem2);
+		russianItem.Click += mnuSwitchCulture_Click;
+		mnuSwithCulture.DropDownItems.Insert(0, russianItem);
 		// The language menu is hidden when no extra languages loaded, even though the Russian item
 		// is always present.
 		mnuSwithCulture.Visible = PelraTro.Lang.LangLoader.LanguagesCount > 0;
@@ -215,9 +215,9 @@ internal partial class frmMain : TerminalForm
 		// the cast below holds for them.
 		if (sender is ToolStripMenuItem { Tag: not null } toolStripMenuItem)
 		{
-			int num = (int)toolStripMenuItem.Tag;
+			int langId = (int)toolStripMenuItem.Tag;
 			// The false argument is passed through to SetLanguage unchanged.
-			L.SetLanguage(num, false);
+			L.SetLanguage(langId, false);
 		}
 	}
 

@@ -28,7 +28,7 @@ namespace SmartX.Forms
                 return;
 
             IList<MyOrder> orders = new List<MyOrder>();
-            string str = "";
+            string sideSuffix = "";
 
             if (sender == mnuCancelAll)
             {
@@ -39,7 +39,7 @@ namespace SmartX.Forms
                     .SelectMany(calc => calc.GetAllOrders(), (calc, order) => new { calc, order })
                     .Where(a => a.order.type == MyOrder.OrderType.LIMIT)
                     .Select(a => a.order));
-                str = L.T(" (все заявки)");
+                sideSuffix = L.T(" (все заявки)");
             }
 
             if (sender == mnuCancelBuy)
@@ -49,7 +49,7 @@ namespace SmartX.Forms
                     .SelectMany(calc => calc.GetBuyOrders(), (calc, order) => new { calc, order })
                     .Where(a => a.order.type == MyOrder.OrderType.LIMIT)
                     .Select(a => a.order));
-                str = L.T(" на покупку");
+                sideSuffix = L.T(" на покупку");
             }
 
             if (sender == mnuCancelSell)
@@ -59,7 +59,7 @@ namespace SmartX.Forms
                     .SelectMany(calc => calc.GetSellOrders(), (calc, order) => new { calc, order })
                     .Where(a => a.order.type == MyOrder.OrderType.LIMIT)
                     .Select(a => a.order));
-                str = L.T(" на продажу");
+                sideSuffix = L.T(" на продажу");
             }
 
 
@@ -71,7 +71,7 @@ namespace SmartX.Forms
             // matching order is cancelled at once.
             if (Properties.Settings.Default.ConfimOrders)
                 if (UnmanagedMethods.ShowMessage(L.T("Отменить ") +
-                     MStringBuilder.GetCountString(orders.Count, L.T("заявку"), L.T("заявки"), L.T("заявок")) + str + "?",
+                     MStringBuilder.GetCountString(orders.Count, L.T("заявку"), L.T("заявки"), L.T("заявок")) + sideSuffix + "?",
                     "Confirm", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
                     return;
 
@@ -85,7 +85,7 @@ namespace SmartX.Forms
         {
             // Index of the tab just selected; every floating window belonging to another tab's
             // panel is moved to this tab's panel.
-            int num = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
+            int selectedIndex = DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab);
             int cnt = 100;
 
             for (int k = 0; k < DockTabControl.TabPages.Count; k++)
@@ -110,11 +110,11 @@ namespace SmartX.Forms
                         // the tab that owns them.
                         if (frm.DockHandler.DockState != DockState.Float) continue;
 
-                        var m = (DockPanel)Program.MainForm.DockTabControl.TabPages[num].Controls[0];
+                        var selectedPanel = (DockPanel)Program.MainForm.DockTabControl.TabPages[selectedIndex].Controls[0];
 
-                        if (frm.DockHandler.DockPanel != m)
+                        if (frm.DockHandler.DockPanel != selectedPanel)
                         {
-                            Float_replace(frm, num);
+                            Float_replace(frm, selectedIndex);
                             // Float_replace can take the window out of this panel's Contents,
                             // shifting later items down by one; stepping back rechecks the same
                             // index so the next window is not skipped.

@@ -116,14 +116,14 @@ namespace SmartX.Forms
                 return;
             }
 
-            PortfolioCalculator p = Program.DataManager.GetPortfolio(portfolio);
+            PortfolioCalculator account = Program.DataManager.GetPortfolio(portfolio);
 
-            if (p == null)
+            if (account == null)
             {
                 return;
             }
 
-            this.SelectAccount(p);
+            this.SelectAccount(account);
         }
         #endregion
 
@@ -235,7 +235,7 @@ namespace SmartX.Forms
             }
             set
             {
-                SetValue(nVolumeNum, (decimal)value);
+                SetValue(nVolumeNum, value);
             }
         }
 
@@ -338,7 +338,7 @@ namespace SmartX.Forms
 
             // An amount below 1, such as 0 or a negative value, means "use the volume field". Any
             // positive amount overrides what the trader typed.
-            int volume = (int)(amount < 1 ? this.Volume : amount);
+            int volume = amount < 1 ? this.Volume : amount;
 
             if (volume <= 0)
             {
@@ -346,23 +346,23 @@ namespace SmartX.Forms
                 return false;
             }
 
-            string msg2 = string.Empty;
-            bool b;
-            // When the price check fails, b decides the outcome. If b is true the trader is asked
-            // and may still send; if false, the message is only informational and the order is
-            // always refused.
-            if (!SecurityHelper.CheckPriceVariation(side, security, (double)(double)nLimitPrice.Value, out msg2, out b, false))
+            string message = string.Empty;
+            bool forceQuery;
+            // When the price check fails, forceQuery decides the outcome. If it is true the trader
+            // is asked and may still send; if false, the message is only informational and the
+            // order is always refused.
+            if (!SecurityHelper.CheckPriceVariation(side, security, (double)nLimitPrice.Value, out message, out forceQuery, false))
             {
-                if (b)
+                if (forceQuery)
                 {
-                    if (UnmanagedMethods.ShowMessage(msg2, "Внимание", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+                    if (UnmanagedMethods.ShowMessage(message, "Внимание", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                     {
                         return false;
                     }
                 }
                 else
                 {
-                    UnmanagedMethods.ShowMessage(msg2, "Внимание", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    UnmanagedMethods.ShowMessage(message, "Внимание", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
             }
@@ -376,10 +376,10 @@ namespace SmartX.Forms
                     // The confirmation shows lots when VolumeInLots is set, otherwise units. For
                     // example, 3 lots of size 10 show as 30. TMS instruments always show the raw
                     // volume.
-                    double mes = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
-                    if (security.IsTMS()) { mes = volume; }
+                    double quantity = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
+                    if (security.IsTMS()) { quantity = volume; }
 
-                    string mesg = MStringBuilder.GetOrderDetails(side, ticker, mes, limit, orderType, trustInfo);
+                    string mesg = MStringBuilder.GetOrderDetails(side, ticker, quantity, limit, orderType, trustInfo);
                     var retVal = UnmanagedMethods.ShowMessage(mesg, trustInfo, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                     if (retVal != DialogResult.OK)
                     {
@@ -395,10 +395,10 @@ namespace SmartX.Forms
             {
                 if (Properties.Settings.Default.ConfimOrders)
                 {
-                    double mes = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
-                    if (security.IsTMS()) { mes = volume; }
+                    double quantity = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
+                    if (security.IsTMS()) { quantity = volume; }
 
-                    string mesg = MStringBuilder.GetOrderDetails(side, ticker, mes, limit, orderType, trustInfo, stopPrice);
+                    string mesg = MStringBuilder.GetOrderDetails(side, ticker, quantity, limit, orderType, trustInfo, stopPrice);
                     var retVal = UnmanagedMethods.ShowMessage(mesg, trustInfo, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                     if (retVal != DialogResult.OK)
                     {
@@ -454,10 +454,10 @@ namespace SmartX.Forms
 
             if (Properties.Settings.Default.ConfimOrders)
             {
-                double mes = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
-                if (security.IsTMS()) { mes = volume; }
+                double quantity = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
+                if (security.IsTMS()) { quantity = volume; }
 
-                string mesg = MStringBuilder.GetTakeLossDetails(side, ticker, mes, limit, stopPrice);
+                string mesg = MStringBuilder.GetTakeLossDetails(side, ticker, quantity, limit, stopPrice);
                 var retVal = UnmanagedMethods.ShowMessage(mesg, trustInfo, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                 if (retVal != DialogResult.OK)
                 {
@@ -511,10 +511,10 @@ namespace SmartX.Forms
 
             if (Properties.Settings.Default.ConfimOrders)
             {
-                double mes = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
-                if (security.IsTMS()) { mes = volume; }
+                double quantity = GlobalReadonlyProperties.VolumeInLots ? volume : volume * security.GetRealLotSize();
+                if (security.IsTMS()) { quantity = volume; }
 
-                string mesg = MStringBuilder.GetTrailStopDetails(side, ticker, mes, stopPrice, trail);
+                string mesg = MStringBuilder.GetTrailStopDetails(side, ticker, quantity, stopPrice, trail);
                 var retVal = UnmanagedMethods.ShowMessage(mesg, trustInfo, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                 if (retVal != DialogResult.OK)
                 {

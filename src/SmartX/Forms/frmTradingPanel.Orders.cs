@@ -96,8 +96,8 @@ namespace SmartX.Forms
 
         private int AddSymbol(NComboBox box, Security sec)
         {
-            var oldName = Program.ShortNameToLatinName(sec);
-            var item = new NListBoxItem { Text = sec.exchange_name == "PMX" ? sec.code : oldName, Tag = sec };
+            var latinName = Program.ShortNameToLatinName(sec);
+            var item = new NListBoxItem { Text = sec.exchange_name == "PMX" ? sec.code : latinName, Tag = sec };
             return box.Items.Add(item);
         }
 
@@ -463,12 +463,12 @@ namespace SmartX.Forms
             // the global setting.
             int defaultAmount = Math.Max(1, (riskSettings == null ? Settings.Default.DefaultOrderAmount : riskSettings.DefaultOrderAmount));
 
-            var q = Program.DataManager.GetLastQuote(sec.code);
+            var lastQuote = Program.DataManager.GetLastQuote(sec.code);
             
             // When there is no last trade price the price becomes 0, which is then clamped to the
             // control minimum.
-            SetValueToNumericUpDown(nLimitPrice, q.last > 0 ? RoundPrice((decimal) q.last, sec.step) : 0);
-            SetValueToNumericUpDown(npdPriceLimitOCO, q.last > 0 ? RoundPrice((decimal) q.last, sec.step) : 0);
+            SetValueToNumericUpDown(nLimitPrice, lastQuote.last > 0 ? RoundPrice((decimal) lastQuote.last, sec.step) : 0);
+            SetValueToNumericUpDown(npdPriceLimitOCO, lastQuote.last > 0 ? RoundPrice((decimal) lastQuote.last, sec.step) : 0);
             SetValueToNumericUpDown(nVolumeNum, defaultAmount);
             SetValueToNumericUpDown(nSlideNum, defaultSlippage);
 
@@ -593,10 +593,10 @@ namespace SmartX.Forms
 
         private void nStopBuy_Click(object sender, EventArgs e)
         {
-            bool makeSellOrder;
+            bool sent;
             if (nMarketStop.Checked)
             {
-                makeSellOrder = ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.StopMarket, 0, (double)nLimitPrice.Value, 0, false);
+                sent = ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.StopMarket, 0, (double)nLimitPrice.Value, 0, false);
             }
             else
             {
@@ -605,11 +605,11 @@ namespace SmartX.Forms
                 if (!check_slipage_value()) return;
 
                 //Slippage - Кол-во пунктов
-                var stop = (double)nLimitPrice.Value + Slippage;
-                makeSellOrder = ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.StopLimit, stop, (double)nLimitPrice.Value, 0, false);
+                var stopLimit = (double)nLimitPrice.Value + Slippage;
+                sent = ExecuteOrder(MyOrder.OrderAction.Buy, MyOrder.OrderType.StopLimit, stopLimit, (double)nLimitPrice.Value, 0, false);
             }
 
-            if (makeSellOrder && Settings.Default.TrPanelAutoHide)
+            if (sent && Settings.Default.TrPanelAutoHide)
             {
                 Hide();
             }
@@ -617,21 +617,21 @@ namespace SmartX.Forms
 
         private void nStopSell_Click(object sender, EventArgs e)
         {
-            bool makeSellOrder;
+            bool sent;
             if (nMarketStop.Checked)
             {
-                makeSellOrder = ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.StopMarket, 0, (double)nLimitPrice.Value, 0, false);
+                sent = ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.StopMarket, 0, (double)nLimitPrice.Value, 0, false);
             }
             else
             {
                 if (!check_slipage_value()) return;
 
                 //Slippage - Кол-во пунктов
-                var stop = (double) nLimitPrice.Value - Slippage;
-                makeSellOrder = ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.StopLimit, stop, (double) nLimitPrice.Value, 0, false);
+                var stopLimit = (double) nLimitPrice.Value - Slippage;
+                sent = ExecuteOrder(MyOrder.OrderAction.Sell, MyOrder.OrderType.StopLimit, stopLimit, (double) nLimitPrice.Value, 0, false);
             }
 
-            if (makeSellOrder && Settings.Default.TrPanelAutoHide)
+            if (sent && Settings.Default.TrPanelAutoHide)
             {               
                 Hide();
             }

@@ -30,9 +30,9 @@ namespace SmartX.Forms
 
             for (int i = 0; i < items.Length; i++)
             {
-                int num = nListBox1.Items.Add(items[i]);
-                nListBox1.Items[num].Checked = selectedIndexes != null && selectedIndexes.Contains(i);
-                nListBox1.Items[num].Tag = tags != null && i < tags.Length ? tags[i] : null;
+                int index = nListBox1.Items.Add(items[i]);
+                nListBox1.Items[index].Checked = selectedIndexes != null && selectedIndexes.Contains(i);
+                nListBox1.Items[index].Tag = tags != null && i < tags.Length ? tags[i] : null;
             }
 
             this.Palette = NUIManager.Palette;

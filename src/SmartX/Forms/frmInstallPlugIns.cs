@@ -67,13 +67,13 @@ namespace SmartX.Forms
                 );
 
                 //get the width of the viewport
-                int num = flowLayoutPanel1.Width - 20 - (flowLayoutPanel1.VerticalScroll.Visible ? 20 : 0);
+                int viewportWidth = flowLayoutPanel1.Width - 20 - (flowLayoutPanel1.VerticalScroll.Visible ? 20 : 0);
 
                 // 20 px covers the panel's left and right padding, plus 20 more if the scroll bar
                 // is visible. For example, 648 gives 628, or 608 with the bar. The spacer is
                 // widened too.
                 foreach (Control control in flowLayoutPanel1.Controls)
-                    control.Width = num;
+                    control.Width = viewportWidth;
 
                 return;
 

@@ -447,18 +447,18 @@ namespace SmartX.Forms
             {
                 // Each selected item is expected to carry its Security in Tag. Items without one
                 // are skipped.
-                var sc = item.Tag as PelteTra.Security;
-                if (sc != null)
+                var security = item.Tag as PelteTra.Security;
+                if (security != null)
                 {
-                    var set = new RiskSettings()
+                    var settings = new RiskSettings()
                     {
-                        Symbol = sc.code,
-                        Ticker = Program.ShortNameToLatinName(sc),
-                        MinStep = sc.step,
+                        Symbol = security.code,
+                        Ticker = Program.ShortNameToLatinName(security),
+                        MinStep = security.step,
                     };
                     // Each new row starts from the symbol's code, Latin name and minimum step.
-                    set.SetInitialized();
-                    settingsRisk.Add(set);
+                    settings.SetInitialized();
+                    settingsRisk.Add(settings);
                 }
             }
             dtgRiskSettings.Refresh();

@@ -296,12 +296,12 @@ namespace SmartX.Forms
 				if (item.Checked)
 				{
 					checkedOrders++;
-					var tag = (PelteTra.UserAccount) item.Tag;
-					orderAccounts.Add(tag.key);
+					var account = (PelteTra.UserAccount) item.Tag;
+					orderAccounts.Add(account.key);
 
-					if (SmartX.Common.DataManager.Extender.IsEdpMaster(tag))
+					if (SmartX.Common.DataManager.Extender.IsEdpMaster(account))
 					{
-						var slaves = Program.dataManagerInternal.GetEDPSlaves(tag.portfolio);
+						var slaves = Program.dataManagerInternal.GetEDPSlaves(account.portfolio);
 						foreach (var acc in slaves)
 						{
 							orderAccounts.Add(acc.key);
@@ -324,11 +324,11 @@ namespace SmartX.Forms
 				if (item.Checked)
 				{
 					checkedTrades++;
-					var tag = (PelteTra.UserAccount) item.Tag;
-					tradeAccounts.Add(tag.key);
-					if (SmartX.Common.DataManager.Extender.IsEdpMaster(tag))
+					var account = (PelteTra.UserAccount) item.Tag;
+					tradeAccounts.Add(account.key);
+					if (SmartX.Common.DataManager.Extender.IsEdpMaster(account))
 					{
-						var slaves = Program.dataManagerInternal.GetEDPSlaves(tag.portfolio);
+						var slaves = Program.dataManagerInternal.GetEDPSlaves(account.portfolio);
 						foreach (var acc in slaves)
 						{
 							tradeAccounts.Add(acc.key);
@@ -349,11 +349,11 @@ namespace SmartX.Forms
 				if (item.Checked)
 				{
 					checkedPositions++;
-					var tag = (PelteTra.UserAccount) item.Tag;
-					positionAccounts.Add(tag.key);
-					if (SmartX.Common.DataManager.Extender.IsEdpMaster(tag))
+					var account = (PelteTra.UserAccount) item.Tag;
+					positionAccounts.Add(account.key);
+					if (SmartX.Common.DataManager.Extender.IsEdpMaster(account))
 					{
-						var slaves = Program.dataManagerInternal.GetEDPSlaves(tag.portfolio);
+						var slaves = Program.dataManagerInternal.GetEDPSlaves(account.portfolio);
 						foreach (var acc in slaves)
 						{
 							positionAccounts.Add(acc.key);

@@ -174,18 +174,18 @@ namespace SmartX.Forms
         /// </summary>
         private static DateTime RetrieveLinkerTimestamp ( string filePath )
         {
-            var b = new byte[2048];
-            var s = new System.IO.FileStream (filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-            s.Read (b, 0, 2048);
-            s.Close ();
+            var buffer = new byte[2048];
+            var stream = new System.IO.FileStream (filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+            stream.Read (buffer, 0, 2048);
+            stream.Close ();
 
-            var i = BitConverter.ToInt32 (b, 60);
-            var secondsSince1970 = BitConverter.ToInt32 (b, i + 8);
-            var dt = new DateTime (1970, 1, 1, 0, 0, 0);
-            dt = dt.AddSeconds (secondsSince1970);
+            var peHeaderOffset = BitConverter.ToInt32 (buffer, 60);
+            var secondsSince1970 = BitConverter.ToInt32 (buffer, peHeaderOffset + 8);
+            var linkTime = new DateTime (1970, 1, 1, 0, 0, 0);
+            linkTime = linkTime.AddSeconds (secondsSince1970);
             // The stamp is UTC, so the local offset at that instant is added.
-            dt = dt + TimeZone.CurrentTimeZone.GetUtcOffset (dt);
-            return dt;
+            linkTime = linkTime + TimeZone.CurrentTimeZone.GetUtcOffset (linkTime);
+            return linkTime;
         }
 
         private void LinkLabel1_LinkClicked ( object sender, LinkLabelLinkClickedEventArgs e )

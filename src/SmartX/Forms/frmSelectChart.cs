@@ -62,8 +62,8 @@ namespace SmartX.Forms
             {
                 // The Tag keeps the enum value, so OK reads the interval without parsing the
                 // display name.
-                int j = this.cboPeriodicity.Items.Add(TimeFrame.GetTimeFrameName((PelteTra.Bar.BarsInterval)i));
-                this.cboPeriodicity.Items[j].Tag = i;
+                int itemIndex = this.cboPeriodicity.Items.Add(TimeFrame.GetTimeFrameName((PelteTra.Bar.BarsInterval)i));
+                this.cboPeriodicity.Items[itemIndex].Tag = i;
             }
             // Defaults to the second interval, which requires BarsInterval to have at least two
             // values.

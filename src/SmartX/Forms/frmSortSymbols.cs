@@ -34,10 +34,10 @@ public partial class frmSortSymbols<T> : TerminalForm
 
         foreach (SymbolWrapper<T> sym in m_Ctrl.GetItems())
         {
-            int fi = nListBox1.Items.Add(sym.Security.tiker);
+            int index = nListBox1.Items.Add(sym.Security.tiker);
             // The Tag holds the wrapper. OnClosing rebuilds the order from Tags, so Tag and Text
             // must move together.
-            nListBox1.Items[fi].Tag = sym;
+            nListBox1.Items[index].Tag = sym;
         }
 
         nListBox1.DragDrop += nListBox1_DragDrop;

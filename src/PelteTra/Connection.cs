@@ -442,17 +442,14 @@ namespace PelteTra
         }
 
         /// <summary>
-        /// With disposing true, only the managed path runs. Unmanaged cleanup happens only from the
-        /// finalizer, which Dispose() suppresses.
+        /// With disposing true, the managed path runs first. Unmanaged cleanup runs on both paths,
+        /// from Dispose() and from the finalizer.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
             if (disposing)
                 DisposeManaged();
-            else
-            {
-                DisposeUnmanaged();
-            }
+            DisposeUnmanaged();
         }
 
         public void Dispose()

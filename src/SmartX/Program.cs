@@ -1110,6 +1110,7 @@ namespace SmartX
                 IntPtr hWnd    // Дескриптор окна, в котором линия станет видимой  
                 );
 
+        private static IntPtr blackCaret;
 
         /// <summary>
         /// 
@@ -1128,13 +1129,13 @@ namespace SmartX
             if (ColorThemeManager.CurrentColorScheme == ColorScheme.Longhorn)
             {
 
-                // A new bitmap and HBITMAP are created on every call and never released here.
-                Bitmap bm = new Bitmap(Resources.black_carret);
-
-                var hBm = bm.GetHbitmap();
+                // The HBITMAP is made once and shared by every caret; the bitmap it came from is released.
+                if (blackCaret == IntPtr.Zero)
+                    using (Bitmap bm = new Bitmap(Resources.black_carret))
+                        blackCaret = bm.GetHbitmap();
 
                 // создаем каретку с нулевой шириной, высотой по высоте текстового поля
-                CreateCaret(sender.Handle, hBm, 0, sender.Height);
+                CreateCaret(sender.Handle, blackCaret, 0, sender.Height);
                 // отображаем каретку
                 ShowCaret(sender.Handle);
             }
@@ -1160,13 +1161,13 @@ namespace SmartX
             if (ColorThemeManager.CurrentColorScheme == ColorScheme.Longhorn)
             {
 
-                // A new bitmap and HBITMAP are created on every call and never released here.
-                Bitmap bm = new Bitmap(Resources.black_carret);
-
-                var hBm = bm.GetHbitmap();
+                // The HBITMAP is made once and shared by every caret; the bitmap it came from is released.
+                if (blackCaret == IntPtr.Zero)
+                    using (Bitmap bm = new Bitmap(Resources.black_carret))
+                        blackCaret = bm.GetHbitmap();
 
                 // создаем каретку с нулевой шириной, высотой по высоте текстового поля
-                CreateCaret(sender.Handle, hBm, 0, sender.Height);
+                CreateCaret(sender.Handle, blackCaret, 0, sender.Height);
                 // отображаем каретку
                 ShowCaret(sender.Handle);
             }

@@ -313,6 +313,8 @@ namespace SmartX.Tests
                 AddIndicator(form, "RSI");
                 var line = Draw(typeof(ChartObjectTrendLine), At(0.3f, 0.3f), At(0.6f, 0.5f));
                 var points = Enumerable.Range(0, 2).Select(i => (line.CoPoints[i].BarIndex, line.CoPoints[i].Price)).ToList();
+                ((ChartObjectTrendLine)line).Width = 3;
+                ((ChartObjectTrendLine)line).DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
                 Tool("cmdZoomIn").PerformClick();
                 Key(Keys.L);
                 var zoom = Manager.Zoom;
@@ -334,7 +336,12 @@ namespace SmartX.Tests
                 var copy = Figures(Manager.ChartBoxes[0]).OfType<ChartObjectTrendLine>().Single();
                 Paint();
                 Assert.Equal(points, Enumerable.Range(0, 2).Select(i => (copy.CoPoints[i].BarIndex, copy.CoPoints[i].Price)));
+                Assert.Equal((3, System.Drawing.Drawing2D.DashStyle.Dash), (copy.Width, copy.DashStyle));
             });
+            // The market profile's period, edited the same way, asks nothing.
+            t.Post(() => Manager.clusterAnalysisFigure.BarsCount = 30);
+            t.Until(() => t.Ui(() => Manager.clusterAnalysisFigure.BarsCount) == 30, "the period 30");
+            Assert.Empty(t.MessageBoxes());
         }
 
         [Fact]
@@ -427,6 +434,9 @@ namespace SmartX.Tests
                     var box = Manager.ChartBoxes[0];
                     Manager.SelectedFigure = line;
                     Paint();
+                    // An order below the prices shown is brought into view, as a user zooms the price axis out.
+                    for (int i = 0; i < 20 && box.GetY((float)price) > box.Height - 20; i++, Paint())
+                        Tool("cmdVZoomOut").PerformClick();
                     var at = new Point(box.Left + box.Width / 2, box.Top + box.GetY((float)price));
                     Mouse("Down", MouseButtons.Left, at);
                     Mouse("Move", MouseButtons.Left, new Point(at.X, at.Y - 15));

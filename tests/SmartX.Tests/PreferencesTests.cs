@@ -270,8 +270,12 @@ namespace SmartX.Tests
             Terminal.Xdotool($"mousemove --sync {cell.X} {cell.Y} sleep 0.3 type --delay 50 0,5");
             Terminal.Xdotool("sleep 0.3 key Return");
             t.Until(() => gazp.Slippage == 0.5, "the slippage 0.5");
+            // A value still being typed when OK is pressed is kept too.
+            t.Ui(() => grid.BeginEdit(true));
+            Terminal.Xdotool($"mousemove --sync {cell.X} {cell.Y} sleep 0.3 key ctrl+a type --delay 50 0.7");
+            t.Until(() => t.Ui(() => grid.EditingControl?.Text) == "0.7", "the typed 0.7");
             Press(form, "btnOk");
-            Assert.Contains(t.Ui(() => Program.DataManager.RskManager.GetRiskSettings().ToList()), r => r.Symbol == "GAZP");
+            Assert.Equal(0.7, t.Ui(() => Program.DataManager.RskManager.GetRiskSettings().Single(r => r.Symbol == "GAZP").Slippage));
             Assert.Contains("GAZP", Settings.Default.RiskManagment);
 
             form = Open("mnuSettingsRisks");

@@ -474,6 +474,16 @@ namespace SmartX.Tests
                 Assert.Contains("на ПОКУПКУ  3 лота инструмент SBER", t.CloseMessageBox(DialogResult.OK));
                 t.Until(() => !Tables.ServerOrders(t).Single(o => o.Id == id).Active, "the order cancelled on the server");
                 t.Until(() => Tables.Items(table).Where(o => o.Item.id == id).All(o => o.Item.state == MyOrder.OrderState.Canceled), "the cancel in the table");
+                // A late copy of an older state, arriving after a newer one before the next tick, is not shown.
+                MyOrder Copy(int v, MyOrder.OrderState state) => new MyOrder { portfolio = "DEMO-10001", id = id, exchange = "EQ", security = "SBER",
+                    action = MyOrder.OrderAction.Buy, type = MyOrder.OrderType.Limit, price = price, amount = 3, executed = 3, version = v, state = state };
+                t.Ui(() =>
+                {
+                    table.SetMyOrders(new[] { Copy(1002, MyOrder.OrderState.Canceled) });
+                    table.SetMyOrders(new[] { Copy(1001, MyOrder.OrderState.Open) });
+                });
+                t.Until(() => t.Ui(() => Terminal.Get<Dictionary<long, MyOrder>>(table, "ordersMapDiff").Count == 0), "the table's next tick");
+                Assert.All(t.Ui(() => Tables.Items(table).Where(o => o.Item.id == id).ToList()), o => Assert.Equal(MyOrder.OrderState.Canceled, o.Item.state));
             }
             finally
             {

@@ -90,8 +90,9 @@ namespace SmartX.Common
             }
             catch
             {
-                // On any bootstrap exception this returns null and HnComponentContext stays unset.
-                return null;
+                // A bootstrap failure is passed on to the caller, so its cause is not hidden behind
+                // a null service factory.
+                throw;
             }
             return (unoidl.com.sun.star.lang.XMultiServiceFactory)HnComponentContext.getServiceManager();
         }
@@ -147,7 +148,7 @@ namespace SmartX.Common
 
             // The "_blank" target opens the document in a new frame, so an already open window is
             // never replaced.
-            return (XSpreadsheetDocument)ComponentLoader.loadComponentFromURL(LoadingFileName, "_blank", 0, new PropertyValue[] { });
+            return (XSpreadsheetDocument)ComponentLoader.loadComponentFromURL(LoadingFileName, "_blank", 0, propertyValues);
         }
     }
 }

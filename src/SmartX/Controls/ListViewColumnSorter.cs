@@ -45,13 +45,13 @@ namespace SmartX.Controls
 
             if (mListView.Sorting == System.Windows.Forms.SortOrder.Ascending)
             {
-                // Ascending sort is selected, return negative result of compare operation
-                return -compareResult;
+                // Ascending sort is selected, return normal result of compare operation
+                return compareResult;
             }
             else if (mListView.Sorting == System.Windows.Forms.SortOrder.Descending)
             {
-                // Descending sort is selected, return normal result of compare operation
-                return compareResult;
+                // Descending sort is selected, return negative result of compare operation
+                return -compareResult;
             }
             else
             {

@@ -170,7 +170,7 @@ namespace SmartX.Controls
             m_ListAlerts.KeyDown += ListAlerts_KeyDown;
             // Rows are kept in order of their time stamps (Tag), newest first.
             m_ListAlerts.ListViewItemSorter = new ListViewColumnSorter(m_ListAlerts);
-            m_ListAlerts.Sorting = SortOrder.Ascending;
+            m_ListAlerts.Sorting = SortOrder.Descending;
 
             Controls.Add(m_ListAlerts);
             Name = "OutputWindow";

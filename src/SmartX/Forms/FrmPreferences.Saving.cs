@@ -74,9 +74,11 @@ namespace SmartX.Forms
 		/// </summary>
 		private void btnOk_Click(object sender, EventArgs e)
 		{
-			// Commits the cell being edited in the connections grid; otherwise a value still in
-			// edit mode would be lost, because OnClosing cancels pending edits.
+			// Commits the cell being edited in the connections and risk grids; otherwise a value
+			// still in edit mode would be lost, because OnClosing cancels pending edits.
 			this.nDataGridConnections.EndEdit();
+			this.dtgRiskSettings.EndEdit();
+			this.dtgPLoss.EndEdit();
 
 			// The auto-stop warning is shown on every OK while the box is checked, not only when
 			// it is first turned on. Answering anything but Yes aborts the whole save.

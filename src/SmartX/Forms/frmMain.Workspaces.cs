@@ -228,10 +228,10 @@ namespace SmartX.Forms
                 if (!string.IsNullOrEmpty(fileName))
                     ShowStatus(L.T("Загрузка рабочего пространства: ") + fileName);
 
-                // Tab 0 is always read here: in the all-workspaces branch every other tab was just
-                // removed, and in the single branch the content always goes into the first tab,
-                // whichever tab is selected.
-                var pp = (DockPanel) Program.MainForm.DockTabControl.TabPages[0].Controls[0];
+                // In the all-workspaces branch every other tab was just removed, so tab 0 is read;
+                // the single branch loads into the selected tab, the one SaveWorkspace writes.
+                var k = isSingleWS ? DockTabControl.TabPages.IndexOf(DockTabControl.SelectedTab) : 0;
+                var pp = (DockPanel) Program.MainForm.DockTabControl.TabPages[k].Controls[0];
 
                 if (isSingleWS)
                 {
@@ -256,9 +256,9 @@ namespace SmartX.Forms
 
                 Text = string.Format("{0} {1}", ClientTitle,
                     fileName != "" ? " - " + fileName : "");
-                pp = (DockPanel) Program.MainForm.DockTabControl.TabPages[0].Controls[0];
+                pp = (DockPanel) Program.MainForm.DockTabControl.TabPages[k].Controls[0];
 
-                // Chart-only commands are turned on only when the active content of the first tab
+                // Chart-only commands are turned on only when the active content of the loaded tab
                 // is a chart; the remembered activeChart is otherwise left as it was.
                 var activeChart1 = pp.ActiveContent as ctlChart;
                 if (activeChart1 != null)

@@ -201,7 +201,14 @@ internal partial class frmTradingPanel : TerminalForm, ITradingPanel, ISymbolNot
 		}
 		else if (security.exchange_name == "RTS_FUT" || lastQuote.go_buy > 0.0 || lastQuote.go_sell > 0.0)
 		{
-			units = PortfolioComboBox.Text.Contains("-MO-") ? (int)(totalVolume / PortfolioCalculator.GetTotalForFutures(security, ActiveAccount.GetLeverage(security.exchange_name), lastQuote)) : (int)(totalVolume / Math.Max(lastQuote.go_sell, lastQuote.go_buy));
+			var margin = PortfolioComboBox.Text.Contains("-MO-") ? PortfolioCalculator.GetTotalForFutures(security, ActiveAccount.GetLeverage(security.exchange_name), lastQuote) : Math.Max(lastQuote.go_sell, lastQuote.go_buy);
+			// Guards the division by the margin per contract, which is zero until one has arrived.
+			if (margin <= 0.0)
+			{
+				return;
+			}
+
+			units = (int)(totalVolume / margin);
 		}
 		else if (security.IsTMS())
 		{

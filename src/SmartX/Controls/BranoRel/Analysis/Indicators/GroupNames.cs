@@ -1,7 +1,7 @@
 namespace SmartX.Controls.BranoRel.Analysis.Indicators
 {
   /// <summary>
-  /// Values for GroupName; every indicator shown here uses Relative.
+  /// Values for GroupName: Absolute for indicators drawn over the prices, Relative for those in their own pane.
   /// </summary>
   class GroupNames
   {

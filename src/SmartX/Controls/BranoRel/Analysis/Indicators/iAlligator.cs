@@ -6,7 +6,7 @@ namespace SmartX.Controls.BranoRel.Analysis.Indicators
     {
       base.Copyright = @"Copyright © 2006, Sample Vendor Co.";
       base.Link = @"http://www.vendor.example/";
-      base.GroupName = GroupNames.Relative;
+      base.GroupName = GroupNames.Absolute;
 
       base.Name = "Alligator";
       base.ShortName = "Alligator";

@@ -833,8 +833,9 @@ namespace SmartX.Controls.TableControl.Portfolio.Children
 					// An order already in the table is queued only when this copy has a higher
 					// version. Equal or older versions are dropped, so a late repeat of an old
 					// state cannot overwrite a newer one. Later updates for the same id, arriving
-					// before the next timer tick, replace the queued one.
-					if (!ordersDic.TryGetValue(order.id, out item) || item.Item.version < order.version) //Добавить отмененную в замененную, если вдруг покажет v2 версию
+					// before the next timer tick, replace the queued one unless it is newer.
+					if ((!ordersDic.TryGetValue(order.id, out item) || item.Item.version < order.version) //Добавить отмененную в замененную, если вдруг покажет v2 версию
+						&& (!ordersMapDiff.TryGetValue(order.id, out var queued) || queued.version <= order.version))
 					{
 						ordersMapDiff[order.id] = order;
 					}

@@ -747,7 +747,6 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
                     return;
                 barsCount = value;
                 InitCalculatorFromBars();
-                SmartX.Common.UnmanagedMethods.ShowMessage("Указанной даты нет в загруженных данных графика. Профиль рынка будет строиться и обновляться только по имеющимся данным", L.T("Предупреждение"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
@@ -763,6 +762,10 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Figures
                     return;
                 barsDate = value;
                 InitCalculatorFromBars();
+                // A date before the first loaded bar is warned of: the profile starts at that bar.
+                var bars = ChartBox?.ChartManager.Bars;
+                if (bars != null && bars.Count > 0 && bars[0].TimeClose.Date > barsDate.Date)
+                    SmartX.Common.UnmanagedMethods.ShowMessage("Указанной даты нет в загруженных данных графика. Профиль рынка будет строиться и обновляться только по имеющимся данным", L.T("Предупреждение"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 

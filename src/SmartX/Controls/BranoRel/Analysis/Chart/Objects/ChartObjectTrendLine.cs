@@ -208,8 +208,8 @@ namespace SmartX.Controls.BranoRel.Analysis.Chart.Objects
         {
             base.OnSaveTemplate(nodeManager);
             nodeManager.SetAttribute("LineColor", LineColor);
-            nodeManager.SetAttribute("LineWidth", linePen.Width);
-            nodeManager.SetAttribute("LineStyle", (int)linePen.DashStyle);
+            nodeManager.SetAttribute("LineWidth", Width);
+            nodeManager.SetAttribute("LineStyle", (int)DashStyle);
             nodeManager.SetAttribute("IsVector", IsVector);
         }
         protected override void OnLoadTemplate(XmlNodeManager nodeManager)
